@@ -1,0 +1,23 @@
+using Engine;
+using Engine.GUI;
+using BrasaRix;
+using BrasaRix.Various;
+using Solitaire.Core;
+
+namespace Solitaire.GUI
+{
+	/// <summary>
+	/// Debug screen controller; it adds nothing to the base behaviour.
+	/// </summary>
+	public class DebugCC : DebugCollectionController
+	{
+
+
+public DebugCC(Engine.GUI.Screens screens)
+: base(screens)
+{
+}
+
+
+	}
+}
