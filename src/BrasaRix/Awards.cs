@@ -6,23 +6,13 @@ using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using Microsoft.Xna.Framework;
 using Engine;
-using static Engine.Commands;
-using static Engine.Forms;
 using static Engine.Graphics;
 using static Engine.Input;
 using static Engine.Misc;
-using static Engine.Maths;
 using static Engine.Platform;
 using static Engine.Program;
 using static Engine.Random;
-using static Engine.Storage;
 using static Engine.Time;
-using static Engine.Types;
-using static Engine.Utility;
-using static Engine.Zip;
-using static Engine.Sound;
-using static Engine.Android;
-using static Engine.Ini;
 
 namespace BrasaRix
 {
@@ -880,7 +870,7 @@ namespace BrasaRix
 				Log.Error($"No base text width.");
 			}
 
-			float boxW3 = Math.Max(titleWidth, textWidth);
+			float boxW3 = System.Math.Max(titleWidth, textWidth);
 
 			popup.Box			= new Dimension
 			{
@@ -1362,7 +1352,7 @@ namespace BrasaRix
 
 			DrawAward(ap.Level, ap.BoxXCen, ap.AwardYCen + yPos, ap.AwardH, true, 1.0f, alpha);
 
-			font.PrepareForDrawing();
+			font.PrepareForDrawing(1);
 
 			font.SetColour(1, 1, 1, alpha);
 			font.DrawStringAlign(ap.BoxXCen, ap.TitleYCen + yPos, Font.TextAlign.Center, Font.VertTextAlign.Center, ap.TitleText);
@@ -1389,7 +1379,7 @@ namespace BrasaRix
 
 			_awardsTex.SetColour(in col);
 			_awardsTex.SetTexCoords(in _progressTc);
-            _awardsTex.DrawInPartsHorz(in d, 10, 0.04f, true);
+            _awardsTex.DrawInPartsHorz(in d, 10, 0.04f, true, true);
         }
 
 		public void RenderBoxBg(in Dimension d, float alpha)
@@ -1403,10 +1393,10 @@ namespace BrasaRix
 			// grey.
 			_awardsTex.SetColour(_boxCol.R, _boxCol.G, _boxCol.G, _boxCol.A * alpha);
 			_awardsTex.SetTexCoords(in _boxTc);
-			_awardsTex.DrawInParts(in d, 10, 10, 0.04f, 0.04f, true);
+			_awardsTex.DrawInParts(in d, 10, 10, 0.04f, 0.04f, true, true);
 		}
 
-		public void DrawAward(Level level, float x, float y, float size, bool adjustSize, float additionalSizeMult, float alpha)
+		public void DrawAward(Level level, float x, float y, float size, bool adjustSize, float additionalSizeMult = 1.0f, float alpha = 1.0f)
 		{
 			if(_program._graphics == null)
 			{

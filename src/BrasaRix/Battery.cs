@@ -1,4 +1,5 @@
 using Android.OS;
+using Engine;
 using Engine.Android;
 
 namespace BrasaRix

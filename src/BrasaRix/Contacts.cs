@@ -2,7 +2,6 @@ using Android.App;
 using Android.Content;
 using Android.Database;
 using Android.Provider;
-using Android.Telephony;
 using Engine;
 using Engine.Android;
 using System;
@@ -90,7 +89,7 @@ namespace BrasaRix
                     if (letterValues[i] >= 'a' && letterValues[i] <= 'z')
                         letterValues[i] = (letterValues[i] - 'a') / 3 + 1; // Between a (97) to z (122) that corresponds to 1 through 9.
                     else if (letterValues[i] >= 'A' && letterValues[i] <= 'Z')
-                        letterValues[i] = (letterValues[i] - 'Z') / 3 + 1;
+                        letterValues[i] = (letterValues[i] - 'A') / 3 + 1;
                 }
 
                 // Any value still outside 0–9 after mapping becomes '1', so the result is always

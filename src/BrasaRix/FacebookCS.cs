@@ -4,7 +4,6 @@ using System.Linq;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
@@ -1024,7 +1023,7 @@ namespace BrasaRix
 
             string leftUrl = url.Substring(urlPart);
 
-            _accessToken = url.GetPartStartingAfterAndEndingBefore("access_token=", "&");            
+            _accessToken = StringUtilities.GetStringInBetweenStrings(url, "access_token=", "&");            
             if (_accessToken.IsEmpty()) {
                 Log.Error("Could not read access token.");
                 _accessToken = null;

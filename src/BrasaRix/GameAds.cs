@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Updater;
 using Engine;
 using Engine.GUI;
 using Engine.Android;

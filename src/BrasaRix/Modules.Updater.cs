@@ -9,7 +9,7 @@ namespace BrasaRix
     public enum ProgramName { Unset, Asteroids, Balls, Bugs, Cribbage, Cubes, Cheveree, Hearts,
       Micropul, Reversi, Rummy, Solitaire, Sudoku, TTPro, Vroom, ComicReader, EbookReader, BallsSaga,
       NetworkTest, Minesweeper, Other = 99 }
-    public enum ProgramType { Unset = -1, FreeVersion, FullVersion, ExtraVersion1, ExtraVersion2, ExtraVersion3, ExtraVersion4, ExtraVersion5, ExtraVersion6, ExtraVersion7, ExtraVersion8, ExtraVersion9, ExtraVersion10, FreemiumVersion, }
+    public enum ProgramType { Unset = -1, FreeVersion, FullVersion, ExtraVersion1, ExtraVersion2, ExtraVersion3, ExtraVersion4, ExtraVersion5, ExtraVersion6, ExtraVersion7, ExtraVersion8, ExtraVersion9, ExtraVersion10, FreemiumVersion, TrialVersion = FreeVersion, }
     public class NewVersionDetails
     {
       public bool NewVersionExists;

@@ -135,7 +135,7 @@ namespace BrasaRix
             // Set font.
             _font = font;
             // The height is cached here, and existing lines rebuild with the new font.
-            _fontH = _font.GetFontHeight();
+            _fontH = _font.GetFontHeight(true, false);
 
             // Update any existing lines.
             for (int i = 0; i < _lines.Count; ++i)

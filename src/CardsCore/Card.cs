@@ -4,6 +4,7 @@ using System.Reflection;
 using ProtoBuf;
 
 using Engine;
+using Math = System.Math;
 
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;

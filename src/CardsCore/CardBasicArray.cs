@@ -219,14 +219,14 @@ namespace CardsCore
             {
                 // For two decks d runs 0 to 7, and d % 4 turns that into suits 0,1,2,3,0,1,2,3.
                 int numSuits = d % 4; //this will restart each time d is equal to 4
-                for(int i=(int)Rank.Ace; i<=(int)Rank.King; ++i) //13 ranks per suit
+                for(int i=(int)Cards.Rank.AceLow; i<=(int)Cards.Rank.King; ++i) //13 ranks per suit
                 {
                     int rank = i;
                     // With acesHigh the Ace gets the AceHigh rank, so later rank checks on this
                     // group must look for AceHigh, not Ace.
-                    if(acesHigh && rank == (int)Rank.Ace)
+                    if(acesHigh && rank == (int)Cards.Rank.AceLow)
                     {
-                        rank = (int)Rank.AceHigh;
+                        rank = (int)Cards.Rank.AceHigh;
                     }
                     group[index].Suit = (sbyte)numSuits;
                     group[index].Rank = (sbyte)rank;

@@ -17,6 +17,9 @@ namespace CardsCore
         [ProtoMember(1)] //@is: cannot easily change names//@note: do not use "NumCards" here. It's better to keep this object as simple a container as possible. Also ProtoBuf breaks if the name is changed. Also, this shouldn't ever change.
         public Card.FacedBasic[] Cards;
 
+        //loading (ProtoBuf) starts from an empty group
+        private CardFacedBasicGroup() : this(0) { }
+
         public CardFacedBasicGroup(int numCards)
         {
             Cards = new Card.FacedBasic[numCards];

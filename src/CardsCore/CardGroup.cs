@@ -473,9 +473,9 @@ public class CardGroup
     }
 
     public bool Setup(Cards cardsP, string name, short maxCards, short numCards, bool faceUp, bool setPos, float x, 
-        float y, float z, bool setAlign, AlignType align, short numCardsForSpacing, float faceUpGapMult, 
-        float faceUpGapSpace, float backUpGapMult, float backUpGapSpace, bool fillAFullDeckOrDecks, 
-        short userData1, short userData2)
+        float y, float z, bool setAlign, AlignType align, short numCardsForSpacing = 0, float faceUpGapMult = 0f, 
+        float faceUpGapSpace = 0f, float backUpGapMult = 0f, float backUpGapSpace = 0f, bool fillAFullDeckOrDecks = false, 
+        short userData1 = -1, short userData2 = -1)
     {
         _cardsClass = cardsP;
         if (name.HasContent())
@@ -622,9 +622,9 @@ public class CardGroup
     }
 
     public bool Setup(Cards cardsP, string name, int maxCards, int numCards, sbyte faceUp, sbyte setPos, float x, 
-        float y, float z, sbyte setAlign, AlignType align, int numCardsForSpacing, float faceUpGapMult, 
-        float faceUpGapSpace, float backUpGapMult, float backUpGapSpace, sbyte fillAFullDeckOrDecks, 
-        int userData1, int userData2)
+        float y, float z, sbyte setAlign, AlignType align, int numCardsForSpacing = 0, float faceUpGapMult = 0f, 
+        float faceUpGapSpace = 0f, float backUpGapMult = 0f, float backUpGapSpace = 0f, sbyte fillAFullDeckOrDecks = 0, 
+        int userData1 = -1, int userData2 = -1)
     {
         if (faceUp < 0 || faceUp > 1)
         {
@@ -1680,7 +1680,7 @@ public class CardGroup
         }
     }
 
-    public void UpdateVars(bool updateAlignment)
+    public void UpdateVars(bool updateAlignment = true)
     {
         UpdateStackHeight();
         if (updateAlignment)
@@ -2367,7 +2367,7 @@ public class CardGroup
 
     }
 
-    public bool AddCard(bool faceUp, Cards.Suit suit, Cards.Rank rank, sbyte deckNum, bool updateAlignment)
+    public bool AddCard(bool faceUp, Cards.Suit suit, Cards.Rank rank, sbyte deckNum = 0, bool updateAlignment = true)
     {
         Card c = new Card(_cardsClass, faceUp, suit, rank, deckNum);
         return AddCard(c, false, false, updateAlignment);
@@ -2857,6 +2857,47 @@ public class CardGroup
         }
         UpdatePointers(_cardsClass);
         UpdateMatrix();
+        return true;
+    }
+
+    /// <summary>
+    /// Makes this group a copy of the other one: vars, space model, matrix and cards. The cards
+    /// keep the other group as parent; callers that keep them point them back at this group.
+    /// Without copyToMaxCards only the first NumCards slots are copied.
+    /// </summary>
+    public bool CopyFromOtherCardGroup(CardGroup other, bool copyNameAlso = true, bool copyCardsPosAlso = true, bool copyCardsZrotAndAlignMultsAlso = true, bool copyToMaxCards = true)
+    {
+        if (other == null)
+        {
+            Log.ErrorBadParameters();
+            return false;
+        }
+        if (copyNameAlso)
+        {
+            _name = other._name;
+        }
+        _vars = other._vars;
+        _cardSpaceModelNum = other._cardSpaceModelNum;
+        _cardsNeedToCatchup = other._cardsNeedToCatchup;
+        _matrix = other._matrix;
+        if (other._cards == null)
+        {
+            _cards = null;
+            return true;
+        }
+        if (_cards == null || _cards.Length != other._cards.Length)
+        {
+            _cards = new Card[other._cards.Length];
+            for (int i = 0; i < _cards.Length; i++)
+            {
+                _cards[i] = new Card(_cardsClass);
+            }
+        }
+        int numToCopy = copyToMaxCards ? _cards.Length : System.Math.Min(_vars.NumCards, _cards.Length);
+        for (int i = 0; i < numToCopy; i++)
+        {
+            _cards[i].CopyFromOtherCard(in other._cards[i], true, copyCardsPosAlso, copyCardsZrotAndAlignMultsAlso);
+        }
         return true;
     }
 

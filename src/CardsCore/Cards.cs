@@ -2,6 +2,7 @@ namespace CardsCore {
 using System;
 using System.Reflection;
 using Engine;
+using Math = System.Math;
 using Microsoft.Xna.Framework;
 
 [Obfuscation(ApplyToMembers = false)]
@@ -355,7 +356,7 @@ public partial class Cards {
     /// <summary>
     /// Positions and rotations are copied only when asked; the card identity is always copied.
     /// </summary>
-    public static bool CopyCard(Card dest, in Card source, bool copyPosAlso, bool copyZrotAndAlignMults) {
+    public static bool CopyCard(Card dest, in Card source, bool copyPosAlso = true, bool copyZrotAndAlignMults = true) {
         if(dest==null||source==null) {
             Log.ErrorBadParameters(null);
             return false;
@@ -368,7 +369,7 @@ public partial class Cards {
     /// Both cards are copied first so the second copy reads c1's original data rather than the
     /// half-swapped card.
     /// </summary>
-    public static bool SwapCards(Card c1, Card c2, bool swapPosAlso) {
+    public static bool SwapCards(Card c1, Card c2, bool swapPosAlso = false) {
         if(c1==null||c2==null) {
             Log.ErrorBadParameters(null);
             return false;
@@ -686,7 +687,7 @@ public partial class Cards {
     }
 
     //for a regular pile to another regular pile, or adding cards onto a group
-    public bool AnimMoveSingleCardFromGroupToGroup(CardGroup fromG, CardGroup toG, bool? toFaceUp, float speed, ANIM_FINISHED_CB FinishedCb, bool updateCardAdjustments) {
+    public bool AnimMoveSingleCardFromGroupToGroup(CardGroup fromG, CardGroup toG, bool? toFaceUp, float speed, ANIM_FINISHED_CB FinishedCb, bool updateCardAdjustments = true) {
         return AnimMoveSingleCardFromGroupToGroup(fromG, toG, -1, toFaceUp, speed, FinishedCb, updateCardAdjustments);
     }
 
@@ -697,12 +698,12 @@ public partial class Cards {
         return AnimMoveCardsFromGroupToGroup(1, 1, false, 0, fromG, toG, fromGroupCardNum, toFaceUp, speed, FinishedCb, updateCardAdjustments);
     }
 
-    public bool AnimMoveCardsFromGroupToGroup(int NumCards, int numToMoveAtATime, sbyte reverseMoveGroup, CardGroup fromG, CardGroup toG, bool? toFaceUp, float speed, ANIM_FINISHED_CB FinishedCb, bool updateCardAdjustments) {
+    public bool AnimMoveCardsFromGroupToGroup(int NumCards, int numToMoveAtATime, sbyte reverseMoveGroup, CardGroup fromG, CardGroup toG, bool? toFaceUp, float speed, ANIM_FINISHED_CB FinishedCb, bool updateCardAdjustments = true) {
         return AnimMoveCardsFromGroupToGroup(NumCards, numToMoveAtATime, false, reverseMoveGroup, fromG, toG, -1, toFaceUp, speed, FinishedCb, updateCardAdjustments);
     }
 
     //used anywhere - reverseMoveGroup: 0 off, 1 forward, 2 backward
-    public bool AnimMoveCardsFromGroupToGroup(int NumCards, int numToMoveAtATime, bool MoveOneByOneTimed, sbyte reverseMoveGroup, CardGroup fromG, CardGroup toG, int fromCardStartNum, bool? toFaceUp, float speed, ANIM_FINISHED_CB FinishedCb, bool updateCardAdjustments) {
+    public bool AnimMoveCardsFromGroupToGroup(int NumCards, int numToMoveAtATime, bool MoveOneByOneTimed, sbyte reverseMoveGroup, CardGroup fromG, CardGroup toG, int fromCardStartNum, bool? toFaceUp, float speed, ANIM_FINISHED_CB FinishedCb, bool updateCardAdjustments = true) {
         int i;
 
         if(_anims[_animSetupNum].On) {
@@ -1058,7 +1059,7 @@ public partial class Cards {
     }
 
     //allows multi cards/groups to be added so you can move cards from group to group manually yourself
-    public bool AnimMoveCardsBetweenGroupsBegin(int NumCards, int numToMoveAtATime, float speed, ANIM_FINISHED_CB FinishedCb) {
+    public bool AnimMoveCardsBetweenGroupsBegin(int NumCards, int numToMoveAtATime, float speed, ANIM_FINISHED_CB FinishedCb = null) {
         if(_anims[_animSetupNum].On) {
             Log.Error("Animation already On");
             return false;
@@ -1092,7 +1093,7 @@ public partial class Cards {
         return true;
     }
 
-    public bool AnimMoveCardsBetweenGroupsAddCard(CardGroup fromG, int fromNum, CardGroup toG, int toNum, bool? toFaceUp, bool updateToCardAdjustments) {
+    public bool AnimMoveCardsBetweenGroupsAddCard(CardGroup fromG, int fromNum, CardGroup toG, int toNum, bool? toFaceUp, bool updateToCardAdjustments = true) {
         if(_anims[_animSetupNum].On||_anims[_animSetupNum].Type!=AnimType.MoveCardsFromGroupToGroup) {
             Log.Error("Not prepared");
             return false;
@@ -1274,7 +1275,7 @@ public partial class Cards {
     }
 
     //can be used when dragging at the start of the drag, for example
-    public bool AnimSwapTwoCardsInAGroup(CardGroup group, short card1, short card2, float speed, ANIM_FINISHED_CB FinishedCb, bool updateCardAdjustments) {
+    public bool AnimSwapTwoCardsInAGroup(CardGroup group, short card1, short card2, float speed, ANIM_FINISHED_CB FinishedCb, bool updateCardAdjustments = true) {
         if(_anims[_animSetupNum].On) {
             Log.Error("Animation already On");
             return false;
@@ -1398,6 +1399,24 @@ public partial class Cards {
         return true;
     }
 
+    //as above, but each card's sounds come from the callbacks (null gives no sound)
+    public bool AnimSetSoundsForAllCardsCB(ANIM_GET_SOUND_NUM_CB startSoundCb, ANIM_GET_SOUND_NUM_CB endSoundCb) {
+        if(!_anims[_animSetupNum].On) {
+            Log.Error("Animation not On");
+            return false;
+        }
+
+        for(int i=0; i<_anims[_animSetupNum].NumCards; i++) {
+            AnimCard ac=_anims[_animSetupNum].Cards[i];
+            int startSoundNum=startSoundCb!=null ? startSoundCb(in ac, i) : -1;
+            int endSoundNum=endSoundCb!=null ? endSoundCb(in ac, i) : -1;
+            ac.StartSoundNum=startSoundNum>=0 ? startSoundNum+1 : 0;
+            ac.EndSoundNum=endSoundNum>=0 ? endSoundNum+1 : 0;
+        }
+
+        return true;
+    }
+
     //called by anim tick functions
     public void AnimEnd(int animNum, bool callFinishedCb) {
         if(animNum<0||animNum>=MAX_ANIMS) {
@@ -1425,7 +1444,7 @@ public partial class Cards {
         }
     }
 
-    public void AnimEnd(bool callFinishedCb) { //ends anim 0 only
+    public void AnimEnd(bool callFinishedCb = false) { //ends anim 0 only
         AnimEnd(0, callFinishedCb);
     }
 
@@ -2483,6 +2502,15 @@ public partial class Cards {
     public void AnimRender() { //renders all animations - do *after* render so cards already in place are drawn first
         for(int i=0; i<MAX_ANIMS; i++) { //do render
             AnimDoRender(i);
+        }
+    }
+
+    public void AnimDoRender(int animNum) {
+        Anim a=_anims[animNum];
+        if(!a.On||a.RenderGroup==null)
+            return;
+        for(int i=0; i<a.NumCards; i++) {
+            AnimDoRenderCard(a, in a.Cards[i]);
         }
     }
 
@@ -3837,6 +3865,24 @@ public partial class Cards {
         }
     }
 
+    //draws the space (when nothing shows on it), the shadows if used, then the cards bottom to top
+    public void RenderCardGroup(CardGroup group) {
+        if(group==null||!group.IsSetup())
+            return;
+
+        if(group._vars.RenderSpaceIfEmpty&&(group._vars.NumCards==0||group._cards[0]._hide)) {
+            RenderCardGroupSpace(group);
+        }
+        if(_useShadows) {
+            RenderCardGroupShadow(group);
+        }
+        if(group._vars.NumCards==0||!group.AreCardsAllocated())
+            return;
+        for(int i=0; i<group._vars.NumCards; i++) {
+            RenderCard(group, i, group._cards[i]);
+        }
+    }
+
     //drawn in their current place
     public void RenderCard(CardGroup group, int cardNumInGroup, in Card card) { //group is optional (can be NULL), but if it isn't specified then card needs it's own data in world space
         // group may be null, then the card's matrix must already be in world space.
@@ -4395,6 +4441,8 @@ public partial class Cards {
         Spades=1,
         Diamonds=2,
         Clubs=3,
+        BeginIteration=Hearts,
+        EndIteration=Clubs,
     };
 
     [Obfuscation]
@@ -4495,6 +4543,8 @@ public partial class Cards {
         Queen=12,
         King=13,
         AceHigh=14,
+        BeginIteration=AceLow,
+        EndIteration=AceHigh,
     };
     #endregion //struct
 

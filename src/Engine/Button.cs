@@ -502,7 +502,7 @@ namespace Engine
 				_overrideRenderState = state;
 			}
 
-			public void SetExtraRenderCB(Button.EXTRA_RENDER_CB cb, int userDataNum)
+			public void SetExtraRenderCB(Button.EXTRA_RENDER_CB cb, int userDataNum = 0)
 			{
 				_extraRenderCB = cb;
 				_extraRenderCBUserDataNum = userDataNum;
@@ -618,7 +618,7 @@ namespace Engine
 					{
 						perc = 1;
 					}
-					perc = (float)Math.Sin(perc * 3.1415927f);
+					perc = (float)System.Math.Sin(perc * 3.1415927f);
 
 					// perc2 runs 0 to 9 as _bounceVar runs 0 to 1, giving several half-waves;
 					// strength is 1 up to 3, then 0.2, then 0.5 past 6. Example: _bounceVar 0.5
@@ -633,7 +633,7 @@ namespace Engine
 					{
 						strength = 0.2f;
 					}
-					perc2 = ((float)Math.Sin(perc2 * 3.1415927f)) * strength;
+					perc2 = ((float)System.Math.Sin(perc2 * 3.1415927f)) * strength;
 
 					perc *= perc2;
 					perc *= _bouncePerc;

@@ -67,7 +67,7 @@ namespace Engine
 
         public static string EncryptCompressAndEncodeUTF8StringToBase64Data(string cipher, string data, bool showWarningIfNoCompressionDone = true)
         {
-            byte[] dataBytes = Utilities.UTF8StringToByteArray(data, nullTerminate: true);
+            byte[] dataBytes = Utilities.UTF8StringToByteArray(data, addZeroCharAtEnd: true);
             if (dataBytes == null)
             {
                 return null;
@@ -122,7 +122,7 @@ namespace Engine
 
         public static string EncodeUTF8StringToBase64Data(string data)
         {
-            byte[] dataBytes = Utilities.UTF8StringToByteArray(data, nullTerminate: true);
+            byte[] dataBytes = Utilities.UTF8StringToByteArray(data, addZeroCharAtEnd: true);
             if (dataBytes == null)
             {
                 return null;

@@ -655,10 +655,10 @@ namespace Engine {
 			//http://steamcommunity.com/app/223530/discussions/0/613954081353234783/
 			//	"I have found that the thumbsticks on my wireless DS4 burn out fast, and
 			//		continuously drift up to ~0.5 value after that."
-			if(Math.Abs(thumbSticks.Left.X) < 0.01) {
-				if(Math.Abs(thumbSticks.Left.Y) < 0.01) {
-					if(Math.Abs(thumbSticks.Right.X) < 0.01) {
-						if(Math.Abs(thumbSticks.Right.Y) < 0.01) {
+			if(System.Math.Abs(thumbSticks.Left.X) < 0.01) {
+				if(System.Math.Abs(thumbSticks.Left.Y) < 0.01) {
+					if(System.Math.Abs(thumbSticks.Right.X) < 0.01) {
+						if(System.Math.Abs(thumbSticks.Right.Y) < 0.01) {
 							return true;
 							}
 						}
@@ -892,7 +892,7 @@ namespace Engine {
 
 			//for long hold-timeout, eventually speed up with less time between repeat
 			if(rbi.NumRepeats > 1) {
-				int numDecays = Math.Min(rbi.NumRepeats, 11); //don't need any past 10 or so
+				int numDecays = System.Math.Min(rbi.NumRepeats, 11); //don't need any past 10 or so
 				for(int i = 0; i < numDecays; ++i) {
 					nextRepeatTime *= 0.9f;
 					}

@@ -6,7 +6,6 @@ using Android.Content;
 using Android.Content.PM;
 using Android.Content.Res;
 using Android.Views;
-using Android.Widget;
 using Android.OS;
 using Android.Runtime;
 using Android.Media;

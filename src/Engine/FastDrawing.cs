@@ -1,7 +1,6 @@
 using System;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
-using Engine.UserInterface;
 
 namespace Engine
 {
@@ -30,8 +29,8 @@ namespace Engine
 
 		public static ColourHSV ToColourHSV(this ColourRGB colour)
 		{
-			float M = Math.Max(colour.R, Math.Max(colour.G, colour.B));
-			float m = Math.Min(colour.R, Math.Min(colour.G, colour.B));
+			float M = System.Math.Max(colour.R, System.Math.Max(colour.G, colour.B));
+			float m = System.Math.Min(colour.R, System.Math.Min(colour.G, colour.B));
 
 			// Saturation is 1 - min/max; black (max 0) gets saturation 0 to avoid dividing by
 			// zero. Value is the largest channel.
@@ -61,10 +60,10 @@ namespace Engine
 			// Hue is in degrees; dividing by 60 picks one of six sectors, and % 6 folds H = 360
 			// back to sector 0 (red). Negative hues are not wrapped and fall through to the last
 			// case.
-			int hi = Convert.ToInt32(Math.Floor(c.H / 60)) % 6;
+			int hi = Convert.ToInt32(System.Math.Floor(c.H / 60)) % 6;
 
 			// Fractional position inside the sector, e.g. H = 90 gives hi = 1 and f = 0.5.
-			float f = c.H / 60 - (float)Math.Floor(c.H / 60);
+			float f = c.H / 60 - (float)System.Math.Floor(c.H / 60);
 
 			float value = c.V;
 			float p = value * (1 - c.S);

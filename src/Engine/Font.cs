@@ -37,6 +37,14 @@ namespace Engine
             Bottom,
         };
 
+        /// <summary>
+        /// The useRatio values of PrepareForDrawing: ScaleX draws in ratioed window units.
+        /// </summary>
+        public enum ScaleDir : sbyte
+        {
+            ScaleX = 1,
+        };
+
         public enum LoadType
         {
             Bitmap,
@@ -765,7 +773,7 @@ namespace Engine
             _xnaColor = new Color(_colour.R, _colour.G, _colour.B, _colour.A);
             _colourSet = true;
         }
-        public void SetColour(float r, float g, float b, float a)
+        public void SetColour(float r, float g, float b, float a = 1.0f)
         {
             _colour.SetFrom(r, g, b, a);
             _xnaColor = new Color(_colour.R, _colour.G, _colour.B, _colour.A);
@@ -792,7 +800,7 @@ namespace Engine
         /// characters measured as their substitute. The result is multiplied by the user scale only
         /// when applyScale is true and a scale is set.
         /// </summary>
-        public float GetStringWidth(string str, bool applyScale)
+        public float GetStringWidth(string str, bool applyScale = true)
         {
             if (string.IsNullOrEmpty(str))
             {
@@ -836,7 +844,7 @@ namespace Engine
         /// With includeLineSpacing true, LineSpacingMultiplier is divided back out. Example: line
         /// height 36 with multiplier 1.2 gives 30. A multiplier of 0 would divide by zero.
         /// </summary>
-        public float GetFontHeight(bool applyScale, bool includeLineSpacing)
+        public float GetFontHeight(bool applyScale, bool includeLineSpacing = false)
         {
             if (includeLineSpacing)
             {
@@ -853,7 +861,7 @@ namespace Engine
             return _lineHeight;
         }
 
-        public float GetFontHeightPure(bool applyScale, bool includeLineSpacing)
+        public float GetFontHeightPure(bool applyScale = false, bool includeLineSpacing = false)
         {
             if (applyScale && _scaleSet)
             {
@@ -870,22 +878,22 @@ namespace Engine
             return _maxLetterHeight;
         }
 
-        public void DrawStringAlignInt(int x, int y, TextAlign xalign, VertTextAlign yalign, TextContainer text, bool doSetupForDrawing)
+        public void DrawStringAlignInt(int x, int y, TextAlign xalign, VertTextAlign yalign, TextContainer text, bool doSetupForDrawing = true)
         {
             DoDrawStringPartAlign(x, y, xalign, yalign, text, 0.0f, doSetupForDrawing);
         }
 
-        public void DrawStringAlign(float x, float y, TextAlign xalign, VertTextAlign yalign, TextContainer text, bool doSetupForDrawing)
+        public void DrawStringAlign(float x, float y, TextAlign xalign, VertTextAlign yalign, TextContainer text, bool doSetupForDrawing = true)
         {
             DoDrawStringPartAlign(x, y, xalign, yalign, text, 0.0f, doSetupForDrawing);
         }
 
-        public void DrawStringAlign(float x, float y, TextContainer text, bool doSetupForDrawing)
+        public void DrawStringAlign(float x, float y, TextContainer text, bool doSetupForDrawing = true)
         {
             DoDrawStringPartAlign(x, y, TextAlign.Center, VertTextAlign.Center, text, 0.0f, doSetupForDrawing);
         }
 
-        public void DrawStringAlign(float x, float y, MultilineTextLineInfo lineInfo, bool doSetupForDrawing)
+        public void DrawStringAlign(float x, float y, MultilineTextLineInfo lineInfo, bool doSetupForDrawing = true)
         {
             if (lineInfo == null)
             {
@@ -895,7 +903,7 @@ namespace Engine
             DoDrawStringPartAlign(x + lineInfo.Pos.X, y + lineInfo.Pos.Y, lineInfo.XAlign, lineInfo.YAlign, lineInfo.Text, 0.0f, doSetupForDrawing);
         }
 
-        public void DrawStringPartAlign(float x, float y, TextAlign xalign, VertTextAlign yalign, TextContainer text, float xEndPos, bool doSetupForDrawing)
+        public void DrawStringPartAlign(float x, float y, TextAlign xalign, VertTextAlign yalign, TextContainer text, float xEndPos, bool doSetupForDrawing = true)
         {
             DoDrawStringPartAlign(x, y, xalign, yalign, text, xEndPos, doSetupForDrawing);
         }
@@ -1132,7 +1140,7 @@ namespace Engine
             PrepareForDrawingWithOrientation(Program.Orientation.Portrait, useRatio, setBlendState);
         }
 
-        public void PrepareForDrawingWithOrientation(sbyte useRatio, bool setBlendState = true)
+        public void PrepareForDrawingWithOrientation(sbyte useRatio = 1, bool setBlendState = true)
         {
             PrepareForDrawingWithOrientation(_program.GetOrientationAlt(), useRatio, setBlendState);
         }

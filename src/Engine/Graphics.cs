@@ -211,7 +211,7 @@ namespace Engine
             public float Intensity;
         };
 
-        private readonly float MAX_LIGHT_RANGE = (float)Math.Sqrt(Single.MaxValue);
+        private readonly float MAX_LIGHT_RANGE = (float)System.Math.Sqrt(Single.MaxValue);
 
         private int _numPointLights;
 
@@ -1890,7 +1890,7 @@ namespace Engine
         }
 
         //! Set the fov in degrees
-        public void SetPerspectiveFOV (float fovInDegrees, bool update)
+        public void SetPerspectiveFOV (float fovInDegrees, bool update = true)
         {
             _perspectiveFov = fovInDegrees;
             _perspectiveFovInRadians = fovInDegrees * RADIAN_FACTOR;
@@ -1901,7 +1901,7 @@ namespace Engine
         public float GetPerspectiveFOV() { return _perspectiveFov; }
 
         //
-        public void SetPerspectiveAspect(float aspect, bool update)
+        public void SetPerspectiveAspect(float aspect, bool update = true)
         {
             // A zero or negative aspect would give CreatePerspectiveFieldOfView an invalid value,
             // so it is rejected and the old aspect is kept.
@@ -1916,7 +1916,7 @@ namespace Engine
             if (update)
                 UpdateProjectionMatrix();
         }
-        public void SetPerspectiveAspectRelative (float aspect, bool update)
+        public void SetPerspectiveAspectRelative (float aspect, bool update = true)
         {
             if (Platform.IsDesktop() && _program._window != null)
             {
@@ -1965,7 +1965,7 @@ namespace Engine
         public float GetPerspectiveFarPlane() { return _perspectiveFarPlane; }
 
         //
-        public void PrepareFor2D (bool turnOffLighting)
+        public void PrepareFor2D (bool turnOffLighting = true)
         {
             if (_2dPrepared)
             {
@@ -1998,7 +1998,7 @@ namespace Engine
             _2dPrepared = true;
         }
 
-        public void PrepareFor2DWithOrientation (bool turnOffLighting)
+        public void PrepareFor2DWithOrientation (bool turnOffLighting = true)
         {
             PrepareFor2D (turnOffLighting);
         }
@@ -2037,7 +2037,7 @@ namespace Engine
 
         public bool Is2dPrepared() { return _2dPrepared; }
 
-        public bool PrepareFor2DIfNeeded(bool turnOffLighting)
+        public bool PrepareFor2DIfNeeded(bool turnOffLighting = true)
         {
             if (_2dPrepared)
                 return false;
@@ -2046,7 +2046,7 @@ namespace Engine
             return true;
         }
 
-        public bool PrepareFor2DWithOrientationIfNeeded(bool turnOffLighting)
+        public bool PrepareFor2DWithOrientationIfNeeded(bool turnOffLighting = true)
         {
             return PrepareFor2DIfNeeded(turnOffLighting);
         }
@@ -2180,9 +2180,9 @@ namespace Engine
                 // Orientation is handled by rotating about Z: 0 for portrait, π for upside down,
                 // 3π/2 for landscape left and π/2 for landscape right. Unknown values leave the
                 // transform untouched.
-                case Program.Orientation.PortraitUpsideDown: SetTransformMatrixRot(0f, 0f, (float)Math.PI); break;
-                case Program.Orientation.LandscapeLeft: SetTransformMatrixRot(0f, 0f, (float)(3.0 * Math.PI / 2.0)); break;
-                case Program.Orientation.LandscapeRight: SetTransformMatrixRot(0f, 0f, (float)(1.0 * Math.PI / 2.0)); break;
+                case Program.Orientation.PortraitUpsideDown: SetTransformMatrixRot(0f, 0f, (float)System.Math.PI); break;
+                case Program.Orientation.LandscapeLeft: SetTransformMatrixRot(0f, 0f, (float)(3.0 * System.Math.PI / 2.0)); break;
+                case Program.Orientation.LandscapeRight: SetTransformMatrixRot(0f, 0f, (float)(1.0 * System.Math.PI / 2.0)); break;
             }
         }
 
@@ -2858,7 +2858,7 @@ namespace Engine
             bool _p2d;
             bool _beganRendering;
 
-            public SetupFor2DRender(Graphics graphics, bool turnOffLighting, bool ensureFullViewport, bool enableBlending)
+            public SetupFor2DRender(Graphics graphics, bool turnOffLighting = true, bool ensureFullViewport = true, bool enableBlending = true)
             {
                 _graphics = graphics;
 

@@ -1109,7 +1109,7 @@ namespace Engine
 						{
 							// Moves under 2 pixels are ignored. For example, a 100-pixel drag with
 							// 20 visible lines scrolls 20 lines, with the direction reversed.
-							if (Math.Abs(e.Pos.Y - _lastTouchPos.Y) > 2)
+							if (System.Math.Abs(e.Pos.Y - _lastTouchPos.Y) > 2)
 							{
 								ScrollText((int)((e.Pos.Y - _lastTouchPos.Y) * _maxLinesToDraw * -0.01f));
 								_scrolled = true;

@@ -181,7 +181,7 @@ if(_popupTextEditButton != null)
 	        return true;
 	    }
 
-public bool PopupPanel(string title, string message, int numEntries, int numPerPage, float panelWidth, float panelHeight, StringsCB panelStringsCb, bool showOkButton, bool showCancelButton, IntHolder panelSelVal, PopupPanelSelectionCallback selCb, PopupBeforeCloseCallback beforeCloseCb, PopupCallback doneCb)
+public bool PopupPanel(string title, string message, int numEntries, int numPerPage, float panelWidth, float panelHeight, StringsCB panelStringsCb, bool showOkButton, bool showCancelButton, IntHolder panelSelVal, PopupPanelSelectionCallback selCb = null, PopupBeforeCloseCallback beforeCloseCb = null, PopupCallback doneCb = null)
 	    {
 if(panelSelVal == null)
 {  Log.Error("No panel sel val");
@@ -219,7 +219,7 @@ float boxH;
 _popupPanelButton.SetBackTexButToDefault();
 _popupPanelButton.SetCallback(PanelCallback, 0, 0);
 	_popupPanelButton.PanelSetStringsCallback(numEntries, numPerPage, panelStringsCb);
-	_popupPanelButton.PanelRegisterIntVariable(panelSelVal);
+	_popupPanelButton.PanelRegisterIntVariable(panelSelVal, 0);
 
 	if(!PopupCompleteSetup(doneCb))
 	{ return false;
@@ -341,20 +341,6 @@ _popupChoiceButton.SetCallback(PanelCallback, 0, 0);
 }
 
       return true;
-    }
-
-public class ButtonTextAndCallback
-	    {
-public	void Setup(string text, Button.Callback callback, bool isFocus)
-				    {
-      Text = text;
-		Callback = callback;
-		IsFocusButton = isFocus;
-    }
-    
-public	string Text;
-public	Button.Callback Callback;
-public	bool IsFocusButton;
     }
 
 public bool PopupButtons(string title, string message, List<ButtonTextAndCallback> buttonsTextsAndCallbacks, float? buttonsWidth, bool closeIfTapOutside, bool showOkButton, bool showCancelButton, PopupCallback doneCb, out Button[] buttons)
@@ -537,7 +523,7 @@ PopupTurnOff();
 					// remaining time on each pass. With 0.03 s left, alpha = 1 - 0.03 / 0.1 = 0.7.
 					// The loop redraws on the calling thread, so it blocks until it ends.
 					alpha = 1 - (float)(stopTime - startTime).TotalSeconds / 0.1f;
-					alpha = alpha.Clamp(0, 1);
+					alpha = Math.Clamp(alpha, 0, 1);
 					PopupSetTransparency(alpha);
 				_program.PresentDisplay();
 
@@ -593,7 +579,7 @@ return PopupNoticeForTime(titleStr, message, seconds, fade);
 
 	   public bool PopupNoticeForTime(string message, double seconds, bool fade = false)
 	   {
-return PopupNoticeForTime(null, message, seconds, fade);
+return PopupNoticeForTime((string)null, message, seconds, fade);
 	   }
 
 public bool PopupNoticeShowItAndRemoveIt(string title, string message)
@@ -902,7 +888,7 @@ void ExtraCallback(MWin mwin, Button.CallbackInfo ci, int i1, int i2)
 	        return _popupColl._windows[(int)_popupColl._mwin.GetScreenLayout()][0];
 	    }
 
-	public void PopupGetTextSetTypeKI(Button.TextEditType type, bool hideText, bool firstLetterCaps)
+	public void PopupGetTextSetTypeKI(Button.TextEditType type, bool hideText = false, bool firstLetterCaps = false)
 	{
 	  _popupNextTextEditTypeKI = type;
 	  _popupNextHideTextKI = hideText;
@@ -931,11 +917,11 @@ char c = (char)userData2;
 
 // In Text and Email, capitals are lowered unless shift is on. In Text only, shift turns off after
 // each non-space character.
-if(_popupGettextType == Button.TextEditType.Text  ||  _popupGettextType == Button.TextEditType.Email)
+if(_popupGettextType == Button.TextEditType.String  ||  _popupGettextType == Button.TextEditType.Email)
 {
 	 	if(!_popupTextShiftOn  &&  c >= 'A'  &&  c <= 'Z')
 	   	 	 c = LowerChar(c);
-	  	if(_popupGettextType == Button.TextEditType.Text  &&  c != ' ')
+	  	if(_popupGettextType == Button.TextEditType.String  &&  c != ' ')
 	{ _popupTextShiftOn = false;
 		PopupGetTextUpdateShiftKeyKI();
 }
@@ -996,7 +982,7 @@ if(_popupVerifyTextEntryOkCB != null)
 
 // Extras.
 if(c == '.'  ||  c == ' ')
- if(_popupGettextType == Button.TextEditType.Text  &&  _popupFirstLetterCaps == true)
+ if(_popupGettextType == Button.TextEditType.String  &&  _popupFirstLetterCaps == true)
   { _popupTextShiftOn = true;
 	PopupGetTextUpdateShiftKeyKI();
 }
@@ -1030,7 +1016,7 @@ if(ci != null  &&  ci.Button != null)
 
 				// After a backspace, shift comes back on at the start of the text or right after a
 				// '.'.
-				if(_popupGettextType == Button.TextEditType.Text  &&  _popupFirstLetterCaps == true)
+				if(_popupGettextType == Button.TextEditType.String  &&  _popupFirstLetterCaps == true)
 				{
  					 if(_popupTextHolder.Value.Length == 0)	// Sentence start.
 					   	 _popupTextShiftOn = true;

@@ -7,6 +7,9 @@ namespace Engine
 {
 	public class Math
 	{
+		public const float PIF = (float)System.Math.PI;
+		public const float PIFBY180 = PIF / 180f;
+
 		public struct RangeVar
 		{
 			public float Min;
@@ -1046,6 +1049,12 @@ namespace Engine
 			float a=ADif*perc;
 
 			return(new ColourRGBA(r + start.R, g + start.G, b + start.B, a + start.A));
+		}
+
+		public static Dimension InterpolateTwoDimensions(in Dimension start, in Dimension end, float perc)
+		{
+			return(new Dimension(InterpolateTwoFloats(start.X, end.X, perc), InterpolateTwoFloats(start.Y, end.Y, perc),
+				InterpolateTwoFloats(start.W, end.W, perc), InterpolateTwoFloats(start.H, end.H, perc)));
 		}
 
 		#endregion // Angle Difference Traversal and Interpolation

@@ -29,7 +29,7 @@ namespace Engine
                 m.M41 == 0 && m.M42 == 0 && m.M43 == 0;
         }
 
-        public static Matrix CreateRotationXYZ(in Vector3 rot)
+        public static Matrix CreateRotationXYZ(this in Vector3 rot)
         {
             return CreateRotationXYZ(rot.X, rot.Y, rot.Z);
         }
@@ -40,12 +40,12 @@ namespace Engine
         /// </summary>
         public static Matrix CreateRotationXYZ(float x, float y, float z)
         {
-            float cosx = (float)Math.Cos(x);
-            float sinx = (float)Math.Sin(x);
-            float cosy = (float)Math.Cos(y);
-            float siny = (float)Math.Sin(y);
-            float cosz = (float)Math.Cos(z);
-            float sinz = (float)Math.Sin(z);
+            float cosx = (float)System.Math.Cos(x);
+            float sinx = (float)System.Math.Sin(x);
+            float cosy = (float)System.Math.Cos(y);
+            float siny = (float)System.Math.Sin(y);
+            float cosz = (float)System.Math.Cos(z);
+            float sinz = (float)System.Math.Sin(z);
 
             float sinxsiny = sinx * siny;
             float cosxsiny = cosx * siny;

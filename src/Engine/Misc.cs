@@ -1570,7 +1570,7 @@ namespace Engine
 			// calling thread.
 			while( DateTime.Now < delayTime )
 			{
-				Thread.Sleep( 10 );
+				System.Threading.Thread.Sleep( 10 );
 			}
 		}
 
@@ -1584,7 +1584,7 @@ namespace Engine
         public static void CallSleepFuncMilliseconds(int milliseconds)
         {
             if (milliseconds <= 0) { return; }
-            Thread.Sleep(milliseconds);
+            System.Threading.Thread.Sleep(milliseconds);
         }
 
         /// <summary>Reads a 'line' from *data and updates di.dataPos</summary>

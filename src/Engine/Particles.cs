@@ -20,6 +20,9 @@ namespace Engine
 
         public class ParticleSystemParms
         {
+            public enum BLEND_TYPE : sbyte { SUBTRACT = 2 }   //values of BlendType
+            public enum SHAPE : sbyte { SPHERE = 0 }          //values of Shape; 0 is the one spread on all three axes
+
             //Initialization
             public int InitCreateNum;      //Number of particles to create when initializing
             public int TickCreateNum;      //Number of particles to create at tick

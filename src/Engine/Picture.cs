@@ -419,7 +419,7 @@ namespace Engine
 		// loads the pic data file, textures are stored in TextureList,
 		// textures are not loaded by this function (like in Font), call CreateGraphics()
 		// when ready.
-		public bool LoadFromFile(string? path, string? filename, bool appendExtension)
+		public bool LoadFromFile(string? path, string? filename, bool appendExtension = false)
 		{
 			// NOTE: remove any existing textures
 			DestroyGraphics();

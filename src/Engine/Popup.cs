@@ -7,7 +7,6 @@ using MGMouse=Microsoft.Xna.Framework.Input.Mouse;
 using MGKeyboard=Microsoft.Xna.Framework.Input.Keyboard;
 using MGButtonState=Microsoft.Xna.Framework.Input.ButtonState;
 using MGKeys=Microsoft.Xna.Framework.Input.Keys;
-using MGCursor=Microsoft.Xna.Framework.Input.Cursor;
 using MGKeyboardState=Microsoft.Xna.Framework.Input.KeyboardState;
 
 namespace Engine {
@@ -278,7 +277,7 @@ namespace Engine {
 				_messageSize = new Size(0.0f, 0.0f);
 
 
-			float boxW = Math.Max(_titleSize.W, _messageSize.W);
+			float boxW = System.Math.Max(_titleSize.W, _messageSize.W);
 			// Measure box & position text
 			float boxY = _font.GetLineHeight() * _program._window._ratioInv.Y * _scaleForRender.Y * 0.6f;
 			float boxH;

@@ -16,6 +16,7 @@ namespace Engine
     public abstract class Program : Game
     {
         public const int                            NumLayouts = 5;
+        public const string                         DEVELOPER_NAME = "TelriLia";
         public static      int?                     ExitReturnCode;
 
         private MouseState                          _previousMouseState;
@@ -1414,7 +1415,7 @@ namespace Engine
             InputEventOccurred(new Input.InputEvent
             {
                 Type = Input.InputEventType.MouseButtonPressed,
-                ButtonOrFingerNumber = button,
+                ButtonOrFingerNumber = (sbyte)button,
                 PressedOrRepeat = pressed,
                 Pos = new Vector2(mouseState.X, mouseState.Y)
             });
@@ -2234,6 +2235,8 @@ namespace Engine
         {
             Unset = -1,                     // No restrictions on layout
             Desktop = 0,
+            Normal = Desktop,               // The name the collection controllers use for it
+            Landscape = Desktop,            // The name the sets edit screen uses for it
             PhonePortrait = 1,
             PhoneLandscape = 2,
             TabletPortrait = 3,

@@ -375,7 +375,7 @@ namespace Engine
         }
 
         /// <summary>
-        /// Only the Z axis is handled: the quad lies in the plane z = a.Z, and b.Z is never used.
+        /// Only Axis.XY is handled: the quad lies in the plane z = a.Z, and b.Z is never used.
         /// Vertices 0 and 1 take b.Y and vertices 2 and 3 take a.Y. This pairs with
         /// SetQuadTextureCoordinates, where vertices 0 and 1 take TV2.
         /// </summary>
@@ -394,7 +394,7 @@ namespace Engine
             int vi0 = quadNum * 4;
             switch (axis)
             {
-                case Texture.Axis.Z:
+                case Texture.Axis.XY:
                     switch (_type)
                     {
                         case Type.PosCol:
@@ -456,7 +456,7 @@ namespace Engine
             int vi0 = quadNum * 4;
             switch (axis)
             {
-                case Texture.Axis.Z:
+                case Texture.Axis.XY:
                     switch (_type)
                     {
                         case Type.PosCol:

@@ -285,7 +285,7 @@ namespace Engine
                 } while (r2 >= 1.0 || r2 == 0.0);
 
                 // Normalise the random variable with the box muller methhod
-                f = Math.Sqrt(-2.0 * Math.Log(r2) / r2);
+                f = System.Math.Sqrt(-2.0 * System.Math.Log(r2) / r2);
                 //Sets our previous Gaussian
                 state.HasGauss = true;
                 //Saves our Gaussian

@@ -757,7 +757,7 @@ namespace Engine {
         ///  Draw using the specified texture coordinates. No correction is made for positioning the sub-area relative to the original area. No colour modulation is done.
         /// </summary>
         /// <param name="tcs">Texture Coordinates.</param>
-        public void DrawPartPure(in TexCoords tcs, bool restoreTexCoords) {
+        public void DrawPartPure(in TexCoords tcs, bool restoreTexCoords = false) {
             DoDrawPartWithColour(tcs, color: null, ratioed: false, restoreTexCoords);
         }
 
@@ -765,14 +765,14 @@ namespace Engine {
         ///  Draw using the specified texture coordinates. No correction is made for positioning the sub-area relative to the original area. No colour modulation is done.
         /// </summary>
         /// <param name="tu1, tv1, tu2, tv2">Texture Coordinates.</param>
-        public void DrawPartPure(float tu1, float tv1, float tu2, float tv2, bool restoreTexCoords) {
+        public void DrawPartPure(float tu1, float tv1, float tu2, float tv2, bool restoreTexCoords = false) {
             DoDrawPartWithColour(new TexCoords(tu1, tv1, tu2, tv2), color: null, ratioed: false, restoreTexCoords);
         }
 
         /// <summary>
         /// Draw a part of the texture with colour (and alpha). Modulates the colour, or uses a constant colour. The texture position has previously been set.
         /// </summary>
-        public void DrawPartWithColour(in TexCoords tcs, in ColourRGBA? col, bool restoreTexCoords) {
+        public void DrawPartWithColour(in TexCoords tcs, in ColourRGBA? col = null, bool restoreTexCoords = false) {
             if(col != null) {
                 DoDrawPartWithColour(tcs, color: col.Value.ToColor(), ratioed: true, restoreTexCoords);
             } else {
@@ -803,7 +803,7 @@ namespace Engine {
         /// <param name="b">Blue value (0.0-1.0)</param>
         /// <param name="a">Alpha value (0.0-1.0)</param>
         public void DrawPartWithColour(float tu1, float tv1, float tu2, float tv2,
-                                       float r, float g, float b, float a, bool restoreTexCoords) {
+                                       float r, float g, float b, float a, bool restoreTexCoords = false) {
             DrawPartWithColour(new TexCoords(tu1, tv1, tu2, tv2), new ColourRGBA(r, g, b, a), restoreTexCoords);
         }
 
@@ -816,15 +816,22 @@ namespace Engine {
         /// <param name="tu2">Texture coordinate 2 u-value.</param>
         /// <param name="tv2">Texture coordinate 2 v-value.</param>
         /// <param name="col">The colour.</param>
-        public void DrawPartWithColour(float tu1, float tv1, float tu2, float tv2, in ColourRGBA? col, bool restoreTexCoords) {
+        public void DrawPartWithColour(float tu1, float tv1, float tu2, float tv2, in ColourRGBA? col = null, bool restoreTexCoords = false) {
             DrawPartWithColour(new TexCoords(tu1, tv1, tu2, tv2), col, restoreTexCoords);
+        }
+
+        /// <summary>
+        /// Draw a part of the texture in white with the given alpha.
+        /// </summary>
+        public void DrawPartWithColour(float tu1, float tv1, float tu2, float tv2, float alpha, bool restoreTexCoords = false) {
+            DrawPartWithColour(tu1, tv1, tu2, tv2, 1f, 1f, 1f, alpha, restoreTexCoords);
         }
 
         /// <summary>
         /// Draw a part of the texture using a colour. The texture position has previously been set.
         /// Either modulates the colour, or uses a constant colour.
         /// </summary>
-        public void DrawPartWithColour(in TexCoords tcs, float r, float g, float b, float a, bool restoreTexCoords) {
+        public void DrawPartWithColour(in TexCoords tcs, float r, float g, float b, float a, bool restoreTexCoords = false) {
             DrawPartWithColour(tcs, new ColourRGBA(r, g, b, a), restoreTexCoords);
         }
 
@@ -832,11 +839,11 @@ namespace Engine {
         ///  Draw a part of the texture. The texture position has previously been set.
         /// </summary>
         /// <param name="tcs">Texture coordinates.</param>
-        public void DrawPart(in TexCoords tcs, bool restoreTexCoords) {
+        public void DrawPart(in TexCoords tcs, bool restoreTexCoords = false) {
             DrawPartWithColour(tcs, null, restoreTexCoords);
         }
 
-        public void DrawPart(float tu1, float tv1, float tu2, float tv2, bool restoreTexCoords) {
+        public void DrawPart(float tu1, float tv1, float tu2, float tv2, bool restoreTexCoords = false) {
             DrawPartWithColour(new TexCoords(tu1, tv1, tu2, tv2), null, restoreTexCoords);
         }
 
@@ -845,7 +852,7 @@ namespace Engine {
         /// </summary>
         /// <param name="tcs">Texture coordinates of the part to draw.</param>
         /// <param name="restoreTexCoords">Restore texture coordinates.</param>
-        public bool DrawPartWithinArea(in TexCoords tcs, bool restoreTexCoords, float? wMult = null, float? hMult = null) {
+        public bool DrawPartWithinArea(in TexCoords tcs, bool restoreTexCoords = false, float? wMult = null, float? hMult = null) {
             // Shrinks the current quad to the sub-rectangle the coordinates cover, renders it,
             // then puts the original corners back.
             if(_texture2D == null) { return false; }

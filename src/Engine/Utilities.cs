@@ -409,7 +409,7 @@ namespace Engine
         public static byte[] StringToFixedByteArray(
             string text,
             int arrayLength,
-            bool truncateTextIfTooLong)
+            bool truncateTextIfTooLong = true)
         {
             try
             {
@@ -706,7 +706,7 @@ namespace Engine
         #endregion null
 
         #region random
-        private static readonly Random _random = new Random();
+        private static readonly System.Random _random = new System.Random();
         private static readonly object syncLock = new object();
 
         // Min value is inclusive. Max value is exclusive.

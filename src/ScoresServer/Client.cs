@@ -3,11 +3,11 @@ using System;
 using Engine;
 using Engine.Internet;
 
-using BrasaRix.Scores;
+using static BrasaRix.Scores;
 
 using Newtonsoft.Json;
 
-using ScoresServer.Messages;
+using static ScoresServer.Messages;
 
 namespace ScoresServer
 {

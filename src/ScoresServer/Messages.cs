@@ -2,10 +2,10 @@ using System.Runtime.InteropServices;
 using System.Text;
 using System.Diagnostics.CodeAnalysis;
 
-using BrasaRix.Scores;
+using static BrasaRix.Scores;
 
 using Engine;
-using Engine.ByteArrays;
+using static Engine.ByteArrays;
 
 namespace ScoresServer
 {

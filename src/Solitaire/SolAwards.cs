@@ -5,6 +5,8 @@ namespace Solitaire
 	using System.Threading.Tasks;
 	using Engine;
 	using BrasaRix;
+	using Solitaire.Core;
+	using Program = Solitaire.Core.Program;
 
 	//=========================================================================
 	
@@ -349,7 +351,7 @@ namespace Solitaire
 				return;
 			}
 
-			if (gameCode == GenClass.GameCode.GC_NONE)
+			if (gameCode == GenClass.GameCode.UNSET)
 			{
 				Log.Error("No game code.");
 				return;
@@ -384,7 +386,7 @@ namespace Solitaire
 				return;
 			}
 
-			if (gameCode == GenClass.GameCode.GC_NONE)
+			if (gameCode == GenClass.GameCode.UNSET)
 			{
 				Log.Error("No game code.");
 				return;
@@ -430,7 +432,7 @@ namespace Solitaire
 				return;
 			}
 
-			if (gameCode == GenClass.GameCode.GC_NONE)
+			if (gameCode == GenClass.GameCode.UNSET)
 			{
 				Log.Error("No game code.");
 				return;
@@ -456,7 +458,7 @@ namespace Solitaire
 		{
 			addedNewEntry = false;
 
-			if (gameCode == GenClass.GameCode.GC_NONE)
+			if (gameCode == GenClass.GameCode.UNSET)
 			{
 				Log.Error("No game code.");
 				return null;

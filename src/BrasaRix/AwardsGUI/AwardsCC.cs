@@ -1,10 +1,7 @@
 using Engine;
 using Engine.GUI;
-using Engine.Font;
-using Engine.Misc;
-using Engine.Input;
-using Engine.Media;
-using Engine.Animators;
+using static Engine.Font;
+using static Engine.Misc;
 using Microsoft.Xna.Framework;
 using Math=Engine.Math;
 using System;
@@ -288,7 +285,7 @@ public class AwardsCC : AwardsCollectionController
 		}
 		// Locked tasks that are not revealed get no text; a locked medal is drawn in that cell
 		// instead.
-		if (task.CompletedLevel == Awards.Level.None && task.RevealIfLocked == false)
+		if (task.CompletedLevel == Awards.Level.Locked && task.RevealIfLocked == false)
 		{
 			return null;
 		}
@@ -421,7 +418,7 @@ public class AwardsCC : AwardsCollectionController
 			}
 			
 			// centre medal in row if locked
-			if (task.CompletedLevel == Awards.Level.None)
+			if (task.CompletedLevel == Awards.Level.Locked)
 			{
 				if (!task.RevealIfLocked && _mainWinTasksTabPanel.GetEntryDisplayedArea(i, _colTaskDesc, out Dimension area2) == true)
 				{

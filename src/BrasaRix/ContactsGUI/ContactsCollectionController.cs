@@ -4,6 +4,8 @@ namespace BrasaRix.ContactsGUI
 
     using Engine;
     using Engine.GUI;
+    using Window = Engine.GUI.Window;
+    using Screens = Engine.GUI.Screens;
 
     /// <summary>
     /// Controller for the Contacts screen. It builds one window ("MainWin") holding an info line, a

@@ -2,7 +2,7 @@ using System;
 
 using Engine;
 using Engine.GUI;
-using Engine.Font;
+using static Engine.Font;
 
 namespace BrasaRix.ContactsGUI
 {

@@ -1,9 +1,8 @@
 using System;
 
 using Engine;
-using Engine.Dx9;
 using Engine.GUI;
-using Engine.Input;
+using static Engine.Input;
 using Microsoft.Xna.Framework;
 
 namespace BrasaRix.GameAdsGUI
@@ -789,7 +788,7 @@ namespace BrasaRix.GameAdsGUI
             // state to -1.
             if (_swipeShown > 0)
             {
-                Font font = _mwin.GetFonts().GetUserFont("Main");
+                Font font = _mwin.GetFonts().GetUserFont("Main", true);
                 if (font == null)
                 {
                     _swipeShown = -1;
@@ -895,7 +894,7 @@ namespace BrasaRix.GameAdsGUI
         {
             DestroyGraphics();
 
-            return ((_gameAds == null) || _gameAds.CreateGraphics());
+            return ((_gameAds == null) || _gameAds.CreateGraphics(false));
         }
 
         public void DestroyGraphics()

@@ -2,11 +2,6 @@ namespace BrasaRix.GameAdsGUI
 {
 	using System;
 	using Engine;
-	using Engine.Bunch;
-	using Engine.Language;
-	using Engine.Util;
-	using Engine.File;
-	using Engine.Save;
 	using Engine.GUI;
 	public class GameAdsCollectionController: CollectionController
 	{

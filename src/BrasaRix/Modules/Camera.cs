@@ -1,7 +1,6 @@
 using System;
 using Microsoft.Xna.Framework;
 using Engine;
-using Engine.Misc;
 using Math = Engine.Math;
 
 namespace BrasaRix.Modules

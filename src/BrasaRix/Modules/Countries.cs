@@ -1,4 +1,3 @@
-using Android.Hardware;
 using Engine;
 using Engine.GUI;
 using Microsoft.Xna.Framework;

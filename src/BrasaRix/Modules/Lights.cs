@@ -15,6 +15,7 @@ namespace BrasaRix.Modules
         {
             Directional = 0,
             Point = 1,
+            MAX
         }
 
         /// <summary>
@@ -85,7 +86,8 @@ namespace BrasaRix.Modules
             Yellow = 1,
             Blue = 2,
             Red = 3,
-            Custom = 4
+            Custom = 4,
+            MAX
         }
         public static void SetColourForSet(ColourSet setting, ref ColourRGB colour)
         {

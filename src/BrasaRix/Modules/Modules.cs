@@ -39,7 +39,7 @@ namespace BrasaRix.Modules
 
             if (programNameForAccounts != null)
             {
-                Log.Assert(programNameForAccounts.IsStringAlphaNumeric() == true, "Program name is not alpha-numeric.");
+                Log.Assert(StringUtilities.IsStringAlphaNumeric(programNameForAccounts) == true, "Program name is not alpha-numeric.");
                 this.ProgramNameForAccounts = programNameForAccounts;
             }
             else
@@ -154,7 +154,9 @@ namespace BrasaRix.Modules
             Off,
             All,
             Mobile,
-            DesktopTablet
+            DesktopTablet,
+            DesktopUserCounting,
+            SingleUserModeOnly
         }
 
         public class UserModuleDetails
@@ -219,7 +221,7 @@ namespace BrasaRix.Modules
 
             CommonMiscPic,
 
-            MenuBgEpic, MenuBgPic
+            MenuBgEpic, MenuBgPic, Icon
         }
 
         /// <summary>

@@ -3,7 +3,7 @@ using Engine;
 using Engine.GUI;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
-using Updater;
+using static BrasaRix.Updater;
 
 namespace BrasaRix.Modules
 {
@@ -332,7 +332,7 @@ namespace BrasaRix.Modules
 			UpdateControllerWithSettings();
 		}
 
-		public bool SaveSettings(bool programExitedOk)
+		public bool SaveSettings(bool programExitedOk = false)
 		{
 			// These checks only log; the save still goes ahead when the licence for this program
 			// type was never accepted.
@@ -403,7 +403,7 @@ namespace BrasaRix.Modules
 		/// <summary>
 		/// Both user setters save at once, so every change reaches disk without waiting for exit.
 		/// </summary>
-		public void SetLastUserLoaded(string lastUserLoaded, bool alwaysLoadLastUser, bool programExitedOk)
+		public void SetLastUserLoaded(string lastUserLoaded, bool alwaysLoadLastUser, bool programExitedOk = false)
 		{
 			Settings.LastUserLoaded = lastUserLoaded;
 			Settings.AlwaysLoadLastUser = alwaysLoadLastUser;
@@ -411,7 +411,7 @@ namespace BrasaRix.Modules
 			SaveSettings(programExitedOk);
 		}
 
-		public void SetAlwaysLoadLastUserFlag(bool alwaysLoadLastUser, bool programExitedOk)
+		public void SetAlwaysLoadLastUserFlag(bool alwaysLoadLastUser, bool programExitedOk = false)
 		{
 			Settings.AlwaysLoadLastUser = alwaysLoadLastUser;
 

@@ -2,10 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Reflection;
 using Microsoft.Xna.Framework;
-using BrasaRix.Engine;
+using Engine;
 using static BrasaRix.Modules.Sets;
-using static BrasaRix.Engine.Platform;
-using static BrasaRix.Engine.Program;
+using static Engine.Platform;
+using static Engine.Program;
 
 namespace BrasaRix.Modules
 {

@@ -1,4 +1,4 @@
-using BrasaRix.Engine;
+using Engine;
 
 namespace BrasaRix.Modules
 {

@@ -7,7 +7,6 @@ using BrasaRix.ContactsGUI;
 using Encryption = Engine.Encryption;
 using Exception = System.Exception;
 using BrasaRix.Recommend.Core;
-using BrasaRix.GUI;
 
 namespace BrasaRix.RecommendGUI
 {
@@ -197,17 +196,17 @@ namespace BrasaRix.RecommendGUI
 
 					_mainWinContactsTabPanel.AddRow(new[] { "", name, "", "" });
 
-					string recommendText = Languages.LSE("Recommend_Recommend")?.Text;
+					string recommendText = Languages.LSE("Recommend_Recommend", "Recommend", false)?.Text;
 					_recommendButtons[iContact] = new Button(_mwin, "Rec_" + iContact, null, Button.ButtonType.PushButton, "MWIN_TEXBUT_DEFAULT", recommendText, 0, 0, 1, 1);
-					_recommendButtons[iContact].SetCallback(RecommendCB, iContact);
+					_recommendButtons[iContact].SetCallback(RecommendCB, iContact, 0);
 
 					_deleteButtons[iContact] = new Button(_mwin, "Del_" + iContact, null, Button.ButtonType.PushButton, "MWIN_TEXBUT_DEFAULT", "-", 0, 0, 1, 1);
-					_deleteButtons[iContact].SetCallback(DeleteCB, iContact);
+					_deleteButtons[iContact].SetCallback(DeleteCB, iContact, 0);
 
 					if (_showVerifications)
 					{
-						_verifyButtons[iContact] = new Button(_mwin, "Ver_" + iContact, null, Button.ButtonType.PushButton, "MWIN_TEXBUT_DEFAULT", Languages.LSE("Recommend_Verify")?.Text, 0, 0, 1, 1);
-						_verifyButtons[iContact].SetCallback(VerifyCB, iContact);
+						_verifyButtons[iContact] = new Button(_mwin, "Ver_" + iContact, null, Button.ButtonType.PushButton, "MWIN_TEXBUT_DEFAULT", Languages.LSE("Recommend_Verify", "Verify", false)?.Text, 0, 0, 1, 1);
+						_verifyButtons[iContact].SetCallback(VerifyCB, iContact, 0);
 					}
 
 					int numButtons = 3;
@@ -249,7 +248,7 @@ namespace BrasaRix.RecommendGUI
 
 						if (iButton == verifyButtonIndex && _contacts.GetContact(iContact).Verified)
 						{
-							button.SetText(Languages.LSE("Recommend_Verified"));
+							button.SetText(Languages.LSE("Recommend_Verified", "Verified", false));
 							button.SetBackTexButToNone();
 							button.SetTextColour(Constants.GoodColour);
 							button.RemoveAllCallbacks();
@@ -262,7 +261,7 @@ namespace BrasaRix.RecommendGUI
 				_mainWinContactsTabPanel.SetNumberOfColumns(1);
 				_mainWinContactsTabPanel.ShowHeading(false);
 				_mainWinContactsTabPanel.SetNumberOfRowsToShow(TabPanel.RowsShownType.Normal);
-				_mainWinContactsTabPanel.AddRow(new string[] { Languages.LSE("Recommend_NoContacts")?.Text });
+				_mainWinContactsTabPanel.AddRow(new string[] { Languages.LSE("Recommend_NoContacts", "You have no contacts.", false)?.Text });
 				_recommendButtons = null;
 				_verifyButtons = null;
 			}

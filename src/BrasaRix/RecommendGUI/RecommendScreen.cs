@@ -1,6 +1,6 @@
 using Engine;
 using Engine.GUI;
-using GameAds;
+using static BrasaRix.GameAds;
 using BrasaRix.ContactsGUI;
 
 namespace BrasaRix.RecommendGUI

@@ -1,7 +1,6 @@
 using Android.App;
 using Android.Content;
 using Android.OS;
-using Android.Widget;
 using System;
 
 namespace Engine.Android
@@ -38,7 +37,7 @@ namespace Engine.Android
                 }
                 else
                 {
-                    return (Int32)(Math.Floor(((double)level) * 100.0 / ((double)scale)));
+                    return (Int32)(System.Math.Floor(((double)level) * 100.0 / ((double)scale)));
                 }
             }
             catch (Exception e)

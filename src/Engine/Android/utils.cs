@@ -81,7 +81,7 @@ namespace Engine.Android
                 int dens = (int)metrics.DensityDpi;
                 float wi = (float)metrics.WidthPixels / (float)dens;
                 float hi = (float)metrics.HeightPixels / (float)dens;
-                double ix = Math.Sqrt(wi * wi + hi * hi);
+                double ix = System.Math.Sqrt(wi * wi + hi * hi);
 
                 // A diagonal of 6.5" or more is a tablet, and 9" or more is also an HD tablet.
                 if (ix >= 6.5)

@@ -337,7 +337,7 @@ namespace Engine.Finance
                     // population deviation of the window. The decimal sum is cast to double
                     // because Math.Sqrt takes only double.
                     var squaresSumAvg = (double)(squaresSum / range.Count);
-                    Data[i].Vars.StandardDeviation = Math.Sqrt(squaresSumAvg);
+                    Data[i].Vars.StandardDeviation = System.Math.Sqrt(squaresSumAvg);
 
                     if (i == 10)
                     {
@@ -356,8 +356,8 @@ namespace Engine.Finance
                     // The bands use the standard deviation stored on this entry, so they hold
                     // values from the last run if _stdDevRange is 1 or less. With multiplier 2,
                     // SMA 100 and SD 1.5 give bands of 103 and 97.
-                    Data[i].Vars.UpperBB = Data[i].Vars.SMA + (decimal)Math.Abs(Data[i].Vars.StandardDeviation) * _bbMult;
-                    Data[i].Vars.LowerBB = Data[i].Vars.SMA - (decimal)Math.Abs(Data[i].Vars.StandardDeviation) * _bbMult;
+                    Data[i].Vars.UpperBB = Data[i].Vars.SMA + (decimal)System.Math.Abs(Data[i].Vars.StandardDeviation) * _bbMult;
+                    Data[i].Vars.LowerBB = Data[i].Vars.SMA - (decimal)System.Math.Abs(Data[i].Vars.StandardDeviation) * _bbMult;
                 }
             }
             if (DebugOn == true)

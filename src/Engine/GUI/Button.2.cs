@@ -26,72 +26,6 @@ namespace Engine.GUI
     ///</summary>
     public partial class Button
     {
-        //
-        // Editable
-        //
-
-        internal bool _setup;
-		private bool _active;
-		internal bool _enabled;
-		internal bool _shown;
-
-		internal bool _checked;                         // CT_Checkbox checked (use functions)
-        internal float _checkboxTextXpos;               // CT_Checkbox set after rendering the text (x), so we can place a checkbox next to it (0 - not yet set after rendering, ready for render)
-
-		internal bool _leftArrow;
-		internal bool _rightArrow;                      // CT_Choice (are we showing the arrow or not) (only makes sense for CT_Choice)
-
-		public string _id;
-
-		//
-		// SmallSetters
-		//
-        
-        public MWin _mwin;
-		public Window _window;
-		public Group _group;
-        public Dimension _actualArea;       // Ractangle (render area) (for CT_PushButton etc). For Pie buttons (if supported) it can be an image or something else. Actual area for graph buttons (if supported) can be an image or something else.
-
-		//
-		// Setup and other functions
-		//
-
-        public Dimension _cropArea;         // Crop render area to this
-
-		public ButtonType _type;           // Type of this button (use functions)
-		public bool _hasColour;            // Use different colour (use functions)
-		public ColourRGBA _colour;
-		public Font.TextAlign _textAlign;       // Text align, if this button type has any text, and if it has a back texture (only some do, for example CT_PushButton this does
-		public float _textXMargin;             // Left Right Margin for text, if this has any (center == no meaning)
-
-		public int _langTokenNum;
-
-		//
-		// Internal
-		//
-
-		private bool _inEnableFunc;         // Don't run this again while this is true
-
-		//
-		// Special types:
-		//
-
-		internal ChoiceInfo _choiceInfo;       // Choice data for this button (only for choice type, instead of being inside union for the button data - to save size, since now choices have a lot more features/members)
-
-        public TextContainer[] _texts;          // If CT_PushButton/CT_Text have text, the text is here (defined by text type)
-
-        internal RegVar _regVar;
-
-        public string Text { get; set; }
-
-        public float X { get; set; }
-
-        public float Y { get; set; }
-
-        public float W { get; set; }
-
-        public float H { get; set; }
-
 
         protected bool CropRenderAreaToArea(float x, float y, float w, float h)
         {
@@ -443,7 +377,7 @@ namespace Engine.GUI
 			_setup = true;
         }
 
-		public void CheckboxSet(bool check, bool callCallback)
+		public void CheckboxSet(bool check, bool callCallback = false)
 		{
 			if (_type != ButtonType.Checkbox)
 			{
@@ -848,7 +782,7 @@ namespace Engine.GUI
 		{
 			switch (data.Action)
             {
-				case MWin.ControllerAction.A:
+				case MWin.ControllerAction.Primary:
 				case MWin.ControllerAction.Up:
 				case MWin.ControllerAction.Down:
 					// A, Up and Down all toggle on press only. The release still returns true, so

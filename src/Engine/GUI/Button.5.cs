@@ -775,7 +775,7 @@ namespace Engine.GUI
 			this.PanelClearAllSelectedItems();
 		}
 
-		public void PanelSetPos(int pos, sbyte callCallback, sbyte fromMousePress)
+		public void PanelSetPos(int pos, sbyte callCallback = 0, sbyte fromMousePress = 0)
 		{
 			if (this._type != ButtonType.Panel)
 			{

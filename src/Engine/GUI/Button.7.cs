@@ -150,7 +150,7 @@ namespace Engine.GUI
             _pictureInfo = new PictureInfo();
         }
 
-        public void PictureAttachTextureToButton(Texture tex, sbyte blendType)
+        public void PictureAttachTextureToButton(Texture tex, sbyte blendType = 0)
         {
             if (tex == null)
             {
@@ -627,24 +627,24 @@ namespace Engine.GUI
                     // Each of the MWB_PIE_NUM_SEGMENTS triangles covers an equal share of sliceAdd
                     // of a full turn, so the fan for the part layer spans PartSize / FullSize of
                     // the circle.
-                    float endAngle = (float) (Math.PI * 2.0f * sliceAdd * (double) i / 
+                    float endAngle = (float) (System.Math.PI * 2.0f * sliceAdd * (double) i / 
                                               MWB_PIE_NUM_SEGMENTS);
-                    float endAngle2 = (float) (Math.PI * 2.0f * sliceAdd * (double) (i + 1) / 
+                    float endAngle2 = (float) (System.Math.PI * 2.0f * sliceAdd * (double) (i + 1) / 
                                                MWB_PIE_NUM_SEGMENTS);
 
                     // startAngle is a quarter turn, so every fan is rotated by pi/2 before sin and
                     // cos are applied.
-                    float otherStartAngle = (float) (Math.PI * 2.0f * startAngle);
+                    float otherStartAngle = (float) (System.Math.PI * 2.0f * startAngle);
                     
                     endAngle += otherStartAngle;
                     endAngle2 += otherStartAngle;
 
                     // The negated angle reverses the direction of travel, and separate X and Y
                     // radii turn the circle into an ellipse that fits a non-square button.
-                    float cX2 = (float) Math.Sin(-endAngle2) * partX;
-                    float cY2 = (float) Math.Cos(-endAngle2) * partY;
-                    float cX1 = (float) Math.Sin(-endAngle) * partX;
-                    float cY1 = (float) Math.Cos(-endAngle) * partY;
+                    float cX2 = (float) System.Math.Sin(-endAngle2) * partX;
+                    float cY2 = (float) System.Math.Cos(-endAngle2) * partY;
+                    float cX1 = (float) System.Math.Sin(-endAngle) * partX;
+                    float cY1 = (float) System.Math.Cos(-endAngle) * partY;
                     
                     float x1;
                     float y1;
@@ -831,7 +831,7 @@ namespace Engine.GUI
             MoveButtonX2(_window._origArea.W - distanceToRightEdge);
         }
         
-        public void AlignToWindowBottom(float distanceToBottom)
+        public void AlignToWindowBottom(float distanceToBottom = 0f)
         {
             if (_window == null)
             {

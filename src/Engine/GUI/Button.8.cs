@@ -1,7 +1,6 @@
 using System;
 using Microsoft.Xna.Framework;
 
-using Engine.Input;
 
 namespace Engine.GUI
 {
@@ -759,7 +758,7 @@ public partial class Button
         // _text is done in TextEditTurnOffEditing
     }
 
-    internal void TextEditTurnOffEditing(int cbVal)
+    internal void TextEditTurnOffEditing(int cbVal = 0)
     {
         if(!_textIsBeingEdited) {
             return;

@@ -1,4 +1,3 @@
-using GlobalClasses;
 using Microsoft.Xna.Framework;
 using System;
 using System.Collections.Generic;
@@ -7,18 +6,13 @@ using System.Linq;
 namespace Engine.GUI {
 // Handles the user editing a text
 public partial class Button {
-	public MWin _mwin;              // The MWin object this belongs to
-	public string Text { get; set; }
-
-	internal bool _textIsBeingEdited;
-	internal TextEditInfo _textEditInfo;
 
 	/// <summary>
 	/// Runs every edit through the verify callback, the length limit, cursor clamping, the optional
 	/// per-key callback and the key sound, in that order. Returns false, and changes nothing, when
 	/// there is no text or verification rejects it.
 	/// </summary>
-	bool TextEditVerifyAndSetInfoText(string text, int? advanceCursorLength, bool callCallback) {
+	bool TextEditVerifyAndSetInfoText(string text, int? advanceCursorLength, bool callCallback = true) {
 		if (_textEditInfo.Text == null) {
 			Log.ErrorNotSetup();
 			return false;

@@ -245,16 +245,7 @@ namespace Engine.GUI {
         public CallbackButton MainCallback { set { SetCallback(value, false); } }
         public override string ToString() { return _id; }
 
-        public delegate void CallbackButton(
-            MWin win,
-            Button button);
-
-        public delegate void ActivatedDelegate(Button button);
         public event ActivatedDelegate ActivatedEvents;
-
-        public delegate void HandleControlInputDelegate(
-            Button button,
-            ControlState controlInput);
 
         public TextContainer[] _texts = new TextContainer[2];
         internal RegVar _regVar = new RegVar() { VarType = RegVarType.Unset };
@@ -302,7 +293,7 @@ namespace Engine.GUI {
 
             // Window-type buttons keep negative sizes here. SetOrigPos then marks them as standard
             // width or height and the floor turns them into 2.
-            if (_type != ButtonType.Window && _mwin != null) {
+            if (_type != ButtonType.TitleBarButton && _mwin != null) {
                 MWin.LayoutSettings layout = GetLayoutSettings();
                 if (w < 0.0F) w = layout.DefaultButtonW;
                 if (h < 0.0F) h = layout.DefaultButtonH;
@@ -570,8 +561,8 @@ namespace Engine.GUI {
             SetOrigAreaWidthOrHeight(null, null);
             SetOrigPos();
         }
-        public void UseStandardHeight(bool useStandardHeight = true) {
-            _useStandardHeight = useStandardHeight;
+        public void UseStandardHeight(bool heightStandard = true) {
+            _useStandardHeight = heightStandard;
             SetOrigAreaWidthOrHeight(null, null);
             SetOrigPos();
         }

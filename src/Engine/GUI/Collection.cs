@@ -809,7 +809,7 @@ public class Collection {
 		
 		if (_hasPopupWindows) {
 			if (_darkenScreenForPopups) {
-				_mwin._screenFade.DarkenScreen();
+				_mwin._screenFade.DarkenScreen(_mwin.GetDesktop()._darkenAmount);
 			}
 			
 			foreach (Window curWindow in _windows[(int)_collScreenLayout]) {

@@ -1,4 +1,4 @@
-using Engine.Highscore;
+#nullable enable annotations
 using Microsoft.Xna.Framework;
 using System;
 

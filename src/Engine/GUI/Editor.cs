@@ -1,3 +1,6 @@
+#nullable enable annotations
+using System;
+
 namespace Engine.GUI;
 
 public partial class Editor : Button
@@ -674,7 +677,7 @@ public partial class Editor : Button
         // Update vertical scroller
         this._displayCol.Value = 0;
 
-        if( Platform.Platform.IsMobile() )
+        if( Platform.IsMobile() )
         {
             float scroller_bottom;
 
@@ -870,7 +873,7 @@ public partial class Editor : Button
     // Called regulary, must only return true if something was updated
     internal override bool Tick()
     {
-        if( !Platform.Platform.IsMobile() )
+        if( !Platform.IsMobile() )
         {
             return false;
         }
@@ -889,7 +892,7 @@ public partial class Editor : Button
                 this._scroller.Tick();
                 // The scroller writes _displayRow directly, so the bar is told to re-read it and
                 // keep its thumb in step.
-                this._vertScrollbar?.UpdateFromRegisteredVariable(); // 4.3.0
+                this._vertScrollbar?.UpdateFromRegisteredVariable(false); // 4.3.0
             }
         }
 
@@ -1160,7 +1163,7 @@ public partial class Editor : Button
                 bool vs_ret = this._vertScrollbar.HandleMouseButtonPressed( button, down, fromMove, fromTapEnd );
 
                 // Update scroller if we used the mouse on the vertical scrollbar. (note: _displayRow is updated on mouse down but not up
-                if( Platform.Platform.IsMobile() && this._scroller.IsOn() )
+                if( Platform.IsMobile() && this._scroller.IsOn() )
                 {
                     // A tap on the scrollbar moves _displayRow, so the touch scroller is resynced
                     // to stop it jumping back.
@@ -1188,7 +1191,7 @@ public partial class Editor : Button
         }
 
         bool scrollerGotIt = false;
-        if( Platform.Platform.IsMobile() && this._scroller.IsOn() && this._scroller.MouseButtonPressed( button, down, _mwin._mousePos, false, false, fromTapEnd ) )
+        if( Platform.IsMobile() && this._scroller.IsOn() && this._scroller.MouseButtonPressed( button, down, _mwin._mousePos, false, false, fromTapEnd ) )
         {
             if( !down )
             {
@@ -1331,7 +1334,7 @@ public partial class Editor : Button
             _horzScrollbar.HandleMouseButtonPressCanceled();
         }
 
-        if( Platform.Platform.IsMobile() && this._scroller.IsOn() )  // Anything else should just get set to false in below code
+        if( Platform.IsMobile() && this._scroller.IsOn() )  // Anything else should just get set to false in below code
         {
             this._scroller.MouseButtonPressed( ( sbyte ) MWin.MouseButtonSpecial.MWIN_MB_LEFT, false, _mwin._mousePos, true, false, false );
         }
@@ -1382,7 +1385,7 @@ public partial class Editor : Button
         }
 
         bool wasMoved = false;
-        if( Platform.Platform.IsMobile() && this._scroller.IsOn() )
+        if( Platform.IsMobile() && this._scroller.IsOn() )
         {
             // Mouse move
             if( this._scroller.MouseMoved( this._mwin._mousePos, ( sbyte ) MWin.MouseButtonSpecial.MWIN_MB_LEFT ) )

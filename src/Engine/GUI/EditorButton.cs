@@ -1,3 +1,4 @@
+#nullable enable annotations
 namespace Engine.GUI;
 
 public partial class Editor : Button

@@ -1,3 +1,4 @@
+#nullable enable annotations
 using Microsoft.Xna.Framework.Graphics;
 
 namespace Engine.GUI

@@ -1017,7 +1017,7 @@ namespace Engine.GUI
                             // the current one.
                             for (int j = 0; j < numMarks; j++)
                             {
-                                decimal diff = Math.Abs(_horzMarks[j].HorzMark - d.Date.ToUnixTimeLocal());
+                                decimal diff = System.Math.Abs(_horzMarks[j].HorzMark - d.Date.ToUnixTimeLocal());
                                 if (hmi == -1 || diff < distDiff)
                                 {
                                     distDiff = diff;
@@ -1047,7 +1047,7 @@ namespace Engine.GUI
                         decimal distDiff = default;
                         for (int j = 0; j < numMarks; j++)
                         {
-                            decimal diff = Math.Abs(_horzMarks[j].HorzMark - d.XIndex);
+                            decimal diff = System.Math.Abs(_horzMarks[j].HorzMark - d.XIndex);
                             if (hmi == -1 || diff < distDiff)
                             {
                                 distDiff = diff;
@@ -2414,9 +2414,9 @@ namespace Engine.GUI
                             // Widens the segment into a quad of the line's thickness. The corners
                             // are moved perpendicular to the segment's direction by half the
                             // thickness. Screen y grows downward, so the angle uses y1 − y2.
-                            float ang = (float)Math.Atan2(y1 - y2, x2 - x1);
-                            float ysin = lineLen * (float)Math.Sin(ang);
-                            float xcos = lineLen * (float)Math.Cos(ang);
+                            float ang = (float)System.Math.Atan2(y1 - y2, x2 - x1);
+                            float ysin = lineLen * (float)System.Math.Sin(ang);
+                            float xcos = lineLen * (float)System.Math.Cos(ang);
                             if (_drawStyle.Style == Style.Lines)
                             {
                                 line.GraphTriList.SetTrianglePositionRatioed(
@@ -3009,7 +3009,7 @@ namespace Engine.GUI
                             // EndMarks: the step is n − 1, so only the first and last marks are
                             // drawn. Math.Max keeps the step at least 1 when there is a single
                             // mark.
-                            for (int i = 0; i < _numHorzMarks; i += Math.Max(1, _numHorzMarks - 1))
+                            for (int i = 0; i < _numHorzMarks; i += System.Math.Max(1, _numHorzMarks - 1))
                             {
                                 _mwin._graphics.SetTransformMatrixPos((float)_horzMarks[i].HorzXPos, 0, 0);
                                 _markTriList2.Render();

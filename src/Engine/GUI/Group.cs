@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using static Engine.Button;
+using static Engine.GUI.Button;
 
 namespace Engine.GUI
 {
@@ -214,7 +214,7 @@ namespace Engine.GUI
 		/// <summary>
 		/// Forwards to the other overload, using the X, Y, W and H of the dimension.
 		/// </summary>
-		public Button AddButton(string id, ButtonType type, string texbutId, string text, in Logic.Dimension d)
+		public Button AddButton(string id, ButtonType type, string texbutId, string text, in Dimension d)
 		{
 			return AddButton(id, type, texbutId, text, d.X, d.Y, d.W, d.H);
 		}

@@ -199,7 +199,7 @@ namespace Engine.GUI {
             DoSetPos(pos, false, false, callCallback);
         }
 
-        public void SetPos(float pos, bool callCallback) {
+        public void SetPos(float pos, bool callCallback = false) {
             DoSetPos(pos, false, false, callCallback);
         }
 

@@ -695,7 +695,7 @@ public partial class MWin
         return false;
     }
 
-    internal bool IsMouseScreenCursorInArea(in Dimension area, Dimension? parentArea)
+    internal bool IsMouseScreenCursorInArea(in Dimension area, Dimension? parentArea = null)
     {
         float areaX;
         if (parentArea.HasValue)
@@ -810,7 +810,7 @@ public partial class MWin
             return false;
         }
 
-        if (_queueEntry.msgNum == MessageNum.CallCB)
+        if (_queueEntry.msgNum == MessageNum.ButtonCallCallback)
         {
             button.CallCallback(null);
         }

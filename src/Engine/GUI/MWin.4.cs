@@ -470,12 +470,12 @@ namespace Engine.GUI
             if (doPrepareForDrawing)
             {
                 font.PrepareForDrawingWithOrientation(1, true);
-                font.DrawMultilineText(xpos, ypos, area.W, area.H, xAlign, Font.VertTextAlign.Center, str, true);
+                font.DrawMultilineText(xpos, ypos, area.W, area.H, xAlign, Font.VertTextAlign.Center, str, true, 0);
                 font.RestoreAfterDrawing();
             }
             else
             {
-                font.DrawMultilineText(xpos, ypos, area.W, area.H, xAlign, Font.VertTextAlign.Center, str, true);
+                font.DrawMultilineText(xpos, ypos, area.W, area.H, xAlign, Font.VertTextAlign.Center, str, true, 0);
             }
         }
         private void ActiveFrameTick()

@@ -10,7 +10,6 @@ using Engine.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Audio;
 using GUI;
-using NativeUtils;
 
 namespace Engine.GUI
 {
@@ -1142,6 +1141,7 @@ namespace Engine.GUI
 		public float DisabledButtonFontTransparencyMult; // [optional] The transparency multiplyer for disabled buttons. Applies to the font colour.
 		public bool ShrinkTexts;
 		public byte ChoiceHighlightType;                 // [optional] Highlight types for choices
+		public static class ChoiceHighlight { public const byte FilterRed = 1; }	// A ChoiceHighlightType: neither 0 (colour behind the text) nor 2 (line under it)
 
 		// Begin (tabpanel)
 		public bool TabpanelAllowSelection;              // [optional] Indicates whether the user is allowed to make selections in this screen.
@@ -1186,12 +1186,13 @@ namespace Engine.GUI
 
 		// Per-layout settings
 		public LayoutSettings[] Layouts;
+		public enum DisplayLayout { Phone, TabletA, TabletB, PhoneLand, Note, NumLayouts }	// Layouts index, in the order of MWin's default layout values
 
 		public Settings()
 		{
-			// One layout entry per LayoutType, so any layout index below NumLayouts is never null.
-			Layouts = new LayoutSettings[(int) LayoutType.NumLayouts];
-			for (int i = 0; i < (int) LayoutType.NumLayouts; i++)
+			// One layout entry per DisplayLayout, so any layout index below NumLayouts is never null.
+			Layouts = new LayoutSettings[(int) DisplayLayout.NumLayouts];
+			for (int i = 0; i < (int) DisplayLayout.NumLayouts; i++)
 			{
 				Layouts[i] = new LayoutSettings();
 			}

@@ -2,10 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Xml.Serialization;
 using System.Linq;
-using Engine.Settings;
-using Engine.Util;
 using static Engine.Input;
-using static Engine.Util.Util;
 
 namespace Engine.GUI
 {
@@ -37,6 +34,7 @@ namespace Engine.GUI
         public delegate bool VerifyTextOkDelegate(string text);
         public enum ControllerAction { Primary, Secondary, Tertiary, Back, Left, Right, Up, Down, ChangeLeft, ChangeRight, ChangeLeftAlt, ChangeRightAlt, Start, Menu };
         public enum MessageNum { ButtonCallCallback }
+        public enum MouseButtonSpecial { MWIN_MB_LEFT }
         struct QueueEntry
         {
             public string collId;
@@ -307,7 +305,7 @@ namespace Engine.GUI
 
             // Hover activation is optional; when it is off, the mouse move goes to whichever
             // collection was already active.
-            if (_mwin._settings.ActivateCollectionsOnMouseOver != SettingsMouse.WindowActivationMethod.None)
+            if (_mwin._settings.ActivateCollectionsOnMouseOver != 0)
             {
                 if (!DoActivateCollectionUnderMouse()) return false;
             }

@@ -184,6 +184,7 @@ namespace Engine.GUI {
         public const string TexbutNoneId = "MWIN_TEXBUT_NONE";
         public const string FontDefaultId = "MWIN_FONT_DEFAULT";
         public const string FontNoneId = "MWIN_FONT_NONE";
+        public const string MWIN_BUTTONTEXT_MAINWIN_TITLEPIC = "";
         public const int IgnoreParameter = -9999;
 
 

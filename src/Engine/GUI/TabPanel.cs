@@ -2035,7 +2035,7 @@ namespace Engine.GUI
 							{
 								CropRenderAreaToArea(x, _actualArea.Y + _yMarginHeading, columnWidth, _titleH);
 
-								f.PrepareForDrawingWithOrientation((sbyte)Orientations.Regular, true);
+								f.PrepareForDrawingWithOrientation(1, true);
 								
 								if(c.TextScale != null) { f.SetScale(c.TextScale.Value.X * origFontScale.X * _titleTextScale.X, c.TextScale.Value.Y * origFontScale.Y * _titleTextScale.Y); }
 								else { f.SetScale(origFontScale.X * _titleTextScale.X, origFontScale.Y * _titleTextScale.Y); }
@@ -2107,7 +2107,7 @@ namespace Engine.GUI
 								CropRenderAreaToArea(x, usedY, columnWidth, usedH);
 							}
 							
-							f.PrepareForDrawingWithOrientation((sbyte)Orientations.Regular, true);
+							f.PrepareForDrawingWithOrientation(1, true);
 
 							// The final scale is cell × font × odd/even row style × column scale,
 							// where the column scale applies only when it has been set.

@@ -28,7 +28,8 @@ public enum State
 	Normal = 0,
 	High,
 	Pressed,
-	Disabled
+	Disabled,
+	NumStates
 }
 
 public enum StdTex // Standard backgrounds and artwork
@@ -175,7 +176,7 @@ public List<MWinTextureButton> _texbuts = new List<MWinTextureButton>();
 
 
 Program _program;
-Window _window;
+Engine.Window _window;
 MWin _mwin;
 
 bool _texturesLoaded;

@@ -1,4 +1,3 @@
-using OurModel;
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -739,7 +738,7 @@ namespace Engine.GUI
 			return true;
 		}
 
-		public void SetTitleTextColour(float r, float g, float b, float a)
+		public void SetTitleTextColour(float r, float g, float b, float a = 1f)
 		{
 			_titleTextColour.R = r;
 			_titleTextColour.G = g;
@@ -2164,7 +2163,7 @@ namespace Engine.GUI
 			return ExtraSizeScrollbarsHandleMouseWheel(linesToScroll);
 		}
 
-		internal void SetExtraSize(float width, float height)
+		internal void SetExtraSize(float width = 0f, float height = 0f)
 		{
 			// Destroyed?
 			if (_mwin == null || width < 0f || height < 0f)

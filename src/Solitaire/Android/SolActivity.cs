@@ -42,7 +42,7 @@ namespace Solitaire.Android
 			// yields no settings and the defaults remain.
 			Encryption encryption = new Encryption("<settings-encryption-key>", true);
 
-			ResolutionSettings? settings = LoadSettingsFromFile(applicationDataFolder, encryption);
+			ResolutionSettings? settings = LoadSettingsFromFile(applicationDataFolder, encryption, null);
 
 			if (settings != null)
 			{

@@ -236,7 +236,7 @@ namespace Solitaire.Core
 
         // Deal from Gen
 
-        public void SetupFromDeal(bool newGame)
+        public void SetupFromDeal(bool newGame = false)
         {
             // Base deal speed depends on the platform. A non-zero Deal.Speed scales it, so on
             // mobile a value of 2 gives 0.25 * 2 = 0.5.
@@ -941,7 +941,7 @@ namespace Solitaire.Core
 
         // New Anim - MoveNCardsFromReserveToTableau
 
-        public void SetupMoveNCardsFromReserveToTableau(int numCards, int resNum, int tabNum, float speed, bool moveAsUnit)
+        public void SetupMoveNCardsFromReserveToTableau(int numCards, int resNum, int tabNum, float speed, bool moveAsUnit = false)
         {
             CardGroup cgReserve = _genCurrent.Reserves[resNum];
             if (resNum < 0 || resNum >= _genCurrent.Reserves.NumGroups || tabNum < 0 || tabNum >= _genCurrent.Tableaus.NumGroups || cgReserve._vars.NumCards < numCards)
@@ -1120,7 +1120,7 @@ namespace Solitaire.Core
 
         // New Anim - TurnOverCardInTableau
 
-        public void SetupTurnOverCardInTableau(int tabNum, float speed, bool origFaceUp)
+        public void SetupTurnOverCardInTableau(int tabNum, float speed, bool origFaceUp = false)
         {
             if (tabNum < 0 || tabNum >= _genCurrent.Tableaus.NumGroups || _genCurrent.Tableaus[tabNum]._vars.NumCards < 1)
             {
@@ -1138,7 +1138,7 @@ namespace Solitaire.Core
 
         // New Anim - TurnOverCardInFan
 
-        public void SetupTurnOverCardInFan(int fanNum, float speed, bool origFaceUp)
+        public void SetupTurnOverCardInFan(int fanNum, float speed, bool origFaceUp = false)
         {
             if (fanNum < 0 || fanNum >= _genCurrent.Fans.NumGroups || _genCurrent.Fans[fanNum]._vars.NumCards < 1)
             {
@@ -1153,7 +1153,7 @@ namespace Solitaire.Core
 
         // New Anim - TurnOverCardInReserve
 
-        public void SetupTurnOverCardInReserve(int resNum, float speed, bool origFaceUp)
+        public void SetupTurnOverCardInReserve(int resNum, float speed, bool origFaceUp = false)
         {
             if (resNum < 0 || resNum >= _genCurrent.Reserves.NumGroups || _genCurrent.Reserves[resNum]._vars.NumCards < 1)
             {

@@ -965,22 +965,22 @@ namespace Solitaire.Core
                     problem = false;
                     if (aps.Type == ApType.MouseMove)
                     {
-                        _recMouseMoves.Add(ByteArrays.ReadStructFromByteArray(b, MouseMove.ReadFromByteArray, out problem));
+                        _recMouseMoves.Add(ByteArrays.ReadStructFromByteArray<MouseMove>(b, MouseMove.ReadFromByteArray, out problem));
                         aps.Index = _recMouseMoves.Count - 1;
                     }
                     else  if (aps.Type == ApType.MousePress)
                     {
-                        _recMousePresses.Add(ByteArrays.ReadStructFromByteArray(b, MousePress.ReadFromByteArray, out problem));
+                        _recMousePresses.Add(ByteArrays.ReadStructFromByteArray<MousePress>(b, MousePress.ReadFromByteArray, out problem));
                         aps.Index = _recMousePresses.Count - 1;
                     }
                     else  if (aps.Type == ApType.Selection)
                     {
-                        _recSelections.Add(ByteArrays.ReadStructFromByteArray(b, ApSelection.ReadFromByteArray, out problem));
+                        _recSelections.Add(ByteArrays.ReadStructFromByteArray<ApSelection>(b, ApSelection.ReadFromByteArray, out problem));
                         aps.Index = _recSelections.Count - 1;
                     }
                     else if (aps.Type == ApType.Text)
                     {
-                        _recTexts.Add(ByteArrays.ReadStructFromByteArray(b, ApText.ReadFromByteArray, out problem));
+                        _recTexts.Add(ByteArrays.ReadStructFromByteArray<ApText>(b, ApText.ReadFromByteArray, out problem));
                         aps.Index = _recTexts.Count - 1;
                     }
                     else

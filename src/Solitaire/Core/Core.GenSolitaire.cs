@@ -1,4 +1,3 @@
-using ExtentionMethods;
 using System.Security.Cryptography;
 using static Microsoft.Xna.Framework.MathHelper;
 
@@ -216,7 +215,7 @@ namespace Solitaire.Core
             dRules.FanRule           = 6;
             dRules.FanSpaceRule      = 0;
 
-            StdSetDeckPos(0, -cardHeight * 3, (int)CardsRender.SpriteOrder.bottom);
+            StdSetDeckPos(0, -cardHeight * 3, 2);
             GenCurrent.Fans.SetNumGroups(8);
             GenCurrent.Foundations.SetNumGroups(4);
             GenCurrent.Vars.FoundationShowSpaces = 1;
@@ -496,7 +495,7 @@ namespace Solitaire.Core
             }
             else
             {
-                StdSetDeckPos(0, -GGLY_CH(0), (int)CardsRender.SpriteOrder.bottom);
+                StdSetDeckPos(0, -GGLY_CH(0), 2);
                 GenCurrent.Vars.RemoveDeckAfterDeal = true;
             }
 
@@ -596,7 +595,7 @@ namespace Solitaire.Core
                                 // as an error and the swap is skipped.
                                 if (checkOnly == 0)
                                 { 
-                                    _game.GetAnim().SetupSwapCardsInAGroup(Tableau, idx2, (short)(idx2 - 1));
+                                    _game.GetAnim().SetupSwapCardsInAGroup(Tableau, idx2, (short)(idx2 - 1), 10.0f);
                                     _game.GetAnim().SetFinishCB(BakersDozenPostDeal);
                                     return false;
                                 }
@@ -753,7 +752,7 @@ namespace Solitaire.Core
             GenCurrent.Vars.TableauShowSpaces = false;
             StdSetNTableausPosition(5, 0, GTL.FndY, GGLX_CW(0), true, GLOS_DOWN_IN_SUIT);
 
-            StdSetDeckPos(GenCurrent.Tableaus[4]._vars.Pos.X + GGLX_CW(1), GTL.FndY, (int)CardsRender.SpriteOrder.bottom);
+            StdSetDeckPos(GenCurrent.Tableaus[4]._vars.Pos.X + GGLX_CW(1), GTL.FndY, 2);
 
             if (IsMobileLayout())
                 StdSetupReserve(1, false, false, true);

@@ -1,5 +1,6 @@
 using Microsoft.Xna.Framework;
 using Engine;
+using SolProgram = Solitaire.Core.Program;
 
 namespace Solitaire.Core
 {
@@ -143,7 +144,7 @@ namespace Solitaire.Core
                     // so the two signs cancel back to the caller's Y.
                     _game.GetProgram()._graphics.SetTransformMatrixPosScale(_fndPos[i].X, -_fndPos[i].Y, 0, _fndScales[i].X, _fndScales[i].Y, 1);
 
-                    _fndEffects[i].Render(false, false);
+                    _fndEffects[i].Render(false, false, false, false);
 
                     if (pushed)
                         _game.GetProgram()._graphics.PopTransformMatrix();

@@ -2,10 +2,8 @@ using System;
 using Engine;
 using CardsCore;
 using Microsoft.Xna.Framework.Graphics;
-using CardsCore.Cards;
-using CardsCore.UI;
+using static CardsCore.Cards;
 using Microsoft.Xna.Framework;
-using static CardsCore.UI.CardsOutline;
 
 namespace Solitaire.Core
 {
@@ -28,7 +26,7 @@ namespace Solitaire.Core
         /// </summary>
         public int GetFullListGameNumFromGameCode(GameCode gameCode)
         {
-            if (gameCode == GameCode.NONE)
+            if (gameCode == GameCode.UNSET)
             {
                 Log.Error("No game code");
                 return -1;
@@ -200,7 +198,7 @@ namespace Solitaire.Core
 
         public bool DoesFullGameGameCodeExistInCurrentGamesList(GameCode gameCode)
         {
-            if (gameCode == GameCode.NONE)
+            if (gameCode == GameCode.UNSET)
             {
                 Log.Error("No code");
                 return false;
@@ -870,8 +868,8 @@ namespace Solitaire.Core
                         button = GEN_MOUSE_RIGHT;
                     }
                     else if (CurrentGame == GG_SIR_TOMMY &&
-                        GetSelectedPlace(butUp) && SelectedPlace >= GEN_GROUP_START_TABLEAUS &&
-                        SelectedPlace < GEN_GROUP_START_TABLEAUS + GenCurrent.Tableaus.NumGroups)
+                        GetSelectedPlace(butUp) && SelectedPlace >= GP_TABLEAU &&
+                        SelectedPlace < GP_TABLEAU + GenCurrent.Tableaus.NumGroups)
                     {
                         button = GEN_MOUSE_RIGHT;
                     }
@@ -894,7 +892,7 @@ namespace Solitaire.Core
             if (button == GEN_MOUSE_RIGHT)
             {
                 // In this game a right press on the stock does nothing at all.
-                if (CurrentGame == GG_SIR_TOMMY && GetSelectedPlace(butUp) && SelectedPlace == GEN_GROUP_SPACE_STOCK)
+                if (CurrentGame == GG_SIR_TOMMY && GetSelectedPlace(butUp) && SelectedPlace == GP_DECK)
                 {
                     return false;
                 }
@@ -941,10 +939,10 @@ namespace Solitaire.Core
                         // wins over any-suit targets. Only the first any-suit target found is
                         // kept.
                         if (GetUnderCursor(out short groupNum, out short cardNum, butUp) &&
-                            groupNum >= GEN_GROUP_START_TABLEAUS &&
-                            groupNum <= GEN_GROUP_START_TABLEAUS + GenCurrent.Tableaus.NumGroups)
+                            groupNum >= GP_TABLEAU &&
+                            groupNum <= GP_TABLEAU + GenCurrent.Tableaus.NumGroups)
                         {
-                            CardGroup group = GenCurrent.Tableaus[groupNum - GEN_GROUP_START_TABLEAUS];
+                            CardGroup group = GenCurrent.Tableaus[groupNum - GP_TABLEAU];
                             if (cardNum >= 0 && cardNum < group._vars.NumCards)
                             {
                                 if (CurrentGame == GG_SIMPLE_SIMON || CurrentGame == GG_SIMON_JESTER)
@@ -971,7 +969,7 @@ namespace Solitaire.Core
                                 Card curCard = group.GetCard(cardNum);
                                 for (short i = 0; i < GenCurrent.Tableaus.NumGroups; i++)
                                 {
-                                    if (i != groupNum - GEN_GROUP_START_TABLEAUS)
+                                    if (i != groupNum - GP_TABLEAU)
                                     {
                                         Card card = GenCurrent.Tableaus[i].GetTopCard();
 
@@ -980,7 +978,7 @@ namespace Solitaire.Core
                                             if (curCard._suit == card._suit && curCard._rank == card._rank - 1)
                                             {
                                                 isSameSuitButtonFound = true;
-                                                doubleClickGroup = GEN_GROUP_START_TABLEAUS;
+                                                doubleClickGroup = GP_TABLEAU;
                                                 doubleClickCardNum = i;
 
                                                 i = (short)GenCurrent.Tableaus.NumGroups;
@@ -989,7 +987,7 @@ namespace Solitaire.Core
                                             {
                                                 if (!isSameSuitButtonFound && !isAnyRuleButtonFound)
                                                 {
-                                                    doubleClickGroup = GEN_GROUP_START_TABLEAUS;
+                                                    doubleClickGroup = GP_TABLEAU;
                                                     doubleClickCardNum = i;
 
                                                 }
@@ -1003,11 +1001,11 @@ namespace Solitaire.Core
 
                         // In this game, a press on the stock counts as a matched target, so the
                         // targeted quick-move attempt is aimed at the stock.
-                        if (!isSameSuitButtonFound && CurrentGame == GG_COLEOPTER && groupNum == GEN_GROUP_SPACE_STOCK)
+                        if (!isSameSuitButtonFound && CurrentGame == GG_COLEOPTER && groupNum == GP_DECK)
                         {
                             isSameSuitButtonFound = true;
                             isAnyRuleButtonFound = true;
-                            doubleClickGroup = GEN_GROUP_SPACE_STOCK;
+                            doubleClickGroup = GP_DECK;
                             doubleClickCardNum = -1;
                         }
 
@@ -1019,10 +1017,10 @@ namespace Solitaire.Core
                                 // If the card to add is from the cells, then puting it on the same suit is more important,
                                 // otherwise, we won't be able to un-cell the other card, and we'll have the same number of cards.
 
-                                if (groupNum >= GEN_GROUP_START_CELLS && groupNum <= GEN_GROUP_START_CELLS + GenCurrent.Cells.NumGroups &&
-                                    cardNum >= 0 && cardNum < GenCurrent.Cells[groupNum - GEN_GROUP_START_CELLS]._vars.NumCards)
+                                if (groupNum >= GP_CELL && groupNum <= GP_CELL + GenCurrent.Cells.NumGroups &&
+                                    cardNum >= 0 && cardNum < GenCurrent.Cells[groupNum - GP_CELL]._vars.NumCards)
                                 {
-                                    Card curCard = GenCurrent.Cells[groupNum - GEN_GROUP_START_CELLS].GetCard(cardNum);
+                                    Card curCard = GenCurrent.Cells[groupNum - GP_CELL].GetCard(cardNum);
                                     for (short i = 0; i < GenCurrent.Tableaus.NumGroups; i++)
                                     {
                                         Card card = GenCurrent.Tableaus[i].GetTopCard();
@@ -1031,7 +1029,7 @@ namespace Solitaire.Core
                                             if (curCard._suit == card._suit && curCard._rank == card._rank - 1)
                                             {
                                                 isSameSuitButtonFound = true;
-                                                doubleClickGroup = GEN_GROUP_START_TABLEAUS;
+                                                doubleClickGroup = GP_TABLEAU;
                                                 doubleClickCardNum = i;
 
                                                 i = (short)GenCurrent.Tableaus.NumGroups;
@@ -1041,7 +1039,7 @@ namespace Solitaire.Core
                                                 isAnyRuleButtonFound = true;
                                                 if (!isSameSuitButtonFound && !isAnyRuleButtonFound)
                                                 {
-                                                    doubleClickGroup = GEN_GROUP_START_TABLEAUS;
+                                                    doubleClickGroup = GP_TABLEAU;
                                                     doubleClickCardNum = i;
 
                                                 }
@@ -1058,21 +1056,21 @@ namespace Solitaire.Core
                         // attempt that returns a nonzero group.
                         ref SelectionRule tempRule = ref GenCurrent.Vars.SelDropRule;
 
-                        tempRule.TableauRule = GEN_SR_TABLEAU_ACE_KING_RULES;
+                        tempRule.TableauRule = GS_SAME_SUIT_DOWN;
                         tempRule.TableauSpaceRule = NUM_GLOS;
                         if (okayToPeform && sgroup == 0 && isSameSuitButtonFound)
                         {
                             sgroup = QuickMove(doubleClickGroup, doubleClickCardNum, out doneAddingToHiddenZone);
                         }
 
-                        tempRule.TableauRule = GEN_SR_TABLEAU_ONE_LESS_RULES;
+                        tempRule.TableauRule = GS_ANY_SUIT_DOWN;
                         tempRule.TableauSpaceRule = NUM_GLOS;
                         if (okayToPeform && sgroup == 0 && isAnyRuleButtonFound)
                         { 
                             sgroup = QuickMove(doubleClickGroup, doubleClickCardNum, out doneAddingToHiddenZone); 
                         }
 
-                        tempRule.TableauSpaceRule = GEN_SR_TABLEAU_SPACE_NONE;
+                        tempRule.TableauSpaceRule = GS_NO_RULE;
                         if (sgroup == 0)
                         {
                             sgroup = QuickMove(doubleClickGroup, doubleClickCardNum, out doneAddingToHiddenZone);
@@ -1093,7 +1091,7 @@ namespace Solitaire.Core
                         short oldTableauRule = tempRule.TableauRule;
                         short oldTableauSpaceRule = tempRule.TableauSpaceRule;
 
-                        tempRule.TableauRule = GEN_SR_TABLEAU_ACE_KING_RULES;
+                        tempRule.TableauRule = GS_SAME_SUIT_DOWN;
                         tempRule.TableauSpaceRule = NUM_GLOS;
                         sgroup = QuickMove(-1, -1, out doneAddingToHiddenZone);
 
@@ -1175,9 +1173,9 @@ namespace Solitaire.Core
         /// drop sound is played.
         /// </summary>
         public bool CurrentUpdateSelectionFromMousePress(
-            sbyte button, bool down, bool fromQuick, int origNumCards, bool checkForNoMove, object mpress)
+            sbyte button, bool down, bool fromQuick, int origNumCards, bool checkForNoMove = false, object mpress = null)
         {
-            if (button == GEN_MOUSE_RIGHT && SelectedPlace != GEN_GROUP_SPACE_WASTE)
+            if (button == GEN_MOUSE_RIGHT && SelectedPlace != GP_WASTE)
             {
                 if (GenCurrent.Selection.HasCards())
                 {
@@ -1290,7 +1288,7 @@ namespace Solitaire.Core
         /// When dropping, the nearest drop target found during the drag wins over whatever is under
         /// the cursor. A space target reports a card number of -1.
         /// </summary>
-        public bool GetSelectedPlace(bool dropping)
+        public bool GetSelectedPlace(bool dropping = false)
         {
             SelectedPlace = -1;
             SelectedCardNum = -1;

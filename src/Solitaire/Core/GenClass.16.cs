@@ -14,7 +14,7 @@ namespace Solitaire.Core
         /// </summary>
         /// <returns>in [where]... 100=OfCellNum, 200=OfColNum, etc.
         /// offsetX and offsetY contain the offset from the cursor to the card center</returns>
-        public bool GetUnderCursor(out short where, out short selNum, bool dropping)
+        public bool GetUnderCursor(out short where, out short selNum, bool dropping = false)
         {
             // The result code is a group base plus the group's index: 100 cells, 200 tableaus, 300
             // fans, 400 deck, 500 waste, 600 reserves, and GLOS_UP_ALTERNATE_COLOUR for

@@ -18,7 +18,7 @@ namespace Solitaire.Core
         //        500 for waste, 
         //        600..n for reserve or 
         //        100..n for cells
-        public short DoQuickMoveCheck(bool fast, short gotPlace, short gotNum, bool debugCheck /* Used to check auto plays, etc. */)
+        public short DoQuickMoveCheck(bool fast, short gotPlace, short gotNum, bool debugCheck = false /* Used to check auto plays, etc. */)
         {
             // Both variable sets are created, but only the one matching the fast flag is filled
             // and read in each check.
@@ -601,7 +601,7 @@ namespace Solitaire.Core
                 this.SelectedPlace = (short)(fastVars.ToWhere + fastVars.ToGroupNum);
                 // Trial drop with the QuickMoveCheck reason code; SelectedPlace is pointed at the
                 // target first and restored straight after, so only the returned result survives.
-                sbyte res = this.StdSelectionDrop(0, false, (byte)SolGame.DRC.QuickMoveCheck, fastVars.ToWhere, false);
+                sbyte res = this.StdSelectionDrop(0, false, 2, fastVars.ToWhere, false);
                 this.SelectedPlace = savedS;
 
                 cp._vars.NumCards += spud.NumCards;
@@ -999,7 +999,7 @@ namespace Solitaire.Core
 				return true;
 			}
 
-            CombinedFileName cfn = this.GetCurrentSavedGameFilename(SaveGameFilenameType.Normal, createNew: true);
+            CombinedFileName cfn = this.GetCurrentSavedGameFilename(SaveGameFilenameType.Normal, createIfDoesNotExist: true);
 
             if (!this.WriteGenToSavedGameFile(cfn, this.GenCurrent, true))
 			{
@@ -1088,6 +1088,64 @@ namespace Solitaire.Core
 			return gcp;
 		}
 
+		/// <summary>
+		/// The reverse of FillCompactedCardDetailsFromGen. fileOk is true only when every group
+		/// was rebuilt from the saved data.
+		/// </summary>
+		public Gen FillGenFromCompactedCardDetails(GenCompact gcp, bool checkOnly, out bool fileOk)
+		{
+			fileOk = false;
+			if (gcp == null || gcp.FileVersion != COMPACT_FILE_VERSION || gcp.Deal == null || gcp.Selection == null)
+			{
+				Engine.Log.Error("Invalid compacted game data.");
+				return null;
+			}
+
+			Gen g = new Gen(this._cardsClass)
+			{
+				FileVersion = gcp.FileVersion,
+				InitOk = gcp.InitOk,
+				GameOver = gcp.GameOver,
+				Vars = gcp.Vars,
+				Deck = new Deck(this._cardsClass, gcp.Deck),
+				Waste = new Waste(this._cardsClass, gcp.Waste),
+				Deal = new Deal(gcp.Deal),
+				Selection = new Selection(this._cardsClass, gcp.Selection)
+			};
+
+			bool ok = FillCollectionFromCompact(g.Reserves, gcp.Reserves, gcp.ReservesNumGroups) &&
+					  FillCollectionFromCompact(g.Foundations, gcp.Foundations, gcp.Foundations?.Length ?? 0) &&
+					  FillCollectionFromCompact(g.Tableaus, gcp.Tableaus, gcp.Tableaus?.Length ?? 0) &&
+					  FillCollectionFromCompact(g.Fans, gcp.Fans, gcp.Fans?.Length ?? 0) &&
+					  FillCollectionFromCompact(g.Cells, gcp.Cells, gcp.Cells?.Length ?? 0);
+			if (!ok)
+			{
+				Engine.Log.Error("Invalid card groups in compacted game data.");
+				return null;
+			}
+
+			fileOk = true;
+			return g;
+		}
+
+		private static bool FillCollectionFromCompact(CardsCore.CardGroupFixedCollection coll, CardsCore.CardGroup.Compact[] compacts, int numGroups)
+		{
+			int numSaved = compacts?.Length ?? 0;
+			if (numGroups < numSaved || numGroups > coll.MaxGroups)
+			{
+				return false;
+			}
+			coll.SetNumGroups(numGroups);
+			for (int i = 0; i < numSaved; i++)
+			{
+				if (!coll[i].SetupFromCompactCardGroup(compacts[i]))
+				{
+					return false;
+				}
+			}
+			return true;
+		}
+
 		public bool IsCompactedCardDetailsFileOK(string fileName)
 		{
 			if (fileName == null || fileName.IsEmpty())
@@ -1142,7 +1200,7 @@ namespace Solitaire.Core
 
         public void RemoveSavedGameForCurrentGame()
         {
-            CombinedFileName cfn = GetCurrentSavedGameFilename(SaveGameFilenameType.Normal, createNew: false);
+            CombinedFileName cfn = GetCurrentSavedGameFilename(SaveGameFilenameType.Normal, createIfDoesNotExist: false);
 
             // Both the normal save and the moves-only file are removed, so no partial save for
             // this game remains.
@@ -1151,7 +1209,7 @@ namespace Solitaire.Core
                 File.Delete(cfn.CloudContainerName, cfn.FileName, true);
             }
 
-            cfn = GetCurrentSavedGameFilename(SaveGameFilenameType.MovesOnly, createNew: false);
+            cfn = GetCurrentSavedGameFilename(SaveGameFilenameType.MovesOnly, createIfDoesNotExist: false);
 
             if (File.Exists(cfn.CloudContainerName, cfn.FileName, false))
             {
@@ -1174,7 +1232,7 @@ namespace Solitaire.Core
 
 		public bool IsSavedGameOk(bool checkFileContents, bool checkOngoing = true)
 		{
-            CombinedFileName cfn = this.GetCurrentSavedGameFilename(SaveGameFilenameType.Normal, createNew: false);
+            CombinedFileName cfn = this.GetCurrentSavedGameFilename(SaveGameFilenameType.Normal, createIfDoesNotExist: false);
 
             if (cfn.FileName.IsEmpty())
             {
@@ -1353,7 +1411,7 @@ namespace Solitaire.Core
 
 		public uint? ReadGameNumberFromSavedGame(bool onlyIfStartedWithSeed)
 		{
-            CombinedFileName cfn = this.GetCurrentSavedGameFilename(SaveGameFilenameType.Normal, createNew: false);
+            CombinedFileName cfn = this.GetCurrentSavedGameFilename(SaveGameFilenameType.Normal, createIfDoesNotExist: false);
 
             Gen gen = this.ReadGenFromSavedGameFile(cfn, false, null, false, out bool fileOk);
 

@@ -330,7 +330,7 @@ namespace Solitaire.Core
         /// way. A non-zero ygap makes the row vertical. A negative ygap with center 0 flips the
         /// vertical direction and is then used as a positive gap.
         /// </summary>
-        public void StdSetNFoundationsPosition(short num, short maxCards, float x, float y, float xgap, float ygap, sbyte center, sbyte showSpaces, CardsCore.Cards.Rank rank)
+        public void StdSetNFoundationsPosition(short num, short maxCards, float x, float y, float xgap, float ygap, sbyte center, sbyte showSpaces = 1, CardsCore.Cards.Rank rank = CardsCore.Cards.Rank.AceLow)
         {
             this.GenCurrent.Foundations.SetNumGroups((int)num);
             this.GenCurrent.Vars.FoundationShowSpaces = showSpaces;
@@ -418,7 +418,7 @@ namespace Solitaire.Core
         /// x1,y1 and the last at the far end. With one foundation the step is 0, which avoids
         /// dividing by zero.
         /// </summary>
-        public void StdSetNFoundationsPositionOverSpace(short num, short maxCards, float x1, float y1, float x2, float y2, bool horz, sbyte showSpaces, CardsCore.Cards.Rank rank)
+        public void StdSetNFoundationsPositionOverSpace(short num, short maxCards, float x1, float y1, float x2, float y2, bool horz, sbyte showSpaces = 1, CardsCore.Cards.Rank rank = CardsCore.Cards.Rank.AceLow)
         {
             this.GenCurrent.Foundations.SetNumGroups((int)num);
             this.GenCurrent.Vars.FoundationShowSpaces = showSpaces;
@@ -447,7 +447,7 @@ namespace Solitaire.Core
             this.StdSetFoundationFaceUp(-1, true);
         }
 
-        public void StdSet4FoundationsPosition(CardsCore.Cards.Rank rank, float xgap = -1f, bool useAtRightNotNearRightXPos = false)
+        public void StdSet4FoundationsPosition(CardsCore.Cards.Rank rank = CardsCore.Cards.Rank.AceLow, float xgap = -1f, bool useAtRightNotNearRightXPos = false)
         {
             if (xgap < 0.0f) { xgap = GenStdCellsXgap; }
             this.GenCurrent.Foundations.SetNumGroups(4);
@@ -479,7 +479,7 @@ namespace Solitaire.Core
         /// <summary>
         /// A negative fnum sets every foundation up to MaxGroups, including ones not in use.
         /// </summary>
-        public void StdSetFoundationFaceUp(int fnum, bool faceUp)
+        public void StdSetFoundationFaceUp(int fnum, bool faceUp = true)
         {
             if (fnum < 0)
             {
@@ -496,7 +496,7 @@ namespace Solitaire.Core
         /// Allows 0 to 52 tableaus; 0 clears them all. Tableau ids are 200+i, and the cap defaults
         /// to 156 cards, reduced to the game's total.
         /// </summary>
-        public void StdSetNTableausPosition(short num, float xpos, float ypos, float xgap, bool center, short? totalCardsPerGroup = null)
+        public void StdSetNTableausPosition(short num, float xpos, float ypos, float xgap, bool center = true, short? totalCardsPerGroup = null)
         {
             if (num < 0 || num > 52)
             {
@@ -598,7 +598,7 @@ namespace Solitaire.Core
         /// Deck id 400. With show 1 the empty space is always drawn; otherwise it is drawn only
         /// when the deck is face up.
         /// </summary>
-        public void StdSetDeckPos(float x, float y, sbyte show, bool faceUp)
+        public void StdSetDeckPos(float x, float y, sbyte show, bool faceUp = false)
         {
             this.GenCurrent.Vars.ShowDeck = (show >= 1);
             CardsCore.CardGroup deck = this.GenCurrent.Deck;
@@ -616,7 +616,7 @@ namespace Solitaire.Core
         /// initial deal, so 52 total with 28 dealt gives 24. That flag is not meant to be combined
         /// with totalCardsInGroup, which would override it.
         /// </summary>
-        public void StdSetWastePos(float x, float y, sbyte show, bool faceUp, short? totalCardsInGroup = null, bool? maxCardsAreThoseAfterDeal = null)
+        public void StdSetWastePos(float x, float y, sbyte show, bool faceUp = true, short? totalCardsInGroup = null, bool? maxCardsAreThoseAfterDeal = null)
         {
             this.GenCurrent.Vars.ShowWaste = (show > 0);
             short num = 156;
@@ -642,7 +642,7 @@ namespace Solitaire.Core
         /// <summary>
         /// Stores reserve flags only; the position calls below read them, so call this first.
         /// </summary>
-        public void StdSetupReserve(sbyte show, bool vertical, bool showSpaces, bool pileOnly, bool mustBeEmpty)
+        public void StdSetupReserve(sbyte show, bool vertical, bool showSpaces, bool pileOnly, bool mustBeEmpty = false)
         {
             this.GenCurrent.Vars.ShowReserve = show;
             this.GenCurrent.Vars.ReserveVertical = vertical;

@@ -216,7 +216,7 @@ namespace Solitaire.Core
                     return false;
                 }
 
-                if (dropRank == (GetCardRank(cardFoundation.GetCard(cardFoundation._vars.NumCards - 1)) + 1))
+                if (dropRank == (GetCardRank(cardFoundation.GetCard(cardFoundation._vars.NumCards - 1), GenCurrent.Vars.AcesHigh) + 1))
                     return true;
             }
             else
@@ -894,7 +894,7 @@ namespace Solitaire.Core
                 // A GameSpeed of 0 keeps the notice up for three seconds instead of two.
                 if (_game.GetUserOptions().GameSpeed == 0) fTime = 3;
 
-                _game.GetMWin(false).PopupNoticeForTime(null, Engine.Languages.LS("Game_SelectDrawCard")?.Text, fTime);
+                _game.GetMWin(false).PopupNoticeForTime((string)null, Engine.Languages.LS("Game_SelectDrawCard")?.Text, fTime);
 
                 if (wasOff)
                     _game.GetMWin(false).Shutdown();

@@ -531,7 +531,7 @@ namespace Solitaire.Core
         /// Sets the deck size, the number of cards to deal and the deal style for the current game.
         /// The deck and the deal group are reallocated, so call this before any cards are dealt.
         /// </summary>
-        public void SetAttrs(short numCards, short numToDeal, DealType dealType, float dealSpeed)
+        public void SetAttrs(short numCards, short numToDeal, DealType dealType, float dealSpeed = 1.0f)
         {
             GenCurrent.Vars.TotalCards = numCards;
             GenCurrent.Vars.NumDealtOrig = numToDeal;

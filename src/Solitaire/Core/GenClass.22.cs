@@ -1,19 +1,12 @@
 using System;
 using Microsoft.Xna.Framework;
-using AnimTypes = SolStructsAndEnums.Anims.AnimTypes;
 using Random=Engine.RandomMain;
-using CardGroupMethodEnum = CardsCore.Cards.CardGroupMethodEnum;
 
 namespace Solitaire.Core
 {
   public partial class GenClass
   {
     public const short GLOS_WASTE_AND_DECK = 400;
-    public const short GLOS_WASTE = 500;
-    public const int GLOS_CELL = 100;
-    public const int GLOS_TABLEAU = 200;
-    public const int GLOS_FAN = 300;
-    public const int GLOS_RESERVE = 600;
 
     public void SetupDeck()
     {
@@ -438,9 +431,9 @@ namespace Solitaire.Core
       {
         return GLOS_WASTE_AND_DECK;
       }
-      if (place == GLOS_WASTE)
+      if (place == GP_WASTE)
       {
-        return GLOS_WASTE;
+        return GP_WASTE;
       }
       // Foundations are checked first. If GLOS_UP_ALTERNATE_COLOUR overlaps a range below,
       // foundations win.
@@ -448,21 +441,21 @@ namespace Solitaire.Core
       {
         return GLOS_UP_ALTERNATE_COLOUR;
       }
-      if (place >= GLOS_TABLEAU && place < GLOS_TABLEAU + GenCurrent.Tableaus.NumGroups)
+      if (place >= GP_TABLEAU && place < GP_TABLEAU + GenCurrent.Tableaus.NumGroups)
       {
-        return GLOS_TABLEAU;
+        return GP_TABLEAU;
       }
-      if (place >= GLOS_FAN && place < GLOS_FAN + GenCurrent.Fans.NumGroups)
+      if (place >= GP_FAN && place < GP_FAN + GenCurrent.Fans.NumGroups)
       {
-        return GLOS_FAN;
+        return GP_FAN;
       }
-      if (place >= GLOS_RESERVE && place < GLOS_RESERVE + GenCurrent.Reserves.NumGroups)
+      if (place >= GP_RESERVE && place < GP_RESERVE + GenCurrent.Reserves.NumGroups)
       {
-        return GLOS_RESERVE;
+        return GP_RESERVE;
       }
-      if (place >= GLOS_CELL && place < GLOS_CELL + GenCurrent.Cells.NumGroups)
+      if (place >= GP_CELL && place < GP_CELL + GenCurrent.Cells.NumGroups)
       {
-        return GLOS_CELL;
+        return GP_CELL;
       }
       Engine.Log.Error("Unknown place: " + place.ToString());
       return 0;
@@ -498,7 +491,7 @@ namespace Solitaire.Core
           }
           return GenCurrent.Foundations[groupNum];
 
-        case GLOS_CELL:
+        case GP_CELL:
           if (groupNum >= GenCurrent.Cells.NumGroups)
           {
             Engine.Log.Error("Bad cell num " + groupNum.ToString() + ".");
@@ -506,7 +499,7 @@ namespace Solitaire.Core
           }
           return GenCurrent.Cells[groupNum];
 
-        case GLOS_TABLEAU:
+        case GP_TABLEAU:
           if (groupNum >= GenCurrent.Tableaus.NumGroups)
           {
             Engine.Log.Error("Bad tableau num " + groupNum.ToString() + ".");
@@ -514,7 +507,7 @@ namespace Solitaire.Core
           }
           return GenCurrent.Tableaus[groupNum];
 
-        case GLOS_FAN:
+        case GP_FAN:
           if (groupNum >= GenCurrent.Fans.NumGroups)
           {
             Engine.Log.Error("Bad fan num " + groupNum.ToString() + ".");
@@ -530,7 +523,7 @@ namespace Solitaire.Core
           }
           return GenCurrent.Deck;
 
-        case GLOS_WASTE:
+        case GP_WASTE:
           if (groupNum > 0)
           {
             Engine.Log.Error("Bad waste group num " + groupNum.ToString() + ".");
@@ -538,7 +531,7 @@ namespace Solitaire.Core
           }
           return GenCurrent.Waste;
 
-        case GLOS_RESERVE:
+        case GP_RESERVE:
           if (groupNum >= GenCurrent.Reserves.NumGroups)
           {
             Engine.Log.Error("Bad reserve num " + groupNum.ToString() + ".");
@@ -639,7 +632,7 @@ namespace Solitaire.Core
     public void SetGame(int num)
     {
       CurrentGame = num;
-      this.LoadGameLayout(GameCode.UNSET, true);
+      GameLayoutsLoadFromFile(GamesGetGameCodeAsCode(CurrentGame));
     }
 
     public void NewGame(bool doDeal, uint? seed)
@@ -787,24 +780,24 @@ namespace Solitaire.Core
       int celFrom = -1;
       int fouFrom = -1;
 
-      if (place >= GLOS_TABLEAU && place < GLOS_TABLEAU + GenCurrent.Tableaus.NumGroups)
+      if (place >= GP_TABLEAU && place < GP_TABLEAU + GenCurrent.Tableaus.NumGroups)
       {
-        tabFrom = place - GLOS_TABLEAU;
+        tabFrom = place - GP_TABLEAU;
       }
 
-      if (place >= GLOS_FAN && place < GLOS_FAN + GenCurrent.Fans.NumGroups)
+      if (place >= GP_FAN && place < GP_FAN + GenCurrent.Fans.NumGroups)
       {
-        fanFrom = place - GLOS_FAN;
+        fanFrom = place - GP_FAN;
       }
 
-      if (place >= GLOS_RESERVE && place < GLOS_RESERVE + GenCurrent.Reserves.NumGroups)
+      if (place >= GP_RESERVE && place < GP_RESERVE + GenCurrent.Reserves.NumGroups)
       {
-        resFrom = place - GLOS_RESERVE;
+        resFrom = place - GP_RESERVE;
       }
 
-      if (place >= GLOS_CELL && place < GLOS_CELL + GenCurrent.Cells.NumGroups)
+      if (place >= GP_CELL && place < GP_CELL + GenCurrent.Cells.NumGroups)
       {
-        celFrom = place - GLOS_CELL;
+        celFrom = place - GP_CELL;
       }
 
       if (place >= GLOS_UP_ALTERNATE_COLOUR && place < GLOS_UP_ALTERNATE_COLOUR + GenCurrent.Foundations.NumGroups)
@@ -814,7 +807,7 @@ namespace Solitaire.Core
 
       if (tabFrom < 0 && fanFrom < 0 && resFrom < 0 && celFrom < 0 && fouFrom < 0)
       {
-        if (place != GLOS_WASTE_AND_DECK && place != GLOS_WASTE)
+        if (place != GLOS_WASTE_AND_DECK && place != GP_WASTE)
         {
           return false;
         }
@@ -889,7 +882,7 @@ namespace Solitaire.Core
           return false;
         }
       }
-      else if (place == GLOS_WASTE)
+      else if (place == GP_WASTE)
       {
         cardnum = (short)(wGroup._vars.NumCards - 1);
         numfrom = wGroup._vars.NumCards;
@@ -926,28 +919,28 @@ namespace Solitaire.Core
         // before the second, which commits.
         if (tabFrom >= 0)
         {
-          if (!StdSelectionPickup(0, true, 1, GLOS_TABLEAU))
+          if (!StdSelectionPickup(0, true, 1, GP_TABLEAU))
           {
             return false;
           }
         }
         else if (fanFrom >= 0)
         {
-          if (!StdSelectionPickup(0, true, 1, GLOS_FAN))
+          if (!StdSelectionPickup(0, true, 1, GP_FAN))
           {
             return false;
           }
         }
         else if (resFrom >= 0)
         {
-          if (!StdSelectionPickup(0, true, 1, GLOS_RESERVE))
+          if (!StdSelectionPickup(0, true, 1, GP_RESERVE))
           {
             return false;
           }
         }
         else if (celFrom >= 0)
         {
-          if (!StdSelectionPickup(0, true, 1, GLOS_CELL))
+          if (!StdSelectionPickup(0, true, 1, GP_CELL))
           {
             return false;
           }
@@ -966,9 +959,9 @@ namespace Solitaire.Core
             return false;
           }
         }
-        else if (place == GLOS_WASTE)
+        else if (place == GP_WASTE)
         {
-          if (!StdSelectionPickup(0, true, 1, GLOS_WASTE))
+          if (!StdSelectionPickup(0, true, 1, GP_WASTE))
           {
             return false;
           }
@@ -981,28 +974,28 @@ namespace Solitaire.Core
 
         if (tabFrom >= 0)
         {
-          if (!StdSelectionPickup(0, true, 0, GLOS_TABLEAU))
+          if (!StdSelectionPickup(0, true, 0, GP_TABLEAU))
           {
             return false;
           }
         }
         else if (fanFrom >= 0)
         {
-          if (!StdSelectionPickup(0, true, 0, GLOS_FAN))
+          if (!StdSelectionPickup(0, true, 0, GP_FAN))
           {
             return false;
           }
         }
         else if (resFrom >= 0)
         {
-          if (!StdSelectionPickup(0, true, 0, GLOS_RESERVE))
+          if (!StdSelectionPickup(0, true, 0, GP_RESERVE))
           {
             return false;
           }
         }
         else if (celFrom >= 0)
         {
-          if (!StdSelectionPickup(0, true, 0, GLOS_CELL))
+          if (!StdSelectionPickup(0, true, 0, GP_CELL))
           {
             return false;
           }
@@ -1021,9 +1014,9 @@ namespace Solitaire.Core
             return false;
           }
         }
-        else if (place == GLOS_WASTE)
+        else if (place == GP_WASTE)
         {
-          if (!StdSelectionPickup(0, true, 0, GLOS_WASTE))
+          if (!StdSelectionPickup(0, true, 0, GP_WASTE))
           {
             return false;
           }
@@ -1071,7 +1064,7 @@ namespace Solitaire.Core
               {
                 _game.GetAnim().SetupMoveNCardsFromDeckToFoundation(1, i, 1.0f);
               }
-              else if (place == GLOS_WASTE)
+              else if (place == GP_WASTE)
               {
                 _game.GetAnim().SetupMoveNCardsFromWasteToFoundation(1, i, 1.0f);
               }

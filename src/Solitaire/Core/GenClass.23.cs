@@ -154,11 +154,11 @@ namespace Solitaire.Core
 					// During a drop walk, a pile whose drop rule allows no cards is still offered
 					// if the selection came from that same pile, so cards can be put back where
 					// they were picked up.
-					if (!forDrop || GenCurrent.Vars.SelDropRule.DeckRule != GCardPlaceRule.NoCardsOfAnySuit || GenCurrent.Selection.FromWhere == (short)TraverseGroupType.Deck)
+					if (!forDrop || GenCurrent.Vars.SelDropRule.DeckRule != GS_DISABLE || GenCurrent.Selection.FromWhere == (short)GenPlace.Deck)
 					{
 						if (again)
 						{
-                            groupType = (short)TraverseGroupType.Deck;
+                            groupType = (short)GenPlace.Deck;
                             groupNum = 0;
 							return GenCurrent.Deck;
 						}
@@ -170,13 +170,13 @@ namespace Solitaire.Core
 			{
                 // Deck has no pickup rule check here, while waste and the indexed piles skip
                 // pickup when their rule is NoCardsOfAnySuit.
-                if (!forPickup || GenCurrent.Vars.SelPickupRule.WasteRule != GCardPlaceRule.NoCardsOfAnySuit)
+                if (!forPickup || GenCurrent.Vars.SelPickupRule.WasteRule != GS_DISABLE)
 				{
-					if (!forDrop || GenCurrent.Vars.SelDropRule.WasteRule != GCardPlaceRule.NoCardsOfAnySuit || GenCurrent.Selection.FromWhere == (short)TraverseGroupType.Waste)
+					if (!forDrop || GenCurrent.Vars.SelDropRule.WasteRule != GS_DISABLE || GenCurrent.Selection.FromWhere == (short)GenPlace.Waste)
 					{
 						if (again)
 						{
-                            groupType = (short)TraverseGroupType.Waste;
+                            groupType = (short)GenPlace.Waste;
                             groupNum = 0;
 							return GenCurrent.Waste;
 						}
@@ -186,15 +186,15 @@ namespace Solitaire.Core
             }
 			if (GenCurrent.Cells.NumGroups > 0)
 			{
-				if (!forPickup || GenCurrent.Vars.SelPickupRule.CellRule != GCardPlaceRule.NoCardsOfAnySuit)
+				if (!forPickup || GenCurrent.Vars.SelPickupRule.CellRule != GS_DISABLE)
 				{
-					if (!forDrop || GenCurrent.Vars.SelDropRule.CellRule != GCardPlaceRule.NoCardsOfAnySuit)
+					if (!forDrop || GenCurrent.Vars.SelDropRule.CellRule != GS_DISABLE)
 					{
 						for (short lp = 0; lp < GenCurrent.Cells.NumGroups; lp++)
 						{
 							if (again)
 							{
-								groupType = (short)TraverseGroupType.Cells;
+								groupType = (short)GenPlace.Cell;
 								groupNum = lp;
 								coll = GenCurrent.Cells;
 								return GenCurrent.Cells[lp];
@@ -208,9 +208,9 @@ namespace Solitaire.Core
 			// whatever the rules say.
 			if (GenCurrent.Foundations.NumGroups > 0 && !GenCurrent.Vars.DontSelectFoundations)
 			{
-				if (!forPickup || GenCurrent.Vars.SelPickupRule.FoundationRule != GCardPlaceRule.NoCardsOfAnySuit)
+				if (!forPickup || GenCurrent.Vars.SelPickupRule.FoundationRule != GS_DISABLE)
 				{
-					if (!forDrop || GenCurrent.Vars.SelDropRule.FoundationRule != GCardPlaceRule.NoCardsOfAnySuit)
+					if (!forDrop || GenCurrent.Vars.SelDropRule.FoundationRule != GS_DISABLE)
 					{
 						for (short lp = 0; lp < GenCurrent.Foundations.NumGroups; lp++)
 						{
@@ -230,15 +230,15 @@ namespace Solitaire.Core
 			}
 			if (GenCurrent.Fans.NumGroups > 0)
 			{
-				if (!forPickup || GenCurrent.Vars.SelPickupRule.FanRule != GCardPlaceRule.NoCardsOfAnySuit)
+				if (!forPickup || GenCurrent.Vars.SelPickupRule.FanRule != GS_DISABLE)
 				{
-					if (!forDrop || GenCurrent.Vars.SelDropRule.FanRule != GCardPlaceRule.NoCardsOfAnySuit)
+					if (!forDrop || GenCurrent.Vars.SelDropRule.FanRule != GS_DISABLE)
 					{
 						for (short lp = 0; lp < GenCurrent.Fans.NumGroups; lp++)
 						{
 							if (again)
 							{
-								groupType = (short)TraverseGroupType.Fans;
+								groupType = (short)GenPlace.Fan;
 								groupNum = lp;
 								coll = GenCurrent.Fans;
 								return GenCurrent.Fans[lp];
@@ -250,15 +250,15 @@ namespace Solitaire.Core
 			}
 			if (GenCurrent.Tableaus.NumGroups > 0)
 			{
-				if (!forPickup || GenCurrent.Vars.SelPickupRule.TableauRule != GCardPlaceRule.NoCardsOfAnySuit)
+				if (!forPickup || GenCurrent.Vars.SelPickupRule.TableauRule != GS_DISABLE)
 				{
-					if (!forDrop || GenCurrent.Vars.SelDropRule.TableauRule != GCardPlaceRule.NoCardsOfAnySuit)
+					if (!forDrop || GenCurrent.Vars.SelDropRule.TableauRule != GS_DISABLE)
 					{
 						for (short lp = 0; lp < GenCurrent.Tableaus.NumGroups; lp++)
 						{
 							if (again)
 							{
-								groupType = (short)TraverseGroupType.Tableaus;
+								groupType = (short)GenPlace.Tableau;
 								groupNum = lp;
 								coll = GenCurrent.Tableaus;
 								return GenCurrent.Tableaus[lp];
@@ -271,15 +271,15 @@ namespace Solitaire.Core
 			// Reserves are only walked when ShowReserve is exactly 1.
 			if (GenCurrent.Vars.ShowReserve == 1 && GenCurrent.Reserves.NumGroups > 0)
 			{
-				if (!forPickup || GenCurrent.Vars.SelPickupRule.ReserveRule != GCardPlaceRule.NoCardsOfAnySuit)
+				if (!forPickup || GenCurrent.Vars.SelPickupRule.ReserveRule != GS_DISABLE)
 				{
-					if (!forDrop || GenCurrent.Vars.SelDropRule.ReserveRule != GCardPlaceRule.NoCardsOfAnySuit)
+					if (!forDrop || GenCurrent.Vars.SelDropRule.ReserveRule != GS_DISABLE)
 					{
 						for (short lp = 0; lp < GenCurrent.Reserves.NumGroups; lp++)
 						{
 							if (again)
 							{
-								groupType = (short)TraverseGroupType.Reserves;
+								groupType = (short)GenPlace.Reserve;
 								groupNum = lp;
 								coll = GenCurrent.Reserves;
 								return GenCurrent.Reserves[lp];
@@ -298,7 +298,7 @@ namespace Solitaire.Core
 				{
 					if (again)
 					{
-                        groupType = (short)TraverseGroupType.Selection;
+                        groupType = (short)GenPlace.Selection;
                         groupNum = 0;
 						return GenCurrent.Selection.CardGroup;
 					}
@@ -416,7 +416,7 @@ namespace Solitaire.Core
             {
                 if (_game.GetAnim().WantToMoveCardsToDeck())
                 {
-                    _game.GetAnim().SetupMoveAllCardsToDeck();
+                    _game.GetAnim().SetupMoveAllCardsToDeck(1, 1.0f);
                     _game.GetAnim().SetFinishCB(GameOver2);
                     _game.GetAnim().SetPostFinishCB(null);
                 }
@@ -438,7 +438,7 @@ namespace Solitaire.Core
         {
             if (StoppingAnim) return false;
             _game.GetEffects().StopFoundations();
-            _game.GetAnimGameOver().Setup();
+            _game.GetAnimGameOver().Setup(1.0f);
             _game.GetAnim().SetFinishCB(null);
             _game.GetAnim().SetPostFinishCB(null);
             return true;

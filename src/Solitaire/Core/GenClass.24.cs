@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Reflection;
-using Solitaire.CardsCore;
+using CardsCore;
 using ProtoBuf;
 using Engine;
 using Log = Engine.Log;

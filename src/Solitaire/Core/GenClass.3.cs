@@ -1,4 +1,3 @@
-using Engine.File;
 
 namespace Solitaire.Core
 {
@@ -696,7 +695,7 @@ namespace Solitaire.Core
 
 				// The foundation rank must be set before the move, so the card is accepted as a
 				// valid base.
-				SetFoundationRank(GetCardRank(GenCurrent.Tableaus[tab].GetCard(0)));
+				SetFoundationRank(GetCardRank(GenCurrent.Tableaus[tab].GetCard(0), GenCurrent.Vars.AcesHigh));
 				_game.GetAnim().SetupMoveNCardsFromTableauToFoundation(1, tab, 0, 0.5f, true);
 				_game.GetAnim().SetFinishCB(QueenOfItalyFinishDeal);
 				GenCurrent.Vars.CVar1 = 1; // just to move out of this block
@@ -732,7 +731,7 @@ namespace Solitaire.Core
 			if (CurrentGame == GG_BLONDES_AND_BRUNETTES) {
 				// In Blondes and Brunettes the base rank comes from the card placed on the
 				// foundation during the deal.
-				SetFoundationRank(GetCardRank(GenCurrent.Foundations[0].GetCard(0)));
+				SetFoundationRank(GetCardRank(GenCurrent.Foundations[0].GetCard(0), GenCurrent.Vars.AcesHigh));
 				GenCurrent.Vars.CVar1 = 2;
 				QueenOfItalyAutoPlay(v1, v2, checkOnly);
 				return false;

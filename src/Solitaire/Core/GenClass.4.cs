@@ -305,7 +305,7 @@ namespace Solitaire.Core
             // Each foundation counts up by its own step: foundation 0 by 1, foundation 1 by 2,
             // foundation 2 by 3, foundation 3 by 4. For example, with a Four on foundation 1, the
             // expected rank is 4 + 1 + 1 = 6.
-            Rank rankExpected = (Rank)((int)GetCardRank(foundation.GetCard(foundation._vars.NumCards - 1))
+            Rank rankExpected = (Rank)((int)GetCardRank(foundation.GetCard(foundation._vars.NumCards - 1), GenCurrent.Vars.AcesHigh)
                 + foundationToGoOn + 1);
             // Ranks past the top wrap around by subtracting GLOS_DOWN_SAME_COLOUR. A top rank plus
             // a step of up to 4 can only overflow once, so the repeated checks below change
@@ -426,7 +426,7 @@ namespace Solitaire.Core
             // An Ace on top of the waste goes to the first empty foundation before anything else.
             if (waste._vars.NumCards > 0)
             {
-                if (GetCardRank(waste.GetCard(waste._vars.NumCards - 1)) == Rank.AceLow)
+                if (GetCardRank(waste.GetCard(waste._vars.NumCards - 1), GenCurrent.Vars.AcesHigh) == Rank.AceLow)
                 {
                     for (int i = 0; i < GenCurrent.Foundations.NumGroups; i++)
                     {

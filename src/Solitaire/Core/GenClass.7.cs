@@ -1,4 +1,3 @@
-using Core.Game;
 using CardsCore;
 using System.Collections.Generic;
 

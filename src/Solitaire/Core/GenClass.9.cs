@@ -1,5 +1,5 @@
 using CardsCore;
-using CardsCore.Cards;
+using static CardsCore.Cards;
 
 namespace Solitaire.Core
 {

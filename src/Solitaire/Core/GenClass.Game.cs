@@ -7,8 +7,6 @@ namespace Solitaire.Core;
 
 public partial class GenClass
 {
-    private int _getGameNameErrorCount;
-
     /// <summary>
     /// Update the GG_ game number variables from the current games list.
     /// </summary>
@@ -756,8 +754,6 @@ public partial class GenClass
 
         return Engine.Languages.GetTextAtPos(tokenNum);
     }
-
-    private Dictionary<string, string> _gameNamesInEnglish = null;
 
     private string GetGameNameInEnglish(string token)
     {

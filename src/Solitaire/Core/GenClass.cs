@@ -3,15 +3,10 @@ using System.Collections.Generic;
 using System.Reflection;
 using CardsCore;
 using Engine;
-using Engine.Backend;
 using Engine.GUI;
-using Engine.Resources;
-using Engine.Tasks;
 using Microsoft.Xna.Framework;
 using BrasaRix;
 using BrasaRix.Cards.GUI;
-using BrasaRix.Resources;
-using Solitaire.Android.Android;
 using SpriteFontPlus;
 using static Solitaire.Core.GenClass;
 
@@ -55,6 +50,10 @@ public partial class GenClass {
     public const short GP_ANIM_GAME_OVER3 = 702;
     
     public const short GP_SELECTION = 801;
+    
+    // Mouse buttons as passed to MouseButtonPressed: left picks up and drops, right quick moves
+    public const sbyte GEN_MOUSE_LEFT = 0;
+    public const sbyte GEN_MOUSE_RIGHT = 1;
     
     // Quick Move - hot button game play elements
     public const int QUICK_MOVE_CHECK_ALL                    = 0;    // check in order of foundations, then fans, then tableaus
@@ -443,12 +442,12 @@ public partial class GenClass {
         if ((IsMobileLayout() && IsLandscapeLayout())) {
             StdSetNTableausPosition(7, 0, GTL.TabY, GGLX_CW(0));
         
-            StdSetupReserve(1, false, true);
+            StdSetupReserve(1, false, true, true, false);
             StdSetNReservesPosition(7, 0, GTL.FndY, GGLX_CW(0), 0, true, 4);
         } else {
             StdSetNTableausPosition(7, 0, GenCurrent.Foundations[0]._vars.Pos.Y-GGLY_CH(0), GGLX_CW(0));
         
-            StdSetupReserve(1, false, true);
+            StdSetupReserve(1, false, true, true, false);
             StdSetNReservesPosition(7, 0, GenCurrent.Foundations[0]._vars.Pos.Y-GGLY_CH(1), GGLX_CW(0), 0, true, 4);
         }
         
@@ -591,7 +590,7 @@ public partial class GenClass {
                 StdSetNTableausPosition(7, 0, GTL.TabY, GGLX_CW(1), true, maxCards);
             }
             StdSetDeckPos(-GenCurrent.Foundations[0]._vars.Pos.X, GenCurrent.Foundations[0]._vars.Pos.Y, 1, false); // renabled as needing deck not waste
-            StdSetWastePos(-GenCurrent.Foundations[1]._vars.Pos.X, GenCurrent.Foundations[0]._vars.Pos.Y, 1, true, suppressSpace:true);
+            StdSetWastePos(-GenCurrent.Foundations[1]._vars.Pos.X, GenCurrent.Foundations[0]._vars.Pos.Y, 1, true, maxCardsAreThoseAfterDeal:true);
         }
         // After a redeal this reverses the order in which waste cards return to the deck.
         GenCurrent.Deck._vars.RotateReverse = true;

@@ -16,13 +16,13 @@ namespace Solitaire.Core
 			SetSelectionFunc(new GEN_SELECTION_CB(this.CresentSelection));
 			SetAutoplayFunc(new GEN_PROC_CB(this.CresentAutoplay));
 
-			SelPickupRule.TableauRule = (sbyte)SelectionRule.TableauBuildRule.TBR_NoBuildFromMe;
-			SelPickupRule.FoundationRule = (sbyte)SelectionRule.FoundationStackRule.FSR_NoPickupFromMe;
-			SelDropRule.TableauRule = (sbyte)SelectionRule.TableauBuildRule.TBR_BuildKingToAce;
-			SelDropRule.TableauSpaceRule = (sbyte)SelectionRule.TableauSpaceFillRule.TSR_FillWithAnyOtherCard;
-			SelDropRule.FoundationRule = (sbyte)SelectionRule.FoundationStackRule.FSR_StackUpBySuit;
+			SelPickupRule.TableauRule = GS_ONE_ONLY;
+			SelPickupRule.FoundationRule = GS_DISABLE;
+			SelDropRule.TableauRule = GS_SAME_SUIT_UP_DOWN;
+			SelDropRule.TableauSpaceRule = GS_NO_RULE;
+			SelDropRule.FoundationRule = GS_FOUNDATION_FIRST_4_UP_LAST_4_DOWN;
 
-			StdSetNFoundationsPosition(8, GLOS_DOWN_SAME_COLOUR, GGLX_CW(0), -GGLY_CH(0), GGLX_CW(1), 0, 0, (short)2, CardsCore.Cards.Rank.AceLow);
+			StdSetNFoundationsPosition(8, GLOS_DOWN_SAME_COLOUR, GGLX_CW(0), -GGLY_CH(0), GGLX_CW(1), 0, 0, (sbyte)2, CardsCore.Cards.Rank.AceLow);
 			for (int i = 4; i < 8; i++)
 			{
 				GenCurrent.Foundations[i]._vars.Pos.X = GenCurrent.Foundations[i - 4]._vars.Pos.X;
@@ -381,7 +381,7 @@ namespace Solitaire.Core
 			return true;
 		}
 
-		public void GamesUpdateDeckCardSpaceForGame(bool force)
+		public void GamesUpdateDeckCardSpaceForGame(bool force = false)
 		{
 			// A CVar1 of -1 skips the update unless force is set.
 			if ((-1) == this.GenCurrent.Vars.CVar1 && force == false)

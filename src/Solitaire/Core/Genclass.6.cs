@@ -209,7 +209,7 @@ namespace Solitaire.Core
         {
             ref GenClass.SelectionRule pickupRule = ref this.GenCurrent.Vars.SelPickupRule;
             ref GenClass.SelectionRule dropRule = ref this.GenCurrent.Vars.SelDropRule;
-            this.SetCardScale(this.GameLayoutsGetCurGameCardScaleX(), this.GameLayoutsGetCurGameCardScaleY());
+            this.SetCardScale(this.GGLSX(), this.GGLSY());
             this.Clear();
             this.SetAttrs(104, 104, GenClass.DealType.AllCardsFaceUp, 1.5f);
             this.SetDealSetupFunc(new GenClass.GEN_PROC_CB(this.StdDealToFans));
@@ -432,7 +432,7 @@ namespace Solitaire.Core
         {
             ref GenClass.SelectionRule pickupRule = ref this.GenCurrent.Vars.SelPickupRule;
             ref GenClass.SelectionRule dropRule = ref this.GenCurrent.Vars.SelDropRule;
-            this.SetCardScale(this.GameLayoutsGetCurGameCardScaleX(), this.GameLayoutsGetCurGameCardScaleY());
+            this.SetCardScale(this.GGLSX(), this.GGLSY());
             this.Clear();
             this.SetAttrs(52, 52, GenClass.DealType.AllCardsFaceUp, 1.5f);
             this.SetDealSetupFunc(new GenClass.GEN_PROC_CB(this.StdDealToTableaus));
@@ -673,6 +673,51 @@ namespace Solitaire.Core
         }
 
         /// <summary>
+        /// Runs after each move. A pile holds at most two cards, so the card a move covered goes
+        /// face down into the deck, where it no longer counts. An emptied pile is closed up, each
+        /// later pile moving one place back, and the game is won when one pile is left.
+        /// </summary>
+        public bool AccordionAutoplay(int v1, int v2, sbyte checkOnly)
+        {
+            CardGroupFixedCollection tableaus = this.GenCurrent.Tableaus;
+            for (int i = 0; i < tableaus.NumGroups; i++)
+            {
+                while (tableaus[i]._vars.NumCards > 1)
+                {
+                    if (this.GenCurrent.Deck.GetMaxNumCards() < this.GenCurrent.Vars.TotalCards)
+                    {
+                        this.GenCurrent.Deck.SetMaxCards(this.GenCurrent.Vars.TotalCards);
+                    }
+                    this.GenCurrent.Deck.AddCard(tableaus[i].GetCard(0), false, false, true);
+                    this.GenCurrent.Deck.GetTopCard().SetFaceUp(false);
+                    tableaus[i].RemoveCard(0);
+                }
+            }
+            for (int i = tableaus.NumGroups - 1; i >= 0; i--)
+            {
+                if (tableaus[i]._vars.NumCards > 0)
+                {
+                    continue;
+                }
+                for (int j = i; j < tableaus.NumGroups - 1; j++)
+                {
+                    if (tableaus[j + 1]._vars.NumCards > 0)
+                    {
+                        tableaus[j].AddCard(tableaus[j + 1].GetCard(0), false, false, true);
+                        tableaus[j + 1].RemoveCard(0);
+                    }
+                }
+                tableaus.SetNumGroups(tableaus.NumGroups - 1);
+            }
+            if (tableaus.NumGroups == 1)
+            {
+                this.GameOver();
+                return true;
+            }
+            return false;
+        }
+
+        /// <summary>
         /// Spiral uses the Accordion setup, which picks its layout from CurrentGame.
         /// </summary>
         public void SpiralSetup()
@@ -813,7 +858,7 @@ namespace Solitaire.Core
         {
             ref GenClass.SelectionRule pickupRule = ref this.GenCurrent.Vars.SelPickupRule;
             ref GenClass.SelectionRule dropRule = ref this.GenCurrent.Vars.SelDropRule;
-            this.SetCardScale(this.GameLayoutsGetCurGameCardScaleX(), this.GameLayoutsGetCurGameCardScaleY());
+            this.SetCardScale(this.GGLSX(), this.GGLSY());
             this.Clear();
             if (this.CurrentGame != this.GG_MEMORY)
             {

@@ -4,12 +4,12 @@ using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using Engine;
-using GenClass;
+using static Solitaire.Core.GenClass;
 using BrasaRix;
 using BrasaRix.Cards;
 using BrasaRix.Cards.GUI;
 using BrasaRix.Modules;
-using BrasaRix.Scores;
+using static BrasaRix.Scores;
 using Newtonsoft.Json;
 
 namespace Solitaire.Core
@@ -19,7 +19,7 @@ namespace Solitaire.Core
 		[Obfuscation]
 		public enum ScoresWhich
 		{
-			Local,
+			GameInDevice,
 			World
 		}
 
@@ -124,6 +124,9 @@ namespace Solitaire.Core
 		[Obfuscation]
 		public class GameOptions
 		{
+			/// <summary>The values of AutoplayLevel, in the order of the autoplay list texts.</summary>
+			public enum Autoplay { Off, On, Greedy, Grand, NUM_LEVELS }
+
 			public sbyte AutoplayLevel;
 
 			public sbyte Variation;
@@ -551,11 +554,11 @@ namespace Solitaire.Core
 				FileVersion = 7f,
 				Games = new List<UserSingleGameOptions>()
 			};
-			// Builds one default entry for each of the 125 full-list games; a slot with a NULL
+			// Builds one default entry for each of the 125 full-list games; a slot with an UNSET
 			// code is only logged and skipped.
 			for (int i = 0; i < 125; i++)
 			{
-				if (_game.GetGen().FullGames[i].GameCode != GameCode.NULL)
+				if (_game.GetGen().FullGames[i].GameCode != GameCode.UNSET)
 				{
 					AddDefaultGameOptionsToAllGameOptions(_game.GetGen().FullGames[i].GameCode);
 				}
@@ -568,7 +571,7 @@ namespace Solitaire.Core
 
 		private bool AddDefaultGameOptionsToAllGameOptions(GameCode gameCode)
 		{
-			if (gameCode == GameCode.NULL)
+			if (gameCode == GameCode.UNSET)
 			{
 				Log.ErrorBadParameters();
 				return false;
@@ -607,7 +610,7 @@ namespace Solitaire.Core
 				Log.Error("No game.");
 				return;
 			}
-			if (gameCode == GameCode.NULL)
+			if (gameCode == GameCode.UNSET)
 			{
 				Log.ErrorBadParameters();
 				return;
@@ -1078,7 +1081,7 @@ namespace Solitaire.Core
 				SetDefaultAllGamesOptions();
 			}
 			GameCode? gameCode = _game.GetGen().GamesGetGameCodeAsCode(_game.GetGen().CurrentGame);
-			if (!gameCode.HasValue || gameCode == GameCode.NULL)
+			if (!gameCode.HasValue || gameCode == GameCode.UNSET)
 			{
 				Log.Error("No game code for current game.");
 				return _emptySingleGameOptions;

@@ -1,3 +1,4 @@
+#nullable enable annotations
 using System;
 
 using Engine;
@@ -5,7 +6,7 @@ using Engine;
 using ESystem = System.Environment;
 
 using BrasaRix.Modules;
-using BrasaRix.Updater;
+using static BrasaRix.Updater;
 
 using Android.Content.Res;
 
@@ -32,6 +33,9 @@ namespace Solitaire.Core
         internal DateTime? _publishTestTime = null;
 
         public Encryption _encryption;
+
+        // Several players share the program, each picked on the user select screen.
+        private const bool MULTIPLE_USERS_BUILD = true;
 
         #endregion Fields
 
@@ -92,14 +96,14 @@ namespace Solitaire.Core
 
         private void SetupModules()
         {
-            _modules = new BrasaRix.Modules.Modules(this, "Klondike", Version.ProgramMainVersion,
+            _modules = new BrasaRix.Modules.Modules(this, "Klondike", Version.GAME_VERSION,
                 (item) => item switch
                     {
                         BrasaRix.Modules.Modules.UserItem.Icon => "Content/Solitaire/MainSolText.png",
                         _ => null
                     }
                 );
-            _modules.SetupUserManager(Version.ResolutionFileVersion, 2, _encryption, null, typeof(Options.UserExtraData), null, null, null, null,
+            _modules.SetupUserManager(Version.RESOLUTION_FILE_VERSION, 2, _encryption, null, typeof(Options.UserExtraData), null, null, null, null,
                 (x,y,z) =>
                     {
                         Log.Assert(_game != null, "No game.");
@@ -138,8 +142,8 @@ namespace Solitaire.Core
                     {
                     ProgName = ProgramName.Solitaire,
                     ProgType = ProgramType.ExtraVersion1,
-                    ProgMainVersion = Version.ProgramMainVersion,
-                    ProgResFileVersion = Version.ResolutionFileVersion,
+                    ProgMainVersion = Version.GAME_VERSION,
+                    ProgResFileVersion = Version.RESOLUTION_FILE_VERSION,
                     ProgFullName = Version.GetGameDisplayName(),
                     PreferWindowedMode = true
                     }, 
@@ -171,7 +175,7 @@ namespace Solitaire.Core
             // The game is created here rather than in the constructor, after the modules it is
             // handed are ready.
             if (!SetupAll()) return false;
-            _game = new SolGame(this, _modules, "Game");
+            _game = new SolGame(this, _modules, "Game", 0);
             _mwin = _game.GetMWin();
             Log.Assert(_mwin != null, "No mwin.");
             _game.InitVars();
@@ -386,7 +390,7 @@ namespace Solitaire.Core
         private void OutputDeviceInfo()
         {
             Log.InfoShort("Game: " + Version.GetGameDisplayName() + " (Klondike)");
-            Log.InfoShort("Version " + Version.ProgramMainVersion + " (UFV: " + Version.ResolutionFileVersion + ")");
+            Log.InfoShort("Version " + Version.GAME_VERSION + " (UFV: " + Version.RESOLUTION_FILE_VERSION + ")");
             Log.InfoShort("Platform: " + Platform.GetDeviceDisplayName());
             Log.InfoShort("OS Version: " + Platform.GetOperatingSystemVersion());
             // Device-info calls may throw on some platforms; the exception is logged and start-up

@@ -1,4 +1,4 @@
-using BrasaRix.Scores;
+using static BrasaRix.Scores;
 
 namespace Solitaire.Core
 {

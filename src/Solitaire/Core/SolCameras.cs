@@ -1,4 +1,4 @@
-using BrasaRix.Modules.Cameras;
+using static BrasaRix.Modules.Cameras;
 using System.Runtime.CompilerServices;
 
 namespace Solitaire.Core

@@ -273,9 +273,9 @@ namespace Solitaire.Core
             {
                 DoSetSpaceRank((short)Cards.Rank.Unset, 200);
             }
-            if (_gen.GenCurrent.Vars.FanSpaceRank != (sbyte)Cards.Rank.Unset)
+            if (_gen.GenCurrent.Vars.FanSpaceRank != Cards.Rank.Unset)
             {
-                short fanSpaceRank = _gen.GenCurrent.Vars.FanSpaceRank;
+                short fanSpaceRank = (short)_gen.GenCurrent.Vars.FanSpaceRank;
                 if (fanSpaceRank == (-1))
                 {
                     fanSpaceRank = (short)((int)rank - 1);
@@ -301,7 +301,7 @@ namespace Solitaire.Core
             {
                 Cards.CardSpaceType cardSpaceType = Cards.CardSpaceType.Blank;
                 // Ranks below Ace, including Unset, leave the marker blank.
-                if (rank >= (short)Cards.Rank.Ace)
+                if (rank >= (short)Cards.Rank.AceLow)
                 {
                     cardSpaceType = (Cards.CardSpaceType)LoadCards.ConvertRankToCardsRank((Cards.Rank)rank);
                 }

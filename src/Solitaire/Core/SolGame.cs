@@ -2,7 +2,7 @@ using System.Globalization;
 
 using Engine;
 using Engine.GUI;
-using Engine.Input;
+using static Engine.Input;
 using Microsoft.Xna.Framework;
 
 using CardsCore;
@@ -1282,7 +1282,7 @@ public bool AfterUserCreatedOrLoaded( BrasaRix.Modules.User user, bool newUserCr
     }
 	_screens.GetGeneralCC().PowerTypeCB( _mwin, null, -1, 0 );
 	SetupLanguageForUser();
-	_screens.GetDisplayCC().ShowBatteryCB(); // so icons redraw properly after the lang reset
+	_screens.GetDisplayCC().ShowBatteryCB( null, false ); // so icons redraw properly after the lang reset
 	_sound.UpdateCardSoundsVolume();
 	_mwin.GotoScreen( GetStartingScreenID() );
 	if( GetResolutionSettings().JustRegistered == 1 )

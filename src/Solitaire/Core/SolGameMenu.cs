@@ -65,7 +65,7 @@ namespace Solitaire.Core
             // see the old game first.
             _game.GetStats().AddCurrentGame(false, true);
 
-            _game.GetAnimGameOver().Stop();
+            _game.GetAnimGameOver().Stop(0);
             
             _game.GetScreens().GetGameOverCC().End(true);
 
@@ -230,9 +230,9 @@ namespace Solitaire.Core
             }
 
             //See exactly where we are playing back from:
-            AnimPlayer.FromWhere fw = _game.GetAnimPlayer().PlayingBackFromWhere();
+            AnimPlayer.FromWhere fw = _game.GetAnimPlayer().PlayingBackFromWhere(false);
             // Playback from anywhere but the game was not a live game, so it is not saved.
-            if (fw != AnimPlayer.FromWhere.Game) isSpot = false;
+            if (fw != AnimPlayer.FromWhere.Unset) isSpot = false;
 
             //Exit the anim player...
             _game.GetAnimPlayer().Exit(false);
@@ -240,7 +240,7 @@ namespace Solitaire.Core
             if (Engine.Platform.IsMobile())
             {
                 //Need to do the in game done CB:
-                _game.GetScreens().GetInGameCC().DoDoneCB();
+                _game.GetScreens().GetInGameCC().DoDoneCB(true, null, false);
             }
 
             //Exit the tutorials.
@@ -259,7 +259,7 @@ namespace Solitaire.Core
             _game.GetGen().OngoingGamesRemoveCurrentGame();
 
             //Stop the game over animation:
-            _game.GetAnimGameOver().Stop();
+            _game.GetAnimGameOver().Stop(0);
 
             // Runs after the ongoing game is removed and the game-over animation is stopped, and
             // before the state becomes MainMenu.
@@ -269,7 +269,7 @@ namespace Solitaire.Core
             _game.SetGameState(SolGame.GameState.MainMenu);
 
             //If we were playing back an animation, need to do extra stuff here:
-            if (fw != AnimPlayer.FromWhere.Game) _game.GetAnimPlayer().EndVideoPlayback();
+            if (fw != AnimPlayer.FromWhere.Unset) _game.GetAnimPlayer().EndVideoPlayback();
 
             //Then restart at the main screen:
             _mwin.StartScreensAtScreen(SolScreens.MainScreenId);

@@ -3,7 +3,7 @@ using Engine.GUI;
 using BrasaRix.AwardsGUI;
 using BrasaRix.Cards.GUI;
 using BrasaRix.ContactsGUI;
-using BrasaRix.GameAds;
+using static BrasaRix.GameAds;
 using BrasaRix.GameAdsGUI;
 using BrasaRix.Modules;
 using BrasaRix.Modules.GUI;

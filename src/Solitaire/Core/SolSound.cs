@@ -525,7 +525,7 @@ namespace Solitaire.Core
         /// <summary>
         /// Stop the game over music.
         /// </summary>
-        public void StopGameOverMusic(bool exiting)
+        public void StopGameOverMusic(bool exiting = false)
         {
             // With sound off the music is not stopped and _gameOverOn stays as it was.
             if (!_game.GetModules().Resolution.Settings.SoundOn)

@@ -1,7 +1,6 @@
 using SpriteFontPlus;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework;
-using GuiVars = Solitaire.GUI.GuiVars;
 using GuiVarsPrefs = Solitaire.GUI.GuiVarsPrefs;
 using Engine;
 using Microsoft.Xna.Framework.Input;

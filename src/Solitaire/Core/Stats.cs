@@ -1,4 +1,3 @@
-using CardsCore.Games;
 using System.Collections.Generic;
 
 namespace Solitaire.Core

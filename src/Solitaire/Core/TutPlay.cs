@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
+using Engine;
+using Math = System.Math;
 
 namespace Solitaire.Core
 {
@@ -1848,7 +1850,7 @@ namespace Solitaire.Core
                                     else if (p.FromWhere == GenClass.GenPlace.Fan)
                                     {
                                         if (_gen.GenCurrent.Vars.SelDropRule.FanRule !=
-                                            (int)Selection.DropRule.Anything)
+                                            GenClass.GS_NO_RULE)
                                         {
                                             issue = _gen.AreCardsInSequence(
                                                 _gen.GenCurrent.Vars.SelDropRule.FanRule,
@@ -2608,7 +2610,7 @@ namespace Solitaire.Core
 
                 // Onto an empty target, the card must have the rank that the game's space rule or
                 // foundation rule requires. 0 means any rank.
-                if (whichRule == (int)Selection.DropRule.DenyAll)
+                if (whichRule == GenClass.GS_DISABLE)
                 {
                     good = false;
                 }
@@ -2632,7 +2634,7 @@ namespace Solitaire.Core
                     // started in one half cannot start a second pile in that half.
                     if (p.ToWhere == GenClass.GenPlace.Foundation &&
                         _genCurrent.Vars.SelDropRule.FoundationRule ==
-                            (short)Selection.DropRule.AltUpDownSameSuit)
+                            GenClass.GS_FOUNDATION_FIRST_4_UP_LAST_4_DOWN)
                     {
                         if (toGroupNum >= 0 &&
                             toGroupNum < 4)

@@ -275,6 +275,13 @@ namespace Solitaire.Core
             return true;
         }
 
+        /// <summary>Request codes given to Requested by the screens.</summary>
+        public static class TutorialType
+        {
+            /// <summary>Goes straight to WaitForDeal from Tick, as the player asked for it.</summary>
+            public const sbyte FromHelpWindow = 2;
+        }
+
         public void Requested(sbyte val)
         {
             _requested = val;

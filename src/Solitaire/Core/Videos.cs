@@ -105,7 +105,7 @@ public class Videos {
           }
 
           if ( valid ) {
-            if ( dirType == AnimPlayer.DirType.CurrentRecordings ||
+            if ( dirType == AnimPlayer.DirType.Tutorials ||
                  dirType == AnimPlayer.DirType.SampleGames || 
                  dirType == AnimPlayer.DirType.SampleGamesMobile ) {
               string gameCodeAndState = null;

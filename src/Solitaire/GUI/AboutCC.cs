@@ -3,9 +3,7 @@ using System.Linq;
 using System;
 using Engine;
 using Engine.GUI;
-using Engine.ImageHandling;
 using BrasaRix;
-using BrasaRix.Various;
 
 namespace Solitaire.GUI
 {

@@ -1,7 +1,7 @@
 using System;
 using Engine;
 using Engine.GUI;
-using Engine.Font;
+using static Engine.Font;
 
 namespace Solitaire.GUI
 {

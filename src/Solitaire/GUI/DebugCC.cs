@@ -1,7 +1,6 @@
 using Engine;
 using Engine.GUI;
 using BrasaRix;
-using BrasaRix.Various;
 using Solitaire.Core;
 
 namespace Solitaire.GUI

@@ -2,7 +2,6 @@ using System;
 using Engine;
 using Engine.GUI;
 using BrasaRix;
-using BrasaRix.Various;
 
 using Solitaire.Core;
 

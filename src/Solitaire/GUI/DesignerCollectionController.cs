@@ -1,8 +1,6 @@
 using System;
 using Engine;
 using Engine.GUI;
-using Engine.GUI.MainMenu;
-using Solitaire.Game;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;

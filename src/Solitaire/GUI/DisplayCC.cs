@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Engine;
 using Engine.GUI;
-using Game;
 
 #if _ANDROID
 using GOA = Android.App.ActionBar.TabNavigationMode;
@@ -12,7 +11,6 @@ using Java.Interop;
 #elif (WINDOWS_UAP || XBOX || _IOS)
 using GOA = System.Int32;
 #endif
-using static Engine.Static;
 using Solitaire.Core;
 
 namespace Solitaire.GUI
@@ -141,7 +139,7 @@ namespace Solitaire.GUI
         if (_mainWinMenuPosChoice != null)
         {
           _mainWinMenuPosChoice.ChoiceAdjustWidthsUsingTextsWidths(true);
-          _mainWinMenuPosChoice.ChoiceSetStrings(2, Languages.LSE("Display_BatteryPosList", 1, "Top", false)?.Text, Languages.LSE("Display_BatteryPosList", 0, "Bottom", false)?.Text);
+          _mainWinMenuPosChoice.ChoiceSetStrings(2, new string[] { Languages.LSE("Display_BatteryPosList", 1, "Top", false)?.Text, Languages.LSE("Display_BatteryPosList", 0, "Bottom", false)?.Text });
           
           _mainWinMenuPosChoice.ChoiceSetSelAndUpdateCallback(
             _game.GetUserOptions(false).Misc.MenuPosMobile,

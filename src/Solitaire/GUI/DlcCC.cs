@@ -1,10 +1,7 @@
 using Engine;
 using Engine.GUI;
 
-using Engine.Drawing;
-using Engine.Input;
 using Solitaire.Core;
-using Engine.Resources;
 
 namespace Solitaire.GUI
 {

@@ -5,9 +5,6 @@ using System.Text;
 using Engine;
 using Engine.GUI;
 
-using Engine.Drawing;
-using Engine.Input;
-using Engine.Resources;
 using Solitaire.Core;
 
 namespace Solitaire.GUI
@@ -274,7 +271,7 @@ namespace Solitaire.GUI
 															for (int si = 0; si < numKeys; si++)
 															{
 																k = "Data" + ((char)('A' + si));
-																byte[] bytes2 = PersistentStorage.ReadDataAndDecryptIt(DLC_ENC_KEY, pn, k);
+																byte[] bytes2 = PersistentStorage.ReadDataAndDecryptIt(DLC_ENC_KEY, pn, k, false);
 																if (bytes2 == null)
 																{
 																	fil = si;

@@ -1,7 +1,5 @@
 using Engine;
 using Engine.GUI;
-using Engine.Language;
-using Engine.Sprites;
 using Microsoft.Xna.Framework;
 using System;
 

@@ -3,7 +3,7 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Engine;
 using Engine.GUI;
-using Engine.Font;
+using static Engine.Font;
 using static Engine.Program;
 using static Engine.GUI.Button;
 using static Engine.GUI.Window;

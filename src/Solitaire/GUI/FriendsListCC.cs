@@ -1,8 +1,6 @@
 using Engine;
 using Engine.GUI;
 
-using Engine.Drawing;
-using Engine.Input;
 using Solitaire.Core;
 
 namespace Solitaire.GUI

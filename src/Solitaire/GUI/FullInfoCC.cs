@@ -1,3 +1,4 @@
+using Engine;
 using Solitaire.Core;
 
 namespace Solitaire.GUI
@@ -205,7 +206,7 @@ namespace Solitaire.GUI
             }
 
             // Clears any earlier player state before loading; IsPlaying was already false above.
-            _game.GetAnimPlayer().Exit();
+            _game.GetAnimPlayer().Exit(false);
 
             // Set before loading so SetupAnimPlayer, via OnOrientationChange, can show this game's
             // name.
@@ -279,7 +280,7 @@ namespace Solitaire.GUI
             if (_game.GetAnimPlayer().IsPlaying())
             {
                 _game.GetAnimPlayer().EndVideoPlayback();
-                _game.GetAnimPlayer().Exit();
+                _game.GetAnimPlayer().Exit(false);
             }
         }
 

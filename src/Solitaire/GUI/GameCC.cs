@@ -1,4 +1,5 @@
 using Microsoft.Xna.Framework.Graphics;
+using Engine;
 using Engine.GUI;
 
 namespace Solitaire.GUI

@@ -1,8 +1,8 @@
+using Engine.GUI;
+using Engine;
+
 namespace Solitaire.GUI
 {
-    using Engine.GUI;
-    using Engine;
-
     public class GameCollectionController : CollectionController
     {
         // Basic vars.

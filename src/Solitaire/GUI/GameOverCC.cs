@@ -1,6 +1,5 @@
 using Engine;
 using Engine.GUI;
-using Engine.GUI.CCs;
 using Solitaire.Core;
 using System;
 using static Engine.GUI.Button;

@@ -195,7 +195,7 @@ namespace Solitaire.GUI
             BrasaRix.Modules.GUI.OptionsCC.SetupHybridButtons(_mainWinHybridModeTextText, _mainWinHybridModeChoice, _mainWinHybridModeInfoButton, null, _game.GetModulesOptions(), delegate () { return true; });
          }
 
-         sbyte pt = _game.GetUserOptions().Misc.PowerType;
+         byte pt = _game.GetUserOptions().Misc.PowerType;
          if (_mainWinDeviceButton != null)
          {
             _mainWinDeviceButton.Show(Platform.IsDesktopHardware());

@@ -138,7 +138,7 @@ namespace Solitaire.GUI
          _text += Languages.LS("Help_Objective");
          _text += "\n";
          if (_gameNum < 0) _text += _gen.GetGameString(Core.GenClass.GStr.Object, _gen.CurrentGame, 0);
-         else _text += _gen.GetFullListGameString(Core.GenClass.GStr.Object, _gameNum, -1);
+         else _text += _gen.GetFullListGameString(Core.GenClass.GStr.Object, _gameNum, -1, false);
          // Rule titles are read for slots 0 to 7, and empty or null slots are skipped. The
          // objective comes from the list entry when _gameNum is set, but rules always come from
          // the current game (-1).
@@ -183,13 +183,13 @@ namespace Solitaire.GUI
             }
             else _game.GetScreens().GetMainCC().NewGameCB(true);
             _gen.GenCurrent.Vars.TutorialGame = true;
-            _game.GetTutorials().Requested(Core.SolTutorials.TutorialType.FromHelpWindow);
+            _game.GetTutorials().Requested(Core.Tutorials.TutorialType.FromHelpWindow);
          }
          else
          {
             DoneCB();
             _gen.GenCurrent.Vars.TutorialGame = true;
-            _game.GetTutorials().Requested(Core.SolTutorials.TutorialType.FromHelpWindow);
+            _game.GetTutorials().Requested(Core.Tutorials.TutorialType.FromHelpWindow);
          }
       }
 

@@ -1,7 +1,6 @@
 using Engine;
-using Engine.Font;
+using static Engine.Font;
 using Engine.GUI;
-using Engine.Sound;
 using System;
 
 namespace Solitaire.GUI

@@ -2,7 +2,7 @@ using Microsoft.Xna.Framework;
 using Engine;
 using Solitaire.Core;
 using Engine.GUI;
-using Engine.Graphics;
+using static Engine.Graphics;
 
 namespace Solitaire.GUI
 {

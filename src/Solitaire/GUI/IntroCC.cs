@@ -62,13 +62,13 @@ namespace Solitaire.GUI
                 {
                     _mainWinPlayerChangeButton.Text = _game.GetUser(false).GetNameForDisplay(true);
                     // The second text line is cleared in both layouts.
-                    _mainWinPlayerChangeButton.SetText2(null);
+                    _mainWinPlayerChangeButton.SetText2((string)null);
                 }
                 else
                 {
                     string str = Languages.GetStringFromTokenWithArg("Main_PlayerName", _game.GetUser(false).GetNameForDisplay(true));
                     _mainWinPlayerChangeButton.Text = str;
-                    _mainWinPlayerChangeButton.SetText2(null);
+                    _mainWinPlayerChangeButton.SetText2((string)null);
                 }
             }
 
@@ -97,7 +97,7 @@ namespace Solitaire.GUI
             // Spacing goes through the Options button's window, so it is skipped when that button
             // or its window is absent.
             if ((buttons.Count > 0) && (_mainWinOptionsButton != null) && (_mainWinOptionsButton.GetWindow() != null))
-            { _mainWinOptionsButton.GetWindow().SpaceGroupOfButtons(buttons); }
+            { _mainWinOptionsButton.GetWindow().SpaceGroupOfButtons(buttons, false, true); }
 
             //Redraw whole screen on first call to same screen.
             _program._graphics.SetViewportFullScreen();

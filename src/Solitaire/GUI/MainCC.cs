@@ -11,8 +11,7 @@ namespace Solitaire.GUI
     using Solitaire.Core;
     using BrasaRix;
     using static Engine.Misc;
-    using Engine.Font;
-    using Engine.Graphics;
+    using static Engine.Font;
     using BrasaRix.RecommendGUI;
     using static Core.SolScreens;
     using BrasaRix.Modules;
@@ -67,7 +66,7 @@ namespace Solitaire.GUI
         /// and screen visits. Only the very first DoStartingCB resets them.
         /// </summary>
         private static float[] _logoPrevVal = new float[2];
-        private static float _logoAng = (float)Engine.Utilities.ConvDegreesToRadians(180);
+        private static float _logoAng = 180 * Engine.Math.DegToRad;
         private static int _logoTexToUse = 0;
         private static int _logoLastTexToUse = -1;
         private static bool _logoFirstCall = true;
@@ -124,7 +123,7 @@ namespace Solitaire.GUI
                 if (numConts >= 2)
                 {
                     gotUnlockFromRecommend = true;
-                    _game.GetUserExtraData(false).AlgerianPatienceUnlocked = true;
+                    _game.GetUserExtraData(false).AlgerianPatienceUnlocked = (BoolOneByte)true;
                     // The game list is rebuilt so the newly unlocked variant appears before the
                     // panels are set up.
                     _gen.GamesSetupCurrentGames();
@@ -298,13 +297,13 @@ namespace Solitaire.GUI
                     Platform.IsUWP())
                 {
                     _mainWinPlayerChangeButton.Text = _game.GetUser(false).GetNameForDisplay(true);
-                    _mainWinPlayerChangeButton.SetText2(null);
+                    _mainWinPlayerChangeButton.SetText2((string)null);
                 }
                 else
                 {
                     var txt = Languages.GetStringFromTokenWithArg("Main_PlayerName", _game.GetUser(false).GetNameForDisplay(true));
                     _mainWinPlayerChangeButton.Text = txt;
-                    _mainWinPlayerChangeButton.SetText2(null);
+                    _mainWinPlayerChangeButton.SetText2((string)null);
                 }
             }
 
@@ -356,7 +355,7 @@ namespace Solitaire.GUI
                     {
                         Button.DistributeWidthsUsingTextWidths(ddd);
                         var w = _mainWinOptionsButton.GetWindow();
-                        w.SpaceGroupOfButtons(ddd, true);
+                        w.SpaceGroupOfButtons(ddd, true, false);
                         Button.ReduceSpacingBetweenButtonsIfNeeded(ddd, LOGO_CHANGE_TIME);
                         w.CenterGroupOfButtons(ddd, true, false, 0.0f);
                     }
@@ -398,11 +397,10 @@ namespace Solitaire.GUI
                 _logoFirstCall = false;
                 // Starting the angle at 180 degrees begins the throb at its low point, which gives
                 // a fade-in on first show.
-                _logoAng = (float)Utilities.ConvDegreesToRadians(180);      // Fade in give slide.
-                // Picks a random starting logo index below the number of user logos.
-                // UpdateTitleTextButton then flips it with 1 - n, so it only alternates correctly
-                // while the index is 0 or 1.
-                _logoTexToUse = Utilities.RandomNumber(_mwin.GetNumUserLogos());
+                _logoAng = 180 * Engine.Math.DegToRad;      // Fade in give slide.
+                // Picks a random starting logo: 0 (title texture) or 1 (text picture), the two
+                // that UpdateTitleTextButton alternates between with 1 - n.
+                _logoTexToUse = Utilities.RandomNumber(2);
                 _logoPrevVal[0] = 0;
                 _logoPrevVal[1] = 0;
             }
@@ -414,7 +412,7 @@ namespace Solitaire.GUI
             DoTickCB();
             #endregion // titles
 
-            if (!Utilities.IsObfuscationPresentOrNotNeeded())
+            if (!Utilities.IsObfuscationPresentOrNotNeeded(true))
             {
                 _mainWinNewGameButton?.SetColour(Colour.Red);
             }
@@ -1640,7 +1638,7 @@ namespace Solitaire.GUI
             {
                 if (!_gen.GenCurrent.GameOver)
                 {
-                    _game.GetStats().AddCurrentGame(false);
+                    _game.GetStats().AddCurrentGame(false, true);
                 }
             }
 
@@ -1666,7 +1664,7 @@ namespace Solitaire.GUI
                 {
                     if (!_gen.GenCurrent.GameOver)
                     {
-                        _game.GetStats().AddCurrentGame(false);
+                        _game.GetStats().AddCurrentGame(false, true);
                     }
                 }
             }
@@ -1709,7 +1707,7 @@ namespace Solitaire.GUI
             // Games quit while tutorials are on are not added to the stats.
             if (!_game.GetTutorials().AreOn())
             {
-                _game.GetStats().AddCurrentGame(false);
+                _game.GetStats().AddCurrentGame(false, true);
             }
 
             _game.GetOptions(false).RecordGameSeedNumber();
@@ -1769,7 +1767,7 @@ namespace Solitaire.GUI
             }
 
             DoStartGame(gameNum, continueSavedGameIfPossible, newSeed);
-            _game.GetMisc().TurnOnMenuButton();
+            _game.GetMisc().TurnOnMenuButton(true);
 
             if (_game.GetGen().IsNormalGame())
             {
@@ -1844,7 +1842,7 @@ namespace Solitaire.GUI
             // there is no resumable save, res stays false and a fresh game is dealt below.
             if (continueSavedGameIfPossible)
             {
-                _gen.NewGame(false); // Must setup vars before can load game.
+                _gen.NewGame(false, null); // Must setup vars before can load game.
                 res = _gen.ResumeSavedGame(false);
             }
 
@@ -1853,7 +1851,7 @@ namespace Solitaire.GUI
                 // A seed of 0 asks for a random deal; any other seed reproduces a specific deal.
                 if (newSeed == 0)
                 {
-                    _gen.NewGame(true);
+                    _gen.NewGame(true, null);
                 }
                 else
                 {

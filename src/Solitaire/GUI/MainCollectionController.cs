@@ -1,6 +1,6 @@
 using Engine;
 using Engine.GUI;
-using Engine.GUI.Textures;
+using static Engine.GUI.Textures;
 
 namespace Solitaire.GUI
 {

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 
 using Engine;
 using Engine.GUI;
-using Engine.Menus;
-using Engine.Modules;
 using Solitaire.Core;
 using BrasaRix;
 
@@ -175,7 +173,7 @@ namespace Solitaire.GUI
 					l.Add(_mainWinRangeChoice);
 					l.Add(_mainWinDevicesChoice);
 					_mainWinWhichChoice.GetWindow().SpaceGroupOfButtons(l,
-						spaceWidthIfNeeded: true, spaceHeightIfNeeded: false);
+						horz: true, vert: false);
 				}
 			}
 			if(_mainWinInfoText != null)
@@ -235,7 +233,7 @@ namespace Solitaire.GUI
 					_mainWinSystemButton, _mainWinResetButton });
 				Button.DistributeWidthsUsingTextWidths(l);
 				_mainWinSpeedButton.GetWindow().SpaceGroupOfButtons(l,
-						spaceWidthIfNeeded: true, spaceHeightIfNeeded: false);
+						horz: true, vert: false);
 			}
 			else if(Platform.IsPhone())
 			{
@@ -244,7 +242,7 @@ namespace Solitaire.GUI
 					_mainWinSystemButton, _mainWinNewGameButton });
 				Button.DistributeWidthsUsingTextWidths(l);
 				_mainWinSpeedButton.GetWindow().SpaceGroupOfButtons(l,
-						spaceWidthIfNeeded: true, spaceHeightIfNeeded: false);
+						horz: true, vert: false);
 			}
 
 			// WhichCB and RangeCB both clear and rebuild the list, so they must run after _scores
@@ -1016,14 +1014,14 @@ namespace Solitaire.GUI
 			if(Platform.IsMobile())
 			{
 				_mainWinScoresTabPanel.SetPreferences(
-					enableScrollBar: true, disableRowsScrolling: false, hideBackground: false,
-					drawColumnLines: false, textAlign: 0, disableRowSelection: false, rowSpace: rowSpace);
+					true, false, false,
+					false, 0, false, rowSpace);
 			}
 			else
 			{
 				_mainWinScoresTabPanel.SetPreferences(
-					enableScrollBar: true, disableRowsScrolling: false, hideBackground: true,
-					drawColumnLines: false, textAlign: 0, disableRowSelection: false, rowSpace: rowSpace);
+					true, false, true,
+					false, 0, false, rowSpace);
 			}
 
 			if(_mainWinDbgDeleteButton != null)

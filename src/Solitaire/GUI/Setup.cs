@@ -1,6 +1,7 @@
 using System;
 using Engine;
 using Engine.GUI;
+using Settings = Engine.GUI.MWin.Settings;
 
 namespace Solitaire.GUI
 {

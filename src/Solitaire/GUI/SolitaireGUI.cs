@@ -2,7 +2,6 @@ using System;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Engine;
-using Engine.Graphics2D;
 using Engine.GUI;
 using Solitaire.Core;
 

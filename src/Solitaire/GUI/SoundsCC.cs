@@ -405,7 +405,7 @@ namespace Solitaire.GUI
             // Tiny non-zero volumes show "1" rather than rounding to "0". For example 0.004 gives
             // "1" and 0.456 gives "46".
             if (volume <= 0.01f) { return "1"; }
-            return (Math.Round(volume * 100.0f)).ToString();
+            return (System.Math.Round(volume * 100.0f)).ToString();
         }
         /// <summary>
         /// Things to do when the end game music volume adjustment are changed.

@@ -1,4 +1,3 @@
-using static Solitaire.Core.SolConstants;
 using Engine.GUI;
 using Engine;
 using Solitaire.Core;
@@ -44,10 +43,10 @@ namespace Solitaire.GUI
 	            if (Platform.IsMobile()) maxChoice++;
 				// Types 0 and 1 are always offered; mobile adds a third. An out-of-range stored
 				// type, including one saved on a platform with more choices, is reset to
-				// SetupTutorial so it can index _tabPos and the choice control.
+				// Tutorials so it can index _tabPos and the choice control.
 				if ((_game.GetUserOptions().VideosType < 0) ||
                     (_game.GetUserOptions().VideosType >= maxChoice))
-                    _game.GetUserOptions().VideosType = (sbyte)AnimPlayer.DirType.SetupTutorial;
+                    _game.GetUserOptions().VideosType = (sbyte)AnimPlayer.DirType.Tutorials;
             _mainWinTypeChoice.ChoiceSetSelAndUpdateCallback(_game.GetUserOptions().VideosType, (x) => {  _game.GetUserOptions().VideosType = x.ChoiceGetSelSByte(); });
             TypeCB();
             // The saved row is restored only after TypeCB has rebuilt the list for the current
@@ -150,7 +149,7 @@ namespace Solitaire.GUI
 
             // The tutorial type always shows a note that more tutorials exist, without the upgrade
             // button.
-            if (_game.GetUserOptions().VideosType == (int)AnimPlayer.DirType.SetupTutorial)
+            if (_game.GetUserOptions().VideosType == (int)AnimPlayer.DirType.Tutorials)
             {
                 if (_mainWinInfoText != null)
                 {
@@ -212,7 +211,7 @@ namespace Solitaire.GUI
             AnimPlayer.VideoFileInfo vfi = GetSelectedVideoFile();
             if (vfi == null)
             {
-                _mwin.PopupNoticeForTime(null, Languages.LS("Videos_SelectAVideoFirst")?.Text, 1.5f, false);
+                _mwin.PopupNoticeForTime((string)null, Languages.LS("Videos_SelectAVideoFirst")?.Text, 1.5f, false);
                 return;
             }
 

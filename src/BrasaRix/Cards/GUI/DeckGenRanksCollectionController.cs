@@ -1,7 +1,6 @@
 using System;
 using Engine;
 using Engine.GUI;
-using Engine.Sound;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;

@@ -248,7 +248,7 @@ namespace BrasaRix.Cards.GUI
 			}
 		}
 
-		public string GetCardBackFilenameMobile(bool allowCustomCardBacks) {
+		public string GetCardBackFilenameMobile(bool allowCustomCardBacks = false) {
 			if (!Engine.Platform.IsMobile()) {
 				Log.Error("Should not be called.");
 				return null;

@@ -2,13 +2,13 @@ using System.Diagnostics.Contracts;
 using Microsoft.Xna.Framework;
 using Engine;
 using Engine.GUI;
-using Engine.Misc;
+using static Engine.Misc;
 using static Engine.Log;
 using CardsCore;
 using BrasaRix.Modules;
 using BrasaRix.Modules.GUI;
 
-using static BrasaRix.Cards.CardsScreens;
+using static BrasaRix.Cards.GUI.CardsScreens;
 using static CardsCore.Cards;
 
 namespace BrasaRix.Cards.GUI
@@ -257,7 +257,7 @@ namespace BrasaRix.Cards.GUI
                         // Back textures are attached as pictures, so the default button background
                         // is cleared first.
                         backButton.SetBackTexButToNone();
-                        backButton.PictureAttachTextureToButton(_backTexsMobile[i], Textures.State.InActive);
+                        backButton.PictureAttachTextureToButton(_backTexsMobile[i], 0);
                         backButton = backButton.GetNextButton();
                     }
                 }
@@ -453,9 +453,9 @@ namespace BrasaRix.Cards.GUI
 
 				// Five sample ranks for each of the four suits, in suit order, giving 20 entries
 				// to match C_NUM_DECK_CARDS_MOBILE.
-				int[] suit = new int[C_NUM_DECK_CARDS_MOBILE] { (int)Suit.Club, (int)Suit.Club, (int)Suit.Club, (int)Suit.Club, (int)Suit.Club, (int)Suit.Diamond, (int)Suit.Diamond, (int)Suit.Diamond, (int)Suit.Diamond, (int)Suit.Diamond, (int)Suit.Heart, (int)Suit.Heart,
-						(int)Suit.Heart, (int)Suit.Heart, (int)Suit.Heart, (int)Suit.Spade, (int)Suit.Spade, (int)Suit.Spade, (int)Suit.Spade, (int)Suit.Spade };
-				int[] rank = new int[C_NUM_DECK_CARDS_MOBILE] { (int)Rank.Ace, (int)Rank.Five, (int)Rank.Jack, (int)Rank.Queen, (int)Rank.King, (int)Rank.Ace, (int)Rank.Five, (int)Rank.Jack, (int)Rank.Queen, (int)Rank.King, (int)Rank.Ace, (int)Rank.Five, (int)Rank.Jack, (int)Rank.Queen, (int)Rank.King, (int)Rank.Ace, (int)Rank.Five, (int)Rank.Jack, (int)Rank.Queen, (int)Rank.King };
+				int[] suit = new int[C_NUM_DECK_CARDS_MOBILE] { (int)Suit.Clubs, (int)Suit.Clubs, (int)Suit.Clubs, (int)Suit.Clubs, (int)Suit.Clubs, (int)Suit.Diamonds, (int)Suit.Diamonds, (int)Suit.Diamonds, (int)Suit.Diamonds, (int)Suit.Diamonds, (int)Suit.Hearts, (int)Suit.Hearts,
+						(int)Suit.Hearts, (int)Suit.Hearts, (int)Suit.Hearts, (int)Suit.Spades, (int)Suit.Spades, (int)Suit.Spades, (int)Suit.Spades, (int)Suit.Spades };
+				int[] rank = new int[C_NUM_DECK_CARDS_MOBILE] { (int)Rank.AceLow, (int)Rank.Five, (int)Rank.Jack, (int)Rank.Queen, (int)Rank.King, (int)Rank.AceLow, (int)Rank.Five, (int)Rank.Jack, (int)Rank.Queen, (int)Rank.King, (int)Rank.AceLow, (int)Rank.Five, (int)Rank.Jack, (int)Rank.Queen, (int)Rank.King, (int)Rank.AceLow, (int)Rank.Five, (int)Rank.Jack, (int)Rank.Queen, (int)Rank.King };
 
 				var deckButton = _mainWinDeckCard1Text;
                 for (int i = 0; i < C_NUM_DECK_CARDS_MOBILE; i++)
@@ -475,12 +475,12 @@ namespace BrasaRix.Cards.GUI
 						var area = deckButton.GetActualAreaReference();
 						// Button pixel coordinates are mapped to normalized device coordinates,
 						// with Y flipped. For example, a center X of 0.75*W gives 0.5.
-						pos.X = area.XCenter / Window.W * 2 - 1;
-						pos.Y = -(area.YCenter / Window.H * 2 - 1);
+						pos.X = area.XCenter / _mwin._window.VirtualSize.W * 2 - 1;
+						pos.Y = -(area.YCenter / _mwin._window.VirtualSize.H * 2 - 1);
 						// Scale is the button size as a fraction of the screen, divided by the
 						// card's native size, so the card fills the button.
-						scale.X = area.W / loadCards.CardWidth / Window.W;
-						scale.Y = area.H / loadCards.CardHeight / Window.H;
+						scale.X = area.W / loadCards.CardWidth / _mwin._window.VirtualSize.W;
+						scale.Y = area.H / loadCards.CardHeight / _mwin._window.VirtualSize.H;
 
 						card.SetPosRotAndScale(pos, null, scale);
 
@@ -502,7 +502,7 @@ namespace BrasaRix.Cards.GUI
 
             // Only locked decks get a padlock picture, drawn at the right edge of their row.
             if (IsDeckAvailable((short)itemNum)) return;
-			var sz = _program.GetSizeForLayoutRatio(iw: 30, ih: area.H - 5);
+			var sz = _program.GetSizeForLayoutRatio(30, null, null, area.H - 5);
 			var destA = new Dimension(area.X + area.W - sz.W, area.YCenter - sz.H / 2, sz.W, sz.H);
  			_texEffects.RenderLockedPicture(destA, 0.4f);
 		}
@@ -570,7 +570,7 @@ namespace BrasaRix.Cards.GUI
 
 		void AfterDeckLockedPopupCB(MWin.PopupResult result)
 		{
-            if (result == MWin.PopupResult.Cancelled) return;
+            if (result == MWin.PopupResult.Cancel) return;
 			UnlockDeck();
 		}
 

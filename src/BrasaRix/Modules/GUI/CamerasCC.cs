@@ -531,7 +531,7 @@ namespace BrasaRix.Modules.GUI
 			{
 				Cameras.CameraSetting cs;
 
-				Cameras.CameraOption co = _cameras.Options;
+				Cameras.CameraOptions co = _cameras.Options;
 				{
 					cs = co.Cams[num];
 

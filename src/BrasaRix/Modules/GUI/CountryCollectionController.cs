@@ -1,6 +1,5 @@
 using System;
 using Engine;
-using Engine.External;
 using Engine.GUI;
 
 namespace BrasaRix.Modules.GUI

@@ -68,7 +68,7 @@ namespace BrasaRix.Modules.GUI
 
 			_mainWinMappingsTabPanel!.SetNumberOfColumns(3);
 
-			_mainWinMappingsTabPanel.SetPreferences(setRowsNotSelectable: false, setCanTabIntoElements: false, areRowsSelectable: false, supportsSelectingMultipleRows: default, supportsScrollbarOnMouseWheel: default, supportsSingleClick: default);
+			_mainWinMappingsTabPanel.SetPreferences(allowSelection: false, canSelectMultipleRows: 0);
 			_mainWinMappingsTabPanel.SetRenderPreferences(false, null, null, null, false, null, null, false);
 			// Column widths in percent add up to 100. The middle column is left empty as a gap.
 			_mainWinMappingsTabPanel.SetColumnWidthsPercentages(new int[] { 65, 2, 33 });

@@ -1,7 +1,6 @@
 using System;
 using Engine;
 using Engine.GUI;
-using Engine.VR;
 
 namespace BrasaRix.Modules.GUI
 {

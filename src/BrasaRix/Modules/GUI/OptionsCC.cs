@@ -9,6 +9,15 @@ namespace BrasaRix.Modules.GUI
 public class OptionsCC : OptionsCollectionController
 {
 
+/// <summary>
+/// The callCallback values given to ChoiceSetSel: YES runs the choice's callback, NO only moves the selection.
+/// </summary>
+public static class PlayAudioOnCallback
+{
+public const sbyte NO = 0;
+public const sbyte YES = 1;
+}
+
 public class TextOrToken
 {
 public string Text;
@@ -450,7 +459,7 @@ if (isHybridModeAvailableCB != null && isHybridModeAvailableCB.Invoke() && Platf
 hybridModeChoice.ChoiceSetStringsLanguageToken(3, "Options_ViewModeList");
 // A mode that was never set is filled in from detection once and stored in the options, so later
 // opens keep it.
-if (modulesOptions.HybridMode == Platform.HybridMode.NotSet) {
+if (modulesOptions.HybridMode == Platform.HybridMode.Detect) {
 modulesOptions.HybridMode = Platform.GetDetectedHybridMode();
 Log.Info("Detected mode: " + modulesOptions.HybridMode.ToString());
 }
@@ -489,7 +498,7 @@ dim.H = y + 20;
 if (dim.Y2 > 480f) {
 dim.H = 480f - dim.Y;
 }
-optionsMainWindow.SetOrigArea(in dim);
+optionsMainWindow.SetOrigArea(dim);
 }
 }
 }

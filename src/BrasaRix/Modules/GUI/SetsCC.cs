@@ -98,7 +98,7 @@ namespace BrasaRix.Modules.GUI
       {
         if (_modules.Resolution != null)
         {
-          _mainWinTexQualChoice.ChoiceSetStringsLanguageToken((int)Languages.ChoiceStringsType.ManualAddition, "Boards_TexQualList");
+          _mainWinTexQualChoice.ChoiceSetStringsLanguageToken(3, "Boards_TexQualList");
           _mainWinTexQualChoice.ChoiceSetSelAndUpdateCallback<sbyte>(_modules.Resolution.Settings.BoardTexQuality,
             (x)=>{ _modules.Resolution.Settings.BoardTexQuality = (sbyte)x.ChoiceGetSel(); }); 
         }
@@ -332,7 +332,7 @@ namespace BrasaRix.Modules.GUI
         {
           // While the view button is held, the game is drawn at the full 640x480 area over the
           // menu window. This happens only in the PostMWin stage. Otherwise it is drawn into the
-          // main window area in the PostBgTex stage.
+          // main window area in the PreMWin stage, drawn right after the board.
           if (renderStage != RenderStage.PostMWin) return;
           _renderGameCB?.Invoke(new Dimension(0f, 0f, 640f, 480f), true); //no clear - not sure why
           // The flag is also cleared here whenever the button is no longer pressed. This keeps the
@@ -344,7 +344,7 @@ namespace BrasaRix.Modules.GUI
         }
         else
         {
-          if (renderStage != RenderStage.PostBgTex) return;
+          if (renderStage != RenderStage.PreMWin) return;
           if (_mainWinWindow == null) return;
           _renderGameCB?.Invoke(_mainWinWindow._actualArea, true); //no clear - not sure why
         }
@@ -386,7 +386,7 @@ namespace BrasaRix.Modules.GUI
     /// type. When it is false, it also clears the screen and draws the board with an identity
     /// transform.
     /// </summary>
-    public bool DrawBackgroundForMenusMobile(bool checkOnly)
+    public bool DrawBackgroundForMenusMobile(bool checkOnly = false)
     {
       if (!Platform.IsMobile())
       {
@@ -798,7 +798,7 @@ namespace BrasaRix.Modules.GUI
 
     public override void StartingCB(object? extraData)
     {
-      _mainWinAlwaysStartChoice?.ChoiceSetStringsLanguageToken((int)Languages.ChoiceStringsType.NoYes, "Common_NoYesList");
+      _mainWinAlwaysStartChoice?.ChoiceSetStringsLanguageToken(2, "Common_NoYesList");
       if (_modules.Resolution != null)
       {
         // Choosing an option saves it through SetAlwaysLoadLastUserFlag instead of writing the

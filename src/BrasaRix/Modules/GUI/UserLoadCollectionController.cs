@@ -1,6 +1,6 @@
 using System;
 using Engine;
-using Engine.Font;
+using static Engine.Font;
 using Engine.GUI;
 
 namespace BrasaRix.Modules.GUI

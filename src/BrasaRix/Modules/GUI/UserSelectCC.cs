@@ -197,7 +197,7 @@ void AfterDeletePopupCB(MWin.PopupResult popupResult) //result from popupYesNo
   // Checked again after confirmation, since time passes between the panel and the yes/no answer.
   if (_panelDelPosHolder==null || _panelDelPosHolder.Value<0 || _panelDelPosHolder.Value>=uload.GetNumUsers()) return;
   string localName=uload.GetUsersLocalName(_panelDelPosHolder.Value);
-  _userManager.DeleteUser(localName);
+  _userManager.DeleteUser(localName,false);
   // Rebuilds the list so the panel count and the enabled buttons reflect the deleted user.
   StartingCB(null);
 }

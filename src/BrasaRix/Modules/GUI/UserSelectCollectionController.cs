@@ -1,7 +1,7 @@
 using System;
 using Engine.GUI;
 using Engine;
-using Engine.Font;
+using static Engine.Font;
 
 namespace BrasaRix.Modules.GUI
 {

@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 using Engine;
-using GameAds;
+using static BrasaRix.GameAds;
 
 
 namespace BrasaRix.Recommend.Core
@@ -98,7 +98,7 @@ namespace BrasaRix.Recommend.Core
 					return false;
 				}
 
-				string url = REC_SEND_EMAIL_CGI + "?" + "data=" + encoded;
+				string url = (Environment.GetEnvironmentVariable("RECOMMEND_URL") ?? REC_SEND_EMAIL_CGI) + "?" + "data=" + encoded;
 
 				string result = AsyncHelper.RunSync(async () => { return await EngineWebClient.DownloadStringAsync(url, 20); });
 
