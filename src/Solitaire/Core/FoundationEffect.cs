@@ -323,7 +323,7 @@ namespace Solitaire.Core
 			// since start.
 			_tickTime += _program._fpsInverse;
 
-			ushort numAlive = _system.TickUpdate(_tickTime,
+			sbyte numAlive = _system.TickUpdate(_tickTime,
 												 0);
 			// Once every particle has died the system is rebuilt and started again, so the effect
 			// loops forever.

@@ -2788,7 +2788,7 @@ public void RenderForMenus( in Engine.Dimension area, bool renderBackgroundAlso 
 		_cardGroupForMenus.SetSpreadFan1Vars( 2.0f, 1.5f, Engine.Platform.IsPhone() );
 	}
 	GetCameras()?.SetView( -1, default( float? ) );
-	_program._graphics.SetViewportToSizeRatioed( area, true );
+	_program._graphics.SetViewportToSizeWithOrientationRatioed( area );
 	_program._graphics.PrepareFor2DWithOrientation();
 	_program._graphics.BeginRendering();
 	if( renderBackgroundAlso )
