@@ -55,7 +55,7 @@ if(_instances != null)
 	{
 	foreach(SoundEffectInstance instance in _instances)
 		{
-		instance.Dispose();
+		instance?.Dispose();
 		}
 	}
 _instances = null;

@@ -53,6 +53,14 @@ namespace Android.App
 		Ok = -1,
 	}
 
+	/// <summary>
+	/// What the host calls to drive an activity's life, as Android's own does.
+	/// </summary>
+	public class Instrumentation
+	{
+		public void CallActivityOnCreate(Activity activity, Bundle icicle) => activity.PerformCreate(icicle);
+	}
+
 	public class Activity : Context
 	{
 		/// <summary>
@@ -66,6 +74,8 @@ namespace Android.App
 		public IWindowManager WindowManager { get; } = new DisplayWindowManager();
 		public Window Window { get; } = new Window();
 		public View ContentView { get; private set; }
+
+		internal void PerformCreate(Bundle savedInstanceState) => OnCreate(savedInstanceState);
 
 		protected virtual void OnCreate(Bundle savedInstanceState)
 		{
