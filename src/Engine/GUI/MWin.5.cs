@@ -848,7 +848,7 @@ namespace Engine.GUI {
 		private Window.CreateInfo GetPopupWindowInfo(
 				[CanBeNull] string title                                           // Set to null if the window should not have a title.
 		) {
-			Window.CreateInfo createInfo = default(Window.CreateInfo);
+			Window.CreateInfo createInfo = new Window.CreateInfo();
 			createInfo.Type = Window.WindowType.Popup;
 			createInfo.X = -9999;
 			createInfo.Y = -9999;

@@ -281,7 +281,7 @@ namespace BrasaRix.Modules.GUI
 		public Window AddMainWinWindowToCollectionNormal(Collection c)
 		{
 			_mainWinWindow = null;
-			Window.CreateInfo info = default(Window.CreateInfo);
+			Window.CreateInfo info = new Window.CreateInfo();
 			info.Type = Window.WindowType.Normal;
 			info.X = 0f;
 			info.Y = 0f;
@@ -414,7 +414,7 @@ namespace BrasaRix.Modules.GUI
 		public Window AddMainWinWindowToCollectionIPhonePortrait(Collection c)
 		{
 			_mainWinWindow = null;
-			Window.CreateInfo info = default(Window.CreateInfo);
+			Window.CreateInfo info = new Window.CreateInfo();
 			info.Type = Window.WindowType.Normal;
 			info.X = 0f;
 			info.Y = 50f;
@@ -529,7 +529,7 @@ namespace BrasaRix.Modules.GUI
 		public Window AddMainWinWindowToCollectionIPhoneLandscape(Collection c)
 		{
 			_mainWinWindow = null;
-			Window.CreateInfo info = default(Window.CreateInfo);
+			Window.CreateInfo info = new Window.CreateInfo();
 			info.Type = Window.WindowType.Normal;
 			info.X = 0f;
 			info.Y = 55f;
@@ -634,7 +634,7 @@ namespace BrasaRix.Modules.GUI
 		public Window AddMainWinWindowToCollectionIPadPortrait(Collection c)
 		{
 			_mainWinWindow = null;
-			Window.CreateInfo info = default(Window.CreateInfo);
+			Window.CreateInfo info = new Window.CreateInfo();
 			info.Type = Window.WindowType.Normal;
 			info.X = 0f;
 			info.Y = 0f;
@@ -754,7 +754,7 @@ namespace BrasaRix.Modules.GUI
 		public Window AddMainWinWindowToCollectionIPadLandscape(Collection c)
 		{
 			_mainWinWindow = null;
-			Window.CreateInfo info = default(Window.CreateInfo);
+			Window.CreateInfo info = new Window.CreateInfo();
 			info.Type = Window.WindowType.Normal;
 			info.X = 0f;
 			info.Y = 0f;
