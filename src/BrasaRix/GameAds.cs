@@ -93,7 +93,7 @@ namespace BrasaRix
         /// </summary>
         public const int NUM_GAME_ADS = 53;
 
-        private const string _picturePath = "Assets/IGA";
+        private const string _picturePath = "Content/IGA";
         //
         private string _webPath = "https://www.telrilia.com";
         private string _fromProg = "Unknown";
@@ -1294,7 +1294,7 @@ namespace BrasaRix
         }
 
         /// <summary>
-        /// picNum 0 is the main picture and 1 the second. Returns a path under Assets/IGA, or null
+        /// picNum 0 is the main picture and 1 the second. Returns a path under Content/IGA, or null
         /// when there is no filename row, picNum is out of range, or the name is empty; an empty
         /// name is logged only for picture 0.
         /// </summary>
@@ -1338,7 +1338,7 @@ namespace BrasaRix
             {
                 int lowResIndex = -1;
                 // Finds the last '.' so the low-res suffix goes before the extension. For example,
-                // Assets/IGA/Foo.jpg would become Assets/IGA/Foo_LR plus ext.
+                // Content/IGA/Foo.jpg would become Content/IGA/Foo_LR plus ext.
                 for (int i = path.Length - 1; i > 0; i--)
                 {
                     if (path[i] == '.')

@@ -58,7 +58,16 @@ namespace Android.App
 	/// </summary>
 	public class Instrumentation
 	{
-		public void CallActivityOnCreate(Activity activity, Bundle icicle) => activity.PerformCreate(icicle);
+		/// <summary>
+		/// The activity's OnCreate runs the game loop here; a process that killed itself meanwhile
+		/// ends once it has returned.
+		/// </summary>
+		public void CallActivityOnCreate(Activity activity, Bundle icicle)
+		{
+			activity.PerformCreate(icicle);
+			if (Android.OS.Process.Killed)
+				System.Environment.Exit(0);
+		}
 	}
 
 	public class Activity : Context
@@ -243,11 +252,19 @@ namespace Android.OS
 	{
 		public static int MyPid() => System.Environment.ProcessId;
 
+		/// <summary>
+		/// Set when the app kills its own process. MonoGame's Game.Exit, called just before, stops
+		/// the game loop at the end of the frame and then runs the game's exit (which saves); the
+		/// process ends after that, when the host's OnCreate call returns.
+		/// </summary>
+		internal static bool Killed;
+
 		public static void KillProcess(int pid)
 		{
 			if (pid == MyPid())
-				System.Environment.Exit(0);
-			System.Diagnostics.Process.GetProcessById(pid).Kill();
+				Killed = true;
+			else
+				System.Diagnostics.Process.GetProcessById(pid).Kill();
 		}
 	}
 }

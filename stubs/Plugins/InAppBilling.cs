@@ -86,9 +86,13 @@ namespace Plugin.InAppBilling
 
 		public Task DisconnectAsync() => Task.CompletedTask;
 
+		/// <summary>
+		/// Only the products a test names as owned are known to the store here.
+		/// </summary>
 		public Task<IEnumerable<InAppBillingProduct>> GetProductInfoAsync(ItemType itemType, params string[] productIds)
 		{
-			return Task.FromResult(Enumerable.Empty<InAppBillingProduct>());
+			lock (OwnedProductIds)
+				return Task.FromResult<IEnumerable<InAppBillingProduct>>(productIds.Where(OwnedProductIds.Contains).Select(id => new InAppBillingProduct { ProductId = id }).ToList());
 		}
 
 		public Task<IEnumerable<InAppBillingPurchase>> GetPurchasesAsync(ItemType itemType)

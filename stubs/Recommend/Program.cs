@@ -3,6 +3,7 @@
 // Run: dotnet run --project stubs/Recommend/Recommend.Stub.csproj [port]
 // then point the game at it: RECOMMEND_URL=http://127.0.0.1:<port>/cgi-bin/common/recommend/RecommendIG.cgi
 using System;
+using System.Collections.Generic;
 using System.Net;
 using System.Text;
 
@@ -10,6 +11,11 @@ namespace Recommend.Stub
 {
 	public static class Program
 	{
+		/// <summary>
+		/// The data of every recommendation received, oldest first, kept as sent (encrypted base64).
+		/// </summary>
+		public static readonly List<string> Received = new List<string>();
+
 		public static void Main(string[] args)
 		{
 			Serve(Start(args.Length > 0 ? int.Parse(args[0]) : 2993));
@@ -34,6 +40,9 @@ namespace Recommend.Stub
 				int start = query.IndexOf("data=", StringComparison.Ordinal);
 				string data = start < 0 ? "" : query.Substring(start + 5).Split('&')[0];
 				bool ok = context.Request.HttpMethod == "GET" && data.Length > 0;
+				if (ok)
+					lock (Received)
+						Received.Add(data);
 				Console.WriteLine(DateTime.Now.ToString("HH:mm:ss") + " " + context.Request.HttpMethod + " " + context.Request.Url.AbsolutePath + " data: " + data.Length + " chars -> " + (ok ? "Y" : "N"));
 				byte[] reply = Encoding.ASCII.GetBytes(ok ? "Y" : "N");
 				context.Response.ContentType = "text/plain";

@@ -638,7 +638,7 @@ namespace BrasaRix.Modules
             // Only checks glyphs when a font with a loaded SpriteFont is given, so a null font
             // skips this check.
             if (fontForLettersChecking != null) {
-                if (fontForLettersChecking.GetSpriteFont() != null) {
+                if (fontForLettersChecking.GetSpriteFont(true) != null) {
                     if (fontForLettersChecking.DoesStringContainUnsupporterCharacters(name)) {
                         Log.Debug("Letter not supported in name: " + name);
                         return false;

@@ -958,9 +958,9 @@ public partial class Button
 
     private void TextEditDoneCBKI(MWin.PopupResult result)
     {
-        // Editing is closed before the popup text is applied. TextEditSetText then sets the final
-        // text and does not call the callback, so bound variables are updated from the text as it
-        // was before the popup.
+        // The popup text goes into the text being edited before editing is closed, so bound
+        // variables and the callback get the text from the popup.
+        TextEditSetCurrentlyBeingEditedText(_textEditMobileTextHolder?.Value);
         TextEditTurnOffEditing(2); // 2 = closegtype.got_from_controller - only used for pressing A (act_fromcontrol) as this is the closed version of GetFromController where no popup runs.
         if(_textEditMobileTextHolder == null) {
             Log.ErrorInternalError();

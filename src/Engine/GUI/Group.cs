@@ -183,7 +183,7 @@ namespace Engine.GUI
 			if (_parent == null)
 			{ Log.ErrorNotSetup(); return false; }
 
-			Button already = _parent.GetButtonFromID(id);
+			Button already = _parent.GetButtonFromID(id, false);
             return true;
         }
 

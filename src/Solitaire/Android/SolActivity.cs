@@ -40,7 +40,7 @@ namespace Solitaire.Android
 
 			// The key must match the one used when the settings file was written, or loading
 			// yields no settings and the defaults remain.
-			Encryption encryption = new Encryption("<settings-encryption-key>", true);
+			Encryption encryption = new Encryption("PLACEHOLDER_KEY!", true);
 
 			ResolutionSettings? settings = LoadSettingsFromFile(applicationDataFolder, encryption, null);
 

@@ -99,7 +99,7 @@ namespace Solitaire.Core
             _modules = new BrasaRix.Modules.Modules(this, "Klondike", Version.GAME_VERSION,
                 (item) => item switch
                     {
-                        BrasaRix.Modules.Modules.UserItem.Icon => "Content/Solitaire/MainSolText.png",
+                        BrasaRix.Modules.Modules.UserItem.TitlePic => "Content/Solitaire/MainSolText.png",
                         _ => null
                     }
                 );

@@ -2202,7 +2202,8 @@ public bool ProcessInput( in Engine.Input.InputEvent e )
 
 		case InputEventType.BackButton:
 		{
-			handled = BackButtonPressed();
+			// The back action fires on release only, as in MWin; the press is only consumed.
+			handled = e.PressedOrRepeat || BackButtonPressed();
 		}
 		break;
 
@@ -2800,10 +2801,9 @@ public void RenderForMenus( in Engine.Dimension area, bool renderBackgroundAlso 
 	_cardGroupForMenus.Render();
 	_cards.RestoreAfterRendering();
 	_misc.RenderPostCards();
-	// The viewport goes back to full screen before rendering ends, so GUI drawn later is not
-	// clipped to the preview area.
+	// The viewport goes back to full screen at the end, so GUI drawn later is not clipped to the
+	// preview area.
 	_program._graphics.SetViewportFullScreen();
-	_program._graphics.EndRendering();
 }
 
 private CardGroup _cardGroupForMenus = null;

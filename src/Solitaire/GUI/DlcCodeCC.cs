@@ -102,9 +102,9 @@ namespace Solitaire.GUI
 			const int ERR_INTERNAL_ERROR = 10;
 			int err = 0;
 			
-			_firstName.Value = _firstName.Value.Trim();
-			_lastName.Value = _lastName.Value.Trim();
-			_code.Value = _code.Value.Trim();
+			_firstName.Value = _firstName.Value?.Trim();
+			_lastName.Value = _lastName.Value?.Trim();
+			_code.Value = _code.Value?.Trim();
 
 			if (_firstName.Value.IsEmpty())
 			{

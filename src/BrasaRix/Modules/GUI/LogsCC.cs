@@ -83,7 +83,7 @@ namespace BrasaRix.Modules.GUI
 			_logs.Clear();
 
 			Engine.Android.LogCollector logCollector = new();
-			// Only lines carrying the app's console prefix followed by '[' are collected; the
+			// Only lines carrying the app's console prefix and, after it, a '[' are collected; the
 			// prefix is regex-escaped so any special characters in it match literally.
 			_logs = logCollector.CollectLogs(Regex.Escape(Engine.Log.LogsPrefixForConsole)+@"\[",Engine.Log.LogsPrefixForConsole);
 
