@@ -2797,6 +2797,8 @@ public void RenderForMenus( in Engine.Dimension area, bool renderBackgroundAlso 
 		RenderPlayingBackground( true );
 	}
 	_misc.RenderPreCards( renderBackgroundAlso );
+	_program._graphics.EndRendering();
+	_program._graphics.RestoreAfter2D();
 	_cards.PrepareToRender();
 	_cardGroupForMenus.Render();
 	_cards.RestoreAfterRendering();

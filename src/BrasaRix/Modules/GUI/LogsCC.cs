@@ -85,7 +85,7 @@ namespace BrasaRix.Modules.GUI
 			Engine.Android.LogCollector logCollector = new();
 			// Only lines carrying the app's console prefix and, after it, a '[' are collected; the
 			// prefix is regex-escaped so any special characters in it match literally.
-			_logs = logCollector.CollectLogs(Regex.Escape(Engine.Log.LogsPrefixForConsole)+@"\[",Engine.Log.LogsPrefixForConsole);
+			_logs = logCollector.CollectLogs(Regex.Escape(Engine.Log.LogsPrefixForConsole)+@".*\[",Engine.Log.LogsPrefixForConsole);
 
 			// Keeps the first entry slot as a marker and drops from index 1 onward, so the newest
 			// entries survive; 5003 entries lose entries 1 to 3 and keep 5000 in all.
