@@ -190,8 +190,8 @@ namespace Solitaire.Core
 
             line.Date = date;
             line.Won = (sbyte)(completed ? 1 : 0);
-            // The stored time is ten times the option value, e.g. 125 becomes 1250.
-            line.GameTime = _game.GetOptions().GetGameOptionsForCurrentGame().GameTimeDeciSecs * 10;
+            // The stored time is in whole seconds, e.g. 125 tenths becomes 12.
+            line.GameTime = _game.GetOptions().GetGameOptionsForCurrentGame().GameTimeDeciSecs / 10;
             line.GameFourCharId = GetCurrentGameFourCharId();
 
             int? statsLineSize = Utilities.GetStructureSize(line);

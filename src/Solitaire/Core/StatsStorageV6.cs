@@ -186,8 +186,8 @@ namespace Solitaire.Core
             line.Month = date.Month;
             line.Day = date.Day;
             line.Won = (sbyte)(completed ? 1 : 0);
-            // The stored time is ten times the option value, e.g. 125 becomes 1250.
-            line.GameTime = _game.GetOptions().GetGameOptionsForCurrentGame().GameTimeDeciSecs * 10;
+            // The stored time is in whole seconds, e.g. 125 tenths becomes 12.
+            line.GameTime = _game.GetOptions().GetGameOptionsForCurrentGame().GameTimeDeciSecs / 10;
             // The name is stored wrapped in underscores, as GetCurrentGameName builds it. Matching
             // here and conversion in StatsStorage both rely on that form.
             line.SetGameName(GetCurrentGameName());
