@@ -39,7 +39,9 @@ public sealed class StatsJobsRun
 				(fnd == 3 && card._rank == CardsCore.Cards.Rank.King ? g.Tableaus[0] : g.Foundations[fnd]).AddCard(card, false, false, true);
 			fnd++;
 		}
+		// As at the end of the move before, the pickable cards and the score follow the board.
 		gen.CalcPickupableCards();
+		h.Game.GetScores().CalcCurGameScore();
 		foreach (var (group, down) in new[] { (g.Tableaus[0], true), (g.Foundations[3], false) })
 		{
 			gen.CursorPos = gen.OverwriteCursorPos = group._vars.Pos + (group._vars.NumCards > 0 ? group.GetTopCard()._fixedPos : default);
