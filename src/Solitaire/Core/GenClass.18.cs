@@ -1130,8 +1130,9 @@ namespace Solitaire.Core
 
 		private static bool FillCollectionFromCompact(CardsCore.CardGroupFixedCollection coll, CardsCore.CardGroup.Compact[] compacts, int numGroups)
 		{
+			// Reserves may be saved beyond their group count (ReservesNumGroupsForSave).
 			int numSaved = compacts?.Length ?? 0;
-			if (numGroups < numSaved || numGroups > coll.MaxGroups)
+			if (numSaved > coll.MaxGroups || numGroups > coll.MaxGroups)
 			{
 				return false;
 			}
