@@ -50,6 +50,7 @@ public class StartTests
         var h = Run(first.Home, steps.ToArray());
         Assert.Null(first.Failure);
         Assert.Null(h.Failure);
+        Assert.DoesNotContain(h.Errors, e => e.Contains("Already setup"));    // the switch back to Bob
         Assert.Equal("Bob", user);
         Assert.False(File.Exists(UserFile(h, "Ann.usn")));
         Assert.True(File.Exists(UserFile(h, "Bob.usn")));

@@ -16,7 +16,11 @@ namespace Solitaire.Core
                 return;
             }
 
-            CreateGenGameStringsList();
+            // FullGames is cleared at each player change, the strings list is built once
+            if (genGameStrings.Count == 0)
+            {
+                CreateGenGameStringsList();
+            }
 
             FullGames.Add(new GenGame("Accordion", GameCode.ACCO, AccordionSetup, 50, 5, 10, 1, 0, 0, 0, 0, 0, 1));
             FullGames.Add(new GenGame("AcesUp", GameCode.ACUP, AcesUpSetup, 30, 25, 5, 1, 0, 0, 0, 0, 1, 1));
