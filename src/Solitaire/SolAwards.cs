@@ -577,8 +577,8 @@ namespace Solitaire
 
 		public void UpdateShares(bool checkTasks)
 		{
-			// Returns at once off UWP, so NumSharesDone is filled only on UWP.
-			if (Platform.IsUWP() == false)
+			// Returns at once on UWP, which has no share task.
+			if (Platform.IsUWP() == true)
 			{
 				return;
 			}

@@ -169,6 +169,7 @@ public class SolitaireRulesTests(SolitaireGameFixture f) : IClassFixture<Solitai
             fnd++;
         }
         f.Gen.CalcPickupableCards();
+        f.Game.GetScores().CalcCurGameScore();
         Assert.False(f.Gen.CheckGameOver());
         Assert.False(f.Gen.IsGameOver());
 
@@ -176,6 +177,8 @@ public class SolitaireRulesTests(SolitaireGameFixture f) : IClassFixture<Solitai
         Assert.Equal(13, G.Foundations[3]._vars.NumCards);
         Assert.True(f.Gen.CheckGameOver());
         Assert.True(f.Gen.IsGameOver());
+        var opts = f.Game.GetOptions(false).GetGameOptionsForCurrentGame();
+        Assert.Equal(52 * 50 - opts.GameTimeDeciSecs / 10, opts.GameScore);
     }
 
     [Fact]

@@ -141,7 +141,9 @@ public class StoreJobTests
 		steps.AddRange(new[] { TapCell("Recommend", "Contacts", 1, 3), Until(h => h.MWin.PopupIsOn()) });
 		steps.AddRange(Type("1511").Append(Press("MWIN_POPUP", "MainWin", "Done")).Append(PopupSays("successful", seen)));
 		steps.AddRange(new[] { Press("Recommend", "MainWin", "STD_HIDE"), WaitFor("MAIN"),
-			Check(h => h.Game.GetUserExtraData(false).AlgerianPatienceUnlocked, "two verified contacts did not unlock Algerian Patience") });
+			Check(h => h.Game.GetUserExtraData(false).AlgerianPatienceUnlocked, "two verified contacts did not unlock Algerian Patience"),
+			Press("Main", "MainWin", "Awards"), WaitFor("AWAR"), Check(h => h.Game.GetScreens().GetAwardsCC()._mainWinTasksTabPanel is var tp && Enumerable.Range(0, tp.GetNumRows())
+				.Any(r => tp.GetCellText(r, 0)?.Text == "Share" && tp.GetCellText(r, 1)?.Text == "Share the game with 3 friends"), "the awards do not show the two shares") });
 		var h = Run(steps.ToArray());
 		Assert.Null(h.Failure);
 		Assert.Equal(received + 1, Recommend.Stub.Program.Received.Count);

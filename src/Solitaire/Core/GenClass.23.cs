@@ -385,6 +385,8 @@ namespace Solitaire.Core
             // sets a flag so the game over will happen the next tick
             if (_game.GetAnimPlayer().IsPlaying()) return;
             if (genDoGameOverOnNextTick) return;
+            // The last move is scored here, since CalcCurGameScore does nothing once the game is over.
+            _game.GetScores().CalcCurGameScore();
             GenCurrent.GameOver = true;
             genDoGameOverOnNextTick = true;
         }
