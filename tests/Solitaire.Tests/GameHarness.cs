@@ -41,7 +41,7 @@ public sealed class GameHarness : Solitaire.Android.SolActivity
 
 	// Ended games are kept alive: a finalizer freeing one's window or device later, on its own thread, breaks the X
 	// connection of the next game (several games per process crash without this); disposing them stops OpenAL for good.
-	static readonly List<Core.Program> Finished = new();
+	internal static readonly List<Core.Program> Finished = new();
 	readonly Queue<Step> _steps;
 	readonly int _total;
 	public int StepsDone;

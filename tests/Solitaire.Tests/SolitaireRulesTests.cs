@@ -28,7 +28,7 @@ public sealed class SolitaireGameFixture
     public SolitaireGameFixture()
     {
         Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Directory.CreateTempSubdirectory("sol").FullName);
-        _program = new TestProgram();
+        GameHarness.Finished.Add(_program = new TestProgram());
         _program.Start();
         Game = (SolGame)typeof(Core.Program).GetField("_game", Private).GetValue(_program);
         Gen = Game.GetGen();
