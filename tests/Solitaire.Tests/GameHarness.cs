@@ -23,6 +23,7 @@ namespace Solitaire.Tests;
 ///     Until(h => condition)              until the condition holds
 ///     Frames(n)                          lets n updates pass
 ///     Pick(collection, window, panel, n) taps row n of a panel button
+///     Tap(h => button)                   clicks the button's middle as the stand-in's mouse does (see Tap)
 ///     Check(h => condition, message)     fails the run unless the condition holds
 ///   Ready-made: ToMain(name, country) = FirstStart() (the language popup over uSEL) + NewPlayer(...)
 ///   (New Player, the name typed on the key popup, a country, Continue) and ends on MAIN.
@@ -52,6 +53,7 @@ public sealed class GameHarness : Solitaire.Android.SolActivity
 	public string Failure;
 	public readonly List<string> Errors = new();
 	public readonly List<string> Screens = new();
+	Vector2? _mouse;
 
 	public SolGame Game => (SolGame)typeof(Core.Program).GetField("_game", Private).GetValue(Program);
 	public MWin MWin => Game?.GetMWin(true);
@@ -134,6 +136,27 @@ public sealed class GameHarness : Solitaire.Android.SolActivity
 
 	/// <summary>Taps item pos of a panel button, as a tap on that row does.</summary>
 	public static Step Pick(string collectionId, string windowId, string panelId, int pos) => Do(h => h.MWin.GetButtonFromIDs(collectionId, windowId, panelId).PanelSetPos(pos, 1, 1));
+
+	/// <summary>Clicks the middle of the button in window pixels, sending the input events Program.CheckForMouseInput makes of
+	/// a click: a mouse move only when the spot differs from the last tap's, the left button down, and up at the next update.</summary>
+	public static Step Tap(Func<GameHarness, Button> button)
+	{
+		bool down = false;
+		return h =>
+		{
+			var send = typeof(Engine.Program).GetMethod("InputEventOccurred", Private);
+			if (!down)
+			{
+				var w = h.Program.GetWindow();
+				var a = button(h)._actualArea;
+				var pos = new Vector2((a.X + a.W / 2f) * w.Size.W / w.VirtualSize.W, (a.Y + a.H / 2f) * w.Size.H / w.VirtualSize.H);
+				if (pos != h._mouse)
+					send.Invoke(h.Program, new object[] { new Input.InputEvent { Type = Input.InputEventType.MouseMove, Pos = (h._mouse = pos).Value } });
+			}
+			send.Invoke(h.Program, new object[] { new Input.InputEvent { Type = Input.InputEventType.MouseButtonPressed, PressedOrRepeat = !down, Pos = h._mouse.Value } });
+			return !(down = !down);
+		};
+	}
 
 	public static IEnumerable<Step> FirstStart() => new[] { WaitFor("uSEL"), Until(h => h.MWin.PopupIsOn()), Press("MWIN_POPUP", "MWinPopupWindow", "OK"), Until(h => !h.MWin.PopupIsOn()) };
 

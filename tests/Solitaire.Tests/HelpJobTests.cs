@@ -85,6 +85,23 @@ public class HelpJobTests
 	}
 
 	[Fact]
+	public void TipsNextTakesASecondTapAtTheSameSpot()
+	{
+		var tips = new List<string>();
+		string[] expectedTips = null;
+		var steps = ToMain();
+		steps.AddRange(new[] { Do(h => expectedTips = new[] { "Tips_ColoredDecks", "Tips_Tutorials" }.Select(t => Engine.Languages.LS(t).Text).ToArray()),
+			Tap(h => h.MWin.GetButtonFromIDs("Main", "MainWin", "Tips")), Until(h => h.MWin.PopupIsOn()),
+			Tap(h => h.MWin.PopupGetNoButton()), Do(h => tips.Add(h.MWin.PopupGetMessageButton().Text)),
+			Tap(h => h.MWin.PopupGetNoButton()), Do(h => tips.Add(h.MWin.PopupGetMessageButton().Text)) });
+
+		var h = Run(steps.ToArray());
+
+		Assert.Null(h.Failure);
+		Assert.Equal(expectedTips, tips);
+	}
+
+	[Fact]
 	public void ReplaysPlayInThePlayerAndTutorialVideosOpenFromTheRules()
 	{
 		int waste = -1, speed = -1;

@@ -16,7 +16,7 @@ public partial class MWin
 
         // We need to undo all the buttons and reset mouse pos
         UpdateLayoutSettings();
-        Vector2 mousePos;
+        Vector2? mousePos = null;
         if (Platform.IsMobile())
         {
             // Touch platforms have no live cursor to query, so they reuse the last touch position.
@@ -27,12 +27,11 @@ public partial class MWin
                 // Invalid mouse
                 return;
             }
-            mousePos = _mousePos;
         }
         else
         {
             mousePos = _window.GetCursorPos();
-            _mousePos = _program.ChangeMousePosRatioedForOrientation(mousePos);
+            _mousePos = _program.ChangeMousePosRatioedForOrientation(mousePos.Value);
         }
         UpdateViewportMousePos();
         // MoveMouse runs before and after activating the collection under the mouse. The first
@@ -243,6 +242,7 @@ public partial class MWin
                 return MoveMouse(e.Pos);
 
             case Input.InputEventType.MouseButtonPressed:
+                MoveMouse(e.Pos);
                 return ButtonPressed(e.ButtonOrFingerNumber, e.PressedOrRepeat, 0, false);
 
             case Input.InputEventType.MouseWheel:
