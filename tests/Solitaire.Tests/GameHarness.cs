@@ -147,9 +147,8 @@ public sealed class GameHarness : Solitaire.Android.SolActivity
 			var send = typeof(Engine.Program).GetMethod("InputEventOccurred", Private);
 			if (!down)
 			{
-				var w = h.Program.GetWindow();
 				var a = button(h)._actualArea;
-				var pos = new Vector2((a.X + a.W / 2f) * w.Size.W / w.VirtualSize.W, (a.Y + a.H / 2f) * w.Size.H / w.VirtualSize.H);
+				var pos = new Vector2(a.X + a.W / 2f, a.Y + a.H / 2f) * h.Program.GetWindow()._ratio;
 				if (pos != h._mouse)
 					send.Invoke(h.Program, new object[] { new Input.InputEvent { Type = Input.InputEventType.MouseMove, Pos = (h._mouse = pos).Value } });
 			}
