@@ -445,7 +445,7 @@ namespace BrasaRix
 
         /// <summary>
         /// Entries missing a display name or an email are dropped. An entry is also dropped when
-        /// either its display name or its email, ignoring case, matches an existing entry.
+        /// its email, ignoring case, matches an existing entry.
         /// </summary>
         private void AddContactIfNotPresent(Contact contact)
         {
@@ -459,7 +459,7 @@ namespace BrasaRix
 
             if (displayName.HasContent() && contact.Email.HasContent())
             {
-                if (_contacts.Where(x => x.GetDisplayName(false).Is(displayName) || x.Email.IsCaseInsensitiveForCurrentCulture(contact.Email)).FirstOrDefault() == null)
+                if (_contacts.Where(x => x.Email.IsCaseInsensitiveForCurrentCulture(contact.Email)).FirstOrDefault() == null)
                     _contacts.Add(contact);
             }
         }
