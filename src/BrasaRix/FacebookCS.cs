@@ -948,6 +948,14 @@ namespace BrasaRix
                     }
 
                     TickResult result = ProcessUpdatingHtml(jsonString);
+                    if (_state != State.Idle) {
+                        if (_mwin != null) {
+                            _mwin.PopupTurnOff();
+                            _mwin.PopupMessage("Sorry", "Could not get data from Facebook");
+                        }
+                        SetState(State.Idle);
+                        result = TickResult.Error;
+                    }
                     if (_afterUpdateCb != null) {
                         if (_debugOn > 0) {
                             Log.DebugShort("FB> Calling after update cb.");
