@@ -635,14 +635,14 @@ namespace BrasaRix
             }
 
             // MatchesCaller compares game ids only, so for a game with an included Windows Store
-            // row this clears every row of that game, the Windows Store row itself included.
+            // row this clears every other row of that game, keeping the Windows Store row itself.
             foreach (GameAdVars matchVar in _vars)
             {
                 if (matchVar.IsIncluded() && matchVar.SetIsWinStore())  // win store version takes precendence over all others
                 {
                     foreach (GameAdVars removeVar in _vars)
                     {
-                        if (removeVar.MatchesCaller(matchVar.GetGameId()))
+                        if (removeVar.MatchesCaller(matchVar.GetGameId()) && removeVar != matchVar)
                         {
                             removeVar.Remove();
                         }
