@@ -443,6 +443,7 @@ namespace BrasaRix
 
                 if (File.DirectoryExists(tmp)) {
                     found = true;
+                    _startDir = tmp;
                 }
 
                 tmp = null;
@@ -507,7 +508,7 @@ namespace BrasaRix
                 _rootDir = rootDir;
             } else {
                 // A null root means no limit on browsing.
-                _rootDir = null;
+                _rootDir = "";
                 // Not an error
                 return true;
             }
@@ -684,7 +685,7 @@ namespace BrasaRix
 
                 _drivesY1 = _drivesButton._origArea.Y;
                 _drivesY2 = _drivesButton._origArea.Y + _drivesButton._origArea.H;
-                _drivesLh = (_drivesY2 - _drivesY1) / _numFilesPerPage;
+                _drivesLh = (_drivesY2 - _drivesY1) / _numDrivesPerPage;
 
                 if (_drivesLh < 1.0f) {
                     _drivesLh = 1.0f;
@@ -975,7 +976,8 @@ namespace BrasaRix
                     // at the root itself it is blank.
                     int rootDirLen = _rootDir.Length;
 
-                    if (_startDir.Substring(0, rootDirLen).Is(_rootDir.Substring(0, rootDirLen)))
+                    if (_startDir.Length >= rootDirLen &&
+                        _startDir.Substring(0, rootDirLen).Is(_rootDir.Substring(0, rootDirLen)))
                     {
                         if (rootDirLen < _startDir.Length) {
                             _dirButton.SetText(_startDir.Substring(rootDirLen + 1));
@@ -1177,7 +1179,7 @@ namespace BrasaRix
                     _okButton.Enable(enableOk);
                 }
 
-                if (_wantDirOnly) {
+                if (_wantDirOnly && _okButton != null) {
                     // Always enabled
                     _okButton.Enable();
                 }
@@ -1614,7 +1616,9 @@ namespace BrasaRix
             // Reselects the folder this level was entered from, centres it and reports DirSelected
             // for it. When no position was saved, a plain DirChosen is reported instead.
             if (_dirDepth >= 0) {
-                newSel = _panelPosAtDepth[_dirDepth];
+                if (_dirDepth < MAX_SAVE_DEPTHS) {
+                    newSel = _panelPosAtDepth[_dirDepth];
+                }
             } else {
                 _dirDepth = 0;
             }
