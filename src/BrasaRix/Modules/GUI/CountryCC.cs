@@ -157,9 +157,9 @@ namespace BrasaRix.Modules.GUI
 			{
 				int selPos = cc._mainWinCountryPanel.PanelGetPos();
 
-				// Position 0 counts as no selection, as does -1, so index 0 of CountryInfos can
-				// never be picked.
-				if (selPos <= 0)
+				// A position of -1 counts as no selection, so every index of CountryInfos can be
+				// picked.
+				if (selPos < 0)
 				{
 					mwinp.PopupMessage((TextContainer?)null, Languages.LSE("Country_PleaseSelectACountryFirst", "Please select a country first"));
 				}
