@@ -580,10 +580,10 @@ namespace BrasaRix.Modules.GUI
                 _langPanelDoneTime = null;
             }
 
-            // The load only fires on desktop and on the users screen. On mobile the counter is set
+            // The load only fires off mobile and on the users screen. On mobile the counter is set
             // but never consumed here, so a load started on another screen waits until that screen
             // is current again.
-            if (Platform.IsDesktop() && _mwin.GetCurrentScreen() == UserScreens.UsersScreenId && _continueUserTicks.HasValue && _continueUserTicks.Value == 0)
+            if (!Platform.IsMobile() && _mwin.GetCurrentScreen() == UserScreens.UsersScreenId && _continueUserTicks.HasValue && _continueUserTicks.Value == 0)
             {
                 // Cleared before LoadUserNow so a failed load is not retried on every following
                 // tick.
