@@ -739,7 +739,7 @@ namespace BrasaRix
 
 
         /// <summary>
-        /// SetupStringTraverse must come first, because SetupTraverse and SetupFade read
+        /// SetupStringTraverse must come first, because SetupTraverse reads
         /// _stringTravVar. The Setup calls mark features active, so those flags are cleared again
         /// afterwards.
         /// </summary>
@@ -814,7 +814,7 @@ namespace BrasaRix
         public void SetupFade(TraverseVar.TraverseType fadeType, float fadeSpeed, float fadeMult, float fadeBase)
         {
             _fadeVar = new TraverseVar(_program, fadeType, fadeSpeed);
-            _fadeVal = _stringTravVar.CurrentPos;
+            _fadeVal = _fadeVar.CurrentPos*fadeMult + fadeBase;
             _fadeMult = fadeMult;
             _fadeBase = fadeBase;
         }
