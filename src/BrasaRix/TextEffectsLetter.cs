@@ -206,7 +206,7 @@ namespace BrasaRix
 
 			// Line transform is applied after the letter's own, so line rotation and scale act on
 			// the whole line.
-			this._incParentMat = Matrix.Multiply(this._parent._stringMat, this._mat);
+			this._incParentMat = Matrix.Multiply(this._mat, this._parent._stringMat);
 		}
 
 		//
