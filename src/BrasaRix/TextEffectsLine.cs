@@ -128,10 +128,8 @@ namespace BrasaRix
 			this._strLen = 0;
 
 			//Set variables.
-			if(justifyXAdd != 0.0f)
-				this._justifyXAdd = justifyXAdd;
-			if(xposAdj != 0.0f)
-				this._xposAdj = xposAdj;
+			this._justifyXAdd = justifyXAdd;
+			this._xposAdj = xposAdj;
 
 			//Handle an empty string quickly.
 			if(str == null || str.IsEmpty())
