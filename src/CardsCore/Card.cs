@@ -804,7 +804,7 @@ namespace CardsCore {
 
 
             //Simple return first if Z rot is ok - check if Cartesian system.
-            if (_rot.Z == 0.0f) {
+            if (_rot.Z == 0.0f && (_parent == null || _parent._vars.Angle == 0.0f)) {
                 // Left and bottom edges count as inside and right and top edges do not, so a point
                 // on a shared edge between two touching cards hits only one of them.
                 if (x >= (xVal - _cardsClass._cardSize_2.X) && x < (xVal + _cardsClass._cardSize_2.X) &&
