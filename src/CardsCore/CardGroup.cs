@@ -2222,18 +2222,26 @@ public class CardGroup
             {
                 Card card = new Card(_cardsClass, useOneCardIfEmpty == 2, Cards.Suit.Hearts, Cards.Rank.King, 0);
                 short num = _vars.MaxCards;
+                Card[] savedCards = _cards;
+                if (_cards != null && _cards.Length == 0)
+                {
+                    _cards = new Card[] { new Card(_cardsClass) };
+                    _cards[0]._parent = this;
+                }
                 _vars.NumCards = 0;
                 _vars.MaxCards = 1;
                 if (!AddCard(card, false, false, true))
                 {
-                    _vars.MaxCards = num;
                     RemoveAllCards();
+                    _vars.MaxCards = num;
+                    _cards = savedCards;
                     RefreshAlignment();
                     return false;
                 }
                 bool result = GetMinMaxPoints(out minX, out minY, out maxX, out maxY, 0);
-                _vars.MaxCards = num;
                 RemoveAllCards();
+                _vars.MaxCards = num;
+                _cards = savedCards;
                 RefreshAlignment();
                 return result;
             }
