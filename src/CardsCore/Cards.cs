@@ -1457,6 +1457,9 @@ public partial class Cards {
 
         _anims[animNum]=new Anim(0); //'destroy' the animation
 
+        if(_animEndOrCancelCb[animNum]!=null)
+            _animEndOrCancelCb[animNum](animNum);
+
         if(_animAnyStartedOrEndedCb!=null) {
             _animAnyStartedOrEndedCb(animNum, false, true);
         }
@@ -2938,8 +2941,8 @@ public partial class Cards {
         names[0]="Back";
         names[1]="Back Overlay";
         names[2]="Side";
-        // Stops at the first missing part and returns false, even for the overlay, which is only
-        // exempt from the error message.
+        // Stops at the first missing required part and returns false; a missing overlay is only
+        // cleared.
         for(int i=CG_EP_BACK; i<=CG_EP_SIDE; i++) {
             McgElemPart l_MgcEp=mcgElemParts[i];
             l_MgcEp.Filename=path+"/"+names[i-CG_EP_BACK];
@@ -2949,7 +2952,8 @@ public partial class Cards {
                     Log.Error("Element "+i.ToString()+" does not exist <"+l_MgcEp.Filename+">");
                 }
                 l_MgcEp.Filename="";
-                return false;
+                if(i!=CG_EP_BACK_OVERLAY)
+                    return false;
             }
         }
 
