@@ -455,6 +455,8 @@ namespace Engine.Android
 
                 fileName = uri.Path.GetFilenameWithoutPath();
                 fileExtension = fileName.GetExtensionFromFilename(lowerCase: false);
+                if (!fileExtension.IsEmpty() && fileName.EndsWith("." + fileExtension))
+                    fileName = fileName.Substring(0, fileName.Length - fileExtension.Length - 1);
                 // With no extension in the path, it is taken from the MIME type for content uris
                 // or from the path otherwise. If that fails it falls back to "dat".
                 if (fileExtension.IsEmpty())
