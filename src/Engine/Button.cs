@@ -340,10 +340,10 @@ namespace Engine
 			{
 				if (!col.HasValue)
 				{
-					// Clearing the colour returns early and does not recompute _buttonCol, so a
-					// stale product of the old colour stays until the button colour changes.
+					// Clearing the colour recomputes _buttonCol so the old colour no longer tints
+					// the back.
 					_hasColour = false;
-					return;
+					UpdateButtonColour();
 				}
 				else
 				{
