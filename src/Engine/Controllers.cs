@@ -538,6 +538,10 @@ namespace Engine {
 					//force re-check
 					_checkSticksEndTime = null;
 					_needToCheckSticks = true;
+					for(int i = 0; i < NumRepeatableButtons; ++i) {
+						if(_repeatableButtons[i].NextRepeatTime != null)
+							RepeatableButtonStateChanged((RepeatableButton)i, false);
+						}
 					}
 				updated = true;
 				}
