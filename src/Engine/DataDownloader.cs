@@ -111,9 +111,8 @@ namespace Engine
         }
 
         /// <summary>
-        /// On timeout, Done is set straight away. The later completion callback then finds Done set
-        /// and is ignored, so Cancelled stays false and GetStatus reports CompletedOk even though
-        /// _data is null.
+        /// On timeout, Cancelled and Done are set straight away. The later completion callback then
+        /// finds Done set and is ignored, so GetStatus reports Cancelled.
         /// </summary>
         private void CancelTimerElapsedCB(object state)
         {
@@ -123,6 +122,7 @@ namespace Engine
                 return;
             }
             CancelAsync();
+            Cancelled = true;
             StopDownloading(false);
         }
 
