@@ -215,9 +215,9 @@ namespace Engine
                         if (ok && minSizeInBytes > 0)
                         {
                             var size = GetFileSize(toFileName);
-                            // A size of zero or an unreadable size is not treated as too small;
-                            // only a file with some content but below the minimum fails.
-                            if (size != null && size > 0 && size < minSizeInBytes)
+                            // An unreadable size, or any size below the minimum (zero included),
+                            // fails.
+                            if (size == null || size < minSizeInBytes)
                             {
                                 message = "There was a problem downloading the file.";
                                 ok = false;
