@@ -31,7 +31,13 @@ namespace Engine
 		/// </summary>
 		~File()
 		{
-			Close();
+			try
+			{
+				Close();
+			}
+			catch( Exception )
+			{
+			}
 		}
 		#endregion
 
@@ -607,7 +613,12 @@ namespace Engine
 				{
 					//Read to a byte array, must be big enough.
 					byte[] array = new byte[ numBytesToRead ];
-					int bytesRead = _stream.Read( array, 0, array.Length );
+					int bytesRead = 0;
+					int n;
+					while( bytesRead < array.Length && ( n = _stream.Read( array, bytesRead, array.Length - bytesRead ) ) > 0 )
+					{
+						bytesRead += n;
+					}
 					if( bytesRead != numBytesToRead )
 					{
 						Log.Error( "Read " + bytesRead + " bytes, not " + numBytesToRead + "." );
@@ -709,7 +720,12 @@ namespace Engine
 
 			try
 			{
-				int numBytesRead = _stream.Read( array, startPos, sizeToRead.Value );
+				int numBytesRead = 0;
+				int n;
+				while( numBytesRead < sizeToRead.Value && ( n = _stream.Read( array, startPos + numBytesRead, sizeToRead.Value - numBytesRead ) ) > 0 )
+				{
+					numBytesRead += n;
+				}
 				if( numBytesRead < sizeToRead.Value )
 				{
 					Log.Error( "Only read " + numBytesRead + ", not " + sizeToRead.Value );
