@@ -198,6 +198,7 @@ namespace Engine
             _graphics   = program.GetGraphics();
             ResetVars();
             _details    = new Details(details);
+            ScaleChanged();
             _program.WindowSizeChangedEvents += OnWindowSizeChanged;
         }
 
@@ -214,6 +215,7 @@ namespace Engine
         public void SetDetails(Details details)
         {
             _details = new Details(details);
+            ScaleChanged();
         }
 
         void ResetVars()
@@ -631,6 +633,7 @@ namespace Engine
         {
             _scaleSet   = false;
             _scale      = new Vector2(1.0f, 1.0f);
+            ScaleChanged();
         }
         public void SetScale(float sx, float sy)
         {
@@ -680,6 +683,7 @@ namespace Engine
             {
                 _scaleSet = false;
                 _scale = new Vector2(1, 1);
+                ScaleChanged();
                 return;
             }
             SetScaleIncWidescreen(scale.Value.X, scale.Value.Y);
