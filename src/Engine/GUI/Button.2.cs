@@ -52,9 +52,8 @@ namespace Engine.GUI
 
             if (_window != null)
             {
-                // The area is trimmed only on the top and left edges to the window. When moving
-                // the origin in, the lost part is taken off the size, so the far edge stays where
-                // it was.
+                // The area is trimmed on all edges to the window. When moving the origin in, the
+                // lost part is taken off the size, so the far edge stays where it was.
                 if (y < _window._actualArea.Y)
                 {
                     h -= (_window._actualArea.Y - y);
@@ -65,6 +64,16 @@ namespace Engine.GUI
                 {
                     w -= (_window._actualArea.X - x);
                     x = _window._actualArea.X;
+                }
+
+                if (y + h > _window._actualArea.Y + _window._actualArea.H)
+                {
+                    h = _window._actualArea.Y + _window._actualArea.H - y;
+                }
+
+                if (x + w > _window._actualArea.X + _window._actualArea.W)
+                {
+                    w = _window._actualArea.X + _window._actualArea.W - x;
                 }
             }
 
@@ -1351,8 +1360,8 @@ namespace Engine.GUI
 		///</summary>
 		public void ChoiceSetSel(int sel, sbyte callCallback)
 		{
-			// -1 is allowed for no selection, but with arrows on it is passed straight on as an
-			// index into the texts.
+			// -1 is allowed for no selection. With arrows on, it takes no entry from the texts or
+			// strings arrays.
 			if (sel < -1 || sel >= _choiceInfo.Num)
 			{
 				Log.Error("invalid sel : " + sel);
@@ -1369,7 +1378,7 @@ namespace Engine.GUI
 				{
 					SetText(_choiceInfo.TextsCb(_choiceInfo.Sel, this));
 				}
-				else if (_choiceInfo.Texts != null)
+				else if (_choiceInfo.Texts != null && _choiceInfo.Sel >= 0)
 				{
 					SetText(_choiceInfo.Texts[_choiceInfo.Sel]);
 				}
@@ -1377,7 +1386,7 @@ namespace Engine.GUI
 				{
 					SetText(_choiceInfo.StringsCb(_choiceInfo.Sel, this));
 				}
-				else if (_choiceInfo.Strings != null)
+				else if (_choiceInfo.Strings != null && _choiceInfo.Sel >= 0)
 				{
 					SetText(_choiceInfo.Strings[_choiceInfo.Sel]);
 				}
@@ -1641,9 +1650,8 @@ namespace Engine.GUI
 
         public void ChoiceGiveSelectedItemExtraWidth(bool selHasExtraWidth = true)
         {
-            // The flag argument is ignored. This always turns the extra width on with a multiplier
-            // of 2.
-            ChoiceSetSelectionExtraWidthMultiplier(2.0f);
+            // True turns the extra width on with a multiplier of 2. False turns it off.
+            ChoiceSetSelectionExtraWidthMultiplier(selHasExtraWidth ? 2.0f : 1.0f);
         }
 
 		public void ChoiceSetSelectionExtraWidthMultiplier(float selExtraWidthMult = 2.0f)
