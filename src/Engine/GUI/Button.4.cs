@@ -1001,7 +1001,7 @@ namespace Engine.GUI
 			}
 			if (_listInfo.openMainY + _listInfo.openMainH > _program._window.VirtualSize.H)
 			{
-				_listInfo.openMainH -= _program._window.VirtualSize.H - _listInfo.openMainY;
+				_listInfo.openMainH = _program._window.VirtualSize.H - _listInfo.openMainY;
 			}
 			// With nothing hidden above, a half-height cap is drawn centred on the top edge and
 			// kept on screen.
