@@ -223,6 +223,8 @@ namespace Engine.GUI
             _pictureInfo.HasTCs = false;
             _pictureInfo.TurnOffCrop = false;
             
+            PicturePositionUpdated();
+            
             return true;
         }
         
@@ -967,7 +969,7 @@ namespace Engine.GUI
 
         public void MoveLeftOfWindowRightEdge(float distance)
         {
-            MoveButtonX2(_window.GetOrigAreaCopy().X2 - distance);
+            MoveButtonX2(_window.GetOrigAreaCopy().W - distance);
         }
         
         public void AlignToButtonLeftSide(Button b, float xAdd = 0f)
@@ -1079,7 +1081,7 @@ namespace Engine.GUI
                 return;
             }
             
-            StretchButtonX2(b.GetOrigAreaCopy().X + distanceToLeftEdge);
+            StretchButtonX2(b.GetOrigAreaCopy().X - distanceToLeftEdge);
         }
         
         public float YDistanceToButton(Button b)
