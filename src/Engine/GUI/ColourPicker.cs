@@ -41,20 +41,20 @@ namespace Engine.GUI {
         /// are rebuilt only while the window is on.
         /// </summary>
         public override void Reset() {
-            _hsv.H = 180f;
-            _hsv.S = 0.5f;
-            _hsv.V = 0.5f;
-
             _setup = true;
             if (_mwin.IsOn()) {
                 CreateScrollbarsIfNeeded();
                 CreateGraphicsObjects();
             }
 
+            // Set after CreateScrollbarsIfNeeded, which reads the old scrollbar positions back.
+            _hsv.H = 180f;
+            _hsv.S = 0.5f;
+            _hsv.V = 0.5f;
+
             if (_scrollbars[0] != null) {
-                // Pushes the scrollbar positions into the HSV. This means the values set just
-                // above are replaced by whatever the scrollbars hold.
-                UpdateFromScrollbars(false);
+                // Moves the scrollbars to the values set just above and refreshes the colour rows.
+                UpdatePartsFromValue();
             }
         }
 
