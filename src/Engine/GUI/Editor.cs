@@ -675,7 +675,8 @@ public partial class Editor : Button
         CalcNumLinesInScreen();
 
         // Update vertical scroller
-        this._displayCol.Value = 0;
+        // The horizontal offset follows the horizontal bar, or is 0 without one.
+        this._displayCol.Value = this._horzScrollbar != null ? this._horzScrollbar.GetPosFloat() : 0;
 
         if( Platform.IsMobile() )
         {
