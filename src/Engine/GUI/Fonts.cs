@@ -168,6 +168,7 @@ namespace Engine.GUI
             if (useProgramMainFont) {
                 f.useProgramMainFont = true;
             } else {
+                f.useProgramMainFont = false;
                 f.fontDetails.SetFrom( fontDetails );
             }
             if (id != null) {
@@ -433,8 +434,12 @@ namespace Engine.GUI
             if (fontNum == -1) f = _stdFont;
             else f = _userFonts [fontNum];
 
-            // Destroy clears fontId and details, so the following LoadFont will fail its id check.
-            f.Destroy();
+            // Only the graphics are released; id, details and styles are kept for the reload.
+            if (f.font != null) {
+                f.font.DestroyGraphics();
+                f.font = null;
+            }
+            f.isLoaded = false;
 
             // re-create our fonts too!
             return( LoadFont(f) );
