@@ -59,6 +59,7 @@ namespace Engine.GUI
         //-------------------------
         public void AddCloseButton(Callback? onCloseCb, bool handleEscapeKey) {
             _hasCloseButton      = true;
+            _closeButtonText     = new( "X" );
             _onCloseCb           = onCloseCb;
             _handleEscapeKey     = handleEscapeKey;
             _setup               = true;   // close button not setup yet
