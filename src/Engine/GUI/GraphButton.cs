@@ -978,10 +978,10 @@ namespace Engine.GUI
                     biggestTimeDiff = 1;
                 }
 
-                // The number of grid slots is the span divided by the smallest gap, truncated.
-                // Example: span 240 and gap 60 give 4 slots. Items are then snapped to the nearest
+                // The number of grid slots is the span divided by the smallest gap, truncated, plus
+                // one. Example: span 240 and gap 60 give 5 slots. Items are then snapped to the nearest
                 // slot, and slots with no item stay empty (null) and are skipped when drawing.
-                int numMarks = (int)((_horzHighVal - _horzLowVal) / biggestTimeDiff);
+                int numMarks = (int)((_horzHighVal - _horzLowVal) / biggestTimeDiff) + 1;
                 if (internalCall == false)
                 {
                     li.HorzMarkValues.Clear();
@@ -1067,8 +1067,12 @@ namespace Engine.GUI
                 }
             }
 
-            // Restores the baseline saved before SetMarks reset it; see the note above.
-            _baseLowVal = oldBaseLowVal;
+            // Restores the baseline saved before SetMarks reset it when the vertical grid rounds
+            // it; see the note above.
+            if (_vertLineSettings.ShowLines == true || _vertLineSettings.ShowTexts == true)
+            {
+                _baseLowVal = oldBaseLowVal;
+            }
             // Mark positions and their label texts are rebuilt last, after the range and the slot
             // count are final.
             CalcMarks();
@@ -1560,6 +1564,18 @@ namespace Engine.GUI
                                 line.GraphSMATriList.SetNumTriangles((short)nt);
                                 ColoursUpdated();
                             }
+                        }
+                    }
+                    else
+                    {
+                        if (line.GraphVolTriList.GetNumTriangles() != 0)
+                        {
+                            line.GraphVolTriList.SetNumTriangles(0);
+                        }
+
+                        if (line.GraphSMATriList.GetNumTriangles() != 0)
+                        {
+                            line.GraphSMATriList.SetNumTriangles(0);
                         }
                     }
                 }
