@@ -270,7 +270,11 @@ namespace Engine.GUI {
                 }
             } else if (_regVar.VarType == RegVarType.Int) {
                 if (_regVar.IntVar != null) {
-                    _regVar.IntVar.Value = Math.RoundDouble(_pos);
+                    if (_regVar.IntDiv > 0) {
+                        _regVar.IntVar.Value = Math.RoundDouble(_pos / _regVar.IntDiv);
+                    } else {
+                        _regVar.IntVar.Value = Math.RoundDouble(_pos);
+                    }
                 }
             } else if (_regVar.VarType == RegVarType.Float) {
                 if (_regVar.FloatVar != null) {
@@ -427,7 +431,7 @@ namespace Engine.GUI {
 
         /// <summary>
         /// The slider works in units of the holder value times IntDiv. On write-back DoSetPos
-        /// rounds _pos without dividing, so the holder receives the scaled value.
+        /// divides _pos by IntDiv and rounds, so the holder receives the unscaled value.
         /// </summary>
         public void RegisterIntVariable(IntHolder regVar, int intDiv, bool callCallback) {
             if (_type != ButtonType.HorzScrollbar) {
