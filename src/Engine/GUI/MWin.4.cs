@@ -153,7 +153,7 @@ namespace Engine.GUI
                 Log.Error("No name.");
                 return null;
             }
-            for (int i = 0; i < MWP_BUTTON_H_L_TABLET; i++)
+            for (int i = 0; i < StandardTexNames.Length; i++)
             {
                 if (name.Equals(StandardTexNames[i]))
                 {
