@@ -803,7 +803,7 @@ namespace Engine.GUI {
 					}
 				}
 
-				float buttonsW = buttonXSpace[1] + buttonXSpace[2] + buttonXSpace[3] + allButtonsW;
+				float buttonsW = buttonXSpace[0] + buttonXSpace[1] + buttonXSpace[2] + buttonXSpace[3] + allButtonsW;
 				if (buttonsW > boxW) {
 					// Button widths shrink by the ratio of the space available to the space
 					// needed, floored at the minimum. For example, a box of 300 with 24 of gaps
