@@ -664,11 +664,14 @@ namespace Engine.GUI
 				popupGettextFont.SetColour(waw);
 				float popupGettextFontScalex, popupGettextFontScaley;
 				popupGettextFont.GetScale(out popupGettextFontScalex, out popupGettextFontScaley);
+				float origFontScalex = popupGettextFontScalex, origFontScaley = popupGettextFontScaley;
 				// The font scale is raised by 1.2 for the pressed-character preview.
 				popupGettextFontScalex *= 1.2f;
 				popupGettextFontScaley *= 1.2f;
 				popupGettextFont.SetScale(popupGettextFontScalex, popupGettextFontScaley);
 				popupGettextFont.DrawStringAlign(_popupTextCharPressedPos.X, _popupTextCharPressedPos.Y, new TextContainer(_popupTextCharPressed), true);
+				popupGettextFont.SetScale(origFontScalex, origFontScaley);
+				popupGettextFont.SetColour(new ColourRGBA(1.0f, 1.0f, 1.0f, 1.0f));
 			}
 
 			// Clear
