@@ -243,6 +243,7 @@ namespace Engine.GUI {
                 if (_soundsVolume == volume) {
                     return;
                 }
+                _soundsVolume = volume;
                 SetSoundsVolume (volume);
                 return;
             }
@@ -873,11 +874,12 @@ namespace Engine.GUI {
                 }
                 if (File.Exists (imageFileName, false)) {
                     // The image is loaded now only when the UI is on and either a texture is
-                    // already loaded or the file name changed. Otherwise only the name is stored,
-                    // and the clear method is set at the end; CreateGraphics picks the image up
-                    // later.
+                    // already loaded, the clear method is not yet the background image, or the
+                    // file name changed. Otherwise only the name is stored, and the clear method
+                    // is set at the end; CreateGraphics picks the image up later.
                     if (_isOn
                             && ((_bgTex != null && _bgTex.IsOk ())
+                            || _settings.ClearMethod != ClearMethod.ClearUsingBackgroundImage
                             || !imageFileName.Is (_settings.BgTexFilename))) {
                         _settings.ClearMethod = ClearMethod.ClearUsingBackgroundImage;
                         _settings.BgTexFilename = imageFileName;
