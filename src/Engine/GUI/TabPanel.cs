@@ -1842,9 +1842,9 @@ namespace Engine.GUI
 									}
 									else { specificTex = Textures.StdTex.TabPanelRowBack1; }
 									
-									// Once a row has a custom back colour, col stays as that
-									// colour for the rest of this column's rows unless a later row
-									// sets its own.
+									// A row with a custom back colour uses it; other rows use the
+									// default colour.
+									col = null; if(_rowTexturesAlpha >= 0.0f && _rowTexturesAlpha < 1.0f) { col = aColour; }
 									if(_rows[j].RowBackColour != null)
 									{
 										if(_rowTexturesAlpha >= 0.0f && _rowTexturesAlpha < 1.0f) { col = new ColourRGBA((ColourRGB)(_rows[j].RowBackColour), _rowTexturesAlpha); }
