@@ -311,7 +311,14 @@ namespace Engine.GUI
             {
                 if (_regVar.IntVar != null)
                 {
-                    _regVar.IntVar.Value = Math.RoundDouble(pos);
+                    if (_regVar.IntDiv > 0)
+                    {
+                        _regVar.IntVar.Value = Math.RoundDouble(pos / _regVar.IntDiv);
+                    }
+                    else
+                    {
+                        _regVar.IntVar.Value = Math.RoundDouble(pos);
+                    }
                 }
             }
             else if (_regVar.VarType == RegVarType.Float)
@@ -771,6 +778,7 @@ namespace Engine.GUI
         {
             // Check if it was finished (will call for callback, unlike _dragging = 0)
             // --------
+            _dragging = 0;
             if (_wasDragging)
             {
                 _wasDragging = false;
