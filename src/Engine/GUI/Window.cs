@@ -637,7 +637,13 @@ namespace Engine.GUI
 
 		private bool CreateCustomTexBut()
 		{
-			DestroyCustomTexBut();
+			// Only textures loaded from an asset name are released here, as only those can be reloaded
+			for (int s = 0; s < 4; s++)
+				if (!string.IsNullOrEmpty(_customTexbut.states[s].assetName) && _customTexbut.states[s].tex != null)
+				{
+					_customTexbut.states[s].tex.Destroy();
+					_customTexbut.states[s].tex = null;
+				}
 			if (!_hasCustomTexbut)
 				return true;
 			// we only destroy (not erase) custom tex structure
@@ -2292,6 +2298,8 @@ namespace Engine.GUI
 
 		private void UpdateExtraSizeInfo()
 		{
+			float sbPos0 = _extraSizeInfo[0].SbPos;
+			float sbPos1 = _extraSizeInfo[1].SbPos;
 			ResetExtraSizeInfos();
 			if (_mwin == null) return;
 			if (!_extraSizeSet) return;
@@ -2310,6 +2318,7 @@ namespace Engine.GUI
 				_extraSizeInfo[0].ScreenDiff.X = _actualArea.W - barW;
 				float sbButYPos = _extraSizeInfo[0].SbBack.Y + _extraSizeInfo[0].SbBack.H / 2 - ls.WindowScrollHorzButtonH / 2;
 				_extraSizeInfo[0].SbButton.SetFrom(_actualArea.X, sbButYPos, barW, ls.WindowScrollHorzButtonH);
+				_extraSizeInfo[0].SbPos = sbPos0;
 				UpdateExtraPos(0, true);
 			}
 			if (_extraSize[1] > 0f)
@@ -2325,6 +2334,7 @@ namespace Engine.GUI
 				_extraSizeInfo[1].ScreenDiff.Y = thisH - barH;
 				float sbButXPos = _extraSizeInfo[1].SbBack.X + _extraSizeInfo[1].SbBack.W / 2 - ls.WindowScrollVertButtonW / 2;
 				_extraSizeInfo[1].SbButton.SetFrom(sbButXPos, _actualArea.Y, ls.WindowScrollVertButtonW, barH);
+				_extraSizeInfo[1].SbPos = sbPos1;
 				UpdateExtraPos(1, true);
 			}
 		}
@@ -2406,7 +2416,7 @@ namespace Engine.GUI
 				_extraSizeInfo[1].Dragging = false;
 				return false;
 			}
-			if (_extraSize[0] > 0f)
+			if (_extraSize[0] > 0f && _extraSizeInfo[0].Dragging)
 			{
 				float delta = _mwin._viewportMousePos.X - _extraSizeInfo[0].StartMousePos;
 				if (_extraSizeInfo[0].ScreenDiff.X > 0f)
@@ -2414,7 +2424,7 @@ namespace Engine.GUI
 				UpdateExtraPos(0, true);
 				return true;
 			}
-			if (_extraSize[1] > 0f)
+			if (_extraSize[1] > 0f && _extraSizeInfo[1].Dragging)
 			{
 				float delta = _mwin._viewportMousePos.Y - _extraSizeInfo[1].StartMousePos;
 				if (_extraSizeInfo[1].ScreenDiff.Y > 0f)
