@@ -1105,7 +1105,7 @@ namespace Engine
         {
             // The rasterizer state is only read by Begin, so while a batch is open it is ended,
             // the crop is switched on, and the batch is begun again. _cropRenderingWasOn records
-            // that restart so TurnOffCrop knows it must restart the batch too.
+            // that restart.
             if (IsRenderingOn())
             {
                 EndRendering();
@@ -1133,9 +1133,8 @@ namespace Engine
                 return;
             }
 
-            // The restart depends on _cropRenderingWasOn, not on IsRenderingOn(). If rendering
-            // stopped or started after the crop was turned on, the wrong branch is taken.
-            if (_cropRenderingWasOn)
+            // The restart depends on IsRenderingOn(), so only an open batch is restarted.
+            if (IsRenderingOn())
             {
                 EndRendering();
                 _cropRenderingWasOn = false;
