@@ -55,9 +55,10 @@ namespace Engine.Internet
                 return false;
             }
 
+            Socket handler = null;
             try
             {
-                Socket handler = _listener.Accept();
+                handler = _listener.Accept();
 
                 string receivedData = null;
                 byte[] bytes = new byte[1024];
@@ -107,6 +108,11 @@ namespace Engine.Internet
             catch (Exception e)
             {
                 Log.Exception(e);
+                if (handler != null)
+                {
+                    handler.Close();
+                    return true;
+                }
                 return false;
             }
         }
