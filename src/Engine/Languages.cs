@@ -450,7 +450,7 @@ namespace Engine
 									int oLen = newLen;
 									ren = ren.Substring(lastSlash);
 									for (int l = 0; l < oLen; l++) {
-										if (ren[l] == '\\' && ren[l + 1] == 'n') {
+										if (ren[l] == '\\' && l + 1 < oLen && ren[l + 1] == 'n') {
 											text += "\n";
 											newLen--;
 											l++;
@@ -469,7 +469,6 @@ namespace Engine
 								int escSlash = text.IndexOf("##");
 								if (escSlash >= 0) {
 									text = text.Substring(0, escSlash) + text.Substring(escSlash + 1);
-									lastSlash++;
 								}
 
                                 // Spaces around each sub text are trimmed. SetText logs and keeps
@@ -929,10 +928,9 @@ namespace Engine
             if (!showErrorIfDoesNotExist)
                 return -1;
 
-            // The fallback takes language 0 as English (elCurLang > 0) and runs only from the
-            // current list (index 0), which also prevents the recursive call below from falling
-            // back again.
-            if (!IsCurrentLanguageEnglish() && elTextsIndex == 0 && elCurLang > 0) {
+            // The fallback runs only from the current list (index 0), which also prevents the
+            // recursive call below from falling back again.
+            if (!IsCurrentLanguageEnglish() && elTextsIndex == 0) {
 
                 if (elTexts[1].Count == 0) {
                     Log.Info("Loading english texts");
@@ -943,6 +941,10 @@ namespace Engine
                     elTextsIndex = 1;
                     int cl = elCurLang;
                     elCurLang = 0;
+                    for (int e = 0; e < elLangInfos.Count; e++) {
+                        if (elLangInfos[e].GetNameInEnglish().IsCaseInsensitive("English"))
+                            elCurLang = e;
+                    }
                     ParseLanguage(elCurLang, false);
                     elCurLang = cl;
                     elTextsIndex = 0;
