@@ -757,10 +757,12 @@ namespace Engine
 			if (_unprocessedLogs.Count == 0) { return; }
 			for (int i = 0; i < _unprocessedLogs.Count; i++)
 			{
-				// Stops at the first entry that cannot be wrapped yet and leaves the whole queue
-				// in place. Entries already added before it are added again on the next pass.
+				// Skips empty entries. Stops at the first entry that cannot be wrapped yet and
+				// keeps it and the entries after it queued for the next pass.
 				if (!DoAddLog(_unprocessedLogs[i], true))
 				{
+					if (_unprocessedLogs[i].Message.IsEmpty()) { continue; }
+					_unprocessedLogs.RemoveRange(0, i);
 					return;
 				}
 			}
@@ -1197,7 +1199,7 @@ namespace Engine
 			{
 				_firstShownLogNum = 0;
 			}
-			else if (_firstShownLogNum >= _logs.Count - 1)
+			else if (_firstShownLogNum >= _logs.Count - _maxLinesToDraw)
 			{
 				if (_logs.Count <= _maxLinesToDraw)
 				{
@@ -1205,7 +1207,7 @@ namespace Engine
 				}
 				else
 				{
-					_firstShownLogNum = _logs.Count - 1;
+					_firstShownLogNum = _logs.Count - _maxLinesToDraw;
 				}
 
 				_paused = false;
