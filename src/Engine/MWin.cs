@@ -755,12 +755,12 @@ void OkCallback(MWin mwin, Button.CallbackInfo ci, int i1, int i2)
 			}
 
 /// <summary>
-/// The before-close callback receives Ok here, the same as in the No and Extra handlers.
+/// The before-close callback receives Cancel here, matching the result given to the result callback.
 /// </summary>
 void CancelCallback(MWin mwin, Button.CallbackInfo ci, int i1, int i2)
 {
 				if(_popupBeforeCloseCb != null)
-					_popupBeforeCloseCb(PopupResult.Ok);
+					_popupBeforeCloseCb(PopupResult.Cancel);
 				var cb = mwin._popupCallback;
 				if(mwin.PopupCloseCollection())
 				{
@@ -772,7 +772,7 @@ void CancelCallback(MWin mwin, Button.CallbackInfo ci, int i1, int i2)
 void NoCallback(MWin mwin, Button.CallbackInfo ci, int i1, int i2)
 {
 				if(_popupBeforeCloseCb != null)
-					_popupBeforeCloseCb(PopupResult.Ok);
+					_popupBeforeCloseCb(PopupResult.No);
 				var cb = mwin._popupCallback;
 				if(mwin.PopupCloseCollection())
 				{
@@ -784,7 +784,7 @@ void NoCallback(MWin mwin, Button.CallbackInfo ci, int i1, int i2)
 void ExtraCallback(MWin mwin, Button.CallbackInfo ci, int i1, int i2)
 {
 				if(_popupBeforeCloseCb != null)
-					_popupBeforeCloseCb(PopupResult.Ok);
+					_popupBeforeCloseCb(PopupResult.Extra);
 				var cb = mwin._popupCallback;
 				if(mwin.PopupCloseCollection())
 				{
