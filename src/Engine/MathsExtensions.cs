@@ -53,13 +53,13 @@ namespace Engine
             // Only the upper 3x3 is filled; there is no translation and M44 is 1.
             Matrix result = new Matrix(
                 cosy * cosz,
-                -cosy * sinz,
-                siny, 0,
                 sinxsiny * cosz + cosx * sinz,
+                -cosxsiny * cosz + sinx * sinz, 0,
+                -cosy * sinz,
                 -sinxsiny * sinz + cosx * cosz,
-                -sinx * cosy, 0,
-                -cosxsiny * cosz + sinx * sinz,
-                cosxsiny * sinz + sinx * cosz,
+                cosxsiny * sinz + sinx * cosz, 0,
+                siny,
+                -sinx * cosy,
                 cosx * cosy, 0,
                 0, 0, 0, 1);
 
