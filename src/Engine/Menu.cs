@@ -2081,7 +2081,7 @@ namespace Engine
 							//-----------
 							//-- submenu
 							//-----------
-							if (rowp.acc.HasContent() && rowp.hasSubMenu && rowp.disabled == false)
+							if (rowp.hasSubMenu && rowp.disabled == false)
 							{
 								//--
 								DrawText(colp.X+colp.rowsMaxW-_menu.textX1Margin, rowp.Y+_menu.rowH2, _greaterThanText, Font.TextAlign.Right, Font.VertTextAlign.Center);
