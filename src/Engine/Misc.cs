@@ -1416,9 +1416,8 @@ namespace Engine
 						new CheckFileModifiedVar( fileName, checkRateInSeconds, showDebugMessageWhenModified, showDebugNoticeLength, extraDebug );
 
 				// System.Timers.Timer takes its interval in milliseconds while this value is in
-				// seconds. The inner CheckFileModifiedVar applies its own seconds-based rate, so
-				// most Elapsed calls return early.
-				_timer = new System.Timers.Timer( checkRateInSeconds );
+				// seconds, so it is converted here.
+				_timer = new System.Timers.Timer( checkRateInSeconds * 1000.0 );
 				_timer.Elapsed += Timer_Elapsed;
 				_timer.Start();
 			}
@@ -1531,7 +1530,7 @@ namespace Engine
 
 		public static void CloseProgram( Program program, int returnCode = 0 )
 		{
-			// _programExited is only read here, so this guard is set elsewhere.
+			// _programExited is set below once the program has exited, so a second close returns here.
 			if( _programExited ) { return; }
 
 			if( program == null )
@@ -1543,6 +1542,8 @@ namespace Engine
 			// ExitReturnCode is set before Exit so that the exit path can read it.
 			Program.ExitReturnCode = returnCode;
 			program.Exit();
+			_programExited = true;
+			ShowPopupAfterExitIfNeeded();
 
 			Android.Utils.ExitApp();
 		}
