@@ -894,10 +894,9 @@ namespace Engine
                     }
                 }
 
-                // Returns 0 when an update pass leaves no living particles. Creation is then
-                // skipped for this tick, so a system that has emptied only refills through a call
-                // where creation does not depend on this pass.
-                if (_particlesNumAlive == 0)
+                // Returns 0 when an update-only pass leaves no living particles. Systems that also
+                // create particles go on to the creation step so an empty system can refill.
+                if (_particlesNumAlive == 0 && _parms.TickMethod == PS_UPDATE_ONLY)
                 {
                     return 0;
                 }
