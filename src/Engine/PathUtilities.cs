@@ -213,7 +213,7 @@ namespace Engine
             if (lastSlashPos < 0)
                 return path;
             if (lastSlashPos == (path.Length - 1))
-                return path.Substring(0, path.Length - 1);
+                return GetLastFolderInFolderPath(path.Substring(0, path.Length - 1), false) ?? "";
 
             return path.Substring(lastSlashPos + 1);
         }
