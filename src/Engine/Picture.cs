@@ -509,6 +509,7 @@ namespace Engine
 						// check it out and add to _sets
 						if(pictureSet.stages != null && pictureSet.stages.Count > 0)
 						{
+							ResetSetVars(pictureSet.vars);
 							pictureSet.setupCheckValue = SET_SETUP_OK;
 							_sets.Add(pictureSet);
 						}
@@ -671,12 +672,13 @@ namespace Engine
 
 			// reset the vars
 			ResetSetVars(s.vars);
+			s.setupCheckValue = SET_SETUP_OK;
 
 			// add to sets
 			_sets.Add(s);
 
-			// The new set has no check value set here, so AddStage rejects it and no stage is
-			// added.
+			// The new set has its check value set here, so AddStage accepts it and adds the
+			// first stage.
 			return(AddStage(_sets[_sets.Count - 1]));
 		}
 
@@ -1555,9 +1557,9 @@ namespace Engine
 									// Both halves map trav 0, 0.5 and 1 to 0, 0.5 and 1, which
 									// eases the angle between the smaller and larger bound.
 									if(rv.trav < 0.5f)
-										sin_prog = 0.5f - ((float)System.Math.Sin((1.0f - rv.trav * 2.0f) * 6.2831855f)) * 0.5f;
+										sin_prog = 0.5f - ((float)System.Math.Sin((1.0f - rv.trav * 2.0f) * 1.5707964f)) * 0.5f;
 									else
-										sin_prog = ((float)System.Math.Sin((rv.trav - 0.5f) * 2.0f * 6.2831855f)) * 0.5f + 0.5f;
+										sin_prog = ((float)System.Math.Sin((rv.trav - 0.5f) * 2.0f * 1.5707964f)) * 0.5f + 0.5f;
 									if(rp.end > rp.start)
 										rv.angle = (rp.end - rp.start) * sin_prog + rp.start;
 									else
@@ -1663,11 +1665,11 @@ namespace Engine
 				// smooth it
 				float sin_prog;
 				// This uses the same easing as the reangle rotation. Travel 0.25 gives 0.5 -
-				// sin(π)*0.5 = 0.5.
+				// sin(π/4)*0.5.
 				if(pv.transTrav < 0.5f)
-					sin_prog = 0.5f - ((float)System.Math.Sin((1.0f - pv.transTrav * 2.0f) * 6.2831855f)) * 0.5f;
+					sin_prog = 0.5f - ((float)System.Math.Sin((1.0f - pv.transTrav * 2.0f) * 1.5707964f)) * 0.5f;
 				else
-					sin_prog = ((float)System.Math.Sin((pv.transTrav - 0.5f) * 2.0f * 6.2831855f)) * 0.5f + 0.5f;
+					sin_prog = ((float)System.Math.Sin((pv.transTrav - 0.5f) * 2.0f * 1.5707964f)) * 0.5f + 0.5f;
 				// find the source start/end
 				pv.transCurArea = Math.InterpolateTwoDimensions(p.mainArea, p.transEndArea, sin_prog);
 			}
