@@ -58,6 +58,7 @@ namespace Engine {
 		private Size _messageSize;
 		private bool _disposed;
 		private Timer _timer;
+		private volatile bool _disposeRequested;
 
 		public Popup(Program program,
 			Font font,
@@ -158,7 +159,7 @@ namespace Engine {
 		private void TimerElapsedCB(object sender) {
 			_timer.Dispose();
 			_timer = null;
-			Dispose();
+			_disposeRequested = true;
 		}
 
 		/// <summary>
@@ -333,6 +334,10 @@ namespace Engine {
 		}
 
 		public void Render() {
+			if(_disposeRequested && _disposed == false) {
+				Dispose();
+				return;
+			}
 			if(_disposed == true) {
 				Log.ErrorDisposed();
 				return;
