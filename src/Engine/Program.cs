@@ -113,7 +113,7 @@ namespace Engine
 
             // The font details are set here but the font object is only made in
             // CompleteConstruction, which uses these details.
-            SetDefaultMainFontParameters();
+            SetDefaultMainFontParameters(CurrentCountryIsoCode);
 
             Android.Assets.SetAssetManager(assetManagerAndroid);
         }
