@@ -347,7 +347,12 @@ namespace Engine
 
         public void StopCurrent()
         {
-            // _currentScreen must index a registered screen; List indexing throws for -1.
+            // With no current screen (-1) there is nothing to stop.
+            if (_currentScreen < 0)
+            {
+                return;
+            }
+
             Screen scr = _screens[_currentScreen];
             if (scr == null)
             {
