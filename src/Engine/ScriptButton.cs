@@ -252,8 +252,8 @@ namespace Engine
 								{
 									// Subtracting 48 turns the ASCII digit '0'..'5' into 0..5. A
 									// marker "<5<" passes this check, but only styles up to 4 are
-									// stored, so style 5 reaches SetStyle's range check or indexes
-									// past Styles.
+									// stored, so style 5 falls back to the button colour and
+									// scale.
 									curStyle = ((int)_info.Text[i + 1]) - 48;
 								}
 							}
@@ -331,11 +331,11 @@ namespace Engine
 						}
 						else if (_info.Text[i] == '\\')
 						{
-							// For a literal "\n", EndPos excludes the backslash, but the following
-							// 'n' starts the next paragraph. That means startPos points at 'n'
-							// rather than past it.
+							// For a literal "\n", EndPos excludes the backslash, and the following
+							// 'n' is skipped. That means startPos points past the 'n'.
 							parInfo.EndPos = i;
 							parInfo.HasNewLine = true;
+							i++;
 						}
 						else
 						{
@@ -486,7 +486,7 @@ namespace Engine
 							// adjustment of 1.2 with a multiplier of 1.5 gives a 1.8 times scale
 							// and spacing.
 							float lineSpacingAdjustment = _info.LineSpacingAdjustment.HasValue ? _info.LineSpacingAdjustment.Value : 1.0f;
-							if (parInfo.Style > 0 && _info.Styles[parInfo.Style - 1].TextSizeMult > 0.0f)
+							if (parInfo.Style > 0 && parInfo.Style < MAX_STYLES && _info.Styles[parInfo.Style - 1].TextSizeMult > 0.0f)
 							{
 								lineSpacingAdjustment *= _info.Styles[parInfo.Style - 1].TextSizeMult;
 								SetFontScale(font, settings.FontScale, _textScaleX * lineSpacingAdjustment, _textScaleY * lineSpacingAdjustment);
@@ -850,7 +850,7 @@ namespace Engine
 
 							// The scale must match the one used in CalcLinesInPars, or the drawn
 							// line widths will differ from the wrap positions.
-							if (lineInfo.Style > 0 && _info.Styles[lineInfo.Style - 1].TextSizeMult > 0.0f)
+							if (lineInfo.Style > 0 && lineInfo.Style < MAX_STYLES && _info.Styles[lineInfo.Style - 1].TextSizeMult > 0.0f)
 							{
 								float multiply = _info.Styles[lineInfo.Style - 1].TextSizeMult;
 								SetFontScale(font, settings.FontScale, _textScaleX * multiply, _textScaleY * multiply);
