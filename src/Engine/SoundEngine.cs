@@ -91,8 +91,8 @@ if(!fileName.HasContent())
 if(_musicSong != null)
 	{
 	Log.WarningAlreadySetup();
-	// The old song is dropped without calling StopMusic, and _musicPlaying is cleared next, so
-	// music already playing is no longer tracked.
+	// The old song is stopped before it is dropped, since _musicPlaying is cleared next.
+	StopMusic();
 	_musicSong = null;
 	}
 _musicPlaying = false;
