@@ -211,7 +211,7 @@ if(Sound == null)
 	}
 if(OnlyOneInstance)
 	{
-	return Sound.Play(0);
+	return looped ? Sound.PlayLooped(0) : Sound.Play(0);
 	}
 // A cursor outside the instance range is logged and reset to 0 instead of being passed on.
 if(CurrentSoundInstance < 0 || CurrentSoundInstance >= Sound.GetMaxInstances())
