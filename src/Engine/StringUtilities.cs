@@ -234,15 +234,15 @@ namespace Engine
                 return null;
 
             Regex regex;
-            // replaceStr goes into the pattern as is, so its regex characters act as pattern
-            // syntax. The greedy first group makes the last occurrence the one replaced: "a-b-a"
+            // replaceStr is escaped before it goes into the pattern, so its regex characters
+            // match literally. The greedy first group makes the last occurrence the one replaced: "a-b-a"
             // with "a" and "X" gives "a-b-X". '.' does not match a newline, so text with an inner
             // line break does not match and gives null.
             if (matchWordOnly)
-                regex = new Regex(@"^(.*)\b" + replaceStr + @"\b(.*)$",
+                regex = new Regex(@"^(.*)\b" + Regex.Escape(replaceStr) + @"\b(.*)$",
                     caseSensitive ? RegexOptions.None : RegexOptions.IgnoreCase);
             else
-                regex = new Regex(@"^(.*)" + replaceStr + @"(.*)$",
+                regex = new Regex(@"^(.*)" + Regex.Escape(replaceStr) + @"(.*)$",
                     caseSensitive ? RegexOptions.None : RegexOptions.IgnoreCase);
 
             Match match = regex.Match(stringIn);
