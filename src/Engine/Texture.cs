@@ -1270,18 +1270,17 @@ namespace Engine {
         }
 
         /// <summary>
-        /// Returns the largest channel. On ties the strict comparisons fall through to R, so
-        /// (100,200,200) returns 100 rather than 200; threshold results for such pixels follow that
-        /// value.
+        /// Returns the largest channel. On ties any of the equal channels is returned, so
+        /// (100,200,200) returns 200.
         /// </summary>
         private static byte GetPixelBrightness(in Color c) {
-            if(c.R > c.G) {
-                if(c.R > c.B) {
+            if(c.R >= c.G) {
+                if(c.R >= c.B) {
                     return c.R;
                 }
             }
             if(c.G > c.R) {
-                if(c.G > c.B) {
+                if(c.G >= c.B) {
                     return c.G;
                 }
             }
@@ -1294,17 +1293,17 @@ namespace Engine {
         }
 
         /// <summary>
-        /// Returns the smallest channel, except on ties, which fall through to R: (200,50,50)
-        /// returns 200, not 50.
+        /// Returns the smallest channel, including on ties: (200,50,50)
+        /// returns 50.
         /// </summary>
         private static byte GetPixelDarkness(in Color c) {
-            if(c.R < c.G) {
-                if(c.R < c.B) {
+            if(c.R <= c.G) {
+                if(c.R <= c.B) {
                     return c.R;
                 }
             }
             if(c.G < c.R) {
-                if(c.G < c.B) {
+                if(c.G <= c.B) {
                     return c.G;
                 }
             }
