@@ -34,6 +34,7 @@ namespace Engine
 		/// caller holds the lock and waits for it to clear.
 		/// </summary>
 		bool _haveMutex;
+		int _mutexOwnerThreadId;
 		bool _initMsgWaiting;
 		bool _exitMsgWaiting;
 		bool _threadDone;
@@ -106,6 +107,7 @@ namespace Engine
 			_mutex = null;
 			_threadIsExiting = false;
 			_haveMutex = false;
+			_mutexOwnerThreadId = 0;
 		}
 
 		public void SetThreadTickSleepTime(double sleepTime)
@@ -156,6 +158,7 @@ namespace Engine
 			if (_debugLevel != 0) { LogDebug("Create thread: Creating task..."); }
 
 			_task = new Task(ProcessThread);
+			_initialised = 1;
             _task.Start();
 			// Checked straight after Start; a task that fails or finishes this early is treated as
 			// never started.
@@ -308,7 +311,7 @@ namespace Engine
 		public bool WaitForMutex()
 		{
 			if (_initialised == 0) { Log.Error("Thread not setup"); return false; }
-			if (_haveMutex) { Log.Error("Already have mutex"); return false; }
+			if (_haveMutex && (_mutexOwnerThreadId == Environment.CurrentManagedThreadId)) { Log.Error("Already have mutex"); return false; }
 			if (_mutex == null) { Log.Error("No mutex"); return false; }
 			if (_debugLevel >= 4) { LogDebug("Wait for mutex: Starting..."); }
 			if (!_mutex.Lock())
@@ -318,6 +321,7 @@ namespace Engine
 			}
 			if (_mutex == null) { Log.Error("No mutex exists"); return false; }
 			if (_debugLevel >= 4) { LogDebug("Wait for mutex: Done."); }
+			_mutexOwnerThreadId = Environment.CurrentManagedThreadId;
 			_haveMutex = true;
 			return true;
 		}
@@ -325,18 +329,19 @@ namespace Engine
 		public void DoneWithMutex()
 		{
 			if (_initialised == 0) { Log.Error("Thread not setup"); return; }
-			if (!_haveMutex) { Log.Error("Don't have mutex"); return; }
+			if (!_haveMutex || (_mutexOwnerThreadId != Environment.CurrentManagedThreadId)) { Log.Error("Don't have mutex"); return; }
 			if (_mutex == null) { Log.Error("No mutex."); return; }
 			if (_debugLevel >= 4) { LogDebug("Release mutex: Starting..."); }
+			_haveMutex = false;
+			_mutexOwnerThreadId = 0;
 			_mutex.Unlock();
 			if (_debugLevel >= 4) { LogDebug("Release mutex: Done."); }
-			_haveMutex = false;
 		}
 		
 		public bool HasMutex()
 		{
 			if (_initialised == 0) { return false; }
-			return _haveMutex;
+			return _haveMutex && (_mutexOwnerThreadId == Environment.CurrentManagedThreadId);
         }
 
 		public bool IsInitialised()
@@ -370,7 +375,7 @@ namespace Engine
 			{
 				// The caller's own hold is dropped first because WaitForMutex refuses to lock
 				// twice.
-				if (_haveMutex) { DoneWithMutex(); }
+				if (HasMutex()) { DoneWithMutex(); }
 				WaitForMutex();
 					_exitMsgWaiting = true;
 					_threadIsExiting = true;
