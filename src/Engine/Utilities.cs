@@ -419,12 +419,13 @@ namespace Engine
                 if (text == null)
                     return bytes;
 
-                if (text.Length > arrayLength)
+                if (Encoding.UTF8.GetByteCount(text) > arrayLength)
                 {
                     if (truncateTextIfTooLong)
                     {
                         Log.Warning("Name too long: " + text + ". Truncating...");
-                        text = text.Substring(0, arrayLength);
+                        while (Encoding.UTF8.GetByteCount(text) > arrayLength)
+                            text = text.Substring(0, text.Length - 1);
                     }
                     else
                     {
@@ -617,7 +618,7 @@ namespace Engine
                 var readCount = 0L;
                 // Only the first 1000 decoded characters are checked, so a large text file costs
                 // no more than a small one.
-                using (var fileStream = new System.IO.FileStream(path, System.IO.FileMode.Open))
+                using (var fileStream = new System.IO.FileStream(path, System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.ReadWrite))
                 {
                     using (var streamReader = new System.IO.StreamReader(fileStream))
                     {
