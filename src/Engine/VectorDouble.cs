@@ -21,11 +21,11 @@ namespace Engine
 	public struct CVector3d
 	{
 		[Obfuscation]
-		public byte X;
+		public sbyte X;
 		[Obfuscation]
-		public byte Y;
+		public sbyte Y;
 		[Obfuscation]
-		public byte Z;
+		public sbyte Z;
 	}
 
 	[Obfuscation(ApplyToMembers = false)]
