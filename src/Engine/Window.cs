@@ -95,15 +95,17 @@ namespace Engine
 				SetVirtualSize((int) Math.Round(_program.Window.ClientBounds.Width * _useWindowSizeForVirtualSizeMult),
 					(int) Math.Round(_program.Window.ClientBounds.Height * _useWindowSizeForVirtualSizeMult), false);
 			}
-			else if (_virtualSizeMatchesWindowRatio)
-			{
-				// Re-applies the stored width so the height follows the new window aspect ratio.
-				SetVirtualSize(_virtualSize.W, _virtualSize.H, true);
-			}
 
 			NewWindowSize(!_program._graphicsDeviceManager.IsFullScreen,
 				_program.Window.ClientBounds.X, _program.Window.ClientBounds.Y, _program.Window.ClientBounds.Width,
 				_program.Window.ClientBounds.Height);
+
+			if (!_useWindowSizeForVirtualSize && _virtualSizeMatchesWindowRatio)
+			{
+				// Re-applies the stored width once Size holds the new window size, so the height
+				// follows the new window aspect ratio; SetVirtualSize refreshes the ratios itself.
+				SetVirtualSize(_virtualSize.W, _virtualSize.H, true);
+			}
 		}
 
 		public void UseWindowSizeForVirtualSize(bool useWindowSizeForVirtualSize = true, float mult = 1f)
