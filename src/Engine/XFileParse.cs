@@ -187,10 +187,10 @@ namespace Engine
 
             if (_outputFile == true)
             {
-                filename = "/Projects/XFP.Inc";
-                File.Delete(filename, true);   // Local storage
+                string outFilename = "/Projects/XFP.Inc";
+                File.Delete(outFilename, true);   // Local storage
                 _ofile = new File();
-                _ofile.CreateFile(filename);
+                _ofile.CreateFile(outFilename);
             }
 
             if (_showLines == true)
@@ -330,6 +330,12 @@ namespace Engine
                         Log.Exception(ex);
                         parseLineRet = 0;
                     }
+
+                    if (parseLineRet == 0)
+                    {
+                        f.Close();
+                        return false;
+                    }
                 }
 
                 // A return of 2 means FillList has finished the current part. Its material is
@@ -385,6 +391,7 @@ namespace Engine
                     // Check for next part
                     if (_partParsedFunc != null && _partParsedFunc(_curPart) == false)
                     {
+                        f.Close();
                         return false;
                     }
 
@@ -395,6 +402,7 @@ namespace Engine
                     if (_curPart > xFile._parts.Length)
                     {
                         Log.ErrorInternalError();
+                        f.Close();
                         return false;
                     }
 
@@ -450,6 +458,8 @@ namespace Engine
 
                 }
             } while (parseLineRet > 0);
+
+            f.Close();
 
             if (_showLines == true)
             {
@@ -1181,12 +1191,11 @@ namespace Engine
 
                 case 17:    // spec col
                 {
-                    float f1, f2, f3, f4;
+                    float f1, f2, f3;
 
-                    if (ReadFourFloatsFromLine(strOut, out f1, out f2, out f3, out f4, true) == true)
+                    if (ReadThreeFloatsFromLine(strOut, out f1, out f2, out f3, true) == true)
                     {
-                        // The file gives a fourth value on this line, but only the RGB part is
-                        // kept.
+                        // The file gives the RGB values of the specular colour on this line.
                         _meshMaterials[_curMeshMaterial].SpecularCol = new ColourRGB(f1, f2, f3);
                         _state++;
                     }
@@ -1465,9 +1474,9 @@ namespace Engine
         /// </summary>
         private Regex threeIntsRegex = new Regex("^(\\d+),(\\d+),(\\d+);[,|;]$");
         /// <summary>
-        /// Four indices separated by ';' and followed by ";," or ";;".
+        /// Four indices separated by commas and followed by ";," or ";;".
         /// </summary>
-        private Regex fourIntsRegex = new Regex("^(\\d+);(\\d+);(\\d+);(\\d+);[,|;]$");
+        private Regex fourIntsRegex = new Regex("^(\\d+),(\\d+),(\\d+),(\\d+);[,|;]$");
         private Regex twoFloatsRegex = new Regex("^(.+);(.+);[,|;]$");
         /// <summary>
         /// Values separated by ';' with a trailing ';' and ',' or ';', such as "1.0;2.0;3.0;,". The
@@ -1819,7 +1828,7 @@ namespace Engine
             {
                 for (uint i = 0; i < _vertices.Length; i++)
                 {
-                    Vector3.Transform(_vertices[i], combineMatrix);
+                    _vertices[i] = Vector3.Transform(_vertices[i], combineMatrix);
                 }
 
                 combineMatrix.M12 = 0.0f;
@@ -1828,7 +1837,7 @@ namespace Engine
 
                 for (uint i = 0; i < _normals.Length; i++)
                 {
-                    Vector3.Transform(_normals[i], combineMatrix);
+                    _normals[i] = Vector3.Transform(_normals[i], combineMatrix);
                     _normals[i].Normalize();
                 }
 
@@ -1899,12 +1908,12 @@ namespace Engine
                 uint i;
                 for (i = 0; i < _vertices.Length; i++)
                 {
-                    Vector3.Transform(_vertices[i], combinedMatrix);
+                    _vertices[i] = Vector3.Transform(_vertices[i], combinedMatrix);
                 }
 
                 for (i = 0; i < _normals.Length; i++)
                 {
-                    Vector3.Transform(_normals[i], combinedMatrix);
+                    _normals[i] = Vector3.Transform(_normals[i], combinedMatrix);
                 }
             }
 
