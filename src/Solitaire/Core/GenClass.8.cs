@@ -726,13 +726,14 @@ namespace Solitaire.Core
 						g1=GenCurrent.Foundations[q]._vars.Pos.Y;
 					}
 				}
-				// f1 is only compared against. A pile whose Y differs from f1 gets its matrix
-				// rebuilt, and no position is changed.
+				// f1 is the shift that brings the highest pile to the top of the table. Every pile
+				// is moved by it and gets its matrix rebuilt.
 				f1=GTL.AtTopY-g1;
 				for (int q=0; q<GLOS_DOWN_IN_SUIT; q++)
 				{
-					if (GenCurrent.Foundations[q]._vars.Pos.Y!=f1)
+					if (f1!=0)
 					{
+						GenCurrent.Foundations[q]._vars.Pos.Y+=f1;
 						GenCurrent.Foundations[q].UpdateMatrix();
 					}
 				}
