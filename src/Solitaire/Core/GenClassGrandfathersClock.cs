@@ -138,8 +138,8 @@ StdSetDeckPos(GenCurrent.Fans[GLOS_DOWN_IN_SUIT]._vars.Pos.X, GenCurrent.Fans[2]
 			if (cg.GetTopCard(true).IsFaceDown())
 			{
 				_game.GetAnim().SetupTurnOverCardInFan(clockCurFan[0], 1.0f, false);
-				clockCurFan[0] = -1;
 			}
+			clockCurFan[0] = -1;
 			return true;
 		}
 
@@ -244,7 +244,8 @@ StdSetDeckPos(GenCurrent.Fans[GLOS_DOWN_IN_SUIT]._vars.Pos.X, GenCurrent.Fans[2]
 				}
 				if (from != rank)
 					return false;
-				StdSelectionDrop(button, down, checkOnly, 300, false);
+				if (StdSelectionDrop(button, down, checkOnly, 300, false) <= 0)
+					return false;
 				// Recording the dropped card lets the next autoplay pass slide it to the bottom
 				// via ClockMoveTopCardToBottom.
 				clockCurFan[0] = rank;
