@@ -248,7 +248,7 @@ namespace Solitaire.Core
 				else
 				{
 					// An empty foundation resets the level to one below the base rank, overriding
-					// earlier foundations. If that falls below the lowest rank, it wraps to the
+					// all other foundations. If that falls below the lowest rank, it wraps to the
 					// highest rank: King (13), or Ace (14) when aces are high.
 					flevel = (short)((short)GenCurrent.Vars.FoundationRank - 1);
 
@@ -256,6 +256,8 @@ namespace Solitaire.Core
 					{
 						flevel = flevelCheck;
 					}
+
+					return flevel;
 				}
 			}
 
@@ -328,10 +330,9 @@ namespace Solitaire.Core
 				waste.GetCard(waste._vars.NumCards - 1), 
 				GenCurrent.Vars.AcesHigh, out suit, out rank);
 
-			// The result is ignored here, so a waste move or callback set-up does not stop the
-			// caller from going on to the deck and reserves.
-			StdAutoplayCheckMove(500, suit, rank, flevel, 0, 0, finishedCb);
-			return false;
+			// A true result means a waste move or callback was set up, so the caller stops
+			// before the deck and reserves.
+			return StdAutoplayCheckMove(500, suit, rank, flevel, 0, 0, finishedCb);
 		}
 
 		/// <summary>
