@@ -595,14 +595,14 @@ namespace Solitaire.Core
                     {
                         ref SolScores.LocalScoresFileDataLine localScoresFileDataLine = ref localScoresFileData.L[i];
                         // Lines from older files with no set number are given the current game's
-                        // set number and kept. The change stays in memory until the next
-                        // WriteToFile.
+                        // set number for their own speed and kept. The change stays in memory
+                        // until the next WriteToFile.
                         if (localScoresFileDataLine.SN == 0u)
                         {
                             Log.Warning("Setting set num for older local score");
-                            localScoresFileDataLine.SN = num;
+                            localScoresFileDataLine.SN = this.GetSetNumForSpeedPlus1(localScoresFileDataLine.SP);
                         }
-                        if (localScoresFileDataLine.SN == num)
+                        if (localScoresFileDataLine.SN == this.GetSetNumForSpeedPlus1(localScoresFileDataLine.SP))
                         {
                             BrasaRix.Scores.Score score = new BrasaRix.Scores.Score
                             {
@@ -809,7 +809,7 @@ namespace Solitaire.Core
             for (int i = 0; i < this.GameScores.Count; i++)
             {
                 BrasaRix.Scores.Score score = this.GameScores[i];
-                if (score.SetNum == num)
+                if (score.SetNum == this.GetSetNumForSpeedPlus1(score.GameSpeedPlus1()))
                 {
                     if (score.GameSpeedPlus1() - 1 == gameSpeed)
                     {
@@ -1344,7 +1344,7 @@ namespace Solitaire.Core
                         num = score.Score();
                     }
                 }
-                else
+                else if (score.SetNum != this.GetSetNumForSpeedPlus1(score.GameSpeedPlus1()))
                 {
                     Log.Error(string.Format("Score set num {0} != {1}.", score.SetNum, num3));
                 }
@@ -1386,7 +1386,7 @@ namespace Solitaire.Core
                         date = score.DateAddedUTC;
                     }
                 }
-                else
+                else if (score.SetNum != this.GetSetNumForSpeedPlus1(score.GameSpeedPlus1()))
                 {
                     Log.Error(string.Format("Score set num {0} != {1}.", score.SetNum, num2));
                 }
@@ -1497,7 +1497,7 @@ namespace Solitaire.Core
                         }
                     }
                 }
-                else
+                else if (score.SetNum != this.GetSetNumForSpeedPlus1(score.GameSpeedPlus1()))
                 {
                     Log.Error(string.Format("Score set num {0} != {1}.", score.SetNum, num4));
                 }
@@ -1630,7 +1630,7 @@ namespace Solitaire.Core
         /// example, "AB" gives 0*1 + 1*36 = 36. With forOlderVersion false the result is then 37
         /// plus 2000000 per game-speed step, so "AB" at speed 1 gives 2000037. This number tags
         /// every local and online score line, and lines whose tag differs from the current game and
-        /// speed are logged and skipped by the readers.
+        /// the line's own speed are logged and skipped by the readers.
         /// </summary>
         public uint WorldGetSetNumFromCurrentGame(bool forOlderVersion = false)
         {
@@ -1692,7 +1692,7 @@ namespace Solitaire.Core
                 // ReadCurrentGameScores treats 0 as "no set number stored", and IsValid rejects 0.
                 num2 += 1u;
                 // Each game-speed step is offset by 2000000, so scores for different speeds get
-                // different set numbers and never mix in one list.
+                // different set numbers; local rows keep the set number of their own speed.
                 num2 += (uint)(2000000 * (int)this._game.GetUserOptions(false).GameSpeed);
             }
             if (num2 >= num)
@@ -1700,6 +1700,15 @@ namespace Solitaire.Core
                 Log.Error("Set num too long in gameCode <" + currentGameCodeAsString + ">");
             }
             return num2;
+        }
+        private uint GetSetNumForSpeedPlus1(sbyte speedPlus1)
+        {
+            uint num = this.WorldGetSetNumFromCurrentGame(false);
+            if (num == 0u || speedPlus1 < 1)
+            {
+                return num;
+            }
+            return num - (uint)(2000000 * (int)this._game.GetUserOptions(false).GameSpeed) + (uint)(2000000 * (speedPlus1 - 1));
         }
         private bool WorldSetupNew()
         {
