@@ -273,8 +273,9 @@ namespace Solitaire.Core
             }
 
             // Until the deal ends the start keeps moving to now, so dealing time always shows as
+            // zero. In a pause it stays, so the time frozen at the pause start never goes below
             // zero.
-            if (_waitingDeal)
+            if (_waitingDeal && !_paused)
             {
                 _startTime = _game.GetProgram()._currentTime;
             }
@@ -283,6 +284,10 @@ namespace Solitaire.Core
             if (_gameOver)
             {
                 t = _gameFinishedTime - _startTime;
+            }
+            else if (_paused)
+            {
+                t = _pauseStartTime - _startTime;
             }
             else
             {
