@@ -63,16 +63,20 @@ public class Videos {
         while ( filename != null && filename.HasContent() ) {
           var gameCode = "";
           var justFilename = Engine.File.GetFilenameWithoutExtension( filename );  
-          // The underscore position is taken on the raw name but later used as a cut point in the
-          // alphanumeric-only copy below.
+          // The underscore position is taken on the raw name; the matching cut point in the
+          // alphanumeric-only copy is found below.
           var state2state = justFilename.IndexOf( "_" );
           if ( state2state >= 0 ) {
             Engine.Log.Error( "Local file found [" + justFilename + "]" );
           }
           var gameCodeCase = "";
+          var cutIndex = -1;
           // Keeps only letters and digits, so "Las Vegas-2" becomes "LasVegas2" before the game
           // lookup.
           for ( int i = 0; i < justFilename.Length; i++ ) {
+            if ( i == state2state ) {
+              cutIndex = gameCodeCase.Length;
+            }
             if ( Engine.StringUtilities.IsCharAlphaNumeric( justFilename[i], false, false, false, false ) ) {
               gameCodeCase += justFilename[i];
             }
@@ -112,7 +116,7 @@ public class Videos {
               if ( state2state >= 0 ) {
                 gameCodeAndState = gameCodeCase;
                 // Get gameCode only
-                gameCodeCase = gameCodeCase.Substring( 0, state2state );
+                gameCodeCase = gameCodeCase.Substring( 0, cutIndex );
               }
               var gameNum = _game.GetGen().GamesGetFullListGameNumFromFilenameCaseInsensitive( gameCodeCase );
               if ( gameNum >= 0 ) {
