@@ -174,7 +174,7 @@ namespace Solitaire.GUI
             }
 
             // choose the requested game's video, otherwise a random one
-            if (_fullGameCode.HasContent())
+            if (_fullGameCode.HasContent() && _curVideo < 0)
             {
                 _curVideo = -1;
                 for (int i = 0; i < _game.GetVideos().GetNumVideos(); i++)
