@@ -140,18 +140,18 @@ namespace Solitaire.GUI
          if (_gameNum < 0) _text += _gen.GetGameString(Core.GenClass.GStr.Object, _gen.CurrentGame, 0);
          else _text += _gen.GetFullListGameString(Core.GenClass.GStr.Object, _gameNum, -1, false);
          // Rule titles are read for slots 0 to 7, and empty or null slots are skipped. The
-         // objective comes from the list entry when _gameNum is set, but rules always come from
+         // objective and rules come from the list entry when _gameNum is set, otherwise from
          // the current game (-1).
          for (int i = 0; i < 8; ++i)
          {
-            string strT = _gen.GetGameString(Core.GenClass.GStr.RuleTitle, -1, i);
+            string strT = (_gameNum < 0) ? _gen.GetGameString(Core.GenClass.GStr.RuleTitle, -1, i) : _gen.GetFullListGameString(Core.GenClass.GStr.RuleTitle, _gameNum, i, false);
             if (strT != null && strT.Length > 0)
             {
                _text += "\n\n";
                _text += "<1<";
                _text += strT;
                _text += "\n";
-               _text += _gen.GetGameString(Core.GenClass.GStr.RuleText, -1, i);
+               _text += (_gameNum < 0) ? _gen.GetGameString(Core.GenClass.GStr.RuleText, -1, i) : _gen.GetFullListGameString(Core.GenClass.GStr.RuleText, _gameNum, i, false);
             }
          }
       }
