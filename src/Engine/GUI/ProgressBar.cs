@@ -455,7 +455,14 @@ namespace Engine.GUI
             {
                 if (_regVar.IntVar != null)
                 {
-                    _regVar.IntVar.Value = Math.RoundDouble(pos);
+                    if (_regVar.IntDiv > 0)
+                    {
+                        _regVar.IntVar.Value = Math.RoundDouble(pos / _regVar.IntDiv);
+                    }
+                    else
+                    {
+                        _regVar.IntVar.Value = Math.RoundDouble(pos);
+                    }
                 }
             }
             else if (_regVar.VarType == RegVarType.Long)
@@ -643,8 +650,8 @@ namespace Engine.GUI
             {
                 return;
             }
-            // The value times IntDiv becomes the bar position; the same factor is not undone when
-            // the bar writes back.
+            // The value times IntDiv becomes the bar position; the bar divides by it again when it
+            // writes back.
             SetProgress(regVar.Value * _regVar.IntDiv, callCallback);
         }
 
