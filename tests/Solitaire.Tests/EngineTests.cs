@@ -112,6 +112,25 @@ public class EngineTests : IDisposable
     }
 
     [Fact]
+    public void LanguageValueEndingInABackslashLoadsAndAnEscapedHashKeepsTheNextSubText()
+    {
+        System.IO.File.WriteAllText(Path.Combine(_dir, "English.txt"),
+            "Language=English\nFlagCountryCode=GB\nPath=One\\nC:\\\nHash=A##B#C\n");
+        try
+        {
+            Assert.True(Languages.Init(_dir));
+            Languages.InitFinished();
+
+            Assert.Equal("One\nC:\\", Languages.GetString("Path").Text);
+            Assert.Equal("C", Languages.GetString("Hash", 1).Text);
+        }
+        finally
+        {
+            Languages.Exit();
+        }
+    }
+
+    [Fact]
     public void LanguageWithoutANameLineIsListedUnderItsFileName()
     {
         System.IO.File.WriteAllText(Path.Combine(_dir, "English.txt"), "FlagCountryCode=GB\nA=B\n");
