@@ -4,9 +4,9 @@ using System.Threading;
 namespace Engine
 {
   /// <summary>
-  /// Wraps System.Threading.Mutex with a timed wait and an _isLocked flag so repeated Lock or
-  /// Unlock calls on this object log a warning and return true instead of waiting again or
-  /// releasing twice.
+  /// Wraps System.Threading.Mutex with a timed wait and an _isLocked flag so a repeated Lock from
+  /// the thread that holds it, or a repeated Unlock, logs a warning and returns true instead of
+  /// waiting again or releasing twice.
   /// </summary>
   public class Mutex
   {
@@ -21,6 +21,7 @@ namespace Engine
     private int _lockTime; //Measured in ticks (1000 = 1 second)
     private string _name;
     private bool _isLocked;
+    private int _ownerThreadId;
     private const int _defaultLockTicks = 1000;
 
     #endregion
@@ -130,9 +131,9 @@ namespace Engine
         Log.ErrorShort(@"No mutex.");
         return false;
       }
-      // Because of this flag, a second Lock on the same wrapper returns true without waiting and
-      // one Unlock fully releases it.
-      if (_isLocked)
+      // Because of this flag, a second Lock from the holding thread returns true without waiting
+      // and one Unlock fully releases it; other threads wait.
+      if (_isLocked && _ownerThreadId == Environment.CurrentManagedThreadId)
       {
         Log.Warning(@"The mutex is already locked.");
         return true;
@@ -158,6 +159,7 @@ namespace Engine
         Log.ErrorShort(@"Could not lock mutex.");
         return false;
       }
+      _ownerThreadId = Environment.CurrentManagedThreadId;
       _isLocked = true;
       return true;
     }
@@ -217,7 +219,7 @@ namespace Engine
         Log.ErrorShort(@"No mutex.");
         return false;
       }
-      if (_isLocked)
+      if (_isLocked && _ownerThreadId == Environment.CurrentManagedThreadId)
       {
         Log.Warning(@"The mutex is already locked.");
         return true;
@@ -242,6 +244,7 @@ namespace Engine
         Log.ErrorShort(@"Could not lock mutex.");
         return false;
       }
+      _ownerThreadId = Environment.CurrentManagedThreadId;
       _isLocked = true;
       return true;
     }
@@ -276,17 +279,19 @@ namespace Engine
         return true;
       }
 
-      //Do it.
+      //Do it. The flag is cleared first, as another thread may take the mutex as soon as it is
+      // released.
       try
       {
+        _isLocked = false;
         _mutex.ReleaseMutex();
       }
       catch (Exception ex)
       {
         Log.Exception(ex);
+        _isLocked = true;
         return false;
       }
-      _isLocked = false;
       return true;
     }
 
