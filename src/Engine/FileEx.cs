@@ -56,7 +56,7 @@ namespace Engine
 
 		public static async Task<byte[]> ReadAllBytesAsync(string fileName)
 		{
-			using (var stream = System.IO.File.Open(fileName, FileMode.Open))
+			using (var stream = System.IO.File.Open(fileName, FileMode.Open, FileAccess.Read))
 			{
 				// The buffer is sized from the stream length at open time.
 				var buffer = new byte[stream.Length];
