@@ -182,6 +182,32 @@ public class SolitaireRulesTests(SolitaireGameFixture f) : IClassFixture<Solitai
     }
 
     [Fact]
+    public void AutoplayPlaysAnAceWhileOnlyALaterFoundationHoldsCards()
+    {
+        f.NewGame(f.Gen.GG_FREECELL);
+        var all = Groups().SelectMany(g => Enumerable.Range(0, g._vars.NumCards).Select(i => new Card(g.GetCard(i)))).OrderBy(c => c._rank).ToList();
+        Groups().ForEach(g => g.RemoveAllCards());
+        // Hearts Ace to Three on the last foundation, the Ace of Spades alone on the first
+        // tableau, the rest on the others with queens and kings on top.
+        var rest = new List<Card>();
+        foreach (var c in all)
+            if (c._suit == Suit.Hearts && c._rank <= Rank.Three)
+                G.Foundations[3].AddCard(c, false, false, true);
+            else if (c._suit == Suit.Spades && c._rank == Rank.AceLow)
+                G.Tableaus[0].AddCard(c, false, false, true);
+            else
+                rest.Add(c);
+        for (int i = 0; i < rest.Count; i++)
+            G.Tableaus[1 + i % 7].AddCard(rest[i], false, false, true);
+        f.Gen.CalcPickupableCards();
+
+        // Any move lets autoplay run.
+        f.Move(G.Tableaus[1], G.Cells[0]);
+        Assert.Equal(1, G.Cells[0]._vars.NumCards);
+        Assert.Equal(0, G.Tableaus[0]._vars.NumCards);
+    }
+
+    [Fact]
     public void AccordionClosesUpTheRowAfterAMoveAndUndoReopensIt()
     {
         f.NewGame(f.Gen.GG_ACCORDION);
