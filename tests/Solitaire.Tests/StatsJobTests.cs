@@ -179,6 +179,24 @@ public class StatsRulesTests(SolitaireGameFixture f) : IClassFixture<SolitaireGa
 	}
 
 	[Fact]
+	public void AScoreAtOneSpeedKeepsTheLocalScoresOfTheOther()
+	{
+		f.NewGame(f.Gen.GG_FREECELL);
+		var scores = f.Game.GetScores();
+		var game = f.Game.GetOptions().GetGameOptionsForCurrentGame();
+		foreach (sbyte speed in new sbyte[] { 0, 1 })
+		{
+			f.Game.GetUserOptions().GameSpeed = speed;
+			(game.GameScore, game.GameTimeDeciSecs) = (700 + 100 * speed, 600);
+			scores.AddGameScore(false);
+		}
+		f.Game.GetUserOptions().GameSpeed = 0;
+		scores.ReadCurrentGameScores();
+		Assert.True(scores.GetSubsetForRange(Scores.Range.Any, false, 0, false));
+		Assert.Equal(700, Assert.Single(scores.GameScoresSubset).Score());
+	}
+
+	[Fact]
 	public void AnOldStatsFileIsConvertedForEachGameAndMovedAside()
 	{
 		f.NewGame(f.Gen.GG_KLONDIKE);
