@@ -93,6 +93,17 @@ namespace Solitaire.Tests
 			Assert.Equal(0, new Contacts(program, null).GetNumContacts());
 		}
 
+		[Fact]
+		public void Contacts_SameNameOtherEmailIsKeptOnLoad()
+		{
+			var program = FolderProgram.Create(TempFolder());
+			var contacts = new Contacts(program, null);
+			contacts.AddContact("Ann", "Lee", "ann@example.org", false, true, out _);
+			Assert.Equal(1, contacts.AddContact("Ann", "Lee", "ann.lee@example.org", false, true, out _));
+
+			Assert.Equal(2, new Contacts(program, null).GetNumContacts());
+		}
+
 		[Theory]
 		[InlineData("Ann", null)]
 		[InlineData("Ann", "not-an-email")]
