@@ -32,6 +32,15 @@ public class StartTests
     }
 
     [Fact]
+    public void ANewPlayerCanChooseTheFirstCountryInTheList()
+    {
+        string country = null;
+        var h = Run(ToMain("Ann", "AF").Append(Do(g => country = g.Game.GetUser(false).CountryCode)).ToArray());
+        Assert.Null(h.Failure);
+        Assert.Equal("AF", country);
+    }
+
+    [Fact]
     public void PlayersAreSelectedAndDeletedAndANameIsTakenOnce()
     {
         string user = null;
