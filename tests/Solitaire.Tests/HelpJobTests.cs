@@ -70,7 +70,7 @@ public class HelpJobTests
 		steps.AddRange(new[] { Do(h => expectedTips = new[] { "Tips_GameSpeeds", "Tips_ColoredDecks", "Tips_GameSpeeds" }.Select(t => Engine.Languages.LS(t).Text).ToArray()), Press("Main", "MainWin", "Tips"), Until(h => h.MWin.PopupIsOn()), Do(h => tips.Add(h.MWin.PopupGetMessageButton().Text)),
 			PopupButton(m => m.PopupGetNoButton()), Do(h => tips.Add(h.MWin.PopupGetMessageButton().Text)),
 			PopupButton(m => m.PopupGetOkButton()), Do(h => tips.Add(h.MWin.PopupGetMessageButton().Text)), PopupButton(m => m.PopupGetCancelButton()), Until(h => !h.MWin.PopupIsOn()) });
-		// Every variant's rules text (GenClass.14.cs) finds each of its tokens in the English texts.
+		// Every variant's rules text (GenClass.GameStringsList.cs) finds each of its tokens in the English texts.
 		var missing = new List<string>();
 		steps.Add(Do(h => { int e = h.Errors.Count; for (int n = 0; n < h.Game.GetGen().GG_NUM_GAMES; n++) { h.Game.GetGen().SetGame(n); h.Game.GetScreens().GetHelpCC().SetTexts(); } missing.AddRange(h.Errors.Skip(e).Where(x => x.Contains("Token not found"))); }));
 

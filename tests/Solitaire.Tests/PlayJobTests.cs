@@ -117,7 +117,7 @@ public class PlayJobTests
 	}
 }
 
-/// <summary>The saved game (GenClass.18/.19) of every variant reads back as it was written.</summary>
+/// <summary>The saved game (GenClass.QuickMoveAndSave.cs, GenClass.ResumeAndStdSetup.cs) of every variant reads back as it was written.</summary>
 public class SavedGameTests(SolitaireGameFixture f) : IClassFixture<SolitaireGameFixture>
 {
 	static string Cards(GenClass.Gen g) => string.Join(" ", new[] { g.Tableaus, g.Cells, g.Foundations, g.Fans, g.Reserves }
