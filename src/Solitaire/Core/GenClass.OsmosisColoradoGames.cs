@@ -35,9 +35,9 @@ namespace Solitaire.Core
 					pDeal.Place[i]=(int)(300+j);
 					if (CurrentGame==GG_OSMOSIS)
 					{
-						// In Osmosis only the cards at index GLOS_DOWN_IN_SUIT and beyond are face
+						// In Osmosis only the cards at index 12 and beyond are face
 						// up. Earlier cards are dealt face down.
-						if (i>=GLOS_DOWN_IN_SUIT)
+						if (i>=12)
 						{
 							pDeal.Cards[i].FaceUp=true;
 						}
@@ -58,7 +58,7 @@ namespace Solitaire.Core
 				}
 				else
 				{
-					pDeal.Place[i]=(int)(GLOS_UP_ALTERNATE_COLOUR);
+					pDeal.Place[i]=(int)(GP_FOUNDATION);
 					pDeal.Cards[i].FaceUp=true;
 				}
 			}
@@ -66,7 +66,7 @@ namespace Solitaire.Core
 		}
 		public bool OsmosisSelection(sbyte button,bool down,sbyte checkOnly)
 		{
-			if (StdSelectionDrop(button,down,checkOnly,GLOS_UP_ALTERNATE_COLOUR,false)>0)
+			if (StdSelectionDrop(button,down,checkOnly,GP_FOUNDATION,false)>0)
 			{
 				return true;
 			}
@@ -98,9 +98,9 @@ namespace Solitaire.Core
 		}
 		public bool OsmosisFoundationDropCustomCB(short toWhere,short fromWhere,bool drop,Cards.Suit s,Cards.Rank r,sbyte checkOnly)
 		{
-			// Foundation drop places are numbered from GLOS_UP_ALTERNATE_COLOUR, so f is the pile
+			// Foundation drop places are numbered from GP_FOUNDATION, so f is the pile
 			// index. Any pile outside the range counts as an internal error.
-			int f=toWhere-GLOS_UP_ALTERNATE_COLOUR;
+			int f=toWhere-GP_FOUNDATION;
 			if (f<0 || f>=GenCurrent.Foundations.NumGroups)
 			{
 				Log.ErrorInternalError();
@@ -161,7 +161,7 @@ namespace Solitaire.Core
 			pPak.FanRule=8;//Lowest card only pick up.
 			pDrr.FoundationRule=16;//Any cards OK.
 			pDrr.FanRule=21;//Drop on any empty or on card of correct rank.
-			pDrr.FanSpaceRule=NUM_GLOS;//Drop empty have different rank.
+			pDrr.FanSpaceRule=GS_SPACE_NOT_FILLED;//Drop empty have different rank.
 			SetPickupAndDropCustomRuleFunc(FourteenOutPickupAndDropCustomRuleCB);
 			SetDealSetupFunc(FourteenOutSetupDeal);
 			SetSelectionFunc(FourteenOutSelection);
@@ -172,7 +172,7 @@ namespace Solitaire.Core
 			GenCurrent.Foundations[0].SetAlignment(CardGroup.AlignType.HorzFromLeft,52,0,0,0,CardsXGap*0.3f);
 			GenCurrent.Vars.RemoveDeckAfterDeal=true;
 			GenCurrent.Vars.DontSelectFanAreas=true;
-			GenCurrent.Fans.SetNumGroups(GLOS_DOWN_IN_SUIT);
+			GenCurrent.Fans.SetNumGroups(12);
 			lines=4;
 			if (IsMobileLayout() && IsPortraitLayout())
 			{
@@ -283,8 +283,8 @@ namespace Solitaire.Core
 			{
 				return false;
 			}
-			// A pair can be removed only if the two ranks add up to GLOS_DOWN_DIFFERENT_SUIT.
-			if ((int)r1+(int)r2.Value!=GLOS_DOWN_DIFFERENT_SUIT)
+			// A pair can be removed only if the two ranks add up to 14.
+			if ((int)r1+(int)r2.Value!=14)
 			{
 				return false;
 			}
@@ -321,11 +321,11 @@ namespace Solitaire.Core
 			pPak.TableauRule=8;//Lowest card only.
 			pPak.WasteRule=8;//Lowest cards only.
 			pDrr.TableauRule=21;//Drop on any empty or on card of correct rank.
-			pDrr.TableauSpaceRule=NUM_GLOS;//Drop empty have different rank.
+			pDrr.TableauSpaceRule=GS_SPACE_NOT_FILLED;//Drop empty have different rank.
 			pDrr.WasteRule=16;//Any cards OK.
-			pDrr.FoundationRule=GLOS_DOWN_SAME_COLOUR;//Any card with correct suit.
+			pDrr.FoundationRule=GS_FOUNDATION_FIRST_4_UP_LAST_4_DOWN;//Any card with correct suit.
 			//Foundations.
-			StdSetNFoundationsPosition(8,GLOS_DOWN_SAME_COLOUR,
+			StdSetNFoundationsPosition(8,13,
 				GGLX_CW(0),GTL.FndY-GGLY_CH(0),
 				0,GGLY_CH(1),0,2,Cards.Rank.AceLow);
 			//Move the last four to the right of the first 4.
@@ -338,19 +338,19 @@ namespace Solitaire.Core
 				GenCurrent.Foundations[q].RefreshAlignmentNow();
 			}
 			//Space rank can be Ace or King. 2 of each.
-			_game.GetSolCards().DoSetSpaceRank(Cards.Rank.AceLow,GLOS_UP_ALTERNATE_COLOUR);
-			_game.GetSolCards().DoSetSpaceRank(Cards.Rank.King,GLOS_DOWN_ALTERNATE_COLOUR);
+			_game.GetSolCards().DoSetSpaceRank(Cards.Rank.AceLow,GP_FOUNDATION);
+			_game.GetSolCards().DoSetSpaceRank(Cards.Rank.King,11);
 			//Tableau.
 			StdSetNTableausPosition(GEN_INPUT_QUEUE_MAX_ENTRIES,GGLX_CW(2),GTL.FndY-GGLY_CH(2),GGLX_CW(3),true);
-			// Tableaus from index GLOS_UP_ALTERNATE_COLOUR on form a second row under the first.
+			// Tableaus from index 10 on form a second row under the first.
 			// Each upper pile is clipped to stop 0.6 of a card height above the pile beneath it.
-			for (int q=GLOS_UP_ALTERNATE_COLOUR; q<GEN_INPUT_QUEUE_MAX_ENTRIES; q++)
+			for (int q=10; q<GEN_INPUT_QUEUE_MAX_ENTRIES; q++)
 			{		
-				GenCurrent.Tableaus[q]._vars.Pos.X=GenCurrent.Tableaus[q-GLOS_UP_ALTERNATE_COLOUR]._vars.Pos.X;
-				GenCurrent.Tableaus[q]._vars.Pos.Y=GenCurrent.Tableaus[q-GLOS_UP_ALTERNATE_COLOUR]._vars.Pos.Y-_loadCards.CardHeight*(1+GGLY(3));
+				GenCurrent.Tableaus[q]._vars.Pos.X=GenCurrent.Tableaus[q-10]._vars.Pos.X;
+				GenCurrent.Tableaus[q]._vars.Pos.Y=GenCurrent.Tableaus[q-10]._vars.Pos.Y-_loadCards.CardHeight*(1+GGLY(3));
 				GenCurrent.Tableaus[q].RefreshAlignmentNow();
-				GenCurrent.Tableaus[q-GLOS_UP_ALTERNATE_COLOUR].SetMaxRenderY(GenCurrent.Tableaus[q]._vars.Pos.Y+_loadCards.CardHeight*0.6f);
-				GenCurrent.Tableaus[q-GLOS_UP_ALTERNATE_COLOUR].RefreshAlignmentNow();
+				GenCurrent.Tableaus[q-10].SetMaxRenderY(GenCurrent.Tableaus[q]._vars.Pos.Y+_loadCards.CardHeight*0.6f);
+				GenCurrent.Tableaus[q-10].RefreshAlignmentNow();
 			}
 			//Deck & Waste.
 			StdSetDeckPos(GGLX_CW(4),-GGLY_CH(4),2,false);
@@ -383,7 +383,7 @@ namespace Solitaire.Core
 			{
 				return true;
 			}
-			if (StdSelectionDrop(button,down,checkOnly,GLOS_UP_ALTERNATE_COLOUR,false)>0)
+			if (StdSelectionDrop(button,down,checkOnly,GP_FOUNDATION,false)>0)
 			{
 				return true;
 			}
@@ -406,7 +406,7 @@ namespace Solitaire.Core
 					}
 				}
 				//Waste - foundations.
-				idx=SelectedPlace-GLOS_UP_ALTERNATE_COLOUR;
+				idx=SelectedPlace-GP_FOUNDATION;
 				if (idx>=0 && idx<GenCurrent.Foundations.NumGroups)
 				{
 					bool allowed=false;
@@ -532,17 +532,17 @@ namespace Solitaire.Core
 			pPak.FoundationRule=8;//Lowest cards only.
 			pPak.TableauRule=8;//Lowest card only.
 			pPak.ReserveRule=8;//Lowest cards only.
-			pDrr.FoundationRule=GLOS_DOWN_SAME_COLOUR;//Any card with correct suit.
+			pDrr.FoundationRule=GS_FOUNDATION_FIRST_4_UP_LAST_4_DOWN;//Any card with correct suit.
 			pDrr.TableauRule=4;//Drop on and in empty only.
 			pDrr.ReserveRule=16;//No cards.
 			StdSetupReserve(1,false,true,true,false);
 			if (IsDesktopLayout() || (IsMobileLayout() && IsPortraitLayout()))
 			{
-				StdSetNReservesPosition(6,GGLX_CW(3),GTL.TabY,GGLX_CW(4),0,true,GLOS_UP_ANY_SUIT);
+				StdSetNReservesPosition(6,GGLX_CW(3),GTL.TabY,GGLX_CW(4),0,true,15);
 			}
 			else
 			{
-				StdSetNReservesPosition(6,GGLX_CW(3),GTL.FndY,GGLX_CW(4),0,true,GLOS_UP_ANY_SUIT);
+				StdSetNReservesPosition(6,GGLX_CW(3),GTL.FndY,GGLX_CW(4),0,true,15);
 			}
 			if (IsDesktopLayout() || (IsMobileLayout() && IsPortraitLayout()))
 			{
@@ -556,7 +556,7 @@ namespace Solitaire.Core
 			//Foundations.
 			if (IsDesktopLayout() || (IsMobileLayout() && IsPortraitLayout()))
 			{
-				StdSetNFoundationsPosition(8,GLOS_DOWN_SAME_COLOUR,
+				StdSetNFoundationsPosition(8,13,
 					GGLX_CW(0),GTL.FndY,
 					GGLX_CW(1),0,1,2,Cards.Rank.AceLow);
 				for (int q=0; q<8; q++)
@@ -576,7 +576,7 @@ namespace Solitaire.Core
 			}
 			else
 			{
-				StdSetNFoundationsPosition(8,GLOS_DOWN_SAME_COLOUR,
+				StdSetNFoundationsPosition(8,13,
 					GenCurrent.Tableaus[7]._vars.Pos.X+GGLX_CW(0,1),GTL.FndY+GGLY_CH(0),
 					0,_loadCards.CardHeight*0.2f,0,2,Cards.Rank.AceLow);
 				StdSetFoundationFaceUp(-1,true);
@@ -589,8 +589,8 @@ namespace Solitaire.Core
 				}
 			}
 			//Space rank can be Ace or King. 4 of each.
-			_game.GetSolCards().DoSetSpaceRank(Cards.Rank.AceLow,GLOS_UP_ALTERNATE_COLOUR);
-			_game.GetSolCards().DoSetSpaceRank(Cards.Rank.King,GLOS_DOWN_ALTERNATE_COLOUR);
+			_game.GetSolCards().DoSetSpaceRank(Cards.Rank.AceLow,GP_FOUNDATION);
+			_game.GetSolCards().DoSetSpaceRank(Cards.Rank.King,11);
 			StdSetFoundationFaceUp(-1,true);//Face up.
 			GenCurrent.Vars.QuickCheckFoundationsFirst=true;
 			if (IsDesktopLayout() || (IsMobileLayout() && IsPortraitLayout()))
@@ -617,7 +617,7 @@ namespace Solitaire.Core
 			{
 				return false;
 			}
-			for (q=(int)(0); q<(int)(GLOS_DOWN_IN_SUIT); q++)
+			for (q=(int)(0); q<(int)(12); q++)
 			{
 				pDeal.Place[q]=(int)(200+j);
 				pDeal.Cards[q].FaceUp=true;
@@ -625,14 +625,14 @@ namespace Solitaire.Core
 				if (j>=GenCurrent.Tableaus.NumGroups)
 				{
 					// After the first pass over the tableaus, j restarts at 2 rather than 0, so
-					// tableaus 0 and 1 receive only the first pass. All later GLOS_DOWN_IN_SUIT
+					// tableaus 0 and 1 receive only the first pass. All later 12
 					// cards cycle from tableau 2 upward.
 					j=2;
 				}
 			}
-			// All cards after the first GLOS_DOWN_IN_SUIT go round the reserves in turn, at places
+			// All cards after the first 12 go round the reserves in turn, at places
 			// 600 and up.
-			for (q=(int)(GLOS_DOWN_IN_SUIT); q<(int)(pDeal.Cards.Length); q++)
+			for (q=(int)(12); q<(int)(pDeal.Cards.Length); q++)
 			{
 				pDeal.Place[q]=(int)(600+r);
 				pDeal.Cards[q].FaceUp=true;
@@ -654,17 +654,17 @@ namespace Solitaire.Core
 			{
 				return true;
 			}
-			if (StdSelectionPickupOrDrop(button,down,checkOnly,GLOS_UP_ALTERNATE_COLOUR)==true)
+			if (StdSelectionPickupOrDrop(button,down,checkOnly,GP_FOUNDATION)==true)
 			{
 				return true;
 			}
 			if (GamesClickedOnDeck(button,down,checkOnly)==true)
 			{
-				// A deck click refills the reserves with a full batch of GLOS_DOWN_IN_SUIT cards
+				// A deck click refills the reserves with a full batch of 12 cards
 				// while that many remain. Once 8 or fewer are left, they all go to the tableaus.
-				if (GenCurrent.Deck._vars.NumCards>=GLOS_DOWN_IN_SUIT)
+				if (GenCurrent.Deck._vars.NumCards>=12)
 				{
-					_game.GetAnim().SetupMoveNCardsFromDeckToReserve(GLOS_DOWN_IN_SUIT,0,1,0.3f);
+					_game.GetAnim().SetupMoveNCardsFromDeckToReserve(12,0,1,0.3f);
 					_game.GetAnim().SetFinishCB(null);
 					return false;
 				}
@@ -691,16 +691,16 @@ namespace Solitaire.Core
 			SetSelectionFunc(GrandfathersClockSelection);
 			SetAutoplayFunc(StdAutoplay);
 			pPak.TableauRule=8;//Lowest card only.
-			pDrr.FoundationRule=GLOS_UP_ALTERNATE_COLOUR;//Any cards OK.
+			pDrr.FoundationRule=GS_FOUNDATION_UP;//Any cards OK.
 			pDrr.TableauRule=6;//Drop on any empty or on card of correct rank.
 			pDrr.TableauSpaceRule=0;//Empty space accepts drops.
 			if (IsMobileLayout() && IsPortraitLayout())
 			{
 				_game.GetModules().GetTableHeightMult(GetLayout());
 			}
-			GenCurrent.Foundations.SetNumGroups(GLOS_DOWN_IN_SUIT);
+			GenCurrent.Foundations.SetNumGroups(12);
 			GenCurrent.Vars.FoundationShowSpaces=1;
-			for (int q=0; q<GLOS_DOWN_IN_SUIT; q++)
+			for (int q=0; q<12; q++)
 			{
 				CardGroup cg=GenCurrent.Foundations[(int)(q)];
 				float th=GamesClock_GetAngleForHourHand(q);
@@ -713,13 +713,13 @@ namespace Solitaire.Core
 				int num=q>=1 && q<=4 ? 5:4;
 				cg.Setup(_game.GetCards(),"Fnd "+q.ToString(),(short)num,0,1,1,cg._vars.Pos.X,cg._vars.Pos.Y,cg._vars.Pos.Z,
 						1,CardGroup.AlignType.Stacked,0,0,0,0,0,0,
-						(sbyte)(GLOS_UP_ALTERNATE_COLOUR+q),0);
+						(sbyte)(GP_FOUNDATION+q),0);
 			}
 			if (IsMobileLayout() && IsPortraitLayout())
 			{
 				//Positioning of fnd piles doesn't work like in other games.
 				g1=0;
-				for (int q=0; q<GLOS_DOWN_IN_SUIT; q++)
+				for (int q=0; q<12; q++)
 				{
 					if (GenCurrent.Foundations[q]._vars.Pos.Y>g1)
 					{
@@ -729,7 +729,7 @@ namespace Solitaire.Core
 				// f1 is the shift that brings the highest pile to the top of the table. Every pile
 				// is moved by it and gets its matrix rebuilt.
 				f1=GTL.AtTopY-g1;
-				for (int q=0; q<GLOS_DOWN_IN_SUIT; q++)
+				for (int q=0; q<12; q++)
 				{
 					if (f1!=0)
 					{
@@ -844,7 +844,7 @@ namespace Solitaire.Core
 				if (f2>=0)
 				{
 					//Foundation.
-					pDeal.Place[q]=(int)(GLOS_UP_ALTERNATE_COLOUR+f2);
+					pDeal.Place[q]=(int)(GP_FOUNDATION+f2);
 					pDeal.Cards[q].FaceUp=true;
 				}
 				else
