@@ -29,17 +29,17 @@ namespace Solitaire.Core
             selP.TableauRule = 1;
             selP.ReserveRule = 1;
             selD.TableauRule = 1;
-            selD.TableauSpaceRule = GLOS_UP_DOWN_ANY_SUIT;
+            selD.TableauSpaceRule = GS_SPACE_KING_ONLY;
             selD.ReserveRule = 1;
-            selD.FoundationRule = GLOS_UP_ALTERNATE_COLOUR;
-            GenCurrent.Vars.TableauSpaceRank = GLOS_DOWN_SAME_COLOUR;
+            selD.FoundationRule = GS_FOUNDATION_UP;
+            GenCurrent.Vars.TableauSpaceRank = (sbyte)Cards.Rank.King;
             GenCurrent.Vars.TableauShowSpaces = true;
 
             StdSetNTableausPosition(8, -GGLX_CW(0), GTL.TabY, GGLX_CW(1), true);
-            StdSetNFoundationsPosition(8, GLOS_DOWN_SAME_COLOUR, -GGLX_CW(0), GTL.FndY, GGLX_CW(1), 0, 1, 1);
+            StdSetNFoundationsPosition(8, 13, -GGLX_CW(0), GTL.FndY, GGLX_CW(1), 0, 1, 1);
             StdSetDeckPos(GGLX_CW(2), GTL.FndY, 2, false);
             StdSetupReserve(1, true, true, false, true);
-            StdSetSingleReservePos(GenCurrent.Deck._vars.Pos.X, GTL.TabY, GLOS_DOWN_SAME_COLOUR);
+            StdSetSingleReservePos(GenCurrent.Deck._vars.Pos.X, GTL.TabY, 13);
 
             FinishedInit();
         }
@@ -51,7 +51,7 @@ namespace Solitaire.Core
             if (StdSelectionPickupOrDrop(button, down, checkOnly, 200))
                 return true;
 
-            if (StdSelectionDrop(button, down, checkOnly, GLOS_UP_ALTERNATE_COLOUR) > 0)
+            if (StdSelectionDrop(button, down, checkOnly, GP_FOUNDATION) > 0)
                 return true;
 
             if (StdSelectionPickupOrDrop(button, down, checkOnly, 600))
@@ -109,19 +109,19 @@ namespace Solitaire.Core
             SetAutoplayFunc(SpiderAutoplay);
             selP.TableauRule = 1;
             selD.TableauRule = 1;
-            selD.TableauSpaceRule = GLOS_UP_DOWN_ANY_SUIT;
-            selD.FoundationRule = GLOS_DOWN_DIFFERENT_SUIT;
+            selD.TableauSpaceRule = GS_SPACE_KING_ONLY;
+            selD.FoundationRule = GS_FOUNDATION_CUSTOM;
             SetFoundationCustomRuleFunc(RougeEtNoirFoundationDropCustomCB);
-            GenCurrent.Vars.TableauSpaceRank = GLOS_DOWN_SAME_COLOUR;
+            GenCurrent.Vars.TableauSpaceRank = (sbyte)Cards.Rank.King;
             GenCurrent.Vars.TableauShowSpaces = true;
 
             // These foundations use RougeEtNoirFoundationDropCustomCB to decide drops.
-            StdSetNFoundationsPosition(8, GLOS_DOWN_SAME_COLOUR, GGLX_CW(0), GTL.FndY, GGLX_CW(1), 0, 1, 2);//uses custom rule function
-            StdSetNTableausPosition(GLOS_UP_ALTERNATE_COLOUR, 0, GTL.TabY, GGLX_CW(1), true);
+            StdSetNFoundationsPosition(8, 13, GGLX_CW(0), GTL.FndY, GGLX_CW(1), 0, 1, 2);//uses custom rule function
+            StdSetNTableausPosition(10, 0, GTL.TabY, GGLX_CW(1), true);
             StdSetDeckPos(-GGLX_CW(2), GTL.FndY, 2, false);
 
             // Empty tableaus accept a card of the rank set here.
-            _game.GetSolCards().DoSetSpaceRank(-1, GLOS_DOWN_ALTERNATE_COLOUR);
+            _game.GetSolCards().DoSetSpaceRank(-1, 11);
 
             FinishedInit();
         }
@@ -175,14 +175,14 @@ namespace Solitaire.Core
         public bool RougeEtNoirFoundationDropCustomCB(short toWhere, short fromWhere, bool drop, Cards.Suit s, Cards.Rank r, sbyte checkOnly)
         {
             // Only drops onto a foundation place are valid here, and the foundation index is the
-            // drop place minus the base constant.
-            if (toWhere < GLOS_UP_ALTERNATE_COLOUR || toWhere >= (GLOS_UP_ALTERNATE_COLOUR + GenCurrent.Foundations.NumGroups) || !drop)
+            // drop place minus GP_FOUNDATION.
+            if (toWhere < GP_FOUNDATION || toWhere >= (GP_FOUNDATION + GenCurrent.Foundations.NumGroups) || !drop)
             {
                 Log.ErrorInternalError();
                 return false;
             }
 
-            int fi = toWhere - GLOS_UP_ALTERNATE_COLOUR;
+            int fi = toWhere - GP_FOUNDATION;
             CardGroup cardFoundation = GenCurrent.Foundations[fi];
 
             // Foundations 0 to 3 take single cards built up from an ace. Foundations 0 and 1
@@ -221,7 +221,7 @@ namespace Solitaire.Core
             }
             else
             {
-                if (GetSelNumCards(checkOnly) != GLOS_DOWN_SAME_COLOUR)
+                if (GetSelNumCards(checkOnly) != 13)
                     return false;
 
                 GetSelCard(0, out Cards.Suit dropSuit, out Cards.Rank dropRank, null, checkOnly);
@@ -270,13 +270,13 @@ namespace Solitaire.Core
             SetFoundationCustomRuleFunc(ColeopterCustomRule);
 
             selD.TableauRule = 6;
-            selD.FoundationRule = GLOS_DOWN_DIFFERENT_SUIT;
+            selD.FoundationRule = GS_FOUNDATION_CUSTOM;
             selD.WasteRule = 16;
             GenCurrent.Vars.TableauShowSpaces = true;
 
 
-            StdSetNTableausPosition(8, GGLX_CW(0), GTL.TabY, GGLX_CW(1), true, GLOS_DOWN_SAME_COLOUR);
-            StdSetNFoundationsPosition(8, GLOS_DOWN_SAME_COLOUR, GenCurrent.Tableaus[0]._vars.Pos.X, GTL.FndY, GGLX_CW(2), 0, 0, 1);
+            StdSetNTableausPosition(8, GGLX_CW(0), GTL.TabY, GGLX_CW(1), true, 13);
+            StdSetNFoundationsPosition(8, 13, GenCurrent.Tableaus[0]._vars.Pos.X, GTL.FndY, GGLX_CW(2), 0, 0, 1);
             // The stock sits to the right of the last tableau, level with the foundations.
             StdSetDeckPos(GenCurrent.Tableaus[7]._vars.Pos.X + GGLX_CW(3), GenCurrent.Foundations[0]._vars.Pos.Y, 1, false);
             StdSetWastePos(GenCurrent.Deck._vars.Pos.X, GTL.TabY, 1, true, null, true);
@@ -325,7 +325,7 @@ namespace Solitaire.Core
                 // cards go to tableaus 0, 1, 2 and so on, by deal index.
                 if (i < 8)
                 {
-                    deal.Place[i] = GLOS_UP_ALTERNATE_COLOUR + i;
+                    deal.Place[i] = GP_FOUNDATION + i;
                 }
                 else
                 {
@@ -344,7 +344,7 @@ namespace Solitaire.Core
             if (StdSelectionPickupOrDrop(button, down, checkOnly, 200))
                 return true;
 
-            if (StdSelectionPickupOrDrop(button, down, checkOnly, GLOS_UP_ALTERNATE_COLOUR))
+            if (StdSelectionPickupOrDrop(button, down, checkOnly, GP_FOUNDATION))
                 return true;
 
             if (StdSelectionPickup(button, down, checkOnly, 500))
@@ -363,13 +363,13 @@ namespace Solitaire.Core
         // custom gloss rule function - foundations use a custom rule for Coleopter
         public bool ColeopterCustomRule(short toWhere, short fromWhere, bool drop, Cards.Suit s, Cards.Rank r, sbyte checkOnly)
         {
-            if (!drop || toWhere < GLOS_UP_ALTERNATE_COLOUR || toWhere >= (GLOS_UP_ALTERNATE_COLOUR + GenCurrent.Foundations.NumGroups))
+            if (!drop || toWhere < GP_FOUNDATION || toWhere >= (GP_FOUNDATION + GenCurrent.Foundations.NumGroups))
             {
                 Log.Error("Bad Call (" + toWhere + ", " + drop + " [" + s + ", " + r + "])");
                 return false;
             }
 
-            int fi = toWhere - GLOS_UP_ALTERNATE_COLOUR;
+            int fi = toWhere - GP_FOUNDATION;
             CardGroup cardFoundation = GenCurrent.Foundations[fi];
 
             // This rule expects the foundation to already hold its dealt card, so an empty
@@ -413,7 +413,7 @@ namespace Solitaire.Core
             SetCardScale(GGLSX(), GGLSY());
 
             Clear();
-            SetAttrs(52, (int)(GLOS_UP_DOWN_SAME_SUIT), DealType.None);
+            SetAttrs(52, 18, DealType.None);
             SetDealSetupFunc(CanfieldSetupDeal);
             SetPreDoDealFunc(GamesSetFoundationRankToFirstCardInDeck_PreDoDealFunc);
             SetSelectionFunc(CanfieldSelection);
@@ -425,12 +425,12 @@ namespace Solitaire.Core
             selP.WasteRule = 0;
             selP.ReserveRule = 8;
 
-            selD.FoundationRule = GLOS_UP_ALTERNATE_COLOUR;
+            selD.FoundationRule = GS_FOUNDATION_UP;
             selD.TableauRule = 1;
             selD.ReserveRule = 16;
             selD.WasteRule = 16;
 
-            StdSetNFoundationsPosition(4, GLOS_DOWN_SAME_COLOUR, GGLX(0) * _loadCards.CardWidth, GTL.FndY, GGLX(1) * _loadCards.CardWidth, 0, 0, 1, Cards.Rank.Zero);
+            StdSetNFoundationsPosition(4, 13, GGLX(0) * _loadCards.CardWidth, GTL.FndY, GGLX(1) * _loadCards.CardWidth, 0, 0, 1, Cards.Rank.Zero);
             GenCurrent.Vars.TableauShowSpaces = true;
             StdSetNTableausPosition(4, GGLX(0) * _loadCards.CardWidth, GTL.TabY, GGLX(1) * _loadCards.CardWidth, false);
             StdSetDeckPos(GGLX(2) * _loadCards.CardWidth, GTL.FndY, 1, false);
@@ -438,7 +438,7 @@ namespace Solitaire.Core
             GenCurrent.Deck._vars.RotateReverse = true;
             StdSetWastePos((GGLX(2) * _loadCards.CardWidth) - _loadCards.CardWidth - (GGLX(1) * _loadCards.CardWidth), GTL.FndY, 1, true, null, true);
             StdSetupReserve(1, true, false, false, false);
-            StdSetSingleReservePos(GGLX(2) * _loadCards.CardWidth, GTL.TabY, GLOS_DOWN_SAME_COLOUR);
+            StdSetSingleReservePos(GGLX(2) * _loadCards.CardWidth, GTL.TabY, 13);
 
             GamesUpdateDeckCardSpaceForGame(true);
 
@@ -450,7 +450,7 @@ namespace Solitaire.Core
             if (StdSelectionPickupOrDrop(button, down, checkOnly, 200))
                 return true;
 
-            if (StdSelectionPickupOrDrop(button, down, checkOnly, GLOS_UP_ALTERNATE_COLOUR))
+            if (StdSelectionPickupOrDrop(button, down, checkOnly, GP_FOUNDATION))
                 return true;
 
             if (StdSelectionPickup(button, down, checkOnly, 500))
@@ -497,7 +497,7 @@ namespace Solitaire.Core
                 // foundation base rank from the first card in the deck.
                 if (i == 0)
                 {
-                    deal.Place[i] = GLOS_UP_ALTERNATE_COLOUR;
+                    deal.Place[i] = GP_FOUNDATION;
                 }
                 else if (i < 5)
                 {
@@ -566,36 +566,36 @@ namespace Solitaire.Core
 
             selP.FanRule = 8;
 
-            selD.FoundationRule = GLOS_UP_ALTERNATE_COLOUR;
+            selD.FoundationRule = GS_FOUNDATION_UP;
 
             if (CurrentGame == GG_LA_BELLE_LUCIE || CurrentGame == GG_THREE_SHUFFLES_AND_A_DRAW)
             {
                 selD.FanRule = 2;
-                selD.FanSpaceRule = NUM_GLOS;
+                selD.FanSpaceRule = GS_SPACE_NOT_FILLED;
             }
             else if (CurrentGame == GG_SHAMROCKS)
             {
                 selD.FanRule = 7;
-                selD.FanSpaceRule = NUM_GLOS;
+                selD.FanSpaceRule = GS_SPACE_NOT_FILLED;
             }
             else if (CurrentGame == GG_FAN)
             {
                 selD.FanRule = 2;
-                selD.FanSpaceRule = GLOS_UP_DOWN_ANY_SUIT;
+                selD.FanSpaceRule = GS_SPACE_KING_ONLY;
                 // Only Fan allows an empty fan to be refilled, and only with a king.
                 GenCurrent.Vars.FanSpaceRank = Cards.Rank.King;
             }
             else if (CurrentGame == GG_INTELLIGENCE)
             {
                 selD.FanRule = 4;
-                selD.FanSpaceRule = NUM_GLOS;
+                selD.FanSpaceRule = GS_SPACE_NOT_FILLED;
                 SetAutoplayFunc(IntelligenceAutoplay);
             }
 
             if (CurrentGame == GG_INTELLIGENCE)
-                StdSetNFoundationsPosition(8, GLOS_DOWN_SAME_COLOUR, 0, GTL.FndNearerTopY, GGLX_CW(0), 0, 1, 1);
+                StdSetNFoundationsPosition(8, 13, 0, GTL.FndNearerTopY, GGLX_CW(0), 0, 1, 1);
             else
-                StdSetNFoundationsPosition(4, GLOS_DOWN_SAME_COLOUR, 0, GTL.FndNearerTopY, GGLX_CW(0), 0, 1, 1);
+                StdSetNFoundationsPosition(4, 13, 0, GTL.FndNearerTopY, GGLX_CW(0), 0, 1, 1);
             // Fans are picked up by card, not by clicking the fan area.
             GenCurrent.Vars.DontSelectFanAreas = true;
 
@@ -616,7 +616,7 @@ namespace Solitaire.Core
             else if (CurrentGame == GG_SHAMROCKS)
                 fanMinCards = 3;
 
-            GenCurrent.Fans.SetNumGroups(GLOS_UP_DOWN_SAME_SUIT);
+            GenCurrent.Fans.SetNumGroups(18);
 
             if (CurrentGame == GG_LA_BELLE_LUCIE || CurrentGame == GG_FAN || CurrentGame == GG_INTELLIGENCE || CurrentGame == GG_THREE_SHUFFLES_AND_A_DRAW)
             {
@@ -688,7 +688,7 @@ namespace Solitaire.Core
             }
             else if (CurrentGame == GG_INTELLIGENCE)
             {
-                StdSetDeckPos(GenCurrent.Fans[GLOS_UP_ANY_SUIT]._vars.Pos.X, GenCurrent.Fans[GLOS_UP_DOWN_ANY_SUIT]._vars.Pos.Y, 1, false);
+                StdSetDeckPos(GenCurrent.Fans[15]._vars.Pos.X, GenCurrent.Fans[17]._vars.Pos.Y, 1, false);
             }
             else if (CurrentGame == GG_SHAMROCKS || CurrentGame == GG_FAN)
             {
@@ -827,7 +827,7 @@ namespace Solitaire.Core
             }
 
             // drop on foundations
-            if (StdSelectionDrop(button, down, checkOnly, GLOS_UP_ALTERNATE_COLOUR) > 0)
+            if (StdSelectionDrop(button, down, checkOnly, GP_FOUNDATION) > 0)
                 return true;
 
             // Three Shuffles and a Draw redeals only while CVar1 is above 2. Lower counts belong
