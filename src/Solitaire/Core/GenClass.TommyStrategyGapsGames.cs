@@ -47,15 +47,15 @@ namespace Solitaire.Core
 
             if (CurrentGame == GG_SIR_TOMMY)
             {
-                selDR.FoundationRule = GLOS_DOWN_ALTERNATE_COLOUR;
+                selDR.FoundationRule = GS_FOUNDATION_ANY_UP;
             }
             else if (CurrentGame == GG_CALCULATION)
             {
-                selDR.FoundationRule = GLOS_DOWN_DIFFERENT_SUIT;
+                selDR.FoundationRule = GS_FOUNDATION_CUSTOM;
             }
             else if (CurrentGame == GG_STRATEGY)
             {
-                selDR.FoundationRule = GLOS_UP_ALTERNATE_COLOUR;
+                selDR.FoundationRule = GS_FOUNDATION_UP;
             }
             selDR.TableauRule = 0;
             selDR.TableauSpaceRule = 0;
@@ -103,7 +103,7 @@ namespace Solitaire.Core
                 SetFoundationCustomRuleFunc(CalculationCustomRule);
             }
 
-            StdSetNFoundationsPosition(4, GLOS_DOWN_SAME_COLOUR,
+            StdSetNFoundationsPosition(4, 13,
                     0.0f, GTL.FndY, GGLX_CW(0), 0.0f, 1, 1,
                     Rank.AceLow);
 
@@ -248,7 +248,7 @@ namespace Solitaire.Core
                 return true;
             }
             // A drop onto the foundation place range is tried before the tableau handlers.
-            if (StdSelectionDrop(button, down, checkOnly, GLOS_UP_ALTERNATE_COLOUR, false) > 0)
+            if (StdSelectionDrop(button, down, checkOnly, GP_FOUNDATION, false) > 0)
             {
                 return true;
             }
@@ -285,13 +285,13 @@ namespace Solitaire.Core
         public bool CalculationCustomRule(short toWhere, short fromWhere, bool drop, Suit s, Rank r, sbyte checkOnly)
         {
             // Only a drop onto one of the foundation places is valid here. Foundation places start
-            // at GLOS_UP_ALTERNATE_COLOUR, and any other call is logged and refused.
-            if (!drop || toWhere < GLOS_UP_ALTERNATE_COLOUR || toWhere >= GLOS_UP_ALTERNATE_COLOUR + GenCurrent.Foundations.NumGroups)
+            // at GP_FOUNDATION, and any other call is logged and refused.
+            if (!drop || toWhere < GP_FOUNDATION || toWhere >= GP_FOUNDATION + GenCurrent.Foundations.NumGroups)
             {
                 Log.Error("Bad Call (" + toWhere + ", " + drop + ", [" + s + ", " + r + "])");
                 return false;
             }
-            short foundationToGoOn = (short)(toWhere - GLOS_UP_ALTERNATE_COLOUR);
+            short foundationToGoOn = (short)(toWhere - GP_FOUNDATION);
             CardGroup foundation = GenCurrent.Foundations[foundationToGoOn];
             // Every Calculation foundation is seeded after the deal, so an empty one is logged as
             // an error rather than treated as a base.
@@ -307,20 +307,20 @@ namespace Solitaire.Core
             // expected rank is 4 + 1 + 1 = 6.
             Rank rankExpected = (Rank)((int)GetCardRank(foundation.GetCard(foundation._vars.NumCards - 1), GenCurrent.Vars.AcesHigh)
                 + foundationToGoOn + 1);
-            // Ranks past the top wrap around by subtracting GLOS_DOWN_SAME_COLOUR. A top rank plus
+            // Ranks past the top wrap around by subtracting 13. A top rank plus
             // a step of up to 4 can only overflow once, so the repeated checks below change
             // nothing once the value is back in range.
-            if ((int)rankExpected > GLOS_DOWN_SAME_COLOUR)
+            if ((int)rankExpected > 13)
             {
-                rankExpected = (Rank)((int)rankExpected - GLOS_DOWN_SAME_COLOUR);
+                rankExpected = (Rank)((int)rankExpected - 13);
             }
-            if ((int)rankExpected > GLOS_DOWN_SAME_COLOUR)
+            if ((int)rankExpected > 13)
             {
-                rankExpected = (Rank)((int)rankExpected - GLOS_DOWN_SAME_COLOUR);
+                rankExpected = (Rank)((int)rankExpected - 13);
             }
-            if ((int)rankExpected > GLOS_DOWN_SAME_COLOUR)
+            if ((int)rankExpected > 13)
             {
-                rankExpected = (Rank)((int)rankExpected - GLOS_DOWN_SAME_COLOUR);
+                rankExpected = (Rank)((int)rankExpected - 13);
             }
             if (r != rankExpected)
             {
@@ -373,7 +373,7 @@ namespace Solitaire.Core
                 {
                     return true;
                 }
-                if (StdSelectionDrop(button, down, checkOnly, GLOS_UP_ALTERNATE_COLOUR, false) > 0)
+                if (StdSelectionDrop(button, down, checkOnly, GP_FOUNDATION, false) > 0)
                 {
                     return true;
                 }
@@ -461,7 +461,7 @@ namespace Solitaire.Core
                         CardGroup foundation = GenCurrent.Foundations[foundationNum];
                         // Only foundations that are started but not full are considered. A tableau
                         // top card goes there when it has the same suit and the next rank up.
-                        if (foundation._vars.NumCards < GLOS_DOWN_SAME_COLOUR && foundation._vars.NumCards > 0)
+                        if (foundation._vars.NumCards < 13 && foundation._vars.NumCards > 0)
                         {
                             GetCardSuitAndRank(
                                 foundation.GetCard(foundation._vars.NumCards - 1),
@@ -495,8 +495,8 @@ namespace Solitaire.Core
         #region Gaps
 
         /// <summary>
-        /// Gaps uses 52 single-card tableaus in 4 rows of GLOS_DOWN_SAME_COLOUR. Tableau number =
-        /// row * GLOS_DOWN_SAME_COLOUR + column, and place = 200 + tableau number.
+        /// Gaps uses 52 single-card tableaus in 4 rows of 13. Tableau number =
+        /// row * 13 + column, and place = 200 + tableau number.
         /// </summary>
         public void GapsSetup()
         {
@@ -520,9 +520,9 @@ namespace Solitaire.Core
             // Setup Tableaus
             for (i = 0; i < 4; i++)
             {
-                for (j = 0; j < GLOS_DOWN_SAME_COLOUR; j++)
+                for (j = 0; j < 13; j++)
                 {
-                    CardGroup tableau = GenCurrent.Tableaus[i * GLOS_DOWN_SAME_COLOUR + j];
+                    CardGroup tableau = GenCurrent.Tableaus[i * 13 + j];
                     tableau._vars.Pos.X = j * GGLX_CW(0) + _loadCards.CardWidth2;
                     // Rows go downward from GTL.FndY: row i sits i card heights below the
                     // foundation line.
@@ -535,7 +535,7 @@ namespace Solitaire.Core
                     tableau._vars.Pos.Z = OnTableZ;
                     tableau.Setup(_game.GetCards(), "Tab " + i + ":" + j, 1, 0, 1, 1,
                         tableau._vars.Pos.X, tableau._vars.Pos.Y, tableau._vars.Pos.Z,
-                        1, CardGroup.AlignType.Stacked, 0, 0, 0, 0, 0, 0, 200 + i * GLOS_DOWN_SAME_COLOUR + j, 0);
+                        1, CardGroup.AlignType.Stacked, 0, 0, 0, 0, 0, 0, 200 + i * 13 + j, 0);
                     tableau._vars.RenderSpaceIfEmpty = true;
                 }
             }
@@ -572,7 +572,7 @@ namespace Solitaire.Core
             }
 
             // Setup Deck
-            float deckY = GenCurrent.Tableaus[GLOS_DOWN_SAME_COLOUR]._vars.Pos.Y - GenCurrent.Tableaus[0]._vars.Pos.Y;
+            float deckY = GenCurrent.Tableaus[13]._vars.Pos.Y - GenCurrent.Tableaus[0]._vars.Pos.Y;
             StdSetDeckPos(GenCurrent.Tableaus[0]._vars.Pos.X,
                 GenCurrent.Tableaus[0]._vars.Pos.Y - deckY, 1);
             // CVar1 counts the redeals still allowed. Each reshuffle lowers it, and the deal uses
@@ -710,9 +710,9 @@ namespace Solitaire.Core
                     }
                     for (int ss = 0; ss < 4; ss++)
                     {
-                        for (int r = 0; r < GLOS_DOWN_SAME_COLOUR; r++)
+                        for (int r = 0; r < 13; r++)
                         {
-                            int tabNum = ss * GLOS_DOWN_SAME_COLOUR + r;
+                            int tabNum = ss * 13 + r;
                             CardGroup tableau = GenCurrent.Tableaus[tabNum];
                             if (suitStats[ss] > 0)
                             {
@@ -857,7 +857,7 @@ namespace Solitaire.Core
         }
 
         /// <summary>
-        /// The game is won when every row's first GLOS_DOWN_IN_SUIT columns each hold one card: Two
+        /// The game is won when every row's first 12 columns each hold one card: Two
         /// upward in the suit of column 0. Any empty or out-of-order slot ends the check.
         /// </summary>
         public bool GapsCheckGameOver(int v1, int v2, sbyte checkOnly)
@@ -868,9 +868,9 @@ namespace Solitaire.Core
             // Check For GameOver If All Singletons
             for (i = 0; i < 4; i++)
             {
-                for (j = 0; j < GLOS_DOWN_IN_SUIT; j++)
+                for (j = 0; j < 12; j++)
                 {
-                    int tabNum = i * GLOS_DOWN_SAME_COLOUR + j;
+                    int tabNum = i * 13 + j;
                     CardGroup tableau = GenCurrent.Tableaus[tabNum];
                     if (tableau._vars.NumCards == 1)
                     {
@@ -920,9 +920,9 @@ namespace Solitaire.Core
             selPR.FanRule = 8;
             selPR.ReserveRule = 8;
 
-            selDR.FoundationRule = GLOS_DOWN_ALTERNATE_COLOUR;
+            selDR.FoundationRule = GS_FOUNDATION_ANY_UP;
             selDR.FanRule = 6;
-            selDR.FanSpaceRule = NUM_GLOS;
+            selDR.FanSpaceRule = GS_SPACE_NOT_FILLED;
             selDR.ReserveRule = 16;
 
             StdSetDeckPos(0, -GGLY_CH(0), 2);
@@ -947,9 +947,9 @@ namespace Solitaire.Core
                 foundation._vars.Pos.X = x;
                 foundation._vars.Pos.Y = GTL.FndY;
                 foundation._vars.Pos.Z = OnTableZ;
-                foundation.Setup(_game.GetCards(), "Fnd " + i, GLOS_DOWN_SAME_COLOUR, 0, 1, 1,
+                foundation.Setup(_game.GetCards(), "Fnd " + i, 13, 0, 1, 1,
                     foundation._vars.Pos.X, foundation._vars.Pos.Y, foundation._vars.Pos.Z,
-                    1, CardGroup.AlignType.Stacked, 0, 0, 0, 0, 0, 0, GLOS_UP_ALTERNATE_COLOUR + i, 0);
+                    1, CardGroup.AlignType.Stacked, 0, 0, 0, 0, 0, 0, GP_FOUNDATION + i, 0);
                 foundation._vars.RenderSpaceIfEmpty = true;
                 for (int j = 0; j < 2; j++)
                 {
@@ -974,7 +974,7 @@ namespace Solitaire.Core
                     reserve._vars.Pos.X = foundation._vars.Pos.X;
                     reserve._vars.Pos.Y = GTL.FndY - GGLY_CH(1) * 3;
                     reserve._vars.Pos.Z = OnTableZ;
-                    reserve.Setup(_game.GetCards(), "Res " + (i - 1), GLOS_UP_ALTERNATE_COLOUR, 0, 1, 1,
+                    reserve.Setup(_game.GetCards(), "Res " + (i - 1), 10, 0, 1, 1,
                         reserve._vars.Pos.X, reserve._vars.Pos.Y, reserve._vars.Pos.Z, 1,
                         CardGroup.AlignType.Stacked, 0, 0, 0, 0, 0, 0, 600 + i - 1, 0);
                     reserve._vars.RenderSpaceIfEmpty = false;
@@ -997,7 +997,7 @@ namespace Solitaire.Core
             {
                 return true;
             }
-            if (StdSelectionPickupOrDrop(button, down, checkOnly, GLOS_UP_ALTERNATE_COLOUR))
+            if (StdSelectionPickupOrDrop(button, down, checkOnly, GP_FOUNDATION))
             {
                 return true;
             }
