@@ -25,7 +25,7 @@ namespace Solitaire.Core
                 Log.ErrorBadParameters();
                 return false;
             }
-            if ((int)r1 + (int)r2.Value == GLOS_DOWN_SAME_COLOUR)
+            if ((int)r1 + (int)r2.Value == 13)
                 return true;
             return false;
         }
@@ -40,7 +40,7 @@ namespace Solitaire.Core
             // TriPeaks and the other pyramids cap reserves at different counts, and a fan index
             // outside the fan range is out of bounds; this logs the fault but still goes on with
             // the move.
-            if (((CurrentGame == GG_TRI_PEAKS) && (GenCurrent.Reserves.NumGroups >= GLOS_UP_ALTERNATE_COLOUR))
+            if (((CurrentGame == GG_TRI_PEAKS) && (GenCurrent.Reserves.NumGroups >= 10))
               || ((CurrentGame != GG_TRI_PEAKS) && (GenCurrent.Reserves.NumGroups >= 7))
               || (fnum<0) || (fnum>=GenCurrent.Fans.NumGroups))
             {
@@ -130,7 +130,7 @@ namespace Solitaire.Core
 
             // More live reserves than the layout allows means the table state is bad, so autoplay
             // stops here before anything is moved.
-            if (((CurrentGame == GG_TRI_PEAKS) && (numReserves > GLOS_UP_ALTERNATE_COLOUR))
+            if (((CurrentGame == GG_TRI_PEAKS) && (numReserves > 10))
               || ((CurrentGame != GG_TRI_PEAKS) && (numReserves > 7)))
             {
                 Log.Error("Internal Error [" + Convert.ToString(numReserves) + "]");
@@ -165,10 +165,10 @@ namespace Solitaire.Core
                         if (CurrentGame == GG_TRI_PEAKS)
                         {
                             // In TriPeaks each slot is free when both cards covering it are free;
-                            // the bottom slots from GLOS_UP_DOWN_SAME_SUIT on have nothing
+                            // the bottom slots from 18 on have nothing
                             // covering them.
-                            if ((i >= GLOS_UP_DOWN_SAME_SUIT)
-                             || ((i >= 9) && (i <= GLOS_UP_DOWN_ANY_SUIT) && PyramidFree(i+9) && PyramidFree(i+GLOS_UP_ALTERNATE_COLOUR))
+                            if ((i >= 18)
+                             || ((i >= 9) && (i <= 17) && PyramidFree(i+9) && PyramidFree(i+10))
                              || ((i >= 3) && (i <= 4) && PyramidFree(i+6) && PyramidFree(i+7))
                              || ((i >= 5) && (i <= 6) && PyramidFree(i+7) && PyramidFree(i+8))
                              || ((i >= 7) && (i <= 8) && PyramidFree(i+8) && PyramidFree(i+9))
@@ -185,9 +185,9 @@ namespace Solitaire.Core
                             // is covered by index+row and index+row+1; for example index 1 (row 1)
                             // is covered by 3 and 4. Indexes 21 and up are the bottom row.
                             if ((i >= 21)
-                             || ((i >= GLOS_UP_ANY_SUIT) && (i < 21) && PyramidFree(i+6) && PyramidFree(i+7))
-                             || ((i >= GLOS_UP_ALTERNATE_COLOUR) && (i < GLOS_UP_ANY_SUIT) && PyramidFree(i+5) && PyramidFree(i+6))
-                             || ((i >= 6) && (i < GLOS_UP_ALTERNATE_COLOUR) && PyramidFree(i+4) && PyramidFree(i+5))
+                             || ((i >= 15) && (i < 21) && PyramidFree(i+6) && PyramidFree(i+7))
+                             || ((i >= 10) && (i < 15) && PyramidFree(i+5) && PyramidFree(i+6))
+                             || ((i >= 6) && (i < 10) && PyramidFree(i+4) && PyramidFree(i+5))
                              || ((i >= 3) && (i < 6) && PyramidFree(i+3) && PyramidFree(i+4))
                              || ((i >= 1) && (i < 3) && PyramidFree(i+2) && PyramidFree(i+3))
                              || ((i >= 0) && (i < 1) && PyramidFree(i+1) && PyramidFree(i+2)))
@@ -352,14 +352,14 @@ namespace Solitaire.Core
                     StdSetNTableausPosition(12, GGLX(0), GTL.NearTopY, GGLX_CW(1), true, totalCards);
                     // In mobile landscape the foundations are laid out first, because the deck
                     // position is read back from Foundations[0].
-                    StdSetNFoundationsPositionOverSpace(12, GLOS_DOWN_SAME_COLOUR, GTL.NearerRightX, GTL.FndY - _loadCards.CardHeight * 1.1f, 0, GTL.AtBottomY, false);
+                    StdSetNFoundationsPositionOverSpace(12, 13, GTL.NearerRightX, GTL.FndY - _loadCards.CardHeight * 1.1f, 0, GTL.AtBottomY, false);
                     StdSetDeckPos(GenCurrent.Foundations[0]._vars.Pos.X, GTL.FndY, 2, false);
                 }
                 else
                 {
                     StdSetNTableausPosition(12, 0, GTL.NearTopY, GGLX_CW(1), true, totalCards);
                     StdSetDeckPos(GTL.NearerLeftX, GTL.NearBottomY, 2, false);
-                    StdSetNFoundationsPositionOverSpace(12, GLOS_DOWN_SAME_COLOUR, GTL.NearerLeftX + _loadCards.CardWidth * 1.1f, GTL.NearBottomY, GTL.NearerRightX, 0, true);
+                    StdSetNFoundationsPositionOverSpace(12, 13, GTL.NearerLeftX + _loadCards.CardWidth * 1.1f, GTL.NearBottomY, GTL.NearerRightX, 0, true);
                     // Tableaus are clipped just under the deck row so long columns do not draw
                     // over the deck and the foundations below them.
                     for (int i = 0; i < GenCurrent.Tableaus.NumGroups; i++)
@@ -376,11 +376,11 @@ namespace Solitaire.Core
                 StdSetNTableausPosition(7, GGLX_CW(0), GTL.FndY, GGLX_CW(1), true, totalCards);
                 if (IsMobileLayout() && IsLandscapeLayout())
                 {
-                    StdSetNFoundationsPositionOverSpace(4, GLOS_DOWN_SAME_COLOUR, GTL.NearLeftX, GTL.FndY - _loadCards.CardHeight * 1.1f, GTL.NearLeftX, GTL.NearBottomY, false);
+                    StdSetNFoundationsPositionOverSpace(4, 13, GTL.NearLeftX, GTL.FndY - _loadCards.CardHeight * 1.1f, GTL.NearLeftX, GTL.NearBottomY, false);
                 }
                 else
                 {
-                    StdSetNFoundationsPosition(4, GLOS_DOWN_SAME_COLOUR, GTL.NearLeftX, GTL.NearBottomY, 0, _loadCards.CardHeight * 0.01f, 2);
+                    StdSetNFoundationsPosition(4, 13, GTL.NearLeftX, GTL.NearBottomY, 0, _loadCards.CardHeight * 0.01f, 2);
                 }
                 GenCurrent.Deck._vars.RenderSpaceIfEmpty = false;
             }
@@ -423,7 +423,7 @@ namespace Solitaire.Core
                         StdSetDeckPos(GTL.AtLeftX, GTL.NearerBottomY, 2, false);
                         // The foundations are placed at the deck's Y, so the deck has to be
                         // positioned first.
-                        StdSetNFoundationsPositionOverSpace(totalFoundation, GLOS_DOWN_SAME_COLOUR, GTL.AtLeftX + halfCardWidth, GenCurrent.Deck._vars.Pos.Y, GTL.AtRightX, 0, true, minFoundationSpace);
+                        StdSetNFoundationsPositionOverSpace(totalFoundation, 13, GTL.AtLeftX + halfCardWidth, GenCurrent.Deck._vars.Pos.Y, GTL.AtRightX, 0, true, minFoundationSpace);
                         StdSetNTableausPosition(10, 0, GTL.NearTopY, GTL.CardSmallGapX, true, totalCards);
                         for (int i = 0; i < GenCurrent.Tableaus.NumGroups; i++)
                             GenCurrent.Tableaus[i].SetMaxRenderY(GTL.NearBottomY);
@@ -433,7 +433,7 @@ namespace Solitaire.Core
                         // landscape - just do deal centre top, foundation right
                         StdSetNTableausPosition(10, GTL.AtLeftX, GTL.NearTopY, GTL.CardVsmallGapX, false, totalCards);
                         StdSetDeckPos(GTL.AtRightX, GTL.NearTopY, 2, false);
-                        StdSetNFoundationsPositionOverSpace(totalFoundation, GLOS_DOWN_SAME_COLOUR, GTL.AtRightX, GenCurrent.Deck._vars.Pos.Y - halfCardHeight, 0, GTL.AtBottomY, false, minFoundationSpace);
+                        StdSetNFoundationsPositionOverSpace(totalFoundation, 13, GTL.AtRightX, GenCurrent.Deck._vars.Pos.Y - halfCardHeight, 0, GTL.AtBottomY, false, minFoundationSpace);
                     }
                 }
                 else
@@ -441,7 +441,7 @@ namespace Solitaire.Core
                     // desktop
                     StdSetNTableausPosition(10, GTL.AtLeftX, GTL.NearTopY, GTL.CardVsmallGapX, false, totalCards);
                     StdSetDeckPos(GTL.AtRightX, GTL.NearTopY, 2, false);
-                    StdSetNFoundationsPositionOverSpace(totalFoundation, GLOS_DOWN_SAME_COLOUR, GTL.AtRightX, GenCurrent.Deck._vars.Pos.Y - halfCardHeight, 0, GTL.AtBottomY, false, minFoundationSpace);
+                    StdSetNFoundationsPositionOverSpace(totalFoundation, 13, GTL.AtRightX, GenCurrent.Deck._vars.Pos.Y - halfCardHeight, 0, GTL.AtBottomY, false, minFoundationSpace);
                 }
             }
 
@@ -566,7 +566,7 @@ namespace Solitaire.Core
                 // Rouge et Noir wins only when all eight foundations hold 13 cards each.
                 for (int i = 0; i < 8; i++)
                 {
-                    if (GenCurrent.Foundations[i]._vars.NumCards != GLOS_DOWN_SAME_COLOUR)
+                    if (GenCurrent.Foundations[i]._vars.NumCards != 13)
                         finished = false;
                 }
                 if (finished)
@@ -590,21 +590,21 @@ namespace Solitaire.Core
                     // In Simon games, every non-empty tableau must hold exactly one full suit,
                     // King down to Ace, for a win. Any other non-empty column sets -99, so the
                     // count can never reach the target.
-                    if (spiderTableau.GetNumCards() == GLOS_DOWN_SAME_COLOUR)
+                    if (spiderTableau.GetNumCards() == 13)
                     {
                         // maximum cards in tableau
 
                         // check same suit
                         bool success = true;
-                        for (int j = 1; j < GLOS_DOWN_SAME_COLOUR; j++)
+                        for (int j = 1; j < 13; j++)
                         {
                             if (spiderTableau.GetCard(j).GetSuit() != spiderTableau.GetCard(j-1).GetSuit())
                                 success = false;
                         }
 
-                        for (int j = 0; j < GLOS_DOWN_SAME_COLOUR; j++)
+                        for (int j = 0; j < 13; j++)
                         {
-                            if ((int)spiderTableau.GetCard(j).GetRank() != (GLOS_DOWN_SAME_COLOUR - j))
+                            if ((int)spiderTableau.GetCard(j).GetRank() != (13 - j))
                                 success = false;
                         }
 
@@ -654,7 +654,7 @@ namespace Solitaire.Core
                             if (spiderTableau.GetCard(cardCnt)._faceUp)
                             {
                                 GetCardSuitAndRank(spiderTableau.GetCard(cardCnt), false, out topSuit, out rank);
-                                if (rank == GLOS_DOWN_SAME_COLOUR)
+                                if (rank == (short)Cards.Rank.King)
                                 {
                                     topRank = rank;
                                 }
@@ -714,12 +714,12 @@ namespace Solitaire.Core
                                 cnt = 1000;
                             }
                         }
-                        if ((foundationIndex == -1) || (spiderTableau._vars.NumCards < GLOS_DOWN_SAME_COLOUR))
+                        if ((foundationIndex == -1) || (spiderTableau._vars.NumCards < 13))
                         {
                             Log.ErrorInternalError();
                             return false;
                         }
-                        _game.GetAnim().SetupMoveNCardsFromTableauToFoundation(GLOS_DOWN_SAME_COLOUR, i, foundationIndex, 0.6f, true);
+                        _game.GetAnim().SetupMoveNCardsFromTableauToFoundation(13, i, foundationIndex, 0.6f, true);
                         _game.GetAnim().SetFinishCB(SpiderAfterMoveToFoundation);
                         // Returns false even after starting a move, because the win is only
                         // checked in SpiderAfterMoveToFoundation.
@@ -848,10 +848,10 @@ namespace Solitaire.Core
             }
             else
             {
-                // In the non-easier games only a card of rank GLOS_DOWN_SAME_COLOUR can be put
+                // In the non-easier games only a King can be put
                 // into an empty tableau.
-                drop.TableauSpaceRule = GLOS_UP_DOWN_ANY_SUIT;
-                GenCurrent.Vars.TableauSpaceRank = GLOS_DOWN_SAME_COLOUR;
+                drop.TableauSpaceRule = GS_SPACE_KING_ONLY;
+                GenCurrent.Vars.TableauSpaceRank = (sbyte)Cards.Rank.King;
             }
 
             short numTableaus;
@@ -868,14 +868,14 @@ namespace Solitaire.Core
             GenCurrent.Vars.TableauShowSpaces = true;
             if (CurrentGame == GG_THREE_BLIND_MICE)
             {
-                StdSetNFoundationsPosition(4, GLOS_DOWN_SAME_COLOUR, GTL.NearRightX + GGLX_CW(0), GTL.FndY + GGLY_CH(0), GGLX_CW(1), 0, 2);
+                StdSetNFoundationsPosition(4, 13, GTL.NearRightX + GGLX_CW(0), GTL.FndY + GGLY_CH(0), GGLX_CW(1), 0, 2);
                 StdSetDeckPos(GTL.NearLeftX + GGLX_CW(2), GTL.FndY + GGLY_CH(1), 2, false);
                 StdSetNTableausPosition(numTableaus, GGLX_CW(3), GTL.TabY + GGLY_CH(2), GGLX_CW(4), true);
             }
             else if ((CurrentGame == GG_DOUBLE_SCORPION) || (CurrentGame == GG_DOUBLE_SCORPION_EASIER))
             {
                 GenCurrent.Vars.RemoveDeckAfterDeal = true;
-                StdSetNFoundationsPosition(8, GLOS_DOWN_SAME_COLOUR, GTL.NearRightX + GGLX_CW(0), GTL.FndY + GGLY_CH(0), GGLX_CW(1), 0, 2);
+                StdSetNFoundationsPosition(8, 13, GTL.NearRightX + GGLX_CW(0), GTL.FndY + GGLY_CH(0), GGLX_CW(1), 0, 2);
                 StdSetDeckPos(GTL.NearLeftX + GGLX_CW(2), GTL.FndY + GGLY_CH(1), 2, false);
                 StdSetNTableausPosition(numTableaus, GGLX_CW(3), GTL.TabY + GGLY_CH(2), GGLX_CW(4), true);
             }
@@ -884,14 +884,14 @@ namespace Solitaire.Core
                 if (IsPortraitLayout())
                 {
                     // foundation top right, starting for left hand side and tableu below at left
-                    StdSetNFoundationsPosition(4, GLOS_DOWN_SAME_COLOUR, GTL.NearRightX, GTL.FndY, _loadCards.CardWidth * 0.1f, 0, 2);
+                    StdSetNFoundationsPosition(4, 13, GTL.NearRightX, GTL.FndY, _loadCards.CardWidth * 0.1f, 0, 2);
                     StdSetDeckPos(GTL.NearLeftX, GTL.FndY, 2, false);
                     StdSetNTableausPosition(numTableaus, 0, GTL.TabY, _loadCards.CardWidth * 0.12f, true);
                 }
                 else
                 {
                     // foundations top edge at right, start tableau to left of deck in centre, then below
-                    StdSetNFoundationsPosition(4, GLOS_DOWN_SAME_COLOUR, GTL.AtRightX, 0, 0, _loadCards.CardHeight * 0.1f, 1);
+                    StdSetNFoundationsPosition(4, 13, GTL.AtRightX, 0, 0, _loadCards.CardHeight * 0.1f, 1);
                     StdSetDeckPos(GTL.AtLeftX, 0, 2, false);
                     StdSetNTableausPosition(numTableaus, 0, GTL.FndY, _loadCards.CardWidth * 0.12f, true);
                 }
