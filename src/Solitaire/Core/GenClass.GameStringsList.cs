@@ -222,8 +222,6 @@ namespace Solitaire.Core
             }
             );
 
-            // The tableau count is passed as the named constant GLOS_DOWN_SAME_COLOUR rather than
-            // a literal, so the value shown comes from that constant.
             genGameStrings.Add(new GenGameString2
             {
                 Name = "Baker's Dozen",
@@ -234,7 +232,7 @@ namespace Solitaire.Core
                     { 
                         // The game has no stock or waste. It has only foundations and a tableau.
                         Tokens = new string[] {"Rule_BuildUpInSuitFromAceToKing"}},
-                    new GenGameRule2("RuleTitle_NTableauCols", GLOS_DOWN_SAME_COLOUR, "RulePlace_Center") 
+                    new GenGameRule2("RuleTitle_NTableauCols", 13, "RulePlace_Center") 
                     { 
                         Tokens = new string[] {"Rule_BuildDownAnySuit", "Rule_TopAvailPlay", "Rule_SpacesNotFilled", "Rule_AfterDealKingsBottomTab"}},
                 },
@@ -332,7 +330,7 @@ namespace Solitaire.Core
                     new GenGameRule2("RuleTitle_BlackHole", 0, "RulePlace_Center") 
                     { 
                         Tokens = new string[] {"Rule_AlwaysStartWithAceSpades", "Rule_BuildUpOrDownAnySuit"}},
-                    new GenGameRule2("RuleTitle_NFans", GLOS_UP_DOWN_ANY_SUIT, "RulePlace_AroundBlackHole") 
+                    new GenGameRule2("RuleTitle_NFans", 17, "RulePlace_AroundBlackHole") 
                     { 
                         Tokens = new string[] {"Rule_BlackHoleFan"}},
                     new GenGameRule2("RuleTitle_Author", 0, "" ) 
@@ -558,7 +556,7 @@ namespace Solitaire.Core
                     { 
                         // The foundation rule is the standard ace-to-king one.
                         Tokens = new string[] {"Rule_BuildUpInSuitFromAceToKing"}},
-                    new GenGameRule2("RuleTitle_NTableauCols", GLOS_DOWN_SAME_COLOUR, "RulePlace_Center") 
+                    new GenGameRule2("RuleTitle_NTableauCols", 13, "RulePlace_Center") 
                     { 
                         Tokens = new string[] {"Rule_BuildDownAltCol", "Rule_TopAvailPlay", "Rule_SpacesFilledWithAnyCard"}},
                 },
@@ -792,7 +790,7 @@ namespace Solitaire.Core
                     { 
                         // The foundation rule is the standard ace-to-king one.
                         Tokens = new string[] {"Rule_BuildUpInSuitFromAceToKing"}},
-                    new GenGameRule2("RuleTitle_NTableauCols", GLOS_DOWN_IN_SUIT, "RulePlace_Center") 
+                    new GenGameRule2("RuleTitle_NTableauCols", 12, "RulePlace_Center") 
                     { 
                         Tokens = new string[] {"Rule_BuildDownInSuit","Rule_SpacesNotFilled","Rule_TopAvailPlayTab","Rule_AfterDealKingsBottomTab"}},
                     new GenGameRule2("RuleTitle_Redeal", 0, "RulePlace_TopRight") 
@@ -809,7 +807,7 @@ namespace Solitaire.Core
                 Object = "Obj_8SetsOf13DownInSuitWithinTableau",
                 Rules = new List<GenGameRule2>
                 {
-                    new GenGameRule2("RuleTitle_NTableauCols", GLOS_DOWN_SAME_COLOUR, "" ) 
+                    new GenGameRule2("RuleTitle_NTableauCols", 13, "" ) 
                     { 
                         // The token keys are spelled "Buit" as they stand. Lookups must use that
                         // exact string.
@@ -829,7 +827,7 @@ namespace Solitaire.Core
                 Object = "Obj_8SetsOf13DownInSuitWithinTableau",
                 Rules = new List<GenGameRule2>
                 {
-                    new GenGameRule2("RuleTitle_NTableauCols", GLOS_UP_ALTERNATE_COLOUR, "" ) 
+                    new GenGameRule2("RuleTitle_NTableauCols", 10, "" ) 
                     { 
                         // This must match the base entry apart from the last token.
                         Tokens = new string[] {"Rule_BuitDownInSuitOrOfSameRank","Rule_MoveGroupDownInSuitOrSameRank","Rule_SpacesFilledWithAnyCardOrGroup"}},
@@ -891,7 +889,7 @@ namespace Solitaire.Core
                 Object = "Obj_8SetsOf13DownInSuit",
                 Rules = new List<GenGameRule2>
                 {
-                    new GenGameRule2("RuleTitle_NTableauCols", GLOS_UP_ALTERNATE_COLOUR, "RulePlace_Center") 
+                    new GenGameRule2("RuleTitle_NTableauCols", 10, "RulePlace_Center") 
                     { 
                         // Completed suits are removed automatically, as stated by the note, so the
                         // game has no foundation rule.
@@ -910,7 +908,7 @@ namespace Solitaire.Core
                 Object = "Obj_8SetsOf13DownInSuit",
                 Rules = new List<GenGameRule2>
                 {
-                    new GenGameRule2("RuleTitle_NTableauCols", GLOS_UP_ALTERNATE_COLOUR, "RulePlace_Center") 
+                    new GenGameRule2("RuleTitle_NTableauCols", 10, "RulePlace_Center") 
                     { 
                         // This must match the base Double Scorpion tokens apart from the space
                         // token.
@@ -933,7 +931,7 @@ namespace Solitaire.Core
                     { 
                         // The foundation rule is the standard ace-to-king one.
                         Tokens = new string[] {"Rule_BuildUpInSuitFromAceToKing"}},
-                    new GenGameRule2("RuleTitle_NTableauCols", GLOS_UP_ALTERNATE_COLOUR, "RulePlace_Center") 
+                    new GenGameRule2("RuleTitle_NTableauCols", 10, "RulePlace_Center") 
                     { 
                         Tokens = new string[] {"Rule_BuildDownAltCol","Rule_MoveAnyGroupToOtherTab","Rule_SpacesFilledWithKingOrKingGroup"}},
                 },
@@ -985,8 +983,6 @@ namespace Solitaire.Core
             }
             );
 
-            // The fan count comes from GLOS_UP_DOWN_SAME_SUIT. La Belle Lucie, Intelligence,
-            // Shamrocks and Three Shuffles and a Draw use the same constant.
             genGameStrings.Add(new GenGameString2
             {
                 Name = "Fan",
@@ -997,7 +993,7 @@ namespace Solitaire.Core
                     { 
                         // The foundation rule is the standard ace-to-king one.
                         Tokens = new string[] {"Rule_BuildUpInSuitFromAceToKing"}},
-                    new GenGameRule2("RuleTitle_NFans", GLOS_UP_DOWN_SAME_SUIT, "" ) 
+                    new GenGameRule2("RuleTitle_NFans", 18, "" ) 
                     { 
                         Tokens = new string[] {"Rule_BuildDownInSuit","Rule_TopAvailPlay","Rule_OneCardAvailPlayFanFnd","Rule_SpacesFilledByKings"}},
                 },
@@ -1061,7 +1057,7 @@ namespace Solitaire.Core
                     { 
                         // The foundation rule is the standard ace-to-king one.
                         Tokens = new string[] {"Rule_BuildUpInSuitFromAceToKing"}},
-                    new GenGameRule2("RuleTitle_NTableauCols", GLOS_UP_ALTERNATE_COLOUR, "RulePlace_Center") 
+                    new GenGameRule2("RuleTitle_NTableauCols", 10, "RulePlace_Center") 
                     { 
                         Tokens = new string[] {"Rule_BuildDownInSuit","Rule_OneCardOnlyMoved","Rule_SpacesFilledWithAnyCard"}},
                     new GenGameRule2("RuleTitle_Stock", 0, "RulePlace_TopLeft") 
@@ -1085,7 +1081,7 @@ namespace Solitaire.Core
                     { 
                         // This must match the base Forty Thieves foundation token.
                         Tokens = new string[] {"Rule_BuildUpInSuitFromAceToKing"}},
-                    new GenGameRule2("RuleTitle_NTableauCols", GLOS_UP_ALTERNATE_COLOUR, "RulePlace_Center") 
+                    new GenGameRule2("RuleTitle_NTableauCols", 10, "RulePlace_Center") 
                     { 
                         Tokens = new string[] {"Rule_BuildDownInSuit","Rule_SpacesFilledWithAnyCard"}},
                     new GenGameRule2("RuleTitle_Stock", 0, "RulePlace_TopLeft") 
@@ -1267,7 +1263,7 @@ namespace Solitaire.Core
                     { 
                         // The foundation rule is the standard ace-to-king one.
                         Tokens = new string[] {"Rule_BuildUpInSuitFromAceToKing"}},
-                    new GenGameRule2("RuleTitle_NTableauCols", GLOS_UP_ALTERNATE_COLOUR, "RulePlace_Center") 
+                    new GenGameRule2("RuleTitle_NTableauCols", 10, "RulePlace_Center") 
                     { 
                         Tokens = new string[] {"Rule_BuildDownAnySuit","Rule_TopAvailPlay","Rule_SpacesNotFilled","Rule_AfterDealKingsBottomTab"}},
                 },
@@ -1285,7 +1281,7 @@ namespace Solitaire.Core
                     { 
                         // This is the wrap note placed ahead of "Rule_GClock".
                         Tokens = new string[] {"Rule_CardsAreWrapped"}},
-                    new GenGameRule2("RuleTitle_NFoundationPiles", GLOS_DOWN_IN_SUIT, "RulePlace_TheClock") 
+                    new GenGameRule2("RuleTitle_NFoundationPiles", 12, "RulePlace_TheClock") 
                     { 
                         Tokens = new string[] {"Rule_GClock"}},
                     new GenGameRule2("RuleTitle_NTableauCols", 8, "RulePlace_Left") 
@@ -1332,7 +1328,7 @@ namespace Solitaire.Core
                     { 
                         // The foundation rule is the standard ace-to-king one.
                         Tokens = new string[] {"Rule_BuildUpInSuitFromAceToKing"}},
-                    new GenGameRule2("RuleTitle_NFans", GLOS_UP_DOWN_SAME_SUIT, "" ) 
+                    new GenGameRule2("RuleTitle_NFans", 18, "" ) 
                     { 
                         Tokens = new string[] {"Rule_BuildUpOrDownInSuit","Rule_TopAvailPlay","Rule_OneCardAvailPlayFanFnd","Rule_SpacesFilledAutoWith3StockCards"}},
                     new GenGameRule2("RuleTitle_Stock", 0, "RulePlace_BottomRight") 
@@ -1471,7 +1467,7 @@ namespace Solitaire.Core
                     { 
                         // The foundation rule is the standard ace-to-king one.
                         Tokens = new string[] {"Rule_BuildUpInSuitFromAceToKing"}},
-                    new GenGameRule2("RuleTitle_NFans", GLOS_UP_DOWN_SAME_SUIT, "" ) 
+                    new GenGameRule2("RuleTitle_NFans", 18, "" ) 
                     { 
                         Tokens = new string[] {"Rule_BuildDownInSuit","Rule_TopAvailPlay","Rule_OneCardAvailPlayFanFnd","Rule_SpacesNotFilled"}},
                     new GenGameRule2("RuleTitle_Redeal", 0, "RulePlace_TopLeft") 
@@ -1569,7 +1565,7 @@ namespace Solitaire.Core
                     { 
                         // The foundation rule is the standard ace-to-king one.
                         Tokens = new string[] {"Rule_BuildUpInSuitFromAceToKing"}},
-                    new GenGameRule2("RuleTitle_NTableauCols", GLOS_DOWN_IN_SUIT, "RulePlace_Center") 
+                    new GenGameRule2("RuleTitle_NTableauCols", 12, "RulePlace_Center") 
                     { 
                         Tokens = new string[] {"Rule_BuildDownAltCol","Rule_SpacesFilledWithAnyOneCard"}},
                 },
@@ -1690,7 +1686,7 @@ namespace Solitaire.Core
                     { 
                         // The foundation rule is the standard ace-to-king one.
                         Tokens = new string[] {"Rule_BuildUpInSuitFromAceToKing"}},
-                    new GenGameRule2("RuleTitle_NTableauCols", GLOS_UP_ALTERNATE_COLOUR, "RulePlace_Center") 
+                    new GenGameRule2("RuleTitle_NTableauCols", 10, "RulePlace_Center") 
                     { 
                         Tokens = new string[] {"Rule_BuildDownAltCol","Rule_SpacesFilledWithAnyCard"}},
                     new GenGameRule2("RuleTitle_Stock", 0, "RulePlace_TopLeft") 
@@ -1787,7 +1783,7 @@ namespace Solitaire.Core
                     { 
                         // The foundation rule is the standard ace-to-king one.
                         Tokens = new string[] {"Rule_BuildUpInSuitFromAceToKing"}},
-                    new GenGameRule2("RuleTitle_NTableauCols", GLOS_DOWN_IN_SUIT, "RulePlace_Center") 
+                    new GenGameRule2("RuleTitle_NTableauCols", 12, "RulePlace_Center") 
                     { 
                         Tokens = new string[] {"Rule_BuildDownInSuit","Rule_MoveGroupDownInSuit","Rule_SpacesNotFilled","Rule_AfterDealKingsBottomTab"}},
                     new GenGameRule2("RuleTitle_Redeal", 0, "RulePlace_TopRight") 
@@ -1936,7 +1932,7 @@ namespace Solitaire.Core
                     { 
                         // This is the game-specific foundation token.
                         Tokens = new string[] {"Rule_RougeNoirFnd"}},
-                    new GenGameRule2("RuleTitle_NTableauCols", GLOS_UP_ALTERNATE_COLOUR, "RulePlace_Center") 
+                    new GenGameRule2("RuleTitle_NTableauCols", 10, "RulePlace_Center") 
                     { 
                         Tokens = new string[] {"Rule_BuildDownAltCol","Rule_MoveOneCardOrGroupTab","Rule_SpacesFilledWithKingOrKingGroup"}},
                     new GenGameRule2("RuleTitle_Stock", 0, "RulePlace_TopLeft") 
@@ -2068,7 +2064,7 @@ namespace Solitaire.Core
                     new GenGameRule2("RuleTitle_NCells", 4, "RulePlace_2TopLeft2TopRight") 
                     { 
                         Tokens = new string[] {"Rule_EachCellCanHoldOneCard"}},
-                    new GenGameRule2("RuleTitle_NTableauCols", GLOS_UP_ALTERNATE_COLOUR, "" ) 
+                    new GenGameRule2("RuleTitle_NTableauCols", 10, "" ) 
                     { 
                         Tokens = new string[] {"Rule_BuildDownInSuit","Rule_GroupsInSeqCanMoveIfFreeCells","Rule_SpacesFilledWithKingOrKingGroup"}},
                     new GenGameRule2("RuleTitle_Note", 0, "" ) 
@@ -2089,22 +2085,20 @@ namespace Solitaire.Core
                     { 
                         // The foundation rule is the standard ace-to-king one.
                         Tokens = new string[] {"Rule_BuildUpInSuitFromAceToKing"}},
-                    new GenGameRule2("RuleTitle_NFans", GLOS_UP_DOWN_SAME_SUIT, "RulePlace_BelowFoundation") 
+                    new GenGameRule2("RuleTitle_NFans", 18, "RulePlace_BelowFoundation") 
                     { 
                         Tokens = new string[] {"Rule_BuildUpOrDownAnySuit","Rule_NoMoreThan3CardsPerFan","Rule_OneCardAvailPlayFanFnd","Rule_SpacesNotFilled"}},
                 },
             }
             );
 
-            // The tableau count comes from GLOS_DOWN_DIFFERENT_SUIT, and this is its only use
-            // here.
             genGameStrings.Add(new GenGameString2
             {
                 Name = "Simon Jester",
                 Object = "Obj_8SetsOf13DownInSuit",
                 Rules = new List<GenGameRule2>
                 {
-                    new GenGameRule2("RuleTitle_NTableauCols", GLOS_DOWN_DIFFERENT_SUIT, "RulePlace_Center") 
+                    new GenGameRule2("RuleTitle_NTableauCols", 14, "RulePlace_Center") 
                     { 
                         // These move tokens are shared with Simple Simon.
                         Tokens = new string[] {"Rule_BuildDownAnySuit","Rule_GroupInSuitMovedTogether","Rule_GroupsDownNotInSuitCanMoveIfSinglyPossible","Rule_SpacesFilledWithAnyCardOrGroup"}},
@@ -2122,7 +2116,7 @@ namespace Solitaire.Core
                 Object = "Obj_4SetsOf13DownInSuit",
                 Rules = new List<GenGameRule2>
                 {
-                    new GenGameRule2("RuleTitle_NTableauCols", GLOS_UP_ALTERNATE_COLOUR, "RulePlace_Center") 
+                    new GenGameRule2("RuleTitle_NTableauCols", 10, "RulePlace_Center") 
                     { 
                         // These tokens are the same as Simon Jester's tableau tokens.
                         Tokens = new string[] {"Rule_BuildDownAnySuit","Rule_GroupInSuitMovedTogether","Rule_GroupsDownNotInSuitCanMoveIfSinglyPossible","Rule_SpacesFilledWithAnyCardOrGroup"}},
@@ -2160,7 +2154,7 @@ namespace Solitaire.Core
                 Object = "Obj_8SetsOf13DownInSuit",
                 Rules = new List<GenGameRule2>
                 {
-                    new GenGameRule2("RuleTitle_NTableauCols", GLOS_UP_ALTERNATE_COLOUR, "RulePlace_Center") 
+                    new GenGameRule2("RuleTitle_NTableauCols", 10, "RulePlace_Center") 
                     { 
                         // The stock can deal only when every tableau column holds at least one
                         // card.
@@ -2183,7 +2177,7 @@ namespace Solitaire.Core
                 Object = "Obj_8SetsOf13DownInSuit",
                 Rules = new List<GenGameRule2>
                 {
-                    new GenGameRule2("RuleTitle_NTableauCols", GLOS_UP_ALTERNATE_COLOUR, "RulePlace_Center") 
+                    new GenGameRule2("RuleTitle_NTableauCols", 10, "RulePlace_Center") 
                     { 
                         // This must match Spider's tableau tokens.
                         Tokens = new string[] {"Rule_BuildDownAnySuit","Rule_HoweverOnlyGroupInSuitMovedTogether","Rule_SpacesFilledWithAnyCardOrGroup","Rule_TopCardInEachTabIsFaceUp"}},
@@ -2207,7 +2201,7 @@ namespace Solitaire.Core
                 Object = "Obj_8SetsOf13DownInSuit",
                 Rules = new List<GenGameRule2>
                 {
-                    new GenGameRule2("RuleTitle_NTableauCols", GLOS_UP_ALTERNATE_COLOUR, "RulePlace_Center") 
+                    new GenGameRule2("RuleTitle_NTableauCols", 10, "RulePlace_Center") 
                     { 
                         // This must match Spider's tableau tokens.
                         Tokens = new string[] {"Rule_BuildDownAnySuit","Rule_HoweverOnlyGroupInSuitMovedTogether","Rule_SpacesFilledWithAnyCardOrGroup","Rule_TopCardInEachTabIsFaceUp"}},
@@ -2232,7 +2226,7 @@ namespace Solitaire.Core
                 Object = "Obj_8SetsOf13DownInSuit",
                 Rules = new List<GenGameRule2>
                 {
-                    new GenGameRule2("RuleTitle_NTableauCols", GLOS_UP_ALTERNATE_COLOUR, "RulePlace_Center") 
+                    new GenGameRule2("RuleTitle_NTableauCols", 10, "RulePlace_Center") 
                     { 
                         // These are the in-suit tokens instead of any-suit.
                         Tokens = new string[] {"Rule_BuildDownInSuit","Rule_MoveGroupDownInSuit","Rule_SpacesFilledWithAnyCardOrGroup","Rule_TopCardInEachTabIsFaceUp"}},
@@ -2280,15 +2274,13 @@ namespace Solitaire.Core
             }
             );
 
-            // The tableau count comes from GLOS_DOWN_IN_SUIT, which is also used for the
-            // foundation and tableau counts of the triple-deck Klondike and Easthaven entries.
             genGameStrings.Add(new GenGameString2
             {
                 Name = "Spider Triple Deck",
                 Object = "Obj_12SetsOf13DownInSuit",
                 Rules = new List<GenGameRule2>
                 {
-                    new GenGameRule2("RuleTitle_NTableauCols", GLOS_DOWN_IN_SUIT, "RulePlace_Center") 
+                    new GenGameRule2("RuleTitle_NTableauCols", 12, "RulePlace_Center") 
                     { 
                         // This uses the shared Spider tableau tokens.
                         Tokens = new string[] {"Rule_BuildDownAnySuit","Rule_HoweverOnlyGroupInSuitMovedTogether","Rule_SpacesFilledWithAnyCardOrGroup","Rule_TopCardInEachTabIsFaceUp"}},
@@ -2398,7 +2390,6 @@ namespace Solitaire.Core
             );
 
             // This entry and the Triple Deck one below share their stock, cell and author tokens.
-            // The Triple Deck entry takes its counts from GLOS_DOWN_ALTERNATE_COLOUR.
             genGameStrings.Add(new GenGameString2
             {
                 Name = "Spider's Crossing",
@@ -2432,14 +2423,14 @@ namespace Solitaire.Core
                 Object = "Obj_12SetsOf13DownInSuit",
                 Rules = new List<GenGameRule2>
                 {
-                    new GenGameRule2("RuleTitle_NTableauCols", GLOS_DOWN_ALTERNATE_COLOUR, "RulePlace_Center") 
+                    new GenGameRule2("RuleTitle_NTableauCols", 11, "RulePlace_Center") 
                     { 
                         // This uses the shared Spider tableau tokens.
                         Tokens = new string[] {"Rule_BuildDownAnySuit","Rule_HoweverOnlyGroupInSuitMovedTogether","Rule_SpacesFilledWithAnyCardOrGroup","Rule_TopCardInEachTabIsFaceUp"}},
                     new GenGameRule2("RuleTitle_Stock", 0, "RulePlace_TopLeft") 
                     { 
                         Tokens = new string[] {"Rule_SpidersCrossingStock"}},
-                    new GenGameRule2("RuleTitle_NCells", GLOS_DOWN_ALTERNATE_COLOUR, "RulePlace_Top") 
+                    new GenGameRule2("RuleTitle_NCells", 11, "RulePlace_Top") 
                     { 
                         Tokens = new string[] {"Rule_SpidersCrossingCells"}},
                     new GenGameRule2("RuleTitle_Note1", 0, "" ) 
@@ -2551,7 +2542,7 @@ namespace Solitaire.Core
                     { 
                         // The foundation rule is the standard ace-to-king one.
                         Tokens = new string[] {"Rule_BuildUpInSuitFromAceToKing"}},
-                    new GenGameRule2("RuleTitle_NTableauCols", GLOS_UP_ALTERNATE_COLOUR, "RulePlace_Center") 
+                    new GenGameRule2("RuleTitle_NTableauCols", 10, "RulePlace_Center") 
                     { 
                         Tokens = new string[] {"Rule_BuildDownAltCol", "Rule_OneCardOnlyMoved", "Rule_SpacesFilledWithAnyCard"}},
                     new GenGameRule2("RuleTitle_Stock", 0, "RulePlace_TopLeft") 
@@ -2620,7 +2611,7 @@ namespace Solitaire.Core
                     { 
                         // The foundation rule is the standard ace-to-king one.
                         Tokens = new string[] {"Rule_BuildUpInSuitFromAceToKing"}},
-                    new GenGameRule2("RuleTitle_NFans", GLOS_UP_DOWN_SAME_SUIT, "" ) 
+                    new GenGameRule2("RuleTitle_NFans", 18, "" ) 
                     { 
                         Tokens = new string[] {"Rule_BuildDownInSuit","Rule_TopAvailPlay","Rule_OneCardAvailPlayFanFnd","Rule_SpacesNotFilled"}},
                     new GenGameRule2("RuleTitle_Redeal", 0, "RulePlace_TopLeft") 
@@ -2706,18 +2697,17 @@ namespace Solitaire.Core
             }
             );
 
-            // Both counts here come from GLOS_DOWN_IN_SUIT.
             genGameStrings.Add(new GenGameString2
             {
                 Name = "Triple Easthaven",
                 Object = "Obj_MoveAllCardsToFoundations",
                 Rules = new List<GenGameRule2>
                 {
-                    new GenGameRule2("RuleTitle_NFoundationPiles", GLOS_DOWN_IN_SUIT, "RulePlace_Top") 
+                    new GenGameRule2("RuleTitle_NFoundationPiles", 12, "RulePlace_Top") 
                     { 
                         // The foundation rule is the standard ace-to-king one.
                         Tokens = new string[] {"Rule_BuildUpInSuitFromAceToKing"}},
-                    new GenGameRule2("RuleTitle_NTableauCols", GLOS_DOWN_IN_SUIT, "RulePlace_Center") 
+                    new GenGameRule2("RuleTitle_NTableauCols", 12, "RulePlace_Center") 
                     { 
                         Tokens = new string[] {"Rule_BuildDownAltCol", "Rule_MoveOneCardOrGroupTab", "Rule_SpacesFilledWithAnyCardOrGroup"}},
                     new GenGameRule2("RuleTitle_Stock", 0, "RulePlace_TopLeft") 
@@ -2734,11 +2724,11 @@ namespace Solitaire.Core
                 Object = "Obj_MoveAllCardsToFoundations",
                 Rules = new List<GenGameRule2>
                 {
-                    new GenGameRule2("RuleTitle_NFoundationPiles", GLOS_DOWN_IN_SUIT, "RulePlace_Top") 
+                    new GenGameRule2("RuleTitle_NFoundationPiles", 12, "RulePlace_Top") 
                     { 
                         // The foundation rule is the standard ace-to-king one.
                         Tokens = new string[] {"Rule_BuildUpInSuitFromAceToKing"}},
-                    new GenGameRule2("RuleTitle_NTableauCols", GLOS_DOWN_SAME_COLOUR, "RulePlace_Center") 
+                    new GenGameRule2("RuleTitle_NTableauCols", 13, "RulePlace_Center") 
                     { 
                         Tokens = new string[] {"Rule_BuildDownAltCol", "Rule_MoveOneCardOrGroupTab", "Rule_SpacesFilledWithKingOrKingGroup"}},
                     new GenGameRule2("RuleTitle_Stock", 0, "RulePlace_TopLeft") 
@@ -2836,7 +2826,7 @@ namespace Solitaire.Core
                     { 
                         // The foundation rule is the standard ace-to-king one.
                         Tokens = new string[] {"Rule_BuildUpInSuitFromAceToKing"}},
-                    new GenGameRule2("RuleTitle_NTableauCols", GLOS_DOWN_SAME_COLOUR, "RulePlace_Center") 
+                    new GenGameRule2("RuleTitle_NTableauCols", 13, "RulePlace_Center") 
                     { 
                         Tokens = new string[] {"Rule_BuildDownInSuit","Rule_OneCardOnlyMoved","Rule_SpacesFilledWithAnyCard"}},
                     new GenGameRule2("RuleTitle_Stock", 0, "RulePlace_TopLeft") 
