@@ -32,7 +32,7 @@ namespace Solitaire.Core
 				// goes face up to the first foundation and starts it.
 				if (i<pDeal.Cards.Length-1)
 				{
-					pDeal.Place[i]=(int)(300+j);
+					pDeal.Place[i]=(int)(GP_FAN+j);
 					if (CurrentGame==GG_OSMOSIS)
 					{
 						// In Osmosis only the cards at index 12 and beyond are face
@@ -70,11 +70,11 @@ namespace Solitaire.Core
 			{
 				return true;
 			}
-			if (StdSelectionPickup(button,down,checkOnly,300)==true)
+			if (StdSelectionPickup(button,down,checkOnly,GP_FAN)==true)
 			{
 				return true;
 			}
-			if (StdSelectionPickup(button,down,checkOnly,500)==true)
+			if (StdSelectionPickup(button,down,checkOnly,GP_WASTE)==true)
 			{
 				return true;
 			}
@@ -156,11 +156,11 @@ namespace Solitaire.Core
 			SetCardScale(GGLSX(),GGLSY());
 			Clear();
 			SetAttrs(52,52,DealType.AllCardsFaceUp,1.0f);
-			GenCurrent.Vars.QuickMoveCheckType=3;
-			pPak.FoundationRule=16;//No cards.
-			pPak.FanRule=8;//Lowest card only pick up.
-			pDrr.FoundationRule=16;//Any cards OK.
-			pDrr.FanRule=21;//Drop on any empty or on card of correct rank.
+			GenCurrent.Vars.QuickMoveCheckType=QUICK_MOVE_DONT_CHECK_TO_FANS;
+			pPak.FoundationRule=GS_DISABLE;//No cards.
+			pPak.FanRule=GS_ONE_ONLY;//Lowest card only pick up.
+			pDrr.FoundationRule=GS_DISABLE;//Any cards OK.
+			pDrr.FanRule=GS_RULE_CUSTOM;//Drop on any empty or on card of correct rank.
 			pDrr.FanSpaceRule=GS_SPACE_NOT_FILLED;//Drop empty have different rank.
 			SetPickupAndDropCustomRuleFunc(FourteenOutPickupAndDropCustomRuleCB);
 			SetDealSetupFunc(FourteenOutSetupDeal);
@@ -189,7 +189,7 @@ namespace Solitaire.Core
 				cg._vars.Pos.Y=GGLY_CH(1)-oy*GGLY_CH(2);
 				cg._vars.Pos.Z=OnTableZ;
 				cg.Setup(_game.GetCards(),"Fan "+q.ToString(),6,0,1,1,cg._vars.Pos.X,cg._vars.Pos.Y,cg._vars.Pos.Z,
-						1,CardGroup.AlignType.HorzFromLeft,0,0,CardsLargeXGap,0,CardsLargeXGap,0,300+q,0);
+						1,CardGroup.AlignType.HorzFromLeft,0,0,CardsLargeXGap,0,CardsLargeXGap,0,GP_FAN+q,0);
 				cg._vars.RenderSpaceIfEmpty=false;
 			}
 			// The render width is the gap between the first two fans, less an eighth of a card.
@@ -217,7 +217,7 @@ namespace Solitaire.Core
 			}
 			for (i=0; i<pDeal.Cards.Length; i++)
 			{
-				pDeal.Place[i]=(int)(300+j);
+				pDeal.Place[i]=(int)(GP_FAN+j);
 				pDeal.Cards[i].FaceUp=true;
 				j++;
 				if (j>=GenCurrent.Fans.NumGroups)
@@ -229,11 +229,11 @@ namespace Solitaire.Core
 		}
 		public bool FourteenOutSelection(sbyte button,bool down,sbyte checkOnly)
 		{
-			if (StdSelectionPickup(button,down,checkOnly,300)==true)
+			if (StdSelectionPickup(button,down,checkOnly,GP_FAN)==true)
 			{
 				return true;
 			}
-			sbyte ret=StdSelectionDrop(button,down,checkOnly,300,false);
+			sbyte ret=StdSelectionDrop(button,down,checkOnly,GP_FAN,false);
 			if (ret>0)
 			{
 				// A return of 2 means a valid pair was dropped. Both cards, the dropped one and
@@ -241,7 +241,7 @@ namespace Solitaire.Core
 				// autoplay checks for the win.
 				if (ret==2 && checkOnly==0)
 				{
-					short toWhere=(short)(SelectedPlace-300);
+					short toWhere=(short)(SelectedPlace-GP_FAN);
 					if (toWhere<0 || toWhere>=GenCurrent.Fans.NumGroups)
 					{
 						Log.Error("Selection not a fan ("+SelectedPlace+").");
@@ -263,12 +263,12 @@ namespace Solitaire.Core
 				return false;
 			}
 			selPlace=GetSelPlace(checkOnly);
-			if (selPlace<300 || selPlace>=300+GenCurrent.Fans.NumGroups)
+			if (selPlace<GP_FAN || selPlace>=GP_FAN+GenCurrent.Fans.NumGroups)
 			{
 				Log.Error("Bad fromWhere "+selPlace+".");
 				return false;
 			}
-			if (toWhere<300 || toWhere>=300+GenCurrent.Fans.NumGroups)
+			if (toWhere<GP_FAN || toWhere>=GP_FAN+GenCurrent.Fans.NumGroups)
 			{
 				Log.Error("Bad toWhere "+toWhere+".");
 				return false;
@@ -279,7 +279,7 @@ namespace Solitaire.Core
 				return false;
 			}
 			//Can't drop on an empty slot.
-			if (GenCurrent.Fans[toWhere-300].GetNumCards()==0)
+			if (GenCurrent.Fans[toWhere-GP_FAN].GetNumCards()==0)
 			{
 				return false;
 			}
@@ -318,11 +318,11 @@ namespace Solitaire.Core
 			SetSelectionFunc(ColoradoSelection);
 			SetAutoplayFunc(ColoradoAutoplay);
 			SetPickupAndDropCustomRuleFunc(ColoradoPickupAndDropCustomRuleCB);
-			pPak.TableauRule=8;//Lowest card only.
-			pPak.WasteRule=8;//Lowest cards only.
-			pDrr.TableauRule=21;//Drop on any empty or on card of correct rank.
+			pPak.TableauRule=GS_ONE_ONLY;//Lowest card only.
+			pPak.WasteRule=GS_ONE_ONLY;//Lowest cards only.
+			pDrr.TableauRule=GS_RULE_CUSTOM;//Drop on any empty or on card of correct rank.
 			pDrr.TableauSpaceRule=GS_SPACE_NOT_FILLED;//Drop empty have different rank.
-			pDrr.WasteRule=16;//Any cards OK.
+			pDrr.WasteRule=GS_DISABLE;//Any cards OK.
 			pDrr.FoundationRule=GS_FOUNDATION_FIRST_4_UP_LAST_4_DOWN;//Any card with correct suit.
 			//Foundations.
 			StdSetNFoundationsPosition(8,13,
@@ -355,7 +355,7 @@ namespace Solitaire.Core
 			//Deck & Waste.
 			StdSetDeckPos(GGLX_CW(4),-GGLY_CH(4),2,false);
 			StdSetWastePos(GGLX_CW(5),-GGLY_CH(5),2,false);
-			GenCurrent.Vars.QuickMoveCheckType=1;//Allow middles to be moved as a whole.
+			GenCurrent.Vars.QuickMoveCheckType=QUICK_MOVE_CHECK_TO_FOUNDATIONS_ONLY;//Allow middles to be moved as a whole.
 			FinishedInit();
 		}
 		public bool ColoradoSetupDeal(int v1,int v2,sbyte checkOnly)
@@ -368,18 +368,18 @@ namespace Solitaire.Core
 			}
 			for (int q=0; q<pDeal.Cards.Length; q++)
 			{
-				pDeal.Place[q]=(int)(200+q%GenCurrent.Tableaus.NumGroups);
+				pDeal.Place[q]=(int)(GP_TABLEAU+q%GenCurrent.Tableaus.NumGroups);
 				pDeal.Cards[q].FaceUp=true;
 			}
 			return true;
 		}
 		public bool ColoradoSelection(sbyte button,bool down,sbyte checkOnly)
 		{
-			if (StdSelectionPickupOrDrop(button,down,checkOnly,200)==true)
+			if (StdSelectionPickupOrDrop(button,down,checkOnly,GP_TABLEAU)==true)
 			{
 				return true;
 			}
-			if (StdSelectionPickup(button,down,checkOnly,500)==true)
+			if (StdSelectionPickup(button,down,checkOnly,GP_WASTE)==true)
 			{
 				return true;
 			}
@@ -396,7 +396,7 @@ namespace Solitaire.Core
 				if (SelectedCardNum<0)
 				{
 					//Waste - tableau.
-					idx=SelectedPlace-200;
+					idx=SelectedPlace-GP_TABLEAU;
 					if (idx>=0 && idx<GenCurrent.Tableaus.NumGroups)
 					{
 						UndoSelection();
@@ -479,14 +479,14 @@ namespace Solitaire.Core
 			{
 				return false;
 			}
-			if (toWhere<200 || toWhere>=200+GenCurrent.Tableaus.NumGroups)
+			if (toWhere<GP_TABLEAU || toWhere>=GP_TABLEAU+GenCurrent.Tableaus.NumGroups)
 			{
 				Log.Error("Bad toWhere "+toWhere+".");
 				return false;
 			}
 			// The tableaus accept drops only from the waste (place 500), never from another
 			// tableau.
-			if (GetSelPlace(checkOnly)!=500)
+			if (GetSelPlace(checkOnly)!=GP_WASTE)
 			{
 				return false;
 			}
@@ -529,12 +529,12 @@ namespace Solitaire.Core
 			SetDealSetupFunc(AlgerianPatienceSetupDeal);
 			SetSelectionFunc(AlgerianPatienceSelection);
 			SetAutoplayFunc(StdAutoplay);
-			pPak.FoundationRule=8;//Lowest cards only.
-			pPak.TableauRule=8;//Lowest card only.
-			pPak.ReserveRule=8;//Lowest cards only.
+			pPak.FoundationRule=GS_ONE_ONLY;//Lowest cards only.
+			pPak.TableauRule=GS_ONE_ONLY;//Lowest card only.
+			pPak.ReserveRule=GS_ONE_ONLY;//Lowest cards only.
 			pDrr.FoundationRule=GS_FOUNDATION_FIRST_4_UP_LAST_4_DOWN;//Any card with correct suit.
-			pDrr.TableauRule=4;//Drop on and in empty only.
-			pDrr.ReserveRule=16;//No cards.
+			pDrr.TableauRule=GS_SAME_SUIT_UP_DOWN;//Drop on and in empty only.
+			pDrr.ReserveRule=GS_DISABLE;//No cards.
 			StdSetupReserve(1,false,true,true,false);
 			if (IsDesktopLayout() || (IsMobileLayout() && IsPortraitLayout()))
 			{
@@ -619,7 +619,7 @@ namespace Solitaire.Core
 			}
 			for (q=(int)(0); q<(int)(12); q++)
 			{
-				pDeal.Place[q]=(int)(200+j);
+				pDeal.Place[q]=(int)(GP_TABLEAU+j);
 				pDeal.Cards[q].FaceUp=true;
 				j++;
 				if (j>=GenCurrent.Tableaus.NumGroups)
@@ -634,7 +634,7 @@ namespace Solitaire.Core
 			// 600 and up.
 			for (q=(int)(12); q<(int)(pDeal.Cards.Length); q++)
 			{
-				pDeal.Place[q]=(int)(600+r);
+				pDeal.Place[q]=(int)(GP_RESERVE+r);
 				pDeal.Cards[q].FaceUp=true;
 				r++;
 				if (r>=GenCurrent.Reserves.NumGroups)
@@ -646,11 +646,11 @@ namespace Solitaire.Core
 		}
 		public bool AlgerianPatienceSelection(sbyte button,bool down,sbyte checkOnly)
 		{
-			if (StdSelectionPickup(button,down,checkOnly,600)==true)
+			if (StdSelectionPickup(button,down,checkOnly,GP_RESERVE)==true)
 			{
 				return true;
 			}
-			if (StdSelectionPickupOrDrop(button,down,checkOnly,200)==true)
+			if (StdSelectionPickupOrDrop(button,down,checkOnly,GP_TABLEAU)==true)
 			{
 				return true;
 			}
@@ -690,10 +690,10 @@ namespace Solitaire.Core
 			SetDealSetupFunc(GrandfathersClockSetupDeal);
 			SetSelectionFunc(GrandfathersClockSelection);
 			SetAutoplayFunc(StdAutoplay);
-			pPak.TableauRule=8;//Lowest card only.
+			pPak.TableauRule=GS_ONE_ONLY;//Lowest card only.
 			pDrr.FoundationRule=GS_FOUNDATION_UP;//Any cards OK.
-			pDrr.TableauRule=6;//Drop on any empty or on card of correct rank.
-			pDrr.TableauSpaceRule=0;//Empty space accepts drops.
+			pDrr.TableauRule=GS_ANY_SUIT_DOWN;//Drop on any empty or on card of correct rank.
+			pDrr.TableauSpaceRule=GS_NO_RULE;//Empty space accepts drops.
 			if (IsMobileLayout() && IsPortraitLayout())
 			{
 				_game.GetModules().GetTableHeightMult(GetLayout());
@@ -850,7 +850,7 @@ namespace Solitaire.Core
 				else
 				{
 					//Tableau.
-					pDeal.Place[q]=(int)(200+idx);
+					pDeal.Place[q]=(int)(GP_TABLEAU+idx);
 					pDeal.Cards[q].FaceUp=true;
 					idx++;
 					// The tableau index moves only for cards that go to a tableau, so cards sent
