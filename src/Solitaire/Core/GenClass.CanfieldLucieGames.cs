@@ -26,11 +26,11 @@ namespace Solitaire.Core
             SetSelectionFunc(MissMilliganSelection);
             SetConfirmDropSelectionFunc(MissMilliganConfirmDropSelection);
             SetAutoplayFunc(MissMilliganAutoplay);
-            selP.TableauRule = 1;
-            selP.ReserveRule = 1;
-            selD.TableauRule = 1;
+            selP.TableauRule = GS_ALTERNATE_DOWN;
+            selP.ReserveRule = GS_ALTERNATE_DOWN;
+            selD.TableauRule = GS_ALTERNATE_DOWN;
             selD.TableauSpaceRule = GS_SPACE_KING_ONLY;
-            selD.ReserveRule = 1;
+            selD.ReserveRule = GS_ALTERNATE_DOWN;
             selD.FoundationRule = GS_FOUNDATION_UP;
             GenCurrent.Vars.TableauSpaceRank = (sbyte)Cards.Rank.King;
             GenCurrent.Vars.TableauShowSpaces = true;
@@ -48,13 +48,13 @@ namespace Solitaire.Core
         {
             Deck deck = GenCurrent.Deck;
 
-            if (StdSelectionPickupOrDrop(button, down, checkOnly, 200))
+            if (StdSelectionPickupOrDrop(button, down, checkOnly, GP_TABLEAU))
                 return true;
 
             if (StdSelectionDrop(button, down, checkOnly, GP_FOUNDATION) > 0)
                 return true;
 
-            if (StdSelectionPickupOrDrop(button, down, checkOnly, 600))
+            if (StdSelectionPickupOrDrop(button, down, checkOnly, GP_RESERVE))
                 return true;
 
             if (!GamesClickedOnDeck(button, down, checkOnly))
@@ -77,7 +77,7 @@ namespace Solitaire.Core
 
             // Drops onto anything other than the reserve group are not restricted here. The
             // reserve group at 600 accepts a drop only after the stock is exhausted.
-            if (groupSet != 600)
+            if (groupSet != GP_RESERVE)
                 return true;
 
             if (GenCurrent.Deck._vars.NumCards > 0)
@@ -107,8 +107,8 @@ namespace Solitaire.Core
             SetDealSetupFunc(RougeEtNoirSetupDeal);
             SetSelectionFunc(SpiderSelection);
             SetAutoplayFunc(SpiderAutoplay);
-            selP.TableauRule = 1;
-            selD.TableauRule = 1;
+            selP.TableauRule = GS_ALTERNATE_DOWN;
+            selD.TableauRule = GS_ALTERNATE_DOWN;
             selD.TableauSpaceRule = GS_SPACE_KING_ONLY;
             selD.FoundationRule = GS_FOUNDATION_CUSTOM;
             SetFoundationCustomRuleFunc(RougeEtNoirFoundationDropCustomCB);
@@ -138,7 +138,7 @@ namespace Solitaire.Core
                 // The counter resets after the listed indices, which gives rows of 9, 7, 6, 5, 4,
                 // 3 and 2 cards. For example, cards 0 to 8 go to tableaus 0 to 8, and cards 9 to
                 // 15 go to tableaus 0 to 6.
-                deal.Place[i] = 200 + cardsOnTab;
+                deal.Place[i] = GP_TABLEAU + cardsOnTab;
                 deal.Cards[i].FaceUp = false;
 
                 // Cards 7 and 36 are also face up, in addition to the last card of each row.
@@ -264,14 +264,14 @@ namespace Solitaire.Core
             SetSelectionFunc(ColeopterSelection);
             SetAutoplayFunc(StdAutoplay);
 
-            selP.TableauRule = 2;
-            selP.FoundationRule = 16;
-            selP.WasteRule = 0;
+            selP.TableauRule = GS_SAME_SUIT_DOWN;
+            selP.FoundationRule = GS_DISABLE;
+            selP.WasteRule = GS_NO_RULE;
             SetFoundationCustomRuleFunc(ColeopterCustomRule);
 
-            selD.TableauRule = 6;
+            selD.TableauRule = GS_ANY_SUIT_DOWN;
             selD.FoundationRule = GS_FOUNDATION_CUSTOM;
-            selD.WasteRule = 16;
+            selD.WasteRule = GS_DISABLE;
             GenCurrent.Vars.TableauShowSpaces = true;
 
 
@@ -329,7 +329,7 @@ namespace Solitaire.Core
                 }
                 else
                 {
-                    deal.Place[i] = 200 + i - 8;
+                    deal.Place[i] = GP_TABLEAU + i - 8;
                 }
 
                 //turn card face up
@@ -341,13 +341,13 @@ namespace Solitaire.Core
 
         public bool ColeopterSelection(sbyte button, bool down, sbyte checkOnly)
         {
-            if (StdSelectionPickupOrDrop(button, down, checkOnly, 200))
+            if (StdSelectionPickupOrDrop(button, down, checkOnly, GP_TABLEAU))
                 return true;
 
             if (StdSelectionPickupOrDrop(button, down, checkOnly, GP_FOUNDATION))
                 return true;
 
-            if (StdSelectionPickup(button, down, checkOnly, 500))
+            if (StdSelectionPickup(button, down, checkOnly, GP_WASTE))
                 return true;
 
             if (!GamesClickedOnDeck(button, down, checkOnly))
@@ -385,10 +385,10 @@ namespace Solitaire.Core
 
             // A card may only come from the tableau that has the same index as the target
             // foundation. For example, foundation 3 accepts cards only from place 203.
-            if (fromWhere < 200 || fromWhere >= (200 + GenCurrent.Tableaus.NumGroups))
+            if (fromWhere < GP_TABLEAU || fromWhere >= (GP_TABLEAU + GenCurrent.Tableaus.NumGroups))
                 return false;
 
-            if (fi != fromWhere - 200)
+            if (fi != fromWhere - GP_TABLEAU)
                 return false;
 
             // card must match suit
@@ -420,15 +420,15 @@ namespace Solitaire.Core
             SetAutoplayFunc(CanfieldAutoplay);
 
             // setup rule sets
-            selP.FoundationRule = 0;
-            selP.TableauRule = 1;
-            selP.WasteRule = 0;
-            selP.ReserveRule = 8;
+            selP.FoundationRule = GS_NO_RULE;
+            selP.TableauRule = GS_ALTERNATE_DOWN;
+            selP.WasteRule = GS_NO_RULE;
+            selP.ReserveRule = GS_ONE_ONLY;
 
             selD.FoundationRule = GS_FOUNDATION_UP;
-            selD.TableauRule = 1;
-            selD.ReserveRule = 16;
-            selD.WasteRule = 16;
+            selD.TableauRule = GS_ALTERNATE_DOWN;
+            selD.ReserveRule = GS_DISABLE;
+            selD.WasteRule = GS_DISABLE;
 
             StdSetNFoundationsPosition(4, 13, GGLX(0) * _loadCards.CardWidth, GTL.FndY, GGLX(1) * _loadCards.CardWidth, 0, 0, 1, Cards.Rank.Zero);
             GenCurrent.Vars.TableauShowSpaces = true;
@@ -447,16 +447,16 @@ namespace Solitaire.Core
 
         public bool CanfieldSelection(sbyte button, bool down, sbyte checkOnly)
         {
-            if (StdSelectionPickupOrDrop(button, down, checkOnly, 200))
+            if (StdSelectionPickupOrDrop(button, down, checkOnly, GP_TABLEAU))
                 return true;
 
             if (StdSelectionPickupOrDrop(button, down, checkOnly, GP_FOUNDATION))
                 return true;
 
-            if (StdSelectionPickup(button, down, checkOnly, 500))
+            if (StdSelectionPickup(button, down, checkOnly, GP_WASTE))
                 return true;
 
-            if (StdSelectionPickup(button, down, checkOnly, 600))
+            if (StdSelectionPickup(button, down, checkOnly, GP_RESERVE))
                 return true;
 
             if (!GamesClickedOnDeck(button, down, checkOnly))
@@ -501,11 +501,11 @@ namespace Solitaire.Core
                 }
                 else if (i < 5)
                 {
-                    deal.Place[i] = 200 + i - 1;
+                    deal.Place[i] = GP_TABLEAU + i - 1;
                 }
                 else
                 {
-                    deal.Place[i] = 600;
+                    deal.Place[i] = GP_RESERVE;
                 }
 
                 // turn card face up
@@ -564,30 +564,30 @@ namespace Solitaire.Core
             SetAutoplayFunc(StdAutoplay);
 
 
-            selP.FanRule = 8;
+            selP.FanRule = GS_ONE_ONLY;
 
             selD.FoundationRule = GS_FOUNDATION_UP;
 
             if (CurrentGame == GG_LA_BELLE_LUCIE || CurrentGame == GG_THREE_SHUFFLES_AND_A_DRAW)
             {
-                selD.FanRule = 2;
+                selD.FanRule = GS_SAME_SUIT_DOWN;
                 selD.FanSpaceRule = GS_SPACE_NOT_FILLED;
             }
             else if (CurrentGame == GG_SHAMROCKS)
             {
-                selD.FanRule = 7;
+                selD.FanRule = GS_ANY_SUIT_UP_OR_DOWN;
                 selD.FanSpaceRule = GS_SPACE_NOT_FILLED;
             }
             else if (CurrentGame == GG_FAN)
             {
-                selD.FanRule = 2;
+                selD.FanRule = GS_SAME_SUIT_DOWN;
                 selD.FanSpaceRule = GS_SPACE_KING_ONLY;
                 // Only Fan allows an empty fan to be refilled, and only with a king.
                 GenCurrent.Vars.FanSpaceRank = Cards.Rank.King;
             }
             else if (CurrentGame == GG_INTELLIGENCE)
             {
-                selD.FanRule = 4;
+                selD.FanRule = GS_SAME_SUIT_UP_DOWN;
                 selD.FanSpaceRule = GS_SPACE_NOT_FILLED;
                 SetAutoplayFunc(IntelligenceAutoplay);
             }
@@ -671,7 +671,7 @@ namespace Solitaire.Core
 
                         // The place id of each fan is 300 plus its index, which is what the
                         // selection code subtracts to recover the fan.
-                        cardGroup.Setup(_game.GetCards(), "Fan", (int)StdMinTotalCards(32, fanMinCards), 0, 1, 1, cardGroup._vars.Pos.X, cardGroup._vars.Pos.Y, cardGroup._vars.Pos.Z, 1, CardGroup.AlignType.HorzSpreadFan1, 0, 0, CardsXGap, 0, CardsXGap, 0, 300 + fi, 0);
+                        cardGroup.Setup(_game.GetCards(), "Fan", (int)StdMinTotalCards(32, fanMinCards), 0, 1, 1, cardGroup._vars.Pos.X, cardGroup._vars.Pos.Y, cardGroup._vars.Pos.Z, 1, CardGroup.AlignType.HorzSpreadFan1, 0, 0, CardsXGap, 0, CardsXGap, 0, GP_FAN + fi, 0);
                         if (CurrentGame == GG_FAN)
                             cardGroup._vars.RenderSpaceIfEmpty = true;
                         else
@@ -755,15 +755,15 @@ namespace Solitaire.Core
                     {
                         ref SelectionRule selP = ref GenCurrent.Vars.SelPickupRule;
 
-                        selP.FanRule = 0;
-                        if (StdSelectionPickup(button, down, checkOnly, 300))
+                        selP.FanRule = GS_NO_RULE;
+                        if (StdSelectionPickup(button, down, checkOnly, GP_FAN))
                         {
                             // If the fan holds at most one card, there is nothing to move under
                             // it, so the prompt is shown again and the draw stays unused.
                             if (GenCurrent.Selection.CardGroup.GetNumCards() <= 1)
                             {
                                 UndoSelection();
-                                selP.FanRule = 8;
+                                selP.FanRule = GS_ONE_ONLY;
 
                                 ThreeShufflesAndADrawShopPopup();
                                 return true;
@@ -773,9 +773,9 @@ namespace Solitaire.Core
                             Card cardToFind = new Card(GenCurrent.Selection.CardGroup.GetCard(0));
 
                             UndoSelection();
-                            selP.FanRule = 8;
+                            selP.FanRule = GS_ONE_ONLY;
 
-                            int fanGroupIndex = SelectedPlace - 300;
+                            int fanGroupIndex = SelectedPlace - GP_FAN;
                             if (fanGroupIndex < 0 || fanGroupIndex >= GenCurrent.Fans.NumGroups)
                             {
                                 Log.ErrorInternalError();
@@ -805,24 +805,24 @@ namespace Solitaire.Core
                             return true;
                         }
 
-                        selP.FanRule = 8;
+                        selP.FanRule = GS_ONE_ONLY;
                     }
 
                     return false;
                 }
             }
 
-            if (StdSelectionPickup(button, down, checkOnly, 300))
+            if (StdSelectionPickup(button, down, checkOnly, GP_FAN))
                 return true;
 
             if (CurrentGame == GG_LA_BELLE_LUCIE || CurrentGame == GG_FAN || CurrentGame == GG_INTELLIGENCE || (CurrentGame == GG_THREE_SHUFFLES_AND_A_DRAW))
             {
-                if (StdSelectionDrop(button, down, checkOnly, 300) > 0)
+                if (StdSelectionDrop(button, down, checkOnly, GP_FAN) > 0)
                     return true;
             }
             else if (CurrentGame == GG_SHAMROCKS)
             {
-                if (StdSelectionDrop(button, down, checkOnly, 300) > 0)
+                if (StdSelectionDrop(button, down, checkOnly, GP_FAN) > 0)
                     return true;
             }
 
@@ -855,9 +855,9 @@ namespace Solitaire.Core
             {
                 int groupSet = GetGroupSetFromPlace(dropWhere);
 
-                if (groupSet == 300)
+                if (groupSet == GP_FAN)
                 {
-                    int i = dropWhere - 300;
+                    int i = dropWhere - GP_FAN;
                     // A Shamrocks fan accepts a drop only while it holds fewer than three cards.
                     // An out-of-range index is refused.
                     if (i >= 0 && i < GenCurrent.Fans.NumGroups && (GenCurrent.Fans[i]._vars.NumCards < 3))
