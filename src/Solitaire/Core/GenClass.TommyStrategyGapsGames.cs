@@ -42,8 +42,8 @@ namespace Solitaire.Core
             // removed.
             GenCurrent.Vars.RemoveDeckAfterDeal = true;
 
-            selPR.FoundationRule = 16;
-            selPR.TableauRule = 8;
+            selPR.FoundationRule = GS_DISABLE;
+            selPR.TableauRule = GS_ONE_ONLY;
 
             if (CurrentGame == GG_SIR_TOMMY)
             {
@@ -57,23 +57,23 @@ namespace Solitaire.Core
             {
                 selDR.FoundationRule = GS_FOUNDATION_UP;
             }
-            selDR.TableauRule = 0;
-            selDR.TableauSpaceRule = 0;
-            selDR.WasteRule = 16;
+            selDR.TableauRule = GS_NO_RULE;
+            selDR.TableauSpaceRule = GS_NO_RULE;
+            selDR.WasteRule = GS_DISABLE;
 
             if (CurrentGame == GG_CALCULATION)
             {
                 // Drop Only On Any Tableau
-                selDR.TableauRule = 21;
+                selDR.TableauRule = GS_RULE_CUSTOM;
                 SetPickupAndDropCustomRuleFunc(CalculationPickupAndDropCustomRuleCB);
             }
 
             if (CurrentGame == GG_STRATEGY)
             {
                 // Must Cover Tableaus With Foundations - Only Pick Up On Waste... Drop Any On Tableaus
-                selDR.TableauRule = 16;
+                selDR.TableauRule = GS_DISABLE;
                 // This repeats the assignment just above and has no extra effect.
-                selDR.TableauRule = 16;
+                selDR.TableauRule = GS_DISABLE;
             }
 
             SetDealSetupFunc(null);
@@ -243,7 +243,7 @@ namespace Solitaire.Core
         {
             // Group Set / Place of 500 = Waste
             // Only Pick Up From Waste - Move To Foundations Or Tableaus
-            if (StdSelectionPickup(button, down, checkOnly, 500))
+            if (StdSelectionPickup(button, down, checkOnly, GP_WASTE))
             {
                 return true;
             }
@@ -253,11 +253,11 @@ namespace Solitaire.Core
                 return true;
             }
 
-            if (StdSelectionPickup(button, down, checkOnly, 200))
+            if (StdSelectionPickup(button, down, checkOnly, GP_TABLEAU))
             {
                 return true;
             }
-            if (StdSelectionDrop(button, down, checkOnly, 200, false) > 0)
+            if (StdSelectionDrop(button, down, checkOnly, GP_TABLEAU, false) > 0)
             {
                 return true;
             }
@@ -271,10 +271,10 @@ namespace Solitaire.Core
         public bool SirTommyConfirmDropSelection(short dropWhere, sbyte checkOnly)
         {
             // Cannot drop a foundation card onto the tableau
-            if (GetGroupSetFromPlace(dropWhere) == 200)
+            if (GetGroupSetFromPlace(dropWhere) == GP_TABLEAU)
             {
                 // Only allow the card to go onto the tableau if it came from the waste
-                if (GetGroupSetFromPlace(GetSelPlace(checkOnly)) != 500)
+                if (GetGroupSetFromPlace(GetSelPlace(checkOnly)) != GP_WASTE)
                 {
                     return false;
                 }
@@ -342,7 +342,7 @@ namespace Solitaire.Core
             {
                 return false;
             }
-            if (GetSelPlace(checkOnly) == 500)
+            if (GetSelPlace(checkOnly) == GP_WASTE)
             {
                 return true;
             }
@@ -369,7 +369,7 @@ namespace Solitaire.Core
 
             if (waste._vars.NumCards <= 0)
             {
-                if (StdSelectionPickup(button, down, checkOnly, 200))
+                if (StdSelectionPickup(button, down, checkOnly, GP_TABLEAU))
                 {
                     return true;
                 }
@@ -387,7 +387,7 @@ namespace Solitaire.Core
             }
 
             // Group Set / Place of 500 = Waste
-            if (SelectedPlace == 500)
+            if (SelectedPlace == GP_WASTE)
             {
                 // Waste So Passes Message To Move To Tableau
                 if (_mwin.IsOn())
@@ -406,7 +406,7 @@ namespace Solitaire.Core
             }
 
             // Group Set / Place of 200 = Tableaus
-            int tableauNum = SelectedPlace - 200;
+            int tableauNum = SelectedPlace - GP_TABLEAU;
             if (tableauNum < 0 || tableauNum >= GenCurrent.Tableaus.NumGroups)
             {
                 // Not a Tableau
@@ -508,8 +508,8 @@ namespace Solitaire.Core
             Clear();
 
             SetAttrs(52, 52, DealType.AllCardsFaceUp, 3.5f);
-            selPR.TableauRule = 8;
-            selDR.TableauRule = 0;
+            selPR.TableauRule = GS_ONE_ONLY;
+            selDR.TableauRule = GS_NO_RULE;
 
             SetDealSetupFunc(GapsSetupDeal);
             SetSelectionFunc(GapsSelection);
@@ -535,7 +535,7 @@ namespace Solitaire.Core
                     tableau._vars.Pos.Z = OnTableZ;
                     tableau.Setup(_game.GetCards(), "Tab " + i + ":" + j, 1, 0, 1, 1,
                         tableau._vars.Pos.X, tableau._vars.Pos.Y, tableau._vars.Pos.Z,
-                        1, CardGroup.AlignType.Stacked, 0, 0, 0, 0, 0, 0, 200 + i * 13 + j, 0);
+                        1, CardGroup.AlignType.Stacked, 0, 0, 0, 0, 0, 0, GP_TABLEAU + i * 13 + j, 0);
                     tableau._vars.RenderSpaceIfEmpty = true;
                 }
             }
@@ -631,14 +631,14 @@ namespace Solitaire.Core
                     tableau++;
                 }
 
-                deal.Place[i] = (short)(200 + tableau);
+                deal.Place[i] = (short)(GP_TABLEAU + tableau);
                 deal.Cards[i].FaceUp = true;
 
                 // If The Last Card in the Deck Is An Ace, Place It Aside
                 if (GenCurrent.Deck.GetCard((short)(deal.Cards.Length - i - 1))._rank
                         == Rank.AceLow)
                 {
-                    deal.Place[i] = 600; // Reserve
+                    deal.Place[i] = GP_RESERVE; // Reserve
                 }
 
                 tableau++;
@@ -660,9 +660,9 @@ namespace Solitaire.Core
             }
 
             // Group Set / Place of 200 = Tableaus
-            if (SelectedPlace >= 200 && SelectedPlace < 200 + 52)
+            if (SelectedPlace >= GP_TABLEAU && SelectedPlace < GP_TABLEAU + 52)
             {
-                int tabNum = SelectedPlace - 200;
+                int tabNum = SelectedPlace - GP_TABLEAU;
                 // Can Move Singleton To Another Tableau?
                 CardGroup tableau = GenCurrent.Tableaus[tabNum];
                 // A click on a single card moves it to the first tableau that accepts it, then
@@ -684,7 +684,7 @@ namespace Solitaire.Core
                     }
                 }
             }
-            else if (SelectedPlace == 400)
+            else if (SelectedPlace == GP_DECK)
             {
                 // Clicked On Deck
                 // No Redeals Left
@@ -916,14 +916,14 @@ namespace Solitaire.Core
             SetSelectionFunc(BristolSelection);
             SetAutoplayFunc(StdAutoplay);
 
-            selPR.FoundationRule = 0;
-            selPR.FanRule = 8;
-            selPR.ReserveRule = 8;
+            selPR.FoundationRule = GS_NO_RULE;
+            selPR.FanRule = GS_ONE_ONLY;
+            selPR.ReserveRule = GS_ONE_ONLY;
 
             selDR.FoundationRule = GS_FOUNDATION_ANY_UP;
-            selDR.FanRule = 6;
+            selDR.FanRule = GS_ANY_SUIT_DOWN;
             selDR.FanSpaceRule = GS_SPACE_NOT_FILLED;
-            selDR.ReserveRule = 16;
+            selDR.ReserveRule = GS_DISABLE;
 
             StdSetDeckPos(0, -GGLY_CH(0), 2);
 
@@ -964,7 +964,7 @@ namespace Solitaire.Core
                     fan.Setup(_game.GetCards(), "Fan " + i + ":" + j, 16, 0, 1, 1,
                         fan._vars.Pos.X, fan._vars.Pos.Y, fan._vars.Pos.Z, 1,
                         CardGroup.AlignType.HorzSpreadFan1, 0, 0, CardsXGap,
-                        0, CardsXGap, 0, 300 + i, 0);
+                        0, CardsXGap, 0, GP_FAN + i, 0);
                     fan._vars.RenderSpaceIfEmpty = false;
                     SetupSpreadedFan(fan);
                 }
@@ -976,7 +976,7 @@ namespace Solitaire.Core
                     reserve._vars.Pos.Z = OnTableZ;
                     reserve.Setup(_game.GetCards(), "Res " + (i - 1), 10, 0, 1, 1,
                         reserve._vars.Pos.X, reserve._vars.Pos.Y, reserve._vars.Pos.Z, 1,
-                        CardGroup.AlignType.Stacked, 0, 0, 0, 0, 0, 0, 600 + i - 1, 0);
+                        CardGroup.AlignType.Stacked, 0, 0, 0, 0, 0, 0, GP_RESERVE + i - 1, 0);
                     reserve._vars.RenderSpaceIfEmpty = false;
                 }
                 if (i == 0)
@@ -993,7 +993,7 @@ namespace Solitaire.Core
 
         public bool BristolSelection(sbyte button, bool down, sbyte checkOnly)
         {
-            if (StdSelectionPickupOrDrop(button, down, checkOnly, 300))
+            if (StdSelectionPickupOrDrop(button, down, checkOnly, GP_FAN))
             {
                 return true;
             }
@@ -1001,7 +1001,7 @@ namespace Solitaire.Core
             {
                 return true;
             }
-            if (StdSelectionPickup(button, down, checkOnly, 600))
+            if (StdSelectionPickup(button, down, checkOnly, GP_RESERVE))
             {
                 return true;
             }
