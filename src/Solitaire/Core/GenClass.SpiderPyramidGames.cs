@@ -54,7 +54,7 @@ namespace Solitaire.Core
                                                 true,
                                                 CardGroup.AlignType.Stacked, (short)0,
                                                 0, 0, 0, 0, false,
-                                                (short)(600 + GenCurrent.Reserves.NumGroups),
+                                                (short)(GP_RESERVE + GenCurrent.Reserves.NumGroups),
                                                 0);
 
             // copy one card in - first card removed when new card added
@@ -326,9 +326,9 @@ namespace Solitaire.Core
 
             // default rules - insofar as not overriden in the actual game section
 
-            pickup.TableauRule = 2;
-            drop.TableauRule = 6;
-            drop.FoundationRule = 16; // not relevant as won't allow foundations selection, but just in case
+            pickup.TableauRule = GS_SAME_SUIT_DOWN;
+            drop.TableauRule = GS_ANY_SUIT_DOWN;
+            drop.FoundationRule = GS_DISABLE; // not relevant as won't allow foundations selection, but just in case
 
             GenCurrent.Vars.TableauShowSpaces = true;
             
@@ -387,7 +387,7 @@ namespace Solitaire.Core
             else if ((CurrentGame == GG_SIMPLE_SIMON) || (CurrentGame == GG_SIMON_JESTER))
             {
                 // Simple Simon, Simon the Jester
-                pickup.TableauRule = 6;
+                pickup.TableauRule = GS_ANY_SUIT_DOWN;
                 // Simple Simon variants use the same rule for pickup and drop, so a run that can
                 // be lifted can also be placed.
                 drop.TableauRule = pickup.TableauRule;
@@ -458,10 +458,10 @@ namespace Solitaire.Core
 
             // The ordinary pickup/drop is tried first, so a click on the deck only deals when no
             // card move took the click.
-            if (StdSelectionPickupOrDrop(button, down, checkOnly, 200))
+            if (StdSelectionPickupOrDrop(button, down, checkOnly, GP_TABLEAU))
                 return true;
 
-            if ((CurrentGame==GG_ROUGE_ET_NOIR) && (StdSelectionDrop(button, down, checkOnly, 10, false)>0))
+            if ((CurrentGame==GG_ROUGE_ET_NOIR) && (StdSelectionDrop(button, down, checkOnly, GP_FOUNDATION, false)>0))
                 return true;
 
             if (!GamesClickedOnDeck(button, down, checkOnly))
@@ -839,12 +839,12 @@ namespace Solitaire.Core
 
             // The first value is overwritten straight away; only the second assignment takes
             // effect.
-            drop.TableauRule = 0;
-            drop.TableauRule = 2;
+            drop.TableauRule = GS_NO_RULE;
+            drop.TableauRule = GS_SAME_SUIT_DOWN;
 
             if ((CurrentGame==GG_WASP) || (CurrentGame==GG_SCORPION_EASIER) || (CurrentGame==GG_SCORPION_II_EASIER) || (CurrentGame==GG_DOUBLE_SCORPION_EASIER))
             {
-                drop.TableauSpaceRule = 0;
+                drop.TableauSpaceRule = GS_NO_RULE;
             }
             else
             {
