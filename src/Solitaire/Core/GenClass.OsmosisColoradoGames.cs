@@ -313,7 +313,7 @@ namespace Solitaire.Core
 			SelectionRule pDrr=GenCurrent.Vars.SelDropRule;
 			SetCardScale(GGLSX(),GGLSY());
 			Clear();
-			SetAttrs(104,GEN_INPUT_QUEUE_MAX_ENTRIES,DealType.AllCardsFaceUp,1.0f);
+			SetAttrs(104,20,DealType.AllCardsFaceUp,1.0f);
 			SetDealSetupFunc(ColoradoSetupDeal);
 			SetSelectionFunc(ColoradoSelection);
 			SetAutoplayFunc(ColoradoAutoplay);
@@ -341,10 +341,10 @@ namespace Solitaire.Core
 			_game.GetSolCards().DoSetSpaceRank(Cards.Rank.AceLow,GP_FOUNDATION);
 			_game.GetSolCards().DoSetSpaceRank(Cards.Rank.King,11);
 			//Tableau.
-			StdSetNTableausPosition(GEN_INPUT_QUEUE_MAX_ENTRIES,GGLX_CW(2),GTL.FndY-GGLY_CH(2),GGLX_CW(3),true);
+			StdSetNTableausPosition(20,GGLX_CW(2),GTL.FndY-GGLY_CH(2),GGLX_CW(3),true);
 			// Tableaus from index 10 on form a second row under the first.
 			// Each upper pile is clipped to stop 0.6 of a card height above the pile beneath it.
-			for (int q=10; q<GEN_INPUT_QUEUE_MAX_ENTRIES; q++)
+			for (int q=10; q<20; q++)
 			{		
 				GenCurrent.Tableaus[q]._vars.Pos.X=GenCurrent.Tableaus[q-10]._vars.Pos.X;
 				GenCurrent.Tableaus[q]._vars.Pos.Y=GenCurrent.Tableaus[q-10]._vars.Pos.Y-_loadCards.CardHeight*(1+GGLY(3));
