@@ -681,8 +681,6 @@ namespace Solitaire.Core
             }
             );
 
-            // The tableau count is the constant GEN_INPUT_QUEUE_MAX_ENTRIES, and the place string
-            // is empty.
             genGameStrings.Add(new GenGameString2
             {
                 Name = "Colorado",
@@ -694,7 +692,7 @@ namespace Solitaire.Core
                         // The stock's tap rule is attached to the foundation entry rather than the
                         // stock entry.
                         Tokens = new string[] {"Rule_TwentyFnd","Rule_TapToMoveCardFromTheStock"}},
-                    new GenGameRule2("RuleTitle_NTableauCols", GEN_INPUT_QUEUE_MAX_ENTRIES, "" ) 
+                    new GenGameRule2("RuleTitle_NTableauCols", 20, "" ) 
                     { 
                         Tokens = new string[] {"Rule_ColoradoTableau","Rule_SpacesFilledAutoFromStock"}},
                     new GenGameRule2("RuleTitle_Stock", 0, "RulePlace_BottomRight") 
@@ -763,9 +761,8 @@ namespace Solitaire.Core
                 {
                     new GenGameRule2("RuleTitle_NFoundationPiles", 8, "RulePlace_Center") 
                     { 
-                        // The tableau count is the constant GEN_INPUT_QUEUE_MAX_ENTRIES.
                         Tokens = new string[] {"Rule_TwentyFnd"}},
-                    new GenGameRule2("RuleTitle_NTableauCols", GEN_INPUT_QUEUE_MAX_ENTRIES, "RulePlace_Sides") 
+                    new GenGameRule2("RuleTitle_NTableauCols", 20, "RulePlace_Sides") 
                     { 
                         Tokens = new string[] {"Rule_BuildUpOrDownInSuit","Rule_TopAvailPlayTabOrFnd","Rule_SpacesNotFilled"}},
                     new GenGameRule2("RuleTitle_Stock", 0, "RulePlace_Bottom") 
@@ -2769,7 +2766,6 @@ namespace Solitaire.Core
             }
             );
 
-            // The tableau count is GEN_INPUT_QUEUE_MAX_ENTRIES, as in Colorado and Cresent.
             genGameStrings.Add(new GenGameString2
             {
                 Name = "Twenty",
@@ -2780,7 +2776,7 @@ namespace Solitaire.Core
                     { 
                         // This is the shared eight-foundation token.
                         Tokens = new string[] {"Rule_TwentyFnd"}},
-                    new GenGameRule2("RuleTitle_NTableauPiles", GEN_INPUT_QUEUE_MAX_ENTRIES, "RulePlace_Center") 
+                    new GenGameRule2("RuleTitle_NTableauPiles", 20, "RulePlace_Center") 
                     { 
                         Tokens = new string[] {"Rule_TopAvailPlayFnd","Rule_SpacesFilledAutoFromStock","Rule_TwentyTab"}},
                     new GenGameRule2("RuleTitle_Stock", 0, "RulePlace_Left") 
