@@ -149,19 +149,19 @@ namespace Solitaire.Core
 		#region FourteenOut
 		public void FourteenOutSetup()
 		{
-			SelectionRule pPak=GenCurrent.Vars.SelPickupRule;
-			SelectionRule pDrr=GenCurrent.Vars.SelDropRule;
+			SelectionRule pickupRule=GenCurrent.Vars.SelPickupRule;
+			SelectionRule dropRule=GenCurrent.Vars.SelDropRule;
 			float wid;
 			int lines;
 			SetCardScale(GGLSX(),GGLSY());
 			Clear();
 			SetAttrs(52,52,DealType.AllCardsFaceUp,1.0f);
 			GenCurrent.Vars.QuickMoveCheckType=QUICK_MOVE_DONT_CHECK_TO_FANS;
-			pPak.FoundationRule=GS_DISABLE;//No cards.
-			pPak.FanRule=GS_ONE_ONLY;//Lowest card only pick up.
-			pDrr.FoundationRule=GS_DISABLE;//Any cards OK.
-			pDrr.FanRule=GS_RULE_CUSTOM;//Drop on any empty or on card of correct rank.
-			pDrr.FanSpaceRule=GS_SPACE_NOT_FILLED;//Drop empty have different rank.
+			pickupRule.FoundationRule=GS_DISABLE;//No cards.
+			pickupRule.FanRule=GS_ONE_ONLY;//Lowest card only pick up.
+			dropRule.FoundationRule=GS_DISABLE;//Any cards OK.
+			dropRule.FanRule=GS_RULE_CUSTOM;//Drop on any empty or on card of correct rank.
+			dropRule.FanSpaceRule=GS_SPACE_NOT_FILLED;//Drop empty have different rank.
 			SetPickupAndDropCustomRuleFunc(FourteenOutPickupAndDropCustomRuleCB);
 			SetDealSetupFunc(FourteenOutSetupDeal);
 			SetSelectionFunc(FourteenOutSelection);
@@ -309,8 +309,8 @@ namespace Solitaire.Core
 		#region Colorado
 		public void ColoradoSetup()
 		{
-			SelectionRule pPak=GenCurrent.Vars.SelPickupRule;
-			SelectionRule pDrr=GenCurrent.Vars.SelDropRule;
+			SelectionRule pickupRule=GenCurrent.Vars.SelPickupRule;
+			SelectionRule dropRule=GenCurrent.Vars.SelDropRule;
 			SetCardScale(GGLSX(),GGLSY());
 			Clear();
 			SetAttrs(104,20,DealType.AllCardsFaceUp,1.0f);
@@ -318,12 +318,12 @@ namespace Solitaire.Core
 			SetSelectionFunc(ColoradoSelection);
 			SetAutoplayFunc(ColoradoAutoplay);
 			SetPickupAndDropCustomRuleFunc(ColoradoPickupAndDropCustomRuleCB);
-			pPak.TableauRule=GS_ONE_ONLY;//Lowest card only.
-			pPak.WasteRule=GS_ONE_ONLY;//Lowest cards only.
-			pDrr.TableauRule=GS_RULE_CUSTOM;//Drop on any empty or on card of correct rank.
-			pDrr.TableauSpaceRule=GS_SPACE_NOT_FILLED;//Drop empty have different rank.
-			pDrr.WasteRule=GS_DISABLE;//Any cards OK.
-			pDrr.FoundationRule=GS_FOUNDATION_FIRST_4_UP_LAST_4_DOWN;//Any card with correct suit.
+			pickupRule.TableauRule=GS_ONE_ONLY;//Lowest card only.
+			pickupRule.WasteRule=GS_ONE_ONLY;//Lowest cards only.
+			dropRule.TableauRule=GS_RULE_CUSTOM;//Drop on any empty or on card of correct rank.
+			dropRule.TableauSpaceRule=GS_SPACE_NOT_FILLED;//Drop empty have different rank.
+			dropRule.WasteRule=GS_DISABLE;//Any cards OK.
+			dropRule.FoundationRule=GS_FOUNDATION_FIRST_4_UP_LAST_4_DOWN;//Any card with correct suit.
 			//Foundations.
 			StdSetNFoundationsPosition(8,13,
 				GGLX_CW(0),GTL.FndY-GGLY_CH(0),
@@ -521,20 +521,20 @@ namespace Solitaire.Core
 		#region AlgerianPatience
 		public void AlgerianPatienceSetup()
 		{
-			SelectionRule pPak=GenCurrent.Vars.SelPickupRule;
-			SelectionRule pDrr=GenCurrent.Vars.SelDropRule;
+			SelectionRule pickupRule=GenCurrent.Vars.SelPickupRule;
+			SelectionRule dropRule=GenCurrent.Vars.SelDropRule;
 			SetCardScale(GGLSX(),GGLSY());
 			Clear();
 			SetAttrs(104,48,GenClass.DealType.AllCardsFaceUp,0.6f);
 			SetDealSetupFunc(AlgerianPatienceSetupDeal);
 			SetSelectionFunc(AlgerianPatienceSelection);
 			SetAutoplayFunc(StdAutoplay);
-			pPak.FoundationRule=GS_ONE_ONLY;//Lowest cards only.
-			pPak.TableauRule=GS_ONE_ONLY;//Lowest card only.
-			pPak.ReserveRule=GS_ONE_ONLY;//Lowest cards only.
-			pDrr.FoundationRule=GS_FOUNDATION_FIRST_4_UP_LAST_4_DOWN;//Any card with correct suit.
-			pDrr.TableauRule=GS_SAME_SUIT_UP_DOWN;//Drop on and in empty only.
-			pDrr.ReserveRule=GS_DISABLE;//No cards.
+			pickupRule.FoundationRule=GS_ONE_ONLY;//Lowest cards only.
+			pickupRule.TableauRule=GS_ONE_ONLY;//Lowest card only.
+			pickupRule.ReserveRule=GS_ONE_ONLY;//Lowest cards only.
+			dropRule.FoundationRule=GS_FOUNDATION_FIRST_4_UP_LAST_4_DOWN;//Any card with correct suit.
+			dropRule.TableauRule=GS_SAME_SUIT_UP_DOWN;//Drop on and in empty only.
+			dropRule.ReserveRule=GS_DISABLE;//No cards.
 			StdSetupReserve(1,false,true,true,false);
 			if (IsDesktopLayout() || (IsMobileLayout() && IsPortraitLayout()))
 			{
@@ -681,8 +681,8 @@ namespace Solitaire.Core
 		#region GrandfathersClock
 		public void GrandfathersClockSetup()
 		{
-			SelectionRule pPak=GenCurrent.Vars.SelPickupRule;
-			SelectionRule pDrr=GenCurrent.Vars.SelDropRule;
+			SelectionRule pickupRule=GenCurrent.Vars.SelPickupRule;
+			SelectionRule dropRule=GenCurrent.Vars.SelDropRule;
 			float f1,g1;
 			SetCardScale(GGLSX(),GGLSY());
 			Clear();
@@ -690,10 +690,10 @@ namespace Solitaire.Core
 			SetDealSetupFunc(GrandfathersClockSetupDeal);
 			SetSelectionFunc(GrandfathersClockSelection);
 			SetAutoplayFunc(StdAutoplay);
-			pPak.TableauRule=GS_ONE_ONLY;//Lowest card only.
-			pDrr.FoundationRule=GS_FOUNDATION_UP;//Any cards OK.
-			pDrr.TableauRule=GS_ANY_SUIT_DOWN;//Drop on any empty or on card of correct rank.
-			pDrr.TableauSpaceRule=GS_NO_RULE;//Empty space accepts drops.
+			pickupRule.TableauRule=GS_ONE_ONLY;//Lowest card only.
+			dropRule.FoundationRule=GS_FOUNDATION_UP;//Any cards OK.
+			dropRule.TableauRule=GS_ANY_SUIT_DOWN;//Drop on any empty or on card of correct rank.
+			dropRule.TableauSpaceRule=GS_NO_RULE;//Empty space accepts drops.
 			if (IsMobileLayout() && IsPortraitLayout())
 			{
 				_game.GetModules().GetTableHeightMult(GetLayout());
