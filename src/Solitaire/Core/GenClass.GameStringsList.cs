@@ -545,7 +545,6 @@ namespace Solitaire.Core
             }
             );
 
-            // The tableau count comes from a named constant, as in Baker's Dozen.
             genGameStrings.Add(new GenGameString2
             {
                 Name = "Castles in Spain",
@@ -816,7 +815,7 @@ namespace Solitaire.Core
             }
             );
 
-            // This is the easier variant. It differs in the count constant, in allowing any card
+            // This is the easier variant. It differs in the tableau count, in allowing any card
             // or group into spaces, and in having no author note.
             genGameStrings.Add(new GenGameString2
             {
@@ -832,8 +831,7 @@ namespace Solitaire.Core
             }
             );
 
-            // Double Easthaven has nine tableau columns and eight foundations. Triple Easthaven
-            // below uses named constants for both counts.
+            // Double Easthaven has nine tableau columns and eight foundations.
             genGameStrings.Add(new GenGameString2
             {
                 Name = "Double Easthaven",
@@ -917,7 +915,6 @@ namespace Solitaire.Core
             }
             );
 
-            // The tableau count comes from a named constant rather than a literal.
             genGameStrings.Add(new GenGameString2
             {
                 Name = "Double Yukon",
@@ -1248,7 +1245,7 @@ namespace Solitaire.Core
             }
             );
 
-            // The tableau count comes from a named constant. Kings go to the bottom after the
+            // Kings go to the bottom after the
             // deal.
             genGameStrings.Add(new GenGameString2
             {
@@ -1551,7 +1548,6 @@ namespace Solitaire.Core
             }
             );
 
-            // The tableau count comes from a named constant.
             genGameStrings.Add(new GenGameString2
             {
                 Name = "Martha",
@@ -1672,7 +1668,6 @@ namespace Solitaire.Core
             }
             );
 
-            // The tableau count comes from a named constant.
             genGameStrings.Add(new GenGameString2
             {
                 Name = "Number Ten",
@@ -2413,7 +2408,6 @@ namespace Solitaire.Core
             }
             );
 
-            // Both the tableau count and the cell count come from the same constant.
             genGameStrings.Add(new GenGameString2
             {
                 Name = "Spider's Crossing Triple Deck",
@@ -2528,7 +2522,6 @@ namespace Solitaire.Core
             }
             );
 
-            // The tableau count comes from a named constant.
             genGameStrings.Add(new GenGameString2
             {
                 Name = "Streets",
@@ -2714,7 +2707,6 @@ namespace Solitaire.Core
             }
             );
 
-            // The foundation count and the tableau count come from different constants.
             genGameStrings.Add(new GenGameString2
             {
                 Name = "Triple Klondike",
@@ -2811,7 +2803,6 @@ namespace Solitaire.Core
             }
             );
 
-            // The tableau count comes from a named constant.
             genGameStrings.Add(new GenGameString2
             {
                 Name = "Waning Moon",
