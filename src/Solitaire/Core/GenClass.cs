@@ -392,18 +392,16 @@ public partial class GenClass {
         }
         sr2.ReserveRule = GS_ONE_ONLY;
         
-        sr4.FoundationRule = GLOS_UP_ALTERNATE_COLOUR;
+        sr4.FoundationRule = GS_FOUNDATION_UP;
         if (CurrentGame == GG_AGNES_BERNAUER) {
             sr4.TableauRule = GS_ALTERNATE_DOWN;
         } else {
             sr4.TableauRule = GS_SAME_COLOUR_DOWN;
         }
         if (CurrentGame == GG_AGNES_BERNAUER) {
-            sr4.TableauSpaceRule = GLOS_UP_DOWN_SAME_SUIT;
+            sr4.TableauSpaceRule = GS_SPACE_TOP_RANK_ONLY;
         } else {
-            // NUM_GLOS is one past the last GLOS value, so no card matches it and an emptied
-            // tableau stays empty.
-            sr4.TableauSpaceRule = NUM_GLOS; // empty doesn't match, can't add another card
+            sr4.TableauSpaceRule = GS_SPACE_NOT_FILLED; // empty doesn't match, can't add another card
         }
         sr4.ReserveRule = GS_DISABLE;
         if (CurrentGame == GG_AGNES_BERNAUER) {
@@ -427,7 +425,7 @@ public partial class GenClass {
             // Landscape mobile places foundations at a fixed offset. The other layouts use the
             // 4-foundation helper, and the tableaus and reserves below are placed relative to
             // Foundations[0].
-            StdSetNFoundationsPosition(4, GLOS_DOWN_SAME_COLOUR, GGLX(1)*_loadCards.CardWidth, 0, 0, 1, 1, 1, Cards.Rank.AceLow);
+            StdSetNFoundationsPosition(4, 13, GGLX(1)*_loadCards.CardWidth, 0, 0, 1, 1, 1, Cards.Rank.AceLow);
         } else {
             StdSet4FoundationsPosition(Cards.Rank.AceLow, -1, false); // need -1 for subtle empty card. This is a special case
             // that's why it's not fully integrated into this param, with temporary -1 setting then setting back to default
@@ -482,9 +480,9 @@ public partial class GenClass {
             return false; // fail safe
         }
 
-        // Slot 0 uses GLOS_UP_ALTERNATE_COLOUR (value 1) as its place rather than a GP_ constant,
-        // so this first card is routed apart from the tableau and reserve cards.
-        deal.Place[0] = GLOS_UP_ALTERNATE_COLOUR; // is filled empty card, but for nextCard
+        // Slot 0 goes to the first foundation, so this first card is routed apart from the tableau
+        // and reserve cards.
+        deal.Place[0] = GP_FOUNDATION; // is filled empty card, but for nextCard
         deal.Cards[0].FaceUp = true;
 
         // rCnt is the tableau the next card goes to and tCnt the column the next row starts at.
@@ -518,7 +516,7 @@ public partial class GenClass {
         if (StdSelectionPickupOrDrop(button, down, checkOnly, GP_TABLEAU)) {
             return true;
         } 
-        if (StdSelectionPickupOrDrop(button, down, checkOnly, GLOS_UP_ALTERNATE_COLOUR)) {
+        if (StdSelectionPickupOrDrop(button, down, checkOnly, GP_FOUNDATION)) {
             return true;
         } 
         if (StdSelectionPickup(button, down, checkOnly, GP_RESERVE)) {
@@ -551,11 +549,11 @@ public partial class GenClass {
         sr2.TableauRule = GS_ALTERNATE_DOWN;
         sr2.WasteRule = GS_NO_RULE;
 
-        sr4.FoundationRule = GLOS_UP_ALTERNATE_COLOUR;
+        sr4.FoundationRule = GS_FOUNDATION_UP;
         sr4.TableauRule = GS_ALTERNATE_DOWN;
         if (CurrentGame == GG_HARP || CurrentGame == GG_GARGANTUA) {
-            sr4.TableauSpaceRule = GLOS_UP_DOWN_ANY_SUIT;
-            GenCurrent.Vars.TableauSpaceRank = GLOS_DOWN_SAME_COLOUR;
+            sr4.TableauSpaceRule = GS_SPACE_KING_ONLY;
+            GenCurrent.Vars.TableauSpaceRank = (sbyte)Cards.Rank.King;
         } else {
             sr4.TableauSpaceRule = GS_NO_RULE;
         }
@@ -564,7 +562,7 @@ public partial class GenClass {
         SetSelectionFunc(HarpSelection);
         SetAutoplayFunc(StdAutoplay);
         
-        StdSetNFoundationsPosition(8, GLOS_DOWN_SAME_COLOUR, -GGLX_CW(0), GTL.FndY, 0, 0, 1, 1, Cards.Rank.AceLow);
+        StdSetNFoundationsPosition(8, 13, -GGLX_CW(0), GTL.FndY, 0, 0, 1, 1, Cards.Rank.AceLow);
 
         // A maximum of 22 or 20 cards limits the tableau length shown. Any other game keeps the
         // default.
@@ -622,7 +620,7 @@ public partial class GenClass {
             return true;
         }   
         
-        if (StdSelectionPickupOrDrop(button, down, checkOnly, GLOS_UP_ALTERNATE_COLOUR)) {
+        if (StdSelectionPickupOrDrop(button, down, checkOnly, GP_FOUNDATION)) {
             return true;
         }
         
@@ -677,14 +675,14 @@ public partial class GenClass {
         sr1.FoundationRule = GS_NO_RULE;
         sr1.TableauRule = GS_NO_RULE;
 
-        sr2.FoundationRule = GLOS_UP_ALTERNATE_COLOUR;
+        sr2.FoundationRule = GS_FOUNDATION_UP;
         if (CurrentGame == GG_RUSSIAN_SOLITAIRE) {
             sr2.TableauRule = GS_SAME_SUIT_DOWN;
         } else {
             sr2.TableauRule = GS_ALTERNATE_DOWN;
         }
-        sr2.TableauSpaceRule = GLOS_UP_DOWN_ANY_SUIT;
-        GenCurrent.Vars.TableauSpaceRank = GLOS_DOWN_SAME_COLOUR;
+        sr2.TableauSpaceRule = GS_SPACE_KING_ONLY;
+        GenCurrent.Vars.TableauSpaceRank = (sbyte)Cards.Rank.King;
 
         SetSelectionFunc(YukonSelection);
         SetAutoplayFunc(StdAutoplay);
@@ -698,16 +696,16 @@ public partial class GenClass {
             SetDealSetupFunc(DoubleYukonSetupDeal);
             
             StdSetDeckPos(GTL.NearLeftX, GTL.FndNearerTopY, 2);
-            StdSetNFoundationsPosition(8, GLOS_DOWN_SAME_COLOUR, GTL.NearRightX, GTL.FndNearerTopY, _loadCards.CardWidth*0.03f, 0, 2, 1, Cards.Rank.AceLow);
+            StdSetNFoundationsPosition(8, 13, GTL.NearRightX, GTL.FndNearerTopY, _loadCards.CardWidth*0.03f, 0, 2, 1, Cards.Rank.AceLow);
             StdSetNTableausPosition(10, 0, GTL.TabNearerTopY, _loadCards.CardWidth*0.02f);
         } else {
             SetDealSetupFunc(YukonSetupDeal);
             if (IsMobileLayout() && IsLandscapeLayout() ) {
-                StdSetNFoundationsPosition(4, GLOS_DOWN_SAME_COLOUR, GTL.AtRightX, 0, 0, _loadCards.CardHeight*0.03f, 1, 1, Cards.Rank.AceLow);
+                StdSetNFoundationsPosition(4, 13, GTL.AtRightX, 0, 0, _loadCards.CardHeight*0.03f, 1, 1, Cards.Rank.AceLow);
                 StdSetNTableausPosition(7, 0, GTL.FndY, GGLX_CW(0));
                 StdSetDeckPos(-GenCurrent.Foundations[3]._vars.Pos.X, GTL.FndY, 2);
             } else { // also tablet
-                StdSetNFoundationsPosition(4, GLOS_DOWN_SAME_COLOUR, 0, GTL.FndY, _loadCards.CardWidth*0.03f, 0, 1, 1, Cards.Rank.AceLow);
+                StdSetNFoundationsPosition(4, 13, 0, GTL.FndY, _loadCards.CardWidth*0.03f, 0, 1, 1, Cards.Rank.AceLow);
                 StdSetNTableausPosition(7, 0, GTL.TabY, GGLX_CW(0));
                 StdSetDeckPos(GTL.NearLeftX, GTL.FndY, 2);
             }
@@ -727,11 +725,11 @@ public partial class GenClass {
         int i, j;
         int dealed = 0;
 
-        // The loop walks 11 rows by 7 columns of _yukonLayout (GLOS_RESERVE is 7). A 0 cell is
+        // The loop walks 11 rows by 7 columns of _yukonLayout. A 0 cell is
         // skipped, 2 deals face up and any other non-zero value face down. The count of non-zero
         // cells must equal the deal size.
         for (i=0; i<11; i++) {
-            for (j=0; j<GLOS_RESERVE; j++) {
+            for (j=0; j<7; j++) {
                 if (_yukonLayout.Rows[i].Values[j] != 0) {
                     deal.Place[dealed] = GP_TABLEAU+j;
                     if (_yukonLayout.Rows[i].Values[j] == 2) {
@@ -752,7 +750,7 @@ public partial class GenClass {
         }
         // Any click not handled by the tableau still reports true, so the deck is never reached.
         // Yukon has nothing to draw.
-        StdSelectionPickupOrDrop(button, down, checkOnly, GLOS_UP_ALTERNATE_COLOUR);
+        StdSelectionPickupOrDrop(button, down, checkOnly, GP_FOUNDATION);
         return true;
     }
 
@@ -772,10 +770,10 @@ public partial class GenClass {
         int i, j;
         int dealed = 0;
 
-        // The bounds use GLOS constants as plain numbers: 15 rows by 10 columns
-        // (GLOS_UP_ALTERNATE_COLOUR is 10), matching the 10 tableaus of Double Yukon.
-        for (i=0; i<GLOS_UP_ANY_SUIT; i++) {
-            for (j=0; j<GLOS_UP_ALTERNATE_COLOUR; j++) {
+        // The bounds are 15 rows by 10 columns,
+        // matching the 10 tableaus of Double Yukon.
+        for (i=0; i<15; i++) {
+            for (j=0; j<10; j++) {
                 if (_doubleYukonLayout.Rows[i].Values[j] != 0) {
                     deal.Place[dealed] = GP_TABLEAU+j;
                     if (_doubleYukonLayout.Rows[i].Values[j] == 2) {
