@@ -136,13 +136,13 @@ namespace Solitaire.Core
 
             if (CurrentGame == GG_SPIDERS_CROSSING_TD)
             {
-                StdSetNCellsPosition(GLOS_DOWN_ALTERNATE_COLOUR, GGLX_CW(0), GTL.FndNearerTopY, GGLX_CW(1), 0.0f, true);
-                StdSetNTableausPosition(GLOS_DOWN_ALTERNATE_COLOUR, GGLX_CW(0), GTL.TabNearerTopY, GGLX_CW(1), true, 114);
+                StdSetNCellsPosition(11, GGLX_CW(0), GTL.FndNearerTopY, GGLX_CW(1), 0.0f, true);
+                StdSetNTableausPosition(11, GGLX_CW(0), GTL.TabNearerTopY, GGLX_CW(1), true, 114);
 
                 if (IsMobileLayout() && IsPortraitLayout())
                 {
                     StdSetDeckPos(GTL.NearerLeftX, GTL.NearBottomY, 1, false);
-                    StdSetNFoundationsPositionOverSpace(GLOS_DOWN_IN_SUIT, GLOS_DOWN_SAME_COLOUR, GTL.NearerLeftX + _loadCards.CardWidth * 1.20f,
+                    StdSetNFoundationsPositionOverSpace(12, 13, GTL.NearerLeftX + _loadCards.CardWidth * 1.20f,
                         GTL.NearBottomY, GTL.NearerRightX, GTL.NearBottomY, true, 0, Cards.Rank.Zero);
                     // In portrait mobile layout the deck and foundations sit along the bottom, so
                     // tableau rendering stops just below that row.
@@ -154,7 +154,7 @@ namespace Solitaire.Core
                 else
                 {
                     StdSetDeckPos(GTL.NearerLeftX, GTL.AtTopY, 1, false);
-                    StdSetNFoundationsPositionOverSpace(GLOS_DOWN_IN_SUIT, GLOS_DOWN_SAME_COLOUR, GenCurrent.Deck._vars.Pos.X,
+                    StdSetNFoundationsPositionOverSpace(12, 13, GenCurrent.Deck._vars.Pos.X,
                         GenCurrent.Deck._vars.Pos.Y - _loadCards.CardHeight * 1.20f, 0.0f, GTL.AtBottomY, false, 0, Cards.Rank.Zero);
                 }
             }
@@ -168,7 +168,7 @@ namespace Solitaire.Core
                         _loadCards.CardWidth * 0.06f, 0.0f, true);
                     StdSetNTableausPosition(9, GenCurrent.Cells[0]._vars.Pos.X, GTL.TabNearerTopY,
                         _loadCards.CardWidth * 0.059f, false, 78);
-                    StdSetNFoundationsPositionOverSpace(8, GLOS_DOWN_SAME_COLOUR, GenCurrent.Deck._vars.Pos.X,
+                    StdSetNFoundationsPositionOverSpace(8, 13, GenCurrent.Deck._vars.Pos.X,
                         GenCurrent.Deck._vars.Pos.Y - _loadCards.CardHeight * 1.20f, 0.0f, GTL.AtBottomY, false, 0, Cards.Rank.Zero);
                 }
                 else
@@ -177,7 +177,7 @@ namespace Solitaire.Core
                         GenCurrent.Deck._vars.Pos.Y, _loadCards.CardWidth * 0.02f, 0.0f, true);
                     StdSetNTableausPosition(9, GenCurrent.Cells[0]._vars.Pos.X,
                         GTL.TabNearerTopY, _loadCards.CardWidth * 0.019f, false, 78);
-                    StdSetNFoundationsPositionOverSpace(8, GLOS_DOWN_SAME_COLOUR,
+                    StdSetNFoundationsPositionOverSpace(8, 13,
                         GenCurrent.Deck._vars.Pos.X, GenCurrent.Deck._vars.Pos.Y - _loadCards.CardHeight * 1.20f,
                         0.0f, GTL.AtBottomY, false, 0, Cards.Rank.Zero);
                 }
@@ -319,10 +319,9 @@ namespace Solitaire.Core
                         if (t.GetCard(i)._faceUp == true)
                         {
                             GetCardSuitAndRank(t.GetCard(i), false, out startOfGroup, out rank);
-                            // A run can only start on a face-up card whose rank equals
-                            // GLOS_DOWN_SAME_COLOUR. numCardsInGroup then holds the rank the next
-                            // card must be one below.
-                            if (rank == GLOS_DOWN_SAME_COLOUR)
+                            // A run can only start on a face-up King. numCardsInGroup then holds
+                            // the rank the next card must be one below.
+                            if (rank == (short)Cards.Rank.King)
                             {
                                 numCardsInGroup = rank;
                             }
@@ -381,13 +380,13 @@ namespace Solitaire.Core
                     }
 
                     // No free foundation or too few cards is an internal error
-                    if (foundationSpace == -1 || t._vars.NumCards < GLOS_DOWN_SAME_COLOUR)
+                    if (foundationSpace == -1 || t._vars.NumCards < 13)
                     {
                         Engine.Log.ErrorInternalError();
                         return false;
                     }
 
-                    _game.GetAnim().SetupMoveNCardsFromTableauToFoundation(GLOS_DOWN_SAME_COLOUR, tab,
+                    _game.GetAnim().SetupMoveNCardsFromTableauToFoundation(13, tab,
                         foundationSpace, 0.6f, true);
                     _game.GetAnim().SetFinishCB(SpidersCrossingAfterMoveToFoundation);
 
@@ -440,7 +439,7 @@ namespace Solitaire.Core
             stdRule.CellRule = 8;
             stdRule.ReserveRule = 2;
 
-            dropRule.FoundationRule = GLOS_UP_ALTERNATE_COLOUR;
+            dropRule.FoundationRule = GS_FOUNDATION_UP;
             dropRule.TableauRule = 6;
             dropRule.TableauSpaceRule = 0;
             dropRule.CellRule = 8;
@@ -449,7 +448,7 @@ namespace Solitaire.Core
             GenCurrent.Vars.TableauShowSpaces = true;
 
             StdSetNTableausPosition(5, 0.0f, GTL.TabY, GGLX_CW(0), true, null);
-            StdSetNFoundationsPosition(4, GLOS_DOWN_SAME_COLOUR, GenCurrent.Tableaus[3]._vars.Pos.X - GGLX_CW(1),
+            StdSetNFoundationsPosition(4, 13, GenCurrent.Tableaus[3]._vars.Pos.X - GGLX_CW(1),
                 GTL.FndY, GGLX_CW(2), 0.0f, 0, 1, Cards.Rank.AceLow);
             var spc = GGLX_CW(3);
             StdSetDeckPos(GenCurrent.Tableaus[0]._vars.Pos.X - spc, GenCurrent.Foundations[0]._vars.Pos.Y, 2, false);
@@ -481,19 +480,19 @@ namespace Solitaire.Core
                 deal.Cards[i].FaceUp = false;
             }
 
-            for (i = 8; i < GLOS_DOWN_DIFFERENT_SUIT; i++)
+            for (i = 8; i < 14; i++)
             {
                 deal.Place[i] = 201;
                 deal.Cards[i].FaceUp = false;
             }
 
-            for (i = GLOS_DOWN_DIFFERENT_SUIT; i < GLOS_UP_DOWN_SAME_SUIT; i++)
+            for (i = 14; i < 18; i++)
             {
                 deal.Place[i] = 202;
                 deal.Cards[i].FaceUp = false;
             }
 
-            for (i = GLOS_UP_DOWN_SAME_SUIT; i < GEN_INPUT_QUEUE_MAX_ENTRIES; i++)
+            for (i = 18; i < 20; i++)
             {
                 deal.Place[i] = 203;
                 deal.Cards[i].FaceUp = false;
@@ -502,9 +501,9 @@ namespace Solitaire.Core
             // The last card of each of the four tableau ranges is turned face up after the loops
             // have set all of them face down.
             deal.Cards[7].FaceUp = true;
-            deal.Cards[GLOS_DOWN_SAME_COLOUR].FaceUp = true;
-            deal.Cards[GLOS_UP_DOWN_ANY_SUIT].FaceUp = true;
-            deal.Cards[NUM_GLOS].FaceUp = true;
+            deal.Cards[13].FaceUp = true;
+            deal.Cards[17].FaceUp = true;
+            deal.Cards[19].FaceUp = true;
 
             return true;
         }
@@ -531,7 +530,7 @@ namespace Solitaire.Core
                 return true;
             }
 
-            if (StdSelectionPickupOrDrop(button, down, checkOnly, GLOS_UP_ALTERNATE_COLOUR))
+            if (StdSelectionPickupOrDrop(button, down, checkOnly, GP_FOUNDATION))
             {
                 return true;
             }
@@ -608,9 +607,9 @@ namespace Solitaire.Core
 
             dropRule.TableauSpaceRule = 19;
             dropRule.ReserveRule = 8;
-            dropRule.FoundationRule = GLOS_DOWN_SAME_COLOUR;
+            dropRule.FoundationRule = GS_FOUNDATION_FIRST_4_UP_LAST_4_DOWN;
 
-            StdSetNFoundationsPosition(8, GLOS_DOWN_SAME_COLOUR, GGLX_CW(0), GTL.FndY,
+            StdSetNFoundationsPosition(8, 13, GGLX_CW(0), GTL.FndY,
                 GGLX_CW(1), 0.0f, 1, 2, Cards.Rank.AceLow);
             var spc = GGLX(2) * _loadCards.CardWidth;
             int i;
@@ -632,8 +631,8 @@ namespace Solitaire.Core
                 GenCurrent.Foundations[i].RefreshAlignmentNow();
             }
 
-            _game.GetSolCards().DoSetSpaceRank(Cards.Rank.AceLow, GLOS_UP_ALTERNATE_COLOUR);
-            _game.GetSolCards().DoSetSpaceRank(Cards.Rank.King, GLOS_DOWN_ALTERNATE_COLOUR);
+            _game.GetSolCards().DoSetSpaceRank(Cards.Rank.AceLow, GP_FOUNDATION);
+            _game.GetSolCards().DoSetSpaceRank(Cards.Rank.King, 11);
 
             short? dropRule1 = null;
             if ((CurrentGame == GG_TOURNAMENT) || (CurrentGame == GG_LA_NIVERNAISE))
@@ -802,7 +801,7 @@ namespace Solitaire.Core
                 return true;
             }
 
-            if (StdSelectionPickupOrDrop(button, down, checkOnly, GLOS_UP_ALTERNATE_COLOUR))
+            if (StdSelectionPickupOrDrop(button, down, checkOnly, GP_FOUNDATION))
             {
                 return true;
             }
@@ -937,9 +936,9 @@ namespace Solitaire.Core
             dropRule.TableauRule = 1;
             dropRule.TableauSpaceRule = 8;
             dropRule.ReserveRule = 16;
-            dropRule.FoundationRule = GLOS_UP_ALTERNATE_COLOUR;
+            dropRule.FoundationRule = GS_FOUNDATION_UP;
 
-            StdSetNFoundationsPosition(8, GLOS_DOWN_SAME_COLOUR, GGLX_CW(0), GTL.FndY - GGLY_CH(0), 0.0f, GGLY_CH(1), 0, 1, Cards.Rank.AceLow);
+            StdSetNFoundationsPosition(8, 13, GGLX_CW(0), GTL.FndY - GGLY_CH(0), 0.0f, GGLY_CH(1), 0, 1, Cards.Rank.AceLow);
             // Foundations 4 to 7 sit one card width plus the GGLX(1) gap to the right of
             // foundations 0 to 3, at the same height, making a second column.
             for (var i = 4; i < 8; i++)
@@ -950,14 +949,14 @@ namespace Solitaire.Core
                 GenCurrent.Foundations[i].RefreshAlignmentNow();
             }
 
-            _game.GetSolCards().DoSetSpaceRank(Cards.Rank.AceLow, GLOS_UP_ALTERNATE_COLOUR);
+            _game.GetSolCards().DoSetSpaceRank(Cards.Rank.AceLow, GP_FOUNDATION);
 
             GenCurrent.Vars.TableauShowSpaces = true;
             StdSetNTableausPosition(8, GGLX_CW(2), GTL.FndY - GGLY_CH(2), GGLX_CW(3),
-                true, GLOS_DOWN_DIFFERENT_SUIT);
+                true, 14);
 
             StdSetupReserve(1, true, false, false, false);
-            StdSetNReservesPosition(8, GGLX_CW(2), -GGLY_CH(3), GGLX_CW(3), 0.0f, true, GLOS_DOWN_SAME_COLOUR);
+            StdSetNReservesPosition(8, GGLX_CW(2), -GGLY_CH(3), GGLX_CW(3), 0.0f, true, 13);
             // Tableau rendering is cut off a little below the reserve row, so long tableaus do not
             // draw over the reserves.
             for (var i = 0; i < 8; i++)
@@ -1013,7 +1012,7 @@ namespace Solitaire.Core
                 return true;
             }
 
-            if (StdSelectionDrop(button, down, checkOnly, GLOS_UP_ALTERNATE_COLOUR, false) > 0)
+            if (StdSelectionDrop(button, down, checkOnly, GP_FOUNDATION, false) > 0)
             {
                 return true;
             }
