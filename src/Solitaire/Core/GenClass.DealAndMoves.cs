@@ -45,7 +45,7 @@ namespace Solitaire.Core
         {
           for (i2 = 0; i2 < 4; i2++)
           {
-            for (i3 = 1; i3 <= GLOS_DOWN_SAME_COLOUR; i3++)
+            for (i3 = 1; i3 <= 13; i3++)
             {
               GenCurrent.Deck.GetCard(deckcnum++).SetSuitAndRank(first, i3);
             }
@@ -95,7 +95,7 @@ namespace Solitaire.Core
         {
           for (i2 = 0; i2 < 4; i2++)
           {
-            for (i3 = 1; i3 <= GLOS_DOWN_SAME_COLOUR; i3++)
+            for (i3 = 1; i3 <= 13; i3++)
             {
               // Deck is built as four 13-card blocks per 52; blocks 0 and 2 take the first suit,
               // blocks 1 and 3 the second.
@@ -134,7 +134,7 @@ namespace Solitaire.Core
         {
           for (i2 = 0; i2 < 4; i2++)
           {
-            for (i3 = 1; i3 <= GLOS_DOWN_SAME_COLOUR; i3++)
+            for (i3 = 1; i3 <= 13; i3++)
             {
               GenCurrent.Deck.GetCard(deckcnum++).SetSuitAndRank(first, i3);
             }
@@ -152,7 +152,7 @@ namespace Solitaire.Core
           deckcnum = 0;
           for (i2 = 0; i2 < 4; i2++)
           {
-            for (i3 = 1; i3 <= GLOS_DOWN_SAME_COLOUR; i3++)
+            for (i3 = 1; i3 <= 13; i3++)
             {
               GenCurrent.Deck.GetCard(deckcnum++).SetSuitAndRank(i2, i3);
             }
@@ -167,7 +167,7 @@ namespace Solitaire.Core
           {
             for (i2 = 0; i2 < 4; i2++)
             {
-              for (i3 = 1; i3 <= GLOS_DOWN_SAME_COLOUR; i3++)
+              for (i3 = 1; i3 <= 13; i3++)
               {
                 GenCurrent.Deck.GetCard(deckcnum++).SetSuitAndRank(i2, i3);
               }
@@ -183,7 +183,7 @@ namespace Solitaire.Core
           {
             for (i2 = 0; i2 < 4; i2++)
             {
-              for (i3 = 1; i3 <= GLOS_DOWN_SAME_COLOUR; i3++)
+              for (i3 = 1; i3 <= 13; i3++)
               {
                 GenCurrent.Deck.GetCard(deckcnum++).SetSuitAndRank(i2, i3);
               }
@@ -427,19 +427,19 @@ namespace Solitaire.Core
     /// </summary>
     public short GetGroupSetFromPlace(short place)
     {
-      if (place == GLOS_WASTE_AND_DECK)
+      if (place == GP_DECK)
       {
-        return GLOS_WASTE_AND_DECK;
+        return GP_DECK;
       }
       if (place == GP_WASTE)
       {
         return GP_WASTE;
       }
-      // Foundations are checked first. If GLOS_UP_ALTERNATE_COLOUR overlaps a range below,
+      // Foundations are checked first. If the foundation range overlaps a range below,
       // foundations win.
-      if (place >= GLOS_UP_ALTERNATE_COLOUR && place < GLOS_UP_ALTERNATE_COLOUR + GenCurrent.Foundations.NumGroups)
+      if (place >= GP_FOUNDATION && place < GP_FOUNDATION + GenCurrent.Foundations.NumGroups)
       {
-        return GLOS_UP_ALTERNATE_COLOUR;
+        return GP_FOUNDATION;
       }
       if (place >= GP_TABLEAU && place < GP_TABLEAU + GenCurrent.Tableaus.NumGroups)
       {
@@ -483,7 +483,7 @@ namespace Solitaire.Core
 
       switch (groupSet)
       {
-        case GLOS_UP_ALTERNATE_COLOUR:
+        case GP_FOUNDATION:
           if (groupNum >= GenCurrent.Foundations.NumGroups)
           {
             Engine.Log.Error("Bad foundation num " + groupNum.ToString() + ".");
@@ -515,7 +515,7 @@ namespace Solitaire.Core
           }
           return GenCurrent.Fans[groupNum];
 
-        case GLOS_WASTE_AND_DECK:
+        case GP_DECK:
           if (groupNum > 0)
           {
             Engine.Log.Error("Bad deck group num " + groupNum.ToString() + ".");
@@ -800,14 +800,14 @@ namespace Solitaire.Core
         celFrom = place - GP_CELL;
       }
 
-      if (place >= GLOS_UP_ALTERNATE_COLOUR && place < GLOS_UP_ALTERNATE_COLOUR + GenCurrent.Foundations.NumGroups)
+      if (place >= GP_FOUNDATION && place < GP_FOUNDATION + GenCurrent.Foundations.NumGroups)
       {
-        fouFrom = place - GLOS_UP_ALTERNATE_COLOUR;
+        fouFrom = place - GP_FOUNDATION;
       }
 
       if (tabFrom < 0 && fanFrom < 0 && resFrom < 0 && celFrom < 0 && fouFrom < 0)
       {
-        if (place != GLOS_WASTE_AND_DECK && place != GP_WASTE)
+        if (place != GP_DECK && place != GP_WASTE)
         {
           return false;
         }
@@ -871,7 +871,7 @@ namespace Solitaire.Core
           return false;
         }
       }
-      else if (place == GLOS_WASTE_AND_DECK)
+      else if (place == GP_DECK)
       {
         // For deck or waste the top card is always used, whatever was tapped. An empty pile gives
         // -1, and that pile is then not checked further.
@@ -947,14 +947,14 @@ namespace Solitaire.Core
         }
         else if (fouFrom >= 0)
         {
-          if (!StdSelectionPickup(0, true, 1, GLOS_UP_ALTERNATE_COLOUR))
+          if (!StdSelectionPickup(0, true, 1, GP_FOUNDATION))
           {
             return false;
           }
         }
-        else if (place == GLOS_WASTE_AND_DECK)
+        else if (place == GP_DECK)
         {
-          if (!StdSelectionPickup(0, true, 1, GLOS_WASTE_AND_DECK))
+          if (!StdSelectionPickup(0, true, 1, GP_DECK))
           {
             return false;
           }
@@ -1002,14 +1002,14 @@ namespace Solitaire.Core
         }
         else if (fouFrom >= 0)
         {
-          if (!StdSelectionPickup(0, true, 0, GLOS_UP_ALTERNATE_COLOUR))
+          if (!StdSelectionPickup(0, true, 0, GP_FOUNDATION))
           {
             return false;
           }
         }
-        else if (place == GLOS_WASTE_AND_DECK)
+        else if (place == GP_DECK)
         {
-          if (!StdSelectionPickup(0, true, 0, GLOS_WASTE_AND_DECK))
+          if (!StdSelectionPickup(0, true, 0, GP_DECK))
           {
             return false;
           }
@@ -1026,13 +1026,13 @@ namespace Solitaire.Core
           return false;
         }
 
-        SelectedPlace = (short)(GLOS_UP_ALTERNATE_COLOUR + i);
+        SelectedPlace = (short)(GP_FOUNDATION + i);
         SelectedCardNum = -1;
         int count = group._vars.NumCards;
 
-        if (StdSelectionDrop(0, false, 1, GLOS_UP_ALTERNATE_COLOUR, true) != 0)
+        if (StdSelectionDrop(0, false, 1, GP_FOUNDATION, true) != 0)
         {
-          if (StdSelectionDrop(0, false, 0, GLOS_UP_ALTERNATE_COLOUR, true) != 0)
+          if (StdSelectionDrop(0, false, 0, GP_FOUNDATION, true) != 0)
           {
             // A drop can succeed without adding a card. Only a rise in the foundation count means
             // the move happened.
@@ -1060,7 +1060,7 @@ namespace Solitaire.Core
               {
                 _game.GetAnim().SetupMoveNCardsFromFoundationToFoundation(1, fouFrom, i, 1.0f);
               }
-              else if (place == GLOS_WASTE_AND_DECK)
+              else if (place == GP_DECK)
               {
                 _game.GetAnim().SetupMoveNCardsFromDeckToFoundation(1, i, 1.0f);
               }
