@@ -33,7 +33,7 @@ namespace Solitaire.Core
 				selPickup.TableauRule = 0;
 			}
 			selPickup.WasteRule = 0;
-			selDrop.FoundationRule = GLOS_UP_ALTERNATE_COLOUR;
+			selDrop.FoundationRule = GS_FOUNDATION_UP;
 			// Streets and Number Ten have their own tableau drop rule, and the space rule is only
 			// set for these two.
 			if (CurrentGame == GG_STREETS || CurrentGame == GG_NUMBER_TEN) {
@@ -51,23 +51,23 @@ namespace Solitaire.Core
 			SetSelectionFunc(FortyThievesSelection);
 			SetAutoplayFunc(StdAutoplay);
 
-			// dropRule stays null for any game not listed here, so StdSetNTableausPosition gets no
-			// value for it.
-			short? dropRule = null;
+			// cardsPerTableau stays null for any game not listed here, so StdSetNTableausPosition gets
+			// no value for it.
+			short? cardsPerTableau = null;
 			if (CurrentGame == GG_NUMBER_TEN) {
-				dropRule = GLOS_UP_DOWN_ANY_SUIT;
+				cardsPerTableau = 17;
 			} else if (CurrentGame == GG_FORTY_THIEVES) {
-				dropRule = GLOS_UP_DOWN_ANY_SUIT;
+				cardsPerTableau = 17;
 			} else if (CurrentGame == GG_FORTY_THIEVES_EASIER) {
-				dropRule = GLOS_UP_DOWN_ANY_SUIT;
+				cardsPerTableau = 17;
 			} else if (CurrentGame == GG_STREETS) {
-				dropRule = GLOS_UP_DOWN_ANY_SUIT;
+				cardsPerTableau = 17;
 			} else if (CurrentGame == GG_FORTY_AND_EIGHT) {
-				dropRule = GLOS_UP_DOWN_SAME_SUIT;
+				cardsPerTableau = 18;
 			} 
-			short dropRule2 = GLOS_UP_ALTERNATE_COLOUR;
+			short numTableaus = 10;
 			if (CurrentGame == GG_FORTY_AND_EIGHT) {
-				dropRule2 = 8;
+				numTableaus = 8;
 			}
 			float posY;
 			// Forty And Eight raises the tableaus by two card heights and moves the foundations
@@ -79,14 +79,14 @@ namespace Solitaire.Core
 			}
 			// The foundation and deck positions below are read from the tableaus, so the tableaus
 			// have to be placed first.
-			StdSetNTableausPosition(dropRule2, 0f, posY, _loadCards.CardWidth * 0.04f, true, dropRule);
+			StdSetNTableausPosition(numTableaus, 0f, posY, _loadCards.CardWidth * 0.04f, true, cardsPerTableau);
 			float foundationX;
 			if (CurrentGame == GG_FORTY_AND_EIGHT) {
 				foundationX = GenCurrent.Tableaus[0]._vars.Pos.X - GGLX_CW(0);
 			} else {
 				foundationX = GenCurrent.Tableaus[0]._vars.Pos.X;
 			}
-			StdSetNFoundationsPosition(8, GLOS_DOWN_SAME_COLOUR, foundationX, GTL.FndY + GGLY_CH(0), _loadCards.CardWidth * 0.01f, 0, 0, 1, CardsCore.Cards.Rank.AceLow);
+			StdSetNFoundationsPosition(8, 13, foundationX, GTL.FndY + GGLY_CH(0), _loadCards.CardWidth * 0.01f, 0, 0, 1, CardsCore.Cards.Rank.AceLow);
 			float posX;
 			// Forty And Eight puts the deck right of tableau 8 and above the foundations; the
 			// other variants line it up with tableau 10. Index 9 assumes at least ten tableaus.
@@ -120,7 +120,7 @@ namespace Solitaire.Core
 			// then the deck. The first one that handles the input ends the call.
 			if (StdSelectionPickupOrDrop(button, down, checkOnly, 200) == true) {
 				return true;
-			} else if (StdSelectionPickupOrDrop(button, down, checkOnly, GLOS_UP_ALTERNATE_COLOUR) == true) {
+			} else if (StdSelectionPickupOrDrop(button, down, checkOnly, GP_FOUNDATION) == true) {
 				return true;
 			} else if (StdSelectionPickup(button, down, checkOnly, 500) == true) {
 				return true;
@@ -292,7 +292,7 @@ namespace Solitaire.Core
 			SetAttrs(52, 4, DealType.AllCardsFaceUp, 1.0f);
 			selPickup.TableauRule = 8;
 			selPickup.FoundationRule = 16;
-			selDrop.TableauRule = GLOS_UP_ANY_SUIT;
+			selDrop.TableauRule = GS_MUST_BE_EMPTY;
 			selDrop.FoundationRule = 16;
 			GenCurrent.Vars.TableauShowSpaces = true;
 			GenCurrent.Vars.AcesHigh = true;
@@ -300,7 +300,7 @@ namespace Solitaire.Core
 			SetSelectionFunc(AcesUpSelection);
 			SetAutoplayFunc(null);
 
-			StdSetNTableausPosition(4, 0f, GTL.NearTopY, GGLX_CW(0), true, GLOS_DOWN_SAME_COLOUR);
+			StdSetNTableausPosition(4, 0f, GTL.NearTopY, GGLX_CW(0), true, 13);
 			StdSetNFoundationsPosition(1, 52, GenCurrent.Tableaus[0]._vars.Pos.X - GGLX_CW(1), GTL.FndY, 0, 0, 0, 1, CardsCore.Cards.Rank.Zero);
 			StdSetDeckPos(GenCurrent.Tableaus[3]._vars.Pos.X + GGLX_CW(1), GTL.FndY, 2, false);
 
@@ -456,7 +456,7 @@ namespace Solitaire.Core
 		{
 			// The last card dealt goes to the foundation instead of a tableau, to start the
 			// discard pile.
-			GenCurrent.Deal.Place[GenCurrent.Deal.Cards.Length - 1] = GLOS_UP_ALTERNATE_COLOUR;
+			GenCurrent.Deal.Place[GenCurrent.Deal.Cards.Length - 1] = GP_FOUNDATION;
 			return true;
 		}
 
@@ -468,7 +468,7 @@ namespace Solitaire.Core
 			}
 			// Golf never picks up from the foundation. It only takes drops there, under foundation
 			// rule 7 with ranks that wrap round.
-			if (StdSelectionDrop(button, down, checkOnly, GLOS_UP_ALTERNATE_COLOUR) > 0) {
+			if (StdSelectionDrop(button, down, checkOnly, GP_FOUNDATION) > 0) {
 				return true;
 			}
 
@@ -501,14 +501,14 @@ namespace Solitaire.Core
 			Clear();
 			SetAttrs(104, 104, DealType.AllCardsFaceUp, 1.0f);
 			selPickup.TableauRule = 8;
-			selDrop.FoundationRule = GLOS_DOWN_ALTERNATE_COLOUR;
+			selDrop.FoundationRule = GS_FOUNDATION_ANY_UP;
 			selDrop.TableauRule = 7;
 			selDrop.TableauSpaceRule = 0;
 			SetDealSetupFunc(KingsSetupDeal);
 			SetSelectionFunc(KingsSelection);
 			SetAutoplayFunc(StdAutoplay);
 
-			StdSetNFoundationsPosition(8, GLOS_DOWN_SAME_COLOUR, 0, GTL.FndY, _loadCards.CardWidth * 0.1f, 0, 1, 1, CardsCore.Cards.Rank.AceLow);
+			StdSetNFoundationsPosition(8, 13, 0, GTL.FndY, _loadCards.CardWidth * 0.1f, 0, 1, 1, CardsCore.Cards.Rank.AceLow);
 			GenCurrent.Vars.TableauShowSpaces = true;
 			StdSetNTableausPosition(8, 0f, GTL.TabY, _loadCards.CardWidth * 0.1f, true, null);
 			StdSetDeckPos(GenCurrent.Foundations[0]._vars.Pos.X, GTL.NearBottomY, 2, false);
@@ -573,7 +573,7 @@ namespace Solitaire.Core
 		{
 			if (StdSelectionPickupOrDrop(button, down, checkOnly, 200) == true) {
 				return true;
-			} else if (StdSelectionDrop(button, down, checkOnly, GLOS_UP_ALTERNATE_COLOUR) > 0) {
+			} else if (StdSelectionDrop(button, down, checkOnly, GP_FOUNDATION) > 0) {
 				return true;
 			}
 
@@ -595,16 +595,16 @@ namespace Solitaire.Core
 
 			Clear();
 			if (CurrentGame == GG_QUEEN_OF_ITALY) {
-				SetAttrs(104, GLOS_UP_ANY_SUIT, DealType.AllCardsFaceUp, 1.0f);
+				SetAttrs(104, 15, DealType.AllCardsFaceUp, 1.0f);
 			} else if (CurrentGame == GG_BLONDES_AND_BRUNETTES) {
 				SetAttrs(104, 20, DealType.AllCardsFaceUp, 1.0f);
 			}
 			selPickup.TableauRule = 8;
 			selPickup.WasteRule = 0;
 			selPickup.ReserveRule = 8;
-			selDrop.FoundationRule = GLOS_DOWN_IN_SUIT;
+			selDrop.FoundationRule = GS_FOUNDATION_ALTERNATE_UP;
 			selDrop.TableauRule = 1;
-			selDrop.TableauSpaceRule = NUM_GLOS;
+			selDrop.TableauSpaceRule = GS_SPACE_NOT_FILLED;
 			selDrop.WasteRule = 16;
 			selDrop.ReserveRule = 16;
 			SetDealSetupFunc(QueenOfItalySetupDeal);
@@ -614,7 +614,7 @@ namespace Solitaire.Core
 				SetPostDealFunc(QueenOfItalyFinishDeal);
 			}
 
-			StdSetNFoundationsPosition(8, GLOS_DOWN_SAME_COLOUR, 0, GTL.TabY, GGLX_CW(0), 0, 1, 1, CardsCore.Cards.Rank.Zero);
+			StdSetNFoundationsPosition(8, 13, 0, GTL.TabY, GGLX_CW(0), 0, 1, 1, CardsCore.Cards.Rank.Zero);
 			if (IsMobileLayout() == true) {
 				spaceMult[0] = 1.2f;
 			} else {
@@ -626,7 +626,7 @@ namespace Solitaire.Core
 			GenCurrent.Deck._vars.RotateReverse = true;
 			StdSetWastePos(GenCurrent.Foundations[6]._vars.Pos.X - GGLX_CW(2), GTL.FndY, 1, true, null, true);
 			StdSetupReserve(1, false, true, false, false);
-			StdSetSingleReservePos(GenCurrent.Foundations[0]._vars.Pos.X, GTL.FndY, GLOS_DOWN_IN_SUIT);
+			StdSetSingleReservePos(GenCurrent.Foundations[0]._vars.Pos.X, GTL.FndY, 12);
 			SetFoundationRank(0);
 
 			GenCurrent.Vars.QuickCheckFoundationsFirst = true;
@@ -650,9 +650,9 @@ namespace Solitaire.Core
 			}
 
 			if (CurrentGame == GG_QUEEN_OF_ITALY) {
-				startReserveCard = GLOS_DOWN_ALTERNATE_COLOUR;
+				startReserveCard = 11;
 			} else if (CurrentGame == GG_BLONDES_AND_BRUNETTES) {
-				startReserveCard = GLOS_UP_ALTERNATE_COLOUR;
+				startReserveCard = 10;
 			}
 
 			// The first startReserveCard cards go to the reserve (600) and the rest go one per
@@ -668,7 +668,7 @@ namespace Solitaire.Core
 
 			/* put one card on the waste to start off with if we're playing blondes and brunettes */
 			if (CurrentGame == GG_BLONDES_AND_BRUNETTES) {
-				deal.Place[deal.Cards.Length - 1] = GLOS_UP_ALTERNATE_COLOUR;
+				deal.Place[deal.Cards.Length - 1] = GP_FOUNDATION;
 			}
 
 			// Returns false even after the deal has been built.
@@ -705,7 +705,7 @@ namespace Solitaire.Core
 			/* normal operation for queen of italy */
 			if (StdSelectionPickupOrDrop(button, down, checkOnly, 200) == true) {
 				return true;
-			} else if (StdSelectionPickupOrDrop(button, down, checkOnly, GLOS_UP_ALTERNATE_COLOUR) == true) {
+			} else if (StdSelectionPickupOrDrop(button, down, checkOnly, GP_FOUNDATION) == true) {
 				return true;
 			} else if (StdSelectionPickup(button, down, checkOnly, 500) == true) {
 				return true;
