@@ -71,7 +71,7 @@ namespace Solitaire.Core
                 // first empty one, and do not advance the fan counter.
                 if (CurrentGame == GG_INTELLIGENCE && Deck.GetCard(Deck._vars.NumCards - index - 1)._rank == CardsCore.Cards.Rank.AceLow)
                 {
-                    deal.Place[index] = (short)(GLOS_UP_ALTERNATE_COLOUR + toFoundation);
+                    deal.Place[index] = (short)(GP_FOUNDATION + toFoundation);
                     deal.Cards[index].FaceUp = true;
                     ++toFoundation;
                     placed = false;
@@ -211,7 +211,7 @@ namespace Solitaire.Core
             sRules.FoundationRule   = 0;
             sRules.FanRule          = 8;
 
-            dRules.FoundationRule   = GLOS_UP_ALTERNATE_COLOUR;
+            dRules.FoundationRule   = GS_FOUNDATION_UP;
             dRules.FanRule           = 6;
             dRules.FanSpaceRule      = 0;
 
@@ -248,14 +248,14 @@ namespace Solitaire.Core
                     Fan._vars.Pos.Z = OnTableZ;
                     // The final argument is the place id; fans use 300 + index, which matches the
                     // deal and selection code.
-                    Fan.Setup(_game.GetCards(), "Fan", NUM_GLOS, 0, 1, 1, Fan._vars.Pos.X, Fan._vars.Pos.Y, Fan._vars.Pos.Z, 1, CardsCore.CardGroup.AlignType.HorzSpreadFan1, 0, 0, CardsXGap, 0, CardsXGap, 0, 300 + (columnnos * 4 + idx));
+                    Fan.Setup(_game.GetCards(), "Fan", 19, 0, 1, 1, Fan._vars.Pos.X, Fan._vars.Pos.Y, Fan._vars.Pos.Z, 1, CardsCore.CardGroup.AlignType.HorzSpreadFan1, 0, 0, CardsXGap, 0, CardsXGap, 0, 300 + (columnnos * 4 + idx));
                     Fan._vars.RenderSpaceIfEmpty = true;
                     SetupSpreadedFan(Fan);
                 }
 
-                // The foundation place id is GLOS_UP_ALTERNATE_COLOUR + row. The deal adds the
+                // The foundation place id is GP_FOUNDATION + row. The deal adds the
                 // suit to this base, so each suit's ace lands on its own foundation.
-                Found.Setup(_game.GetCards(), "Fnd", GLOS_DOWN_SAME_COLOUR, 0, 1, 1, Found._vars.Pos.X, Found._vars.Pos.Y, Found._vars.Pos.Z, 1, CardsCore.CardGroup.AlignType.Stacked, 0, 0, 0, 0, 0, 0, GLOS_UP_ALTERNATE_COLOUR + idx);
+                Found.Setup(_game.GetCards(), "Fnd", 13, 0, 1, 1, Found._vars.Pos.X, Found._vars.Pos.Y, Found._vars.Pos.Z, 1, CardsCore.CardGroup.AlignType.Stacked, 0, 0, 0, 0, 0, 0, GP_FOUNDATION + idx);
             }
 
             FinishedInit();
@@ -266,7 +266,7 @@ namespace Solitaire.Core
             // method reports the event as handled either way.
             if (StdSelectionPickupOrDrop(button, down, checkOnly, 300))
                 return true;
-            StdSelectionPickupOrDrop(button, down, checkOnly, GLOS_UP_ALTERNATE_COLOUR); // Foundations
+            StdSelectionPickupOrDrop(button, down, checkOnly, GP_FOUNDATION); // Foundations
 
             return true;
         }
@@ -293,7 +293,7 @@ namespace Solitaire.Core
                 // Aces go to the foundation for their suit; every other card goes to the fans in
                 // turn, wrapping after fan 7.
                 if (rank == CardsCore.Cards.Rank.AceLow)
-                    deal.Place[cardb] = (short)(GLOS_UP_ALTERNATE_COLOUR + (int)suit);
+                    deal.Place[cardb] = (short)(GP_FOUNDATION + (int)suit);
                 else
                 {
                     deal.Place[cardb] = (short)(300 + toFan);
@@ -350,12 +350,12 @@ namespace Solitaire.Core
             if (CurrentGame == GG_PERSEVERANCE)
                 sRules.TableauRule = 2;
 
-            dRules.FoundationRule   = GLOS_UP_ALTERNATE_COLOUR;
+            dRules.FoundationRule   = GS_FOUNDATION_UP;
 
             if (CurrentGame == GG_BAKERS_DOZEN)
             {
                 dRules.TableauRule = 6;
-                dRules.TableauSpaceRule = NUM_GLOS;
+                dRules.TableauSpaceRule = GS_SPACE_NOT_FILLED;
             }
             else if (CurrentGame == GG_CASTLES_IN_SPAIN)
             {
@@ -365,28 +365,28 @@ namespace Solitaire.Core
             else if (CurrentGame == GG_GOOD_MEASURE)
             {
                 dRules.TableauRule = 6;
-                dRules.TableauSpaceRule = NUM_GLOS;
+                dRules.TableauSpaceRule = GS_SPACE_NOT_FILLED;
             }
             else if (CurrentGame == GG_PERSEVERANCE || CurrentGame == GG_CRUEL)
             {
                 dRules.TableauRule = 2;
-                dRules.TableauSpaceRule = NUM_GLOS;
+                dRules.TableauSpaceRule = GS_SPACE_NOT_FILLED;
             }
 
             // Stays null for games not listed below, which changes the capacity that
             // StdMinTotalCards reports for each tableau.
-            short? mRequiredColour = null;
+            short? cardsPerTableau = null;
 
             if (CurrentGame == GG_CASTLES_IN_SPAIN)
-                mRequiredColour = GLOS_UP_DOWN_ANY_SUIT;
+                cardsPerTableau = 17;
             else if (CurrentGame == GG_BAKERS_DOZEN)
-                mRequiredColour = GLOS_UP_DOWN_ANY_SUIT;
+                cardsPerTableau = 17;
             else if (CurrentGame == GG_GOOD_MEASURE)
-                mRequiredColour = GLOS_UP_DOWN_SAME_SUIT;
+                cardsPerTableau = 18;
             else if (CurrentGame == GG_PERSEVERANCE)
-                mRequiredColour = GLOS_UP_DOWN_ANY_SUIT;
+                cardsPerTableau = 17;
             else if (CurrentGame == GG_CRUEL)
-                mRequiredColour = GLOS_UP_DOWN_ANY_SUIT;
+                cardsPerTableau = 17;
         
             // Column counts for the top and bottom tableau rows: 7 + 6 = 13 by default, 5 + 5 for
             // one variant and 6 + 6 for two others.
@@ -424,7 +424,7 @@ namespace Solitaire.Core
 
                 Foundation._vars.Pos.Z   = OnTableZ;
                 string name = "Fnd";
-                Foundation.Setup(_game.GetCards(), name, GLOS_DOWN_SAME_COLOUR, 0, 1, 1, Foundation._vars.Pos.X, Foundation._vars.Pos.Y, Foundation._vars.Pos.Z, 1, CardsCore.CardGroup.AlignType.Stacked, 0, 0, 0, 0, 0, 0, GLOS_UP_ALTERNATE_COLOUR + idx);
+                Foundation.Setup(_game.GetCards(), name, 13, 0, 1, 1, Foundation._vars.Pos.X, Foundation._vars.Pos.Y, Foundation._vars.Pos.Z, 1, CardsCore.CardGroup.AlignType.Stacked, 0, 0, 0, 0, 0, 0, GP_FOUNDATION + idx);
                 Foundation._vars.RenderSpaceIfEmpty = true;
             }
 
@@ -466,7 +466,7 @@ namespace Solitaire.Core
 
                     Tableau._vars.Pos.Z = OnTableZ;
                     string name = "Tab" + idx.ToString();
-                    Tableau.Setup(_game.GetCards(), name, (int)StdMinTotalCards(156, mRequiredColour), 0, 1, 1, Tableau._vars.Pos.X, Tableau._vars.Pos.Y, Tableau._vars.Pos.Z, 1, CardsCore.CardGroup.AlignType.VertFromTop, 0, 0, CardsYGap, 0, CardsBackYGap, 0, 200 + idx);
+                    Tableau.Setup(_game.GetCards(), name, (int)StdMinTotalCards(156, cardsPerTableau), 0, 1, 1, Tableau._vars.Pos.X, Tableau._vars.Pos.Y, Tableau._vars.Pos.Z, 1, CardsCore.CardGroup.AlignType.VertFromTop, 0, 0, CardsYGap, 0, CardsBackYGap, 0, 200 + idx);
 
                     if (CurrentGame == GG_BAKERS_DOZEN)
                         Tableau._vars.RenderSpaceIfEmpty = false;
@@ -524,12 +524,12 @@ namespace Solitaire.Core
                 // In these games every ace starts on its suit's foundation.
                 if ((CurrentGame == GG_BAKERS_DOZEN || CurrentGame == GG_PERSEVERANCE || CurrentGame == GG_CRUEL) && rank == CardsCore.Cards.Rank.AceLow)
                 {
-                    deal.Place[cardb] = (short)(GLOS_UP_ALTERNATE_COLOUR + (int)suit);
+                    deal.Place[cardb] = (short)(GP_FOUNDATION + (int)suit);
                     ++numAces;
                 }
                 else if (CurrentGame == GG_GOOD_MEASURE && rank == CardsCore.Cards.Rank.AceLow && numAces < 2)
                 {
-                    deal.Place[cardb] = (short)(GLOS_UP_ALTERNATE_COLOUR + (int)suit);
+                    deal.Place[cardb] = (short)(GP_FOUNDATION + (int)suit);
                     ++numAces;
                 }
                 else if (CurrentGame == GG_PERSEVERANCE || CurrentGame == GG_CRUEL || CurrentGame == GG_TOURNAMENT || CurrentGame == GG_LA_NIVERNAISE || CurrentGame == GG_CICELY)
@@ -614,7 +614,7 @@ namespace Solitaire.Core
             if (StdSelectionPickupOrDrop(button, down, checkOnly, 200))
                 return true;
 
-            if (StdSelectionPickupOrDrop(button, down, checkOnly, GLOS_UP_ALTERNATE_COLOUR))
+            if (StdSelectionPickupOrDrop(button, down, checkOnly, GP_FOUNDATION))
                 return true;
 
             if (CurrentGame == GG_PERSEVERANCE || CurrentGame == GG_CRUEL)
@@ -750,7 +750,7 @@ namespace Solitaire.Core
             SetPickupAndDropCustomRuleFunc(PyramidPickupAndDropCustomRuleCB);
             GenCurrent.Vars.TableauShrinkVertically = true;
             GenCurrent.Vars.TableauShowSpaces = false;
-            StdSetNTableausPosition(5, 0, GTL.FndY, GGLX_CW(0), true, GLOS_DOWN_IN_SUIT);
+            StdSetNTableausPosition(5, 0, GTL.FndY, GGLX_CW(0), true, 12);
 
             StdSetDeckPos(GenCurrent.Tableaus[4]._vars.Pos.X + GGLX_CW(1), GTL.FndY, 2);
 
@@ -810,9 +810,9 @@ namespace Solitaire.Core
                 CardsCore.Cards.Rank pickedRank;
                 GetSelCard(0, out pickedSuit, out pickedRank, null, checkOnly);
 
-                // Two cards can be removed only when their ranks add up to GLOS_DOWN_SAME_COLOUR,
-                // which is the same value used below to recognise a king played alone.
-                if ((int)topRank + (int)pickedRank != GLOS_DOWN_SAME_COLOUR)
+                // Two cards can be removed only when their ranks add up to 13, the rank of a
+                // king, which is recognised below when played alone.
+                if ((int)topRank + (int)pickedRank != 13)
                     return false;
 
                 if (StdSelectionDrop(button, down, checkOnly, 200) > 0)
@@ -837,7 +837,7 @@ namespace Solitaire.Core
             if (GetSelNumCards(checkOnly) != 1)
                 return false;
             // A king needs no partner and goes to the reserve as soon as it is picked up.
-            if (GetSelCardRank(0, checkOnly) != GLOS_DOWN_SAME_COLOUR)
+            if (GetSelCardRank(0, checkOnly) != (sbyte)CardsCore.Cards.Rank.King)
                 return false;
 
             int toTableau = GetSelPlace(checkOnly) - 200;
