@@ -74,25 +74,25 @@ namespace Solitaire.Core
             // pile's index, e.g. 203 is tableau index 3.
             switch(fromWhere)
             {
-                case 100:
+                case GP_CELL:
                     theRuleNumber = pickupRule.CellRule;
                     break;
-                case 10:
+                case GP_FOUNDATION:
                     theRuleNumber = pickupRule.FoundationRule;
                     break;
-                case 200:
+                case GP_TABLEAU:
                     theRuleNumber = pickupRule.TableauRule;
                     break;
-                case 300:
+                case GP_FAN:
                     theRuleNumber = pickupRule.FanRule;
                     break;
-                case 400:
+                case GP_DECK:
                     theRuleNumber = pickupRule.DeckRule;
                     break;
-                case 500:
+                case GP_WASTE:
                     theRuleNumber = pickupRule.WasteRule;
                     break;
-                case 600:
+                case GP_RESERVE:
                     theRuleNumber = pickupRule.ReserveRule;
                     break;
                 default:
@@ -103,7 +103,7 @@ namespace Solitaire.Core
 
             // Check card is allowed to be picked up.
 
-            if(theRuleNumber == 16)
+            if(theRuleNumber == GS_DISABLE)
             {
                 // Rule 16 forbids picking up from this pile type at all.
                 return false;
@@ -111,12 +111,12 @@ namespace Solitaire.Core
 
             // Get info depending on group type.
 
-            if(fromWhere == 200)
+            if(fromWhere == GP_TABLEAU)
             {
 
                 // Get number of tableau we are dragging from.
 
-                short GroupNum = (short)(SelectedPlace - 200);
+                short GroupNum = (short)(SelectedPlace - GP_TABLEAU);
                 // SelectedPlace may belong to another pile type, so the subtraction can go
                 // negative or past the last tableau; both are refused here.
                 if(GroupNum < 0 || GroupNum >= GenCurrent.Tableaus.NumGroups)
@@ -159,12 +159,12 @@ namespace Solitaire.Core
                     }
                 }
             }
-            else if(fromWhere == 300)
+            else if(fromWhere == GP_FAN)
             {
 
                 // Get number of fan we are dragging from.
 
-                short GroupNum = (short)(SelectedPlace - 300);
+                short GroupNum = (short)(SelectedPlace - GP_FAN);
                 // Same range check as for tableaus, against the fan count.
                 if(GroupNum < 0 || GroupNum >= GenCurrent.Fans.NumGroups)
                 {
@@ -193,12 +193,12 @@ namespace Solitaire.Core
                     return false;
                 }
             }
-            else if(fromWhere == 100)
+            else if(fromWhere == GP_CELL)
             {
 
                 // Get number of cell we are dragging from.
 
-                short GroupNum = (short)(SelectedPlace - 100);
+                short GroupNum = (short)(SelectedPlace - GP_CELL);
                 if(GroupNum < 0 || GroupNum >= GenCurrent.Cells.NumGroups)
                 {
                     return false;
@@ -211,12 +211,12 @@ namespace Solitaire.Core
                 pickedUp.EndIndex = 1;
                 pickedUp.NumCards = CGclicked._vars.NumCards;
             }
-            else if(fromWhere == 10)
+            else if(fromWhere == GP_FOUNDATION)
             {
 
                 // Get number of foundation we are dragging from.
 
-                short GroupNum = (short)(SelectedPlace - 10);
+                short GroupNum = (short)(SelectedPlace - GP_FOUNDATION);
                 if(GroupNum < 0 || GroupNum >= GenCurrent.Foundations.NumGroups)
                 {
                     return false;
@@ -234,11 +234,11 @@ namespace Solitaire.Core
                 pickedUp.EndIndex = CGclicked._vars.NumCards;
                 pickedUp.NumCards = 1;
             }
-            else if(fromWhere == 500)
+            else if(fromWhere == GP_WASTE)
             {
                 // There is one waste pile, so SelectedPlace must be exactly its base code and
                 // FromGroupNum is always 0.
-                if(SelectedPlace != 500)
+                if(SelectedPlace != GP_WASTE)
                 {
                     return false;
                 }
@@ -252,11 +252,11 @@ namespace Solitaire.Core
                 pickedUp.EndIndex = CGclicked._vars.NumCards;
                 pickedUp.NumCards = 1;
             }
-            else if(fromWhere == 400)
+            else if(fromWhere == GP_DECK)
             {
                 // There is one deck, so SelectedPlace must be exactly its base code; only its top
                 // card is lifted.
-                if(SelectedPlace != 400)
+                if(SelectedPlace != GP_DECK)
                 {
                     return false;
                 }
@@ -270,12 +270,12 @@ namespace Solitaire.Core
                 pickedUp.EndIndex = CGclicked._vars.NumCards;
                 pickedUp.NumCards = 1;
             }
-            else if(fromWhere == 600)
+            else if(fromWhere == GP_RESERVE)
             {
 
                 // Reserves, unlike waste and deck, are numbered, and the pickup runs from the
                 // clicked card to the top.
-                short GroupNum = (short)(SelectedPlace - 600);
+                short GroupNum = (short)(SelectedPlace - GP_RESERVE);
                 if(GroupNum < 0 || GroupNum >= GenCurrent.Reserves.NumGroups)
                 {
                     return false;
@@ -317,7 +317,7 @@ namespace Solitaire.Core
 
             // Rule 8 allows only single cards; a multi-card pickup is refused in a check, but a
             // real pickup returns true without moving anything or starting a selection.
-            if(theRuleNumber == 8 && pickedUp.NumCards > 1)
+            if(theRuleNumber == GS_ONE_ONLY && pickedUp.NumCards > 1)
             {
                 if(checkOnly != 0)
                 {
@@ -349,7 +349,7 @@ namespace Solitaire.Core
 
             // Foundation drop custom func.
 
-            if(theRuleNumber == GLOS_DOWN_DIFFERENT_SUIT && GenProc.FoundationCustomRuleFunc != null)
+            if(theRuleNumber == GS_FOUNDATION_CUSTOM && GenProc.FoundationCustomRuleFunc != null)
             {
                 // The foundation custom rule gets the clicked place for both place arguments and
                 // false for its drop flag, since this is a pickup.
@@ -359,7 +359,7 @@ namespace Solitaire.Core
 
             // Pickup and drop custom func.
 
-            if(theRuleNumber == 21 && pickedUp.NumCards == 1 && GenProc.PickupAndDropCustomRuleFunc != null)
+            if(theRuleNumber == GS_RULE_CUSTOM && pickedUp.NumCards == 1 && GenProc.PickupAndDropCustomRuleFunc != null)
             {
                 // For rule 21 a single card has no neighbour to compare with, so the custom rule
                 // sees null for the second suit and rank.
@@ -396,7 +396,7 @@ namespace Solitaire.Core
                     // Each case copies the current suit and rank into the "last" values when it
                     // passes, so the next card is compared with this one rather than with the
                     // first.
-                    case 1:
+                    case GS_ALTERNATE_DOWN:
 
                         // Down, alternate colour.
 
@@ -413,7 +413,7 @@ namespace Solitaire.Core
                         }
                         break;
 
-                    case 2:
+                    case GS_SAME_SUIT_DOWN:
 
                         // Down, in suit.
 
@@ -430,7 +430,7 @@ namespace Solitaire.Core
                         break;
 
                     // Up and down may mix within one run, e.g. 7, 8, 7 of one suit passes.
-                    case 4:
+                    case GS_SAME_SUIT_UP_DOWN:
 
                         // Up or down, in suit.
 
@@ -455,7 +455,7 @@ namespace Solitaire.Core
                         }
                         break;
 
-                    case 3:
+                    case GS_SAME_COLOUR_DOWN:
 
                         // Down, same colour.
 
@@ -472,7 +472,7 @@ namespace Solitaire.Core
                         }
                         break;
 
-                    case 5:
+                    case GS_DIFFERENT_SUIT_DOWN:
 
                         // Down, different suit.
 
@@ -489,7 +489,7 @@ namespace Solitaire.Core
                         }
                         break;
 
-                    case 6:
+                    case GS_ANY_SUIT_DOWN:
 
                         // Down, any suit.
 
@@ -506,7 +506,7 @@ namespace Solitaire.Core
                         break;
 
                     // Any suit, either direction, mixed steps allowed, e.g. 5, 4, 5, 6.
-                    case 7:
+                    case GS_ANY_SUIT_UP_OR_DOWN:
 
                         // Up or down, any suit.
 
@@ -523,7 +523,7 @@ namespace Solitaire.Core
                         }
                         break;
 
-                    case 9:
+                    case GS_SAME_SUIT_DOWN_XOR_SAME_RANK:
 
                         // Rule 9 locks onto the first kind that matches: 0 is descending in suit,
                         // 1 is same rank. After that, a card that only fits the other kind fails.
@@ -583,7 +583,7 @@ namespace Solitaire.Core
                         break;
 
                     // If no custom rule function is set, rule 21 lets every card pass.
-                    case 21:
+                    case GS_RULE_CUSTOM:
 
                         // The custom pickup func decides if this card's suit/rank is allowed.
 
@@ -650,9 +650,9 @@ namespace Solitaire.Core
             {
                 // Matches the earlier whole-stack widening, so a stacked tableau pickup keeps its
                 // stacked look while held.
-                if(SelectedPlace >= 200 && SelectedPlace < 200 + GenCurrent.Tableaus.NumGroups)
+                if(SelectedPlace >= GP_TABLEAU && SelectedPlace < GP_TABLEAU + GenCurrent.Tableaus.NumGroups)
                 {
-                    if(GenCurrent.Tableaus[SelectedPlace - 200]._vars.Align == CardGroup.AlignType.Stacked)
+                    if(GenCurrent.Tableaus[SelectedPlace - GP_TABLEAU]._vars.Align == CardGroup.AlignType.Stacked)
                     {
                         AlignType = CardGroup.AlignType.Stacked;
                     }
@@ -768,11 +768,11 @@ namespace Solitaire.Core
 
                                 // We have a card dropped onto - drop on that.
 
-                                GenPlayableCard drecoup = DroppableCards[ClosestDroppableCard];
+                                GenPlayableCard droppableCard = DroppableCards[ClosestDroppableCard];
 
                                 // Group type plus group number gives the full place code, e.g.
                                 // tableau 200 plus 2 gives 202.
-                                SelectedPlace = (short) (drecoup.GroupType + drecoup.GroupNum);
+                                SelectedPlace = (short) (droppableCard.GroupType + droppableCard.GroupNum);
                             }
                             else
                             {
@@ -799,25 +799,25 @@ namespace Solitaire.Core
             // Same base codes as for pickup, mapped to the drop rules.
             switch(toWhere)
             {
-                case 100:
+                case GP_CELL:
                     theRuleNumber = putdownRule.CellRule;
                     break;
-                case 10:
+                case GP_FOUNDATION:
                     theRuleNumber = putdownRule.FoundationRule;
                     break;
-                case 200:
+                case GP_TABLEAU:
                     theRuleNumber = putdownRule.TableauRule;
                     break;
-                case 300:
+                case GP_FAN:
                     theRuleNumber = putdownRule.FanRule;
                     break;
-                case 600:
+                case GP_RESERVE:
                     theRuleNumber = putdownRule.ReserveRule;
                     break;
-                case 500:
+                case GP_WASTE:
                     theRuleNumber = putdownRule.WasteRule;
                     break;
-                case 400:
+                case GP_DECK:
                     theRuleNumber = putdownRule.DeckRule;
                     break;
                 default:
@@ -827,7 +827,7 @@ namespace Solitaire.Core
 
             // Check where dropping to.
 
-            if(theRuleNumber == 16)
+            if(theRuleNumber == GS_DISABLE)
             {
                 // Rule 16 forbids dropping onto this pile type.
                 return 0;
@@ -896,11 +896,11 @@ namespace Solitaire.Core
 
             // Check where dropping onto cards.
 
-            if(toWhere == 200)
+            if(toWhere == GP_TABLEAU)
             {
                 // As at pickup, SelectedPlace can belong to another pile type, so the index is
                 // range-checked.
-                int GroupNum = SelectedPlace - 200;
+                int GroupNum = SelectedPlace - GP_TABLEAU;
                 if(GroupNum < 0 || GroupNum >= GenCurrent.Tableaus.NumGroups)
                 {
                     return 0;
@@ -919,9 +919,9 @@ namespace Solitaire.Core
                         out theDestRankNum);
                 }
             }
-            else if(toWhere == 300)
+            else if(toWhere == GP_FAN)
             {
-                int GroupNum = SelectedPlace - 300;
+                int GroupNum = SelectedPlace - GP_FAN;
                 if(GroupNum < 0 || GroupNum >= GenCurrent.Fans.NumGroups)
                 {
                     return 0;
@@ -940,9 +940,9 @@ namespace Solitaire.Core
                     out theDestRankNum);
                 }
             }
-            else if(toWhere == 100)
+            else if(toWhere == GP_CELL)
             {
-                int GroupNum = SelectedPlace - 100;
+                int GroupNum = SelectedPlace - GP_CELL;
                 if(GroupNum < 0 || GroupNum >= GenCurrent.Cells.NumGroups)
                 {
                     return 0;
@@ -973,9 +973,9 @@ namespace Solitaire.Core
                     return 1;
                 }
             }
-            else if(toWhere == 10)
+            else if(toWhere == GP_FOUNDATION)
             {
-                int GroupNum = SelectedPlace - 10;
+                int GroupNum = SelectedPlace - GP_FOUNDATION;
                 if(GroupNum < 0 || GroupNum >= GenCurrent.Foundations.NumGroups)
                 {
                     return 0;
@@ -1004,9 +1004,9 @@ namespace Solitaire.Core
                     out theDestRankNum);
                 }
             }
-            else if(toWhere == 600)
+            else if(toWhere == GP_RESERVE)
             {
-                int GroupNum = SelectedPlace - 600;
+                int GroupNum = SelectedPlace - GP_RESERVE;
                 if(GroupNum < 0 || GroupNum >= GenCurrent.Reserves.NumGroups)
                 {
                     return 0;
@@ -1035,9 +1035,9 @@ namespace Solitaire.Core
                     out theDestRankNum);
                 }
             }
-            else if(toWhere == 500)
+            else if(toWhere == GP_WASTE)
             {
-                if(SelectedPlace != 500)
+                if(SelectedPlace != GP_WASTE)
                 {
                     return 0;
                 }
@@ -1055,9 +1055,9 @@ namespace Solitaire.Core
                     out theDestRankNum);
                 }
             }
-            else if(toWhere == 400)
+            else if(toWhere == GP_DECK)
             {
-                if(SelectedPlace != 400)
+                if(SelectedPlace != GP_DECK)
                 {
                     return 0;
                 }
@@ -1092,17 +1092,17 @@ namespace Solitaire.Core
 
                 // Nothing there yet.
 
-                if(toWhere == 10)
+                if(toWhere == GP_FOUNDATION)
                 {
-                    // On an empty foundation rule 7 takes any card, while the listed GLOS rules
+                    // On an empty foundation rule 7 takes any card, while the listed foundation rules
                     // need the configured starting rank.
-                    if(theRuleNumber == 7)
+                    if(theRuleNumber == GS_ANY_SUIT_UP_OR_DOWN)
                     {
                         theDropWorks = true;
                     }
-                    else if(theRuleNumber == GLOS_UP_ALTERNATE_COLOUR ||
-                        theRuleNumber == GLOS_DOWN_ALTERNATE_COLOUR ||
-                        theRuleNumber == GLOS_DOWN_IN_SUIT)
+                    else if(theRuleNumber == GS_FOUNDATION_UP ||
+                        theRuleNumber == GS_FOUNDATION_ANY_UP ||
+                        theRuleNumber == GS_FOUNDATION_ALTERNATE_UP)
                     {
                         if(theDropRankNum != GenCurrent.Vars.FoundationRank)
                         {
@@ -1115,7 +1115,7 @@ namespace Solitaire.Core
                         }
                         theDropWorks = true;
                     }
-                    else if(theRuleNumber == GLOS_DOWN_DIFFERENT_SUIT)
+                    else if(theRuleNumber == GS_FOUNDATION_CUSTOM)
                     {
 
                         // Foundation custom drop rule func - might be all 4 suits together.
@@ -1126,12 +1126,12 @@ namespace Solitaire.Core
                                 true, theDropSuitNum, theDropRankNum, checkOnly);
                         }
                     }
-                    else if(theRuleNumber == GLOS_DOWN_SAME_COLOUR)
+                    else if(theRuleNumber == GS_FOUNDATION_FIRST_4_UP_LAST_4_DOWN)
                     {
 
                         // Check starting foundation correct.
 
-                        int FoundationNum = SelectedPlace - 10;
+                        int FoundationNum = SelectedPlace - GP_FOUNDATION;
                         if(FoundationNum < 0 || FoundationNum >= GenCurrent.Foundations.NumGroups)
                         {
 
@@ -1196,21 +1196,21 @@ namespace Solitaire.Core
                         }
                     }
                 }
-                else if(toWhere == 200 || toWhere == 300)
+                else if(toWhere == GP_TABLEAU || toWhere == GP_FAN)
                 {
 
                     // Empty spot for Tableau/Fan.
 
-                    if(toWhere == 200 && putdownRule.TableauSpaceRule == GLOS_UP_DOWN_ANY_SUIT ||
-                        toWhere == 300 && putdownRule.FanSpaceRule == GLOS_UP_DOWN_ANY_SUIT)
+                    if(toWhere == GP_TABLEAU && putdownRule.TableauSpaceRule == GS_SPACE_KING_ONLY ||
+                        toWhere == GP_FAN && putdownRule.FanSpaceRule == GS_SPACE_KING_ONLY)
                     {
                         if(theDropRankNum == Cards.Rank.King)
                         {
                             theDropWorks = true;
                         }
                     }
-                    else if(toWhere == 200 && putdownRule.TableauSpaceRule == GLOS_UP_DOWN_SAME_SUIT ||
-                        toWhere == 300 && putdownRule.FanSpaceRule == GLOS_UP_DOWN_SAME_SUIT)
+                    else if(toWhere == GP_TABLEAU && putdownRule.TableauSpaceRule == GS_SPACE_TOP_RANK_ONLY ||
+                        toWhere == GP_FAN && putdownRule.FanSpaceRule == GS_SPACE_TOP_RANK_ONLY)
                     {
 
                         // Get the card preceding round from the foundation.
@@ -1242,16 +1242,16 @@ namespace Solitaire.Core
                             theDropWorks = true;
                         }
                     }
-                    else if(toWhere == 200 && putdownRule.TableauSpaceRule == NUM_GLOS ||
-                        toWhere == 300 && putdownRule.FanSpaceRule == NUM_GLOS)
+                    else if(toWhere == GP_TABLEAU && putdownRule.TableauSpaceRule == GS_SPACE_NOT_FILLED ||
+                        toWhere == GP_FAN && putdownRule.FanSpaceRule == GS_SPACE_NOT_FILLED)
                     {
 
                         // Nothing may be dropped onto this space.
 
                         theDropWorks = false;
                     }
-                    else if(toWhere == 200 && putdownRule.TableauSpaceRule == 8 ||
-                        toWhere == 300 && putdownRule.FanSpaceRule == 8)
+                    else if(toWhere == GP_TABLEAU && putdownRule.TableauSpaceRule == GS_ONE_ONLY ||
+                        toWhere == GP_FAN && putdownRule.FanSpaceRule == GS_ONE_ONLY)
                     {
 
                         // Only a single card may be dropped onto this space.
@@ -1261,7 +1261,7 @@ namespace Solitaire.Core
                             theDropWorks = true;
                         }
                     }
-                    else if(toWhere == 200 && putdownRule.TableauSpaceRule == 20)
+                    else if(toWhere == GP_TABLEAU && putdownRule.TableauSpaceRule == GS_SPACE_CUSTOM_FUNC)
                     {
 
                         if(GenProc.TableauSpaceCustomRuleFunc != null)
@@ -1280,34 +1280,34 @@ namespace Solitaire.Core
                         theDropWorks = true;
                     }
                 }
-                else if(toWhere == 600)
+                else if(toWhere == GP_RESERVE)
                 {
 
                     // Any card may be put in an empty reserve.
 
                     theDropWorks = true;
                 }
-                else if(toWhere == 500)
+                else if(toWhere == GP_WASTE)
                 {
-                    // An empty waste takes anything unless its space rule is NUM_GLOS.
-                    if(putdownRule.WasteSpaceRule != NUM_GLOS)
+                    // An empty waste takes anything unless its space rule is GS_SPACE_NOT_FILLED.
+                    if(putdownRule.WasteSpaceRule != GS_SPACE_NOT_FILLED)
                     {
                         theDropWorks = true;
                     }
                 }
-                else if(toWhere == 400)
+                else if(toWhere == GP_DECK)
                 {
                     theDropWorks = true;
                 }
-                else if(theRuleNumber == GLOS_UP_ANY_SUIT)
+                else if(theRuleNumber == GS_MUST_BE_EMPTY)
                 {
                     theDropWorks = true;
                 }
-                else if(theRuleNumber == 0)
+                else if(theRuleNumber == GS_NO_RULE)
                 {
                     theDropWorks = true;
                 }
-                else if(theRuleNumber == 8 && theDropNumCards == 1)
+                else if(theRuleNumber == GS_ONE_ONLY && theDropNumCards == 1)
                 {
                     // Only places on a single card as more aren't allowed.
 
@@ -1319,14 +1319,14 @@ namespace Solitaire.Core
 
                 // Cards already there - check the sequence rules.
 
-                if(theRuleNumber == 1 ||
-                    theRuleNumber == 2 ||
-                    theRuleNumber == 4 ||
-                    theRuleNumber == 3 ||
-                    theRuleNumber == 5 ||
-                    theRuleNumber == 6 ||
-                    theRuleNumber == 7 ||
-                    theRuleNumber == 9)
+                if(theRuleNumber == GS_ALTERNATE_DOWN ||
+                    theRuleNumber == GS_SAME_SUIT_DOWN ||
+                    theRuleNumber == GS_SAME_SUIT_UP_DOWN ||
+                    theRuleNumber == GS_SAME_COLOUR_DOWN ||
+                    theRuleNumber == GS_DIFFERENT_SUIT_DOWN ||
+                    theRuleNumber == GS_ANY_SUIT_DOWN ||
+                    theRuleNumber == GS_ANY_SUIT_UP_OR_DOWN ||
+                    theRuleNumber == GS_SAME_SUIT_DOWN_XOR_SAME_RANK)
                 {
 
                     // The drop is compared with the target's top card, so the target is r1/s1 and
@@ -1336,21 +1336,21 @@ namespace Solitaire.Core
                         theDropWorks = true;
                     }
                 }
-                else if(theRuleNumber == GLOS_DOWN_ALTERNATE_COLOUR ||
-                    theRuleNumber == GLOS_UP_ALTERNATE_COLOUR ||
-                    theRuleNumber == GLOS_DOWN_IN_SUIT ||
-                    theRuleNumber == GLOS_DOWN_SAME_COLOUR ||
-                    theRuleNumber == GLOS_DOWN_DIFFERENT_SUIT)
+                else if(theRuleNumber == GS_FOUNDATION_ANY_UP ||
+                    theRuleNumber == GS_FOUNDATION_UP ||
+                    theRuleNumber == GS_FOUNDATION_ALTERNATE_UP ||
+                    theRuleNumber == GS_FOUNDATION_FIRST_4_UP_LAST_4_DOWN ||
+                    theRuleNumber == GS_FOUNDATION_CUSTOM)
                 {
 
-                    if(theRuleNumber == GLOS_UP_ALTERNATE_COLOUR)
+                    if(theRuleNumber == GS_FOUNDATION_UP)
                     {
                         if(AreRanksSequentialUp(theDestRankNum, theDropRankNum) && theDropSuitNum == theDestSuitNum)
                         {
                             theDropWorks = true;
                         }
                     }
-                    else if(theRuleNumber == GLOS_DOWN_IN_SUIT)
+                    else if(theRuleNumber == GS_FOUNDATION_ALTERNATE_UP)
                     {
                         if(AreRanksSequentialUp(theDestRankNum, theDropRankNum) &&
                             !AreSuitsSameColour(theDropSuitNum, theDestSuitNum))
@@ -1358,12 +1358,12 @@ namespace Solitaire.Core
                             theDropWorks = true;
                         }
                     }
-                    else if(theRuleNumber == GLOS_DOWN_SAME_COLOUR)
+                    else if(theRuleNumber == GS_FOUNDATION_FIRST_4_UP_LAST_4_DOWN)
                     {
 
                         // Check starting foundation correct.
 
-                        if(SelectedPlace - 10 < 4)
+                        if(SelectedPlace - GP_FOUNDATION < 4)
                         {
                             if(AreRanksSequentialUp(theDestRankNum, theDropRankNum) && theDropSuitNum == theDestSuitNum)
                             {
@@ -1378,7 +1378,7 @@ namespace Solitaire.Core
                             }
                         }
                     }
-                    else if(theRuleNumber == GLOS_DOWN_DIFFERENT_SUIT)
+                    else if(theRuleNumber == GS_FOUNDATION_CUSTOM)
                     {
 
                         // Foundation custom drop rule func - might be all 4 suits together.
@@ -1391,7 +1391,7 @@ namespace Solitaire.Core
                     }
                     else
                     {
-                        // Reached only for GLOS_DOWN_ALTERNATE_COLOUR, which here needs just the
+                        // Reached only for GS_FOUNDATION_ANY_UP, which here needs just the
                         // next rank up, any suit.
                         if(AreRanksSequentialUp(theDestRankNum, theDropRankNum))
                         {
@@ -1399,7 +1399,7 @@ namespace Solitaire.Core
                         }
                     }
                 }
-                else if(theRuleNumber == 21)
+                else if(theRuleNumber == GS_RULE_CUSTOM)
                 {
 
                     // Custom rule func for drop.
@@ -1413,7 +1413,7 @@ namespace Solitaire.Core
                         }
                     }
                 }
-                else if(theRuleNumber == 0)
+                else if(theRuleNumber == GS_NO_RULE)
                 {
 
                     // Any drop allowed.
@@ -1424,8 +1424,8 @@ namespace Solitaire.Core
 
             // Special rule for Queen of Italy...
             if(CurrentGame == GG_QUEEN_OF_ITALY &&
-                 SelectedPlace >= 200 && SelectedPlace < 200 + GenCurrent.Tableaus.NumGroups &&
-                    theDropFromSet == 600)
+                 SelectedPlace >= GP_TABLEAU && SelectedPlace < GP_TABLEAU + GenCurrent.Tableaus.NumGroups &&
+                    theDropFromSet == GP_RESERVE)
             {
                 // In GG_QUEEN_OF_ITALY nothing from a reserve may go onto a tableau, whatever the
                 // rule said.
@@ -1489,7 +1489,7 @@ namespace Solitaire.Core
 
                 // Add cards to from pile.
 
-                if(toWhere == 200 && toGroup != null)
+                if(toWhere == GP_TABLEAU && toGroup != null)
                 {
                     // Held cards are added in order, so selection slot 0 (the lowest picked card)
                     // goes on first.
@@ -1498,21 +1498,21 @@ namespace Solitaire.Core
                         toGroup.AddCard(selection.CardGroup.GetCard(i), false, true, true);
                     }
                 }
-                else if(toWhere == 300 && toGroup != null)
+                else if(toWhere == GP_FAN && toGroup != null)
                 {
                     for(int i = 0; i < selection.CardGroup._vars.NumCards; ++i)
                     {
                         toGroup.AddCard(selection.CardGroup.GetCard(i), false, true, true);
                     }
                 }
-                else if(toWhere == 100 && toGroup != null)
+                else if(toWhere == GP_CELL && toGroup != null)
                 {
                     for(int i = 0; i < selection.CardGroup._vars.NumCards; ++i)
                     {
                         toGroup.AddCard(selection.CardGroup.GetCard(i), false, true, true);
                     }
                 }
-                else if(toWhere == 10 && toGroup != null)
+                else if(toWhere == GP_FOUNDATION && toGroup != null)
                 {
 
                     // Slightly paranoid safety check.
@@ -1533,21 +1533,21 @@ namespace Solitaire.Core
                         }
                     }
                 }
-                else if(toWhere == 600 && toGroup != null)
+                else if(toWhere == GP_RESERVE && toGroup != null)
                 {
                     for(int i = 0; i < selection.CardGroup._vars.NumCards; ++i)
                     {
                         toGroup.AddCard(selection.CardGroup.GetCard(i), false, true, true);
                     }
                 }
-                else if(toWhere == 500 && toGroup != null)
+                else if(toWhere == GP_WASTE && toGroup != null)
                 {
                     for(int i = 0; i < selection.CardGroup._vars.NumCards; ++i)
                     {
                         toGroup.AddCard(selection.CardGroup.GetCard(i), false, true, true);
                     }
                 }
-                else if(toWhere == 400 && toGroup != null)
+                else if(toWhere == GP_DECK && toGroup != null)
                 {
                     for(int i = 0; i < selection.CardGroup._vars.NumCards; ++i)
                     {
@@ -1593,21 +1593,21 @@ namespace Solitaire.Core
             switch(rule)
             {
 
-                case 1:
+                case GS_ALTERNATE_DOWN:
                     if(AreRanksSequentialDown(r1, r2) && !AreSuitsSameColour(s1, s2))
                     {
                         return true;
                     }
                     break;
 
-                case 2:
+                case GS_SAME_SUIT_DOWN:
                     if(AreRanksSequentialDown(r1, r2) && s1 == s2)
                     {
                         return true;
                     }
                     break;
 
-                case 4:
+                case GS_SAME_SUIT_UP_DOWN:
                     if(AreRanksSequentialDown(r1, r2) || AreRanksSequentialUp(r1, r2))
                     {
 
@@ -1620,14 +1620,14 @@ namespace Solitaire.Core
                     }
                     break;
 
-                case 3:
+                case GS_SAME_COLOUR_DOWN:
                     if(AreRanksSequentialDown(r1, r2) && AreSuitsSameColour(s1, s2))
                     {
                         return true;
                     }
                     break;
 
-                case 5:
+                case GS_DIFFERENT_SUIT_DOWN:
 
                     // Complex ... this function is used in conjunction with the foundation
                     // custom drop rule func - make sure all suits different.
@@ -1638,21 +1638,21 @@ namespace Solitaire.Core
                     }
                     break;
 
-                case 6:
+                case GS_ANY_SUIT_DOWN:
                     if(AreRanksSequentialDown(r1, r2))
                     {
                         return true;
                     }
                     break;
 
-                case 7:
+                case GS_ANY_SUIT_UP_OR_DOWN:
                     if(AreRanksSequentialDown(r1, r2) || AreRanksSequentialUp(r1, r2))
                     {
                         return true;
                     }
                     break;
 
-                case 9:
+                case GS_SAME_SUIT_DOWN_XOR_SAME_RANK:
                     // && binds tighter than ||, so this reads as (down in suit) or (same rank in
                     // any suit).
                     if(AreRanksSequentialDown(r1, r2) && s1 == s2 || r1 == r2)
@@ -1663,7 +1663,7 @@ namespace Solitaire.Core
 
                 // Rule 0 always matches.
 
-                case 0:
+                case GS_NO_RULE:
                     return true;
 
                 // An unknown rule never matches; the log can be turned off for callers that probe
