@@ -19,7 +19,7 @@ namespace Solitaire.Core
                         // Cards are dealt row by row: gc is the card index for row i and column j,
                         // and each card is placed on tableau j.
                         var gc = i * 10 + j;
-                        deal.Place[gc] = 200 + j;
+                        deal.Place[gc] = GP_TABLEAU + j;
                         if (j >= 7 && i <= 2) // Face down
                         {
                             deal.Cards[gc].FaceUp = false;
@@ -45,7 +45,7 @@ namespace Solitaire.Core
                             break;
                         }
 
-                        deal.Place[gc] = 200 + j;
+                        deal.Place[gc] = GP_TABLEAU + j;
                         // 11 - 7 = 4, so rows 0 to 3 of the first five columns are dealt face
                         // down.
                         if (i < 11 - 7 && j < 5) // Face down
@@ -66,7 +66,7 @@ namespace Solitaire.Core
                     for (int j = 0; j < 7; j++)
                     {
                         var gc = i * 7 + j;
-                        deal.Place[gc] = 200 + j;
+                        deal.Place[gc] = GP_TABLEAU + j;
                         if (CurrentGame == GG_SCORPION_II || CurrentGame == GG_SCORPION_II_EASIER)
                         {
                             if (j < 3 && i < 3) // Face down
@@ -126,11 +126,11 @@ namespace Solitaire.Core
             SetSelectionFunc(SpidersCrossingSelection);
             SetAutoplayFunc(SpidersCrossingAutoplay);
 
-            stdRule.TableauRule = 2;
-            stdRule.CellRule = 8;
+            stdRule.TableauRule = GS_SAME_SUIT_DOWN;
+            stdRule.CellRule = GS_ONE_ONLY;
 
-            dropRule.TableauRule = 6;
-            dropRule.CellRule = 16;
+            dropRule.TableauRule = GS_ANY_SUIT_DOWN;
+            dropRule.CellRule = GS_DISABLE;
 
             GenCurrent.Vars.TableauShowSpaces = true;
 
@@ -207,7 +207,7 @@ namespace Solitaire.Core
             // over the tableaus.
             for (var i = 0; i < deal.Cards.Length - GenCurrent.Cells.NumGroups; i++)
             {
-                deal.Place[i] = 200 + group;
+                deal.Place[i] = GP_TABLEAU + group;
                 deal.Cards[i].FaceUp = false;
                 group++;
                 if (group >= GenCurrent.Tableaus.NumGroups)
@@ -220,7 +220,7 @@ namespace Solitaire.Core
             // the index of the first cell card gives cells 0, 1, 2 and so on.
             for (var i = deal.Cards.Length - GenCurrent.Cells.NumGroups; i < deal.Cards.Length; i++)
             {
-                deal.Place[i] = 100 + i - (deal.Cards.Length - GenCurrent.Cells.NumGroups);
+                deal.Place[i] = GP_CELL + i - (deal.Cards.Length - GenCurrent.Cells.NumGroups);
                 deal.Cards[i].FaceUp = true;
             }
 
@@ -229,12 +229,12 @@ namespace Solitaire.Core
 
         public bool SpidersCrossingSelection(SByte button, bool down, SByte checkOnly)
         {
-            if (StdSelectionPickupOrDrop(button, down, checkOnly, 200))
+            if (StdSelectionPickupOrDrop(button, down, checkOnly, GP_TABLEAU))
             {
                 return true;
             }
 
-            if (StdSelectionPickup(button, down, checkOnly, 100))
+            if (StdSelectionPickup(button, down, checkOnly, GP_CELL))
             {
                 return true;
             }
@@ -434,16 +434,16 @@ namespace Solitaire.Core
             SetConfirmDropSelectionFunc(SpiderTrapConfirmDropSelection);
             SetAutoplayFunc(StdAutoplay);
 
-            stdRule.FoundationRule = 8;
-            stdRule.TableauRule = 2;
-            stdRule.CellRule = 8;
-            stdRule.ReserveRule = 2;
+            stdRule.FoundationRule = GS_ONE_ONLY;
+            stdRule.TableauRule = GS_SAME_SUIT_DOWN;
+            stdRule.CellRule = GS_ONE_ONLY;
+            stdRule.ReserveRule = GS_SAME_SUIT_DOWN;
 
             dropRule.FoundationRule = GS_FOUNDATION_UP;
-            dropRule.TableauRule = 6;
-            dropRule.TableauSpaceRule = 0;
-            dropRule.CellRule = 8;
-            dropRule.ReserveRule = 2;
+            dropRule.TableauRule = GS_ANY_SUIT_DOWN;
+            dropRule.TableauSpaceRule = GS_NO_RULE;
+            dropRule.CellRule = GS_ONE_ONLY;
+            dropRule.ReserveRule = GS_SAME_SUIT_DOWN;
 
             GenCurrent.Vars.TableauShowSpaces = true;
 
@@ -476,25 +476,25 @@ namespace Solitaire.Core
 
             for (i = 0; i < 8; i++)
             {
-                deal.Place[i] = 200;
+                deal.Place[i] = GP_TABLEAU;
                 deal.Cards[i].FaceUp = false;
             }
 
             for (i = 8; i < 14; i++)
             {
-                deal.Place[i] = 201;
+                deal.Place[i] = GP_TABLEAU + 1;
                 deal.Cards[i].FaceUp = false;
             }
 
             for (i = 14; i < 18; i++)
             {
-                deal.Place[i] = 202;
+                deal.Place[i] = GP_TABLEAU + 2;
                 deal.Cards[i].FaceUp = false;
             }
 
             for (i = 18; i < 20; i++)
             {
-                deal.Place[i] = 203;
+                deal.Place[i] = GP_TABLEAU + 3;
                 deal.Cards[i].FaceUp = false;
             }
 
@@ -510,22 +510,22 @@ namespace Solitaire.Core
 
         public bool SpiderTrapSelection(SByte button, bool down, SByte checkOnly)
         {
-            if (StdSelectionPickupOrDrop(button, down, checkOnly, 200))
+            if (StdSelectionPickupOrDrop(button, down, checkOnly, GP_TABLEAU))
             {
                 return true;
             }
 
-            if (StdSelectionPickupOrDrop(button, down, checkOnly, 100))
+            if (StdSelectionPickupOrDrop(button, down, checkOnly, GP_CELL))
             {
                 return true;
             }
 
-            if (StdSelectionPickup(button, down, checkOnly, 600))
+            if (StdSelectionPickup(button, down, checkOnly, GP_RESERVE))
             {
                 return true;
             }
 
-            if (StdSelectionDrop(button, down, checkOnly, 600, false) > 0)
+            if (StdSelectionDrop(button, down, checkOnly, GP_RESERVE, false) > 0)
             {
                 return true;
             }
@@ -551,7 +551,7 @@ namespace Solitaire.Core
         {
             var setDropWhere = GetGroupSetFromPlace(dropWhere);
             // Only drops onto the reserve (set 600) are limited.
-            if (setDropWhere != 600)
+            if (setDropWhere != GP_RESERVE)
             {
                 return true;
             }
@@ -593,20 +593,20 @@ namespace Solitaire.Core
             SetSelectionFunc(TournamentSelection);
             SetAutoplayFunc(TournamentAutoplay);
 
-            stdRule.TableauRule = 8;
-            stdRule.ReserveRule = 8;
+            stdRule.TableauRule = GS_ONE_ONLY;
+            stdRule.ReserveRule = GS_ONE_ONLY;
 
             if (CurrentGame == GG_CICELY)
             {
-                dropRule.TableauRule = 4;
+                dropRule.TableauRule = GS_SAME_SUIT_UP_DOWN;
             }
             else
             {
-                dropRule.TableauRule = 16;
+                dropRule.TableauRule = GS_DISABLE;
             }
 
-            dropRule.TableauSpaceRule = 19;
-            dropRule.ReserveRule = 8;
+            dropRule.TableauSpaceRule = GS_SPACE_NOT_FILLED;
+            dropRule.ReserveRule = GS_ONE_ONLY;
             dropRule.FoundationRule = GS_FOUNDATION_FIRST_4_UP_LAST_4_DOWN;
 
             StdSetNFoundationsPosition(8, 13, GGLX_CW(0), GTL.FndY,
@@ -634,13 +634,13 @@ namespace Solitaire.Core
             _game.GetSolCards().DoSetSpaceRank(Cards.Rank.AceLow, GP_FOUNDATION);
             _game.GetSolCards().DoSetSpaceRank(Cards.Rank.King, 11);
 
-            short? dropRule1 = null;
+            short? cardsPerTableau = null;
             if ((CurrentGame == GG_TOURNAMENT) || (CurrentGame == GG_LA_NIVERNAISE))
             {
-                dropRule1 = 16;
+                cardsPerTableau = 16;
             }
 
-            StdSetNTableausPosition(tableaus, 0.0f, GTL.TabY, GGLX_CW(3), true, dropRule1);
+            StdSetNTableausPosition(tableaus, 0.0f, GTL.TabY, GGLX_CW(3), true, cardsPerTableau);
             if (CurrentGame == GG_LA_NIVERNAISE)
             {
                 for (i = 0; i < tableaus; i++)
@@ -691,12 +691,12 @@ namespace Solitaire.Core
                 // go round-robin to the tableaus.
                 if (i < 8 && GenCurrent.Reserves.NumGroups > 0)
                 {
-                    deal.Place[i] = 600 + i % GenCurrent.Reserves.NumGroups;
+                    deal.Place[i] = GP_RESERVE + i % GenCurrent.Reserves.NumGroups;
                     deal.Cards[i].FaceUp = true;
                 }
                 else
                 {
-                    deal.Place[i] = 200 + group;
+                    deal.Place[i] = GP_TABLEAU + group;
                     deal.Cards[i].FaceUp = true;
                     group++;
                     if (group >= GenCurrent.Tableaus.NumGroups)
@@ -783,20 +783,20 @@ namespace Solitaire.Core
 
         public bool TournamentSelection(SByte button, bool down, SByte checkOnly)
         {
-            if (StdSelectionPickup(button, down, checkOnly, 200))
+            if (StdSelectionPickup(button, down, checkOnly, GP_TABLEAU))
             {
                 return true;
             }
 
             if (CurrentGame == GG_CICELY)
             {
-                if (StdSelectionDrop(button, down, checkOnly, 200, false) > 0)
+                if (StdSelectionDrop(button, down, checkOnly, GP_TABLEAU, false) > 0)
                 {
                     return true;
                 }
             }
 
-            if (StdSelectionPickupOrDrop(button, down, checkOnly, 600))
+            if (StdSelectionPickupOrDrop(button, down, checkOnly, GP_RESERVE))
             {
                 return true;
             }
@@ -930,12 +930,12 @@ namespace Solitaire.Core
             SetSelectionFunc(KingsdownEightsSelection);
             SetAutoplayFunc(StdAutoplay);
 
-            stdRule.TableauRule = 8;
-            stdRule.ReserveRule = 8;
+            stdRule.TableauRule = GS_ONE_ONLY;
+            stdRule.ReserveRule = GS_ONE_ONLY;
 
-            dropRule.TableauRule = 1;
-            dropRule.TableauSpaceRule = 8;
-            dropRule.ReserveRule = 16;
+            dropRule.TableauRule = GS_ALTERNATE_DOWN;
+            dropRule.TableauSpaceRule = GS_ONE_ONLY;
+            dropRule.ReserveRule = GS_DISABLE;
             dropRule.FoundationRule = GS_FOUNDATION_UP;
 
             StdSetNFoundationsPosition(8, 13, GGLX_CW(0), GTL.FndY - GGLY_CH(0), 0.0f, GGLY_CH(1), 0, 1, Cards.Rank.AceLow);
@@ -987,12 +987,12 @@ namespace Solitaire.Core
                 // index 8 maps.
                 if (i < 8)
                 {
-                    deal.Place[i] = 200 + i % GenCurrent.Tableaus.NumGroups;
+                    deal.Place[i] = GP_TABLEAU + i % GenCurrent.Tableaus.NumGroups;
                     deal.Cards[i].FaceUp = true;
                 }
                 else
                 {
-                    deal.Place[i] = 600 + i % GenCurrent.Reserves.NumGroups;
+                    deal.Place[i] = GP_RESERVE + i % GenCurrent.Reserves.NumGroups;
                     deal.Cards[i].FaceUp = true;
                 }
             }
@@ -1002,12 +1002,12 @@ namespace Solitaire.Core
 
         public bool KingsdownEightsSelection(SByte button, bool down, SByte checkOnly)
         {
-            if (StdSelectionPickupOrDrop(button, down, checkOnly, 200))
+            if (StdSelectionPickupOrDrop(button, down, checkOnly, GP_TABLEAU))
             {
                 return true;
             }
 
-            if (StdSelectionPickup(button, down, checkOnly, 600))
+            if (StdSelectionPickup(button, down, checkOnly, GP_RESERVE))
             {
                 return true;
             }
