@@ -16,31 +16,31 @@ namespace Solitaire.Core
 
 			Clear();
 			SetAttrs(104, 40, DealType.AllCardsFaceUp, 1.0f);
-			selPickup.FoundationRule = 0;
+			selPickup.FoundationRule = GS_NO_RULE;
 			// Number Ten gets pickup rule 1 on the tableaus and the named Forty Thieves variants
 			// get 8; any other game that uses this setup gets 0.
 			if (CurrentGame == GG_NUMBER_TEN) {
-				selPickup.TableauRule = 1;
+				selPickup.TableauRule = GS_ALTERNATE_DOWN;
 			} else if (CurrentGame == GG_FORTY_THIEVES) {
-				selPickup.TableauRule = 8;
+				selPickup.TableauRule = GS_ONE_ONLY;
 			} else if (CurrentGame == GG_WANING_MOON) {
-				selPickup.TableauRule = 8;
+				selPickup.TableauRule = GS_ONE_ONLY;
 			} else if (CurrentGame == GG_STREETS) {
-				selPickup.TableauRule = 8;
+				selPickup.TableauRule = GS_ONE_ONLY;
 			} else if (CurrentGame == GG_FORTY_AND_EIGHT) {
-				selPickup.TableauRule = 8;
+				selPickup.TableauRule = GS_ONE_ONLY;
 			} else {
-				selPickup.TableauRule = 0;
+				selPickup.TableauRule = GS_NO_RULE;
 			}
-			selPickup.WasteRule = 0;
+			selPickup.WasteRule = GS_NO_RULE;
 			selDrop.FoundationRule = GS_FOUNDATION_UP;
 			// Streets and Number Ten have their own tableau drop rule, and the space rule is only
 			// set for these two.
 			if (CurrentGame == GG_STREETS || CurrentGame == GG_NUMBER_TEN) {
-				selDrop.TableauRule = 1;
-				selDrop.TableauSpaceRule = 0;
+				selDrop.TableauRule = GS_ALTERNATE_DOWN;
+				selDrop.TableauSpaceRule = GS_NO_RULE;
 			} else {
-				selDrop.TableauRule = 2;
+				selDrop.TableauRule = GS_SAME_SUIT_DOWN;
 			}
 			GenCurrent.Vars.TableauShowSpaces = true;
 			if (CurrentGame == GG_NUMBER_TEN) {
@@ -118,11 +118,11 @@ namespace Solitaire.Core
 		{
 			// Checks run in order: tableaus, then foundations, then pickup only from the waste,
 			// then the deck. The first one that handles the input ends the call.
-			if (StdSelectionPickupOrDrop(button, down, checkOnly, 200) == true) {
+			if (StdSelectionPickupOrDrop(button, down, checkOnly, GP_TABLEAU) == true) {
 				return true;
 			} else if (StdSelectionPickupOrDrop(button, down, checkOnly, GP_FOUNDATION) == true) {
 				return true;
-			} else if (StdSelectionPickup(button, down, checkOnly, 500) == true) {
+			} else if (StdSelectionPickup(button, down, checkOnly, GP_WASTE) == true) {
 				return true;
 			} else if (GamesClickedOnDeck(button, down, checkOnly) == true) {
 				// An empty deck only matters for Forty And Eight, which may turn the waste back
@@ -177,7 +177,7 @@ namespace Solitaire.Core
 			// Cards go round the tableaus in turn from place 200 upward, wrapping back to the
 			// first tableau once every group has had one.
 			for (a=0; a < deal.Cards.Length; a++) {
-				deal.Place[a] = 200 + cardPlace;
+				deal.Place[a] = GP_TABLEAU + cardPlace;
 				// The first GEN_INPUT_QUEUE_MAX_ENTRIES cards dealt are face down and every later
 				// card is face up.
 				if (a < GEN_INPUT_QUEUE_MAX_ENTRIES) {
@@ -290,10 +290,10 @@ namespace Solitaire.Core
 
 			Clear();
 			SetAttrs(52, 4, DealType.AllCardsFaceUp, 1.0f);
-			selPickup.TableauRule = 8;
-			selPickup.FoundationRule = 16;
+			selPickup.TableauRule = GS_ONE_ONLY;
+			selPickup.FoundationRule = GS_DISABLE;
 			selDrop.TableauRule = GS_MUST_BE_EMPTY;
-			selDrop.FoundationRule = 16;
+			selDrop.FoundationRule = GS_DISABLE;
 			GenCurrent.Vars.TableauShowSpaces = true;
 			GenCurrent.Vars.AcesHigh = true;
 			SetDealSetupFunc(StdDealToTableaus);
@@ -313,7 +313,7 @@ namespace Solitaire.Core
 			int a;
 			Selection selection = GenCurrent.Selection;
 
-			if (StdSelectionPickup(button, down, checkOnly, 200) == true) {
+			if (StdSelectionPickup(button, down, checkOnly, GP_TABLEAU) == true) {
 				return true;
 			} else if (GamesClickedOnDeck(button, down, checkOnly) == true) {
 				if (GenCurrent.Deck._vars.NumCards > 0) {
@@ -333,13 +333,13 @@ namespace Solitaire.Core
 			// Dropping onto a different place is a normal tableau drop. Clicking the card's own
 			// pile again means discard it or move it into a space.
 			if (SelectedPlace != selection.FromWhere) {
-				if (StdSelectionDrop(button, down, checkOnly, 200) > 0) {
+				if (StdSelectionDrop(button, down, checkOnly, GP_TABLEAU) > 0) {
 					return true;
 				}
 				return false;
 			}
 
-			a = SelectedPlace - 200;
+			a = SelectedPlace - GP_TABLEAU;
 			if (a < 0 || a >= GenCurrent.Tableaus.NumGroups) {
 				return false;
 			}
@@ -438,8 +438,8 @@ namespace Solitaire.Core
 			SetSelectionFunc(GolfSelection);
 			SetAutoplayFunc(StdGameOverCheckCB);
 
-			selPickup.TableauRule = 8;
-			selDrop.FoundationRule = 7;
+			selPickup.TableauRule = GS_ONE_ONLY;
+			selDrop.FoundationRule = GS_ANY_SUIT_UP_OR_DOWN;
 			StdSetNTableausPosition(7, 0f, GTL.FndY + GGLY_CH(0), _loadCards.CardWidth * 0.2f, true, 5);
 
 			StdSetNFoundationsPosition(1, 52, GenCurrent.Tableaus[2]._vars.Pos.X, GenCurrent.Tableaus[0]._vars.Pos.Y - _loadCards.CardHeight * 3, 0, 0, 0, 0, CardsCore.Cards.Rank.Zero);
@@ -463,7 +463,7 @@ namespace Solitaire.Core
 		/* this function only in Solitaire.Core */
 		public bool GolfSelection(sbyte button, bool down, sbyte checkOnly)
 		{
-			if (StdSelectionPickup(button, down, checkOnly, 200) == true) {
+			if (StdSelectionPickup(button, down, checkOnly, GP_TABLEAU) == true) {
 				return true;
 			}
 			// Golf never picks up from the foundation. It only takes drops there, under foundation
@@ -500,10 +500,10 @@ namespace Solitaire.Core
 
 			Clear();
 			SetAttrs(104, 104, DealType.AllCardsFaceUp, 1.0f);
-			selPickup.TableauRule = 8;
+			selPickup.TableauRule = GS_ONE_ONLY;
 			selDrop.FoundationRule = GS_FOUNDATION_ANY_UP;
-			selDrop.TableauRule = 7;
-			selDrop.TableauSpaceRule = 0;
+			selDrop.TableauRule = GS_ANY_SUIT_UP_OR_DOWN;
+			selDrop.TableauSpaceRule = GS_NO_RULE;
 			SetDealSetupFunc(KingsSetupDeal);
 			SetSelectionFunc(KingsSelection);
 			SetAutoplayFunc(StdAutoplay);
@@ -548,16 +548,16 @@ namespace Solitaire.Core
 				if (thisRank == CardsCore.Cards.Rank.AceLow) {
 					for (b=0; b < 8; b++) {
 						if (lastCardAdded[b] == 0) {
-							deal.Place[c] = 10 + b;
+							deal.Place[c] = GP_FOUNDATION + b;
 							lastCardAdded[b] = CardsCore.Cards.Rank.AceLow;
 							b = 8;
 						}
 					}
 				} else if (thisRank == lastCardAdded[a] + 1) {
-					deal.Place[c] = 10 + a;
+					deal.Place[c] = GP_FOUNDATION + a;
 					lastCardAdded[a] = thisRank;
 				} else {
-					deal.Place[c] = 200 + a;
+					deal.Place[c] = GP_TABLEAU + a;
 				}
 				a++;
 				if (a >= 8) {
@@ -571,7 +571,7 @@ namespace Solitaire.Core
 		/* this function only in Solitaire.Core */
 		public bool KingsSelection(sbyte button, bool down, sbyte checkOnly)
 		{
-			if (StdSelectionPickupOrDrop(button, down, checkOnly, 200) == true) {
+			if (StdSelectionPickupOrDrop(button, down, checkOnly, GP_TABLEAU) == true) {
 				return true;
 			} else if (StdSelectionDrop(button, down, checkOnly, GP_FOUNDATION) > 0) {
 				return true;
@@ -599,14 +599,14 @@ namespace Solitaire.Core
 			} else if (CurrentGame == GG_BLONDES_AND_BRUNETTES) {
 				SetAttrs(104, 20, DealType.AllCardsFaceUp, 1.0f);
 			}
-			selPickup.TableauRule = 8;
-			selPickup.WasteRule = 0;
-			selPickup.ReserveRule = 8;
+			selPickup.TableauRule = GS_ONE_ONLY;
+			selPickup.WasteRule = GS_NO_RULE;
+			selPickup.ReserveRule = GS_ONE_ONLY;
 			selDrop.FoundationRule = GS_FOUNDATION_ALTERNATE_UP;
-			selDrop.TableauRule = 1;
+			selDrop.TableauRule = GS_ALTERNATE_DOWN;
 			selDrop.TableauSpaceRule = GS_SPACE_NOT_FILLED;
-			selDrop.WasteRule = 16;
-			selDrop.ReserveRule = 16;
+			selDrop.WasteRule = GS_DISABLE;
+			selDrop.ReserveRule = GS_DISABLE;
 			SetDealSetupFunc(QueenOfItalySetupDeal);
 			SetSelectionFunc(QueenOfItalySelection);
 			SetAutoplayFunc(QueenOfItalyAutoPlay);
@@ -659,9 +659,9 @@ namespace Solitaire.Core
 			// place starting at tableau 200.
 			for (a=0; a < deal.Cards.Length; a++) {
 				if (a < startReserveCard) {
-					deal.Place[a] = 600;
+					deal.Place[a] = GP_RESERVE;
 				} else {
-					deal.Place[a] = 200 + a - startReserveCard;
+					deal.Place[a] = GP_TABLEAU + a - startReserveCard;
 				}
 				deal.Cards[a].FaceUp = true;
 			}
@@ -683,7 +683,7 @@ namespace Solitaire.Core
 			if (GenCurrent.Vars.CVar1 == 0) {
 				/* at the start, the selected tableau card sets the foundation rank
 					and is moved to the foundation */
-				int tab = SelectedPlace - 200;
+				int tab = SelectedPlace - GP_TABLEAU;
 				// Only the first four tableaus can be chosen for the base card.
 				if (tab < 0 || tab >= 4) {
 					return false;
@@ -703,13 +703,13 @@ namespace Solitaire.Core
 			}
 
 			/* normal operation for queen of italy */
-			if (StdSelectionPickupOrDrop(button, down, checkOnly, 200) == true) {
+			if (StdSelectionPickupOrDrop(button, down, checkOnly, GP_TABLEAU) == true) {
 				return true;
 			} else if (StdSelectionPickupOrDrop(button, down, checkOnly, GP_FOUNDATION) == true) {
 				return true;
-			} else if (StdSelectionPickup(button, down, checkOnly, 500) == true) {
+			} else if (StdSelectionPickup(button, down, checkOnly, GP_WASTE) == true) {
 				return true;
-			} else if (StdSelectionPickup(button, down, checkOnly, 600) == true) {
+			} else if (StdSelectionPickup(button, down, checkOnly, GP_RESERVE) == true) {
 				return true;
 			} else if (GamesClickedOnDeck(button, down, checkOnly) == false) {
 				return false;
@@ -749,7 +749,7 @@ namespace Solitaire.Core
 			for (int a=0; a<GenCurrent.Tableaus.NumGroups; a++) {
 				if (GenCurrent.Tableaus[a]._vars.NumCards == 0) {
 					deal.Cards[num].FaceUp = true;
-					deal.Place[num] = (short)(200 + a);
+					deal.Place[num] = (short)(GP_TABLEAU + a);
 					num = (short)(num + 1);
 				}
 			}
