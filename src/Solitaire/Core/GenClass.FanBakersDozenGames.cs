@@ -80,7 +80,7 @@ namespace Solitaire.Core
                 if (placed)
                 {
                     // Fan places are numbered from 300, so fan n is 300 + n.
-                    deal.Place[index] = (short)(300 + toFan);
+                    deal.Place[index] = (short)(GP_FAN + toFan);
                     deal.Cards[index].FaceUp = true;
 
                     // These variants deal three cards to each fan before moving on, wrapping back
@@ -208,12 +208,12 @@ namespace Solitaire.Core
 
             // All 52 cards are dealt out, so the deck is not shown after the deal.
             GenCurrent.Vars.RemoveDeckAfterDeal = true;
-            sRules.FoundationRule   = 0;
-            sRules.FanRule          = 8;
+            sRules.FoundationRule   = GS_NO_RULE;
+            sRules.FanRule          = GS_ONE_ONLY;
 
             dRules.FoundationRule   = GS_FOUNDATION_UP;
-            dRules.FanRule           = 6;
-            dRules.FanSpaceRule      = 0;
+            dRules.FanRule           = GS_ANY_SUIT_DOWN;
+            dRules.FanSpaceRule      = GS_NO_RULE;
 
             StdSetDeckPos(0, -cardHeight * 3, 2);
             GenCurrent.Fans.SetNumGroups(8);
@@ -248,7 +248,7 @@ namespace Solitaire.Core
                     Fan._vars.Pos.Z = OnTableZ;
                     // The final argument is the place id; fans use 300 + index, which matches the
                     // deal and selection code.
-                    Fan.Setup(_game.GetCards(), "Fan", 19, 0, 1, 1, Fan._vars.Pos.X, Fan._vars.Pos.Y, Fan._vars.Pos.Z, 1, CardsCore.CardGroup.AlignType.HorzSpreadFan1, 0, 0, CardsXGap, 0, CardsXGap, 0, 300 + (columnnos * 4 + idx));
+                    Fan.Setup(_game.GetCards(), "Fan", 19, 0, 1, 1, Fan._vars.Pos.X, Fan._vars.Pos.Y, Fan._vars.Pos.Z, 1, CardsCore.CardGroup.AlignType.HorzSpreadFan1, 0, 0, CardsXGap, 0, CardsXGap, 0, GP_FAN + (columnnos * 4 + idx));
                     Fan._vars.RenderSpaceIfEmpty = true;
                     SetupSpreadedFan(Fan);
                 }
@@ -264,7 +264,7 @@ namespace Solitaire.Core
         {
             // Tries fan places first. If that handles nothing, foundations are tried, and the
             // method reports the event as handled either way.
-            if (StdSelectionPickupOrDrop(button, down, checkOnly, 300))
+            if (StdSelectionPickupOrDrop(button, down, checkOnly, GP_FAN))
                 return true;
             StdSelectionPickupOrDrop(button, down, checkOnly, GP_FOUNDATION); // Foundations
 
@@ -296,7 +296,7 @@ namespace Solitaire.Core
                     deal.Place[cardb] = (short)(GP_FOUNDATION + (int)suit);
                 else
                 {
-                    deal.Place[cardb] = (short)(300 + toFan);
+                    deal.Place[cardb] = (short)(GP_FAN + toFan);
                     ++toFan;
                     if (toFan >= 8)
                         toFan = 0;
@@ -343,33 +343,33 @@ namespace Solitaire.Core
             SetSelectionFunc(BakersDozenSelection);
             SetAutoplayFunc(StdAutoplay);
 
-            sRules.FoundationRule   = 0;
-            sRules.TableauRule      = 8;
+            sRules.FoundationRule   = GS_NO_RULE;
+            sRules.TableauRule      = GS_ONE_ONLY;
 
             // This variant narrows the pickup rule for the tableau to 2.
             if (CurrentGame == GG_PERSEVERANCE)
-                sRules.TableauRule = 2;
+                sRules.TableauRule = GS_SAME_SUIT_DOWN;
 
             dRules.FoundationRule   = GS_FOUNDATION_UP;
 
             if (CurrentGame == GG_BAKERS_DOZEN)
             {
-                dRules.TableauRule = 6;
+                dRules.TableauRule = GS_ANY_SUIT_DOWN;
                 dRules.TableauSpaceRule = GS_SPACE_NOT_FILLED;
             }
             else if (CurrentGame == GG_CASTLES_IN_SPAIN)
             {
-                dRules.TableauRule = 1;
-                dRules.TableauSpaceRule = 0;
+                dRules.TableauRule = GS_ALTERNATE_DOWN;
+                dRules.TableauSpaceRule = GS_NO_RULE;
             }
             else if (CurrentGame == GG_GOOD_MEASURE)
             {
-                dRules.TableauRule = 6;
+                dRules.TableauRule = GS_ANY_SUIT_DOWN;
                 dRules.TableauSpaceRule = GS_SPACE_NOT_FILLED;
             }
             else if (CurrentGame == GG_PERSEVERANCE || CurrentGame == GG_CRUEL)
             {
-                dRules.TableauRule = 2;
+                dRules.TableauRule = GS_SAME_SUIT_DOWN;
                 dRules.TableauSpaceRule = GS_SPACE_NOT_FILLED;
             }
 
@@ -466,7 +466,7 @@ namespace Solitaire.Core
 
                     Tableau._vars.Pos.Z = OnTableZ;
                     string name = "Tab" + idx.ToString();
-                    Tableau.Setup(_game.GetCards(), name, (int)StdMinTotalCards(156, cardsPerTableau), 0, 1, 1, Tableau._vars.Pos.X, Tableau._vars.Pos.Y, Tableau._vars.Pos.Z, 1, CardsCore.CardGroup.AlignType.VertFromTop, 0, 0, CardsYGap, 0, CardsBackYGap, 0, 200 + idx);
+                    Tableau.Setup(_game.GetCards(), name, (int)StdMinTotalCards(156, cardsPerTableau), 0, 1, 1, Tableau._vars.Pos.X, Tableau._vars.Pos.Y, Tableau._vars.Pos.Z, 1, CardsCore.CardGroup.AlignType.VertFromTop, 0, 0, CardsYGap, 0, CardsBackYGap, 0, GP_TABLEAU + idx);
 
                     if (CurrentGame == GG_BAKERS_DOZEN)
                         Tableau._vars.RenderSpaceIfEmpty = false;
@@ -534,7 +534,7 @@ namespace Solitaire.Core
                 }
                 else if (CurrentGame == GG_PERSEVERANCE || CurrentGame == GG_CRUEL || CurrentGame == GG_TOURNAMENT || CurrentGame == GG_LA_NIVERNAISE || CurrentGame == GG_CICELY)
                 {
-                    deal.Place[cardb] = (short)(200 + toTableau);
+                    deal.Place[cardb] = (short)(GP_TABLEAU + toTableau);
 
                     // Deals four cards to each tableau, leaving out the aces already placed, and
                     // wraps back to tableau 0.
@@ -545,7 +545,7 @@ namespace Solitaire.Core
                 }
                 else
                 {
-                    deal.Place[cardb] = (short)(200 + toTableau);
+                    deal.Place[cardb] = (short)(GP_TABLEAU + toTableau);
                     ++toTableau;
                     if (toTableau >= GenCurrent.Tableaus.NumGroups)
                         toTableau = 0;
@@ -611,7 +611,7 @@ namespace Solitaire.Core
         }
         public bool BakersDozenSelection(sbyte button, bool down, sbyte checkOnly)
         {
-            if (StdSelectionPickupOrDrop(button, down, checkOnly, 200))
+            if (StdSelectionPickupOrDrop(button, down, checkOnly, GP_TABLEAU))
                 return true;
 
             if (StdSelectionPickupOrDrop(button, down, checkOnly, GP_FOUNDATION))
@@ -644,7 +644,7 @@ namespace Solitaire.Core
             if (GetSelNumCards(checkOnly) > 0 || down)
                 return false;
 
-            if (SelectedPlace == 400)
+            if (SelectedPlace == GP_DECK)
             {
                 // Once the redeal count reaches zero this variant ignores the click; the other
                 // variant sharing this path has no limit here.
@@ -742,10 +742,10 @@ namespace Solitaire.Core
             SetSelectionFunc(BaronessSelection);
             SetAutoplayFunc(BaronessAutoplay);
 
-            sRules.TableauRule  = 8;
-            sRules.ReserveRule  = 16;
-            dRules.TableauRule  = 21;
-            dRules.ReserveRule  = 16;
+            sRules.TableauRule  = GS_ONE_ONLY;
+            sRules.ReserveRule  = GS_DISABLE;
+            dRules.TableauRule  = GS_RULE_CUSTOM;
+            dRules.ReserveRule  = GS_DISABLE;
             // Pickup and drop checks also go through the pyramid callback.
             SetPickupAndDropCustomRuleFunc(PyramidPickupAndDropCustomRuleCB);
             GenCurrent.Vars.TableauShrinkVertically = true;
@@ -766,7 +766,7 @@ namespace Solitaire.Core
         {
             const float dealBufferY = 0.5F;
 
-            if (StdSelectionPickup(button, down, checkOnly, 200))
+            if (StdSelectionPickup(button, down, checkOnly, GP_TABLEAU))
             {
                 BaronessCheckPickedUpKing(checkOnly);
                 return true;
@@ -790,7 +790,7 @@ namespace Solitaire.Core
                 return true;
             }
 
-            int toTableau = SelectedPlace - 200;
+            int toTableau = SelectedPlace - GP_TABLEAU;
 
             if (GetSelNumCards(checkOnly) == 1 && toTableau >= 0 && toTableau < GenCurrent.Tableaus.NumGroups)
             {
@@ -815,7 +815,7 @@ namespace Solitaire.Core
                 if ((int)topRank + (int)pickedRank != 13)
                     return false;
 
-                if (StdSelectionDrop(button, down, checkOnly, 200) > 0)
+                if (StdSelectionDrop(button, down, checkOnly, GP_TABLEAU) > 0)
                 {
                     // After a successful drop, moves both matched cards to the reserve.
                     _game.GetAnim().SetupMoveNCardsFromTableauToReserve(2, toTableau, 0, dealBufferY, false);
@@ -840,7 +840,7 @@ namespace Solitaire.Core
             if (GetSelCardRank(0, checkOnly) != (sbyte)CardsCore.Cards.Rank.King)
                 return false;
 
-            int toTableau = GetSelPlace(checkOnly) - 200;
+            int toTableau = GetSelPlace(checkOnly) - GP_TABLEAU;
             if (toTableau < 0 || toTableau >= GenCurrent.Tableaus.NumGroups)
                 return false;
 
@@ -881,7 +881,7 @@ namespace Solitaire.Core
                         0, 
                         0, 
                         CardsYGap, 
-                        0, CardsBackYGap, 0, 200 + idx
+                        0, CardsBackYGap, 0, GP_TABLEAU + idx
                     );
                 }
 
