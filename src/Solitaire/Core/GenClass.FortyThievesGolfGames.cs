@@ -178,9 +178,8 @@ namespace Solitaire.Core
 			// first tableau once every group has had one.
 			for (a=0; a < deal.Cards.Length; a++) {
 				deal.Place[a] = GP_TABLEAU + cardPlace;
-				// The first GEN_INPUT_QUEUE_MAX_ENTRIES cards dealt are face down and every later
-				// card is face up.
-				if (a < GEN_INPUT_QUEUE_MAX_ENTRIES) {
+				// The first 20 cards dealt are face down and every later card is face up.
+				if (a < 20) {
 					deal.Cards[a].FaceUp = false;
 				} else {
 					deal.Cards[a].FaceUp = true;
