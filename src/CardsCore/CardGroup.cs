@@ -761,23 +761,23 @@ public class CardGroup
             }
             return false;
         }
-        float f29;
+        float offsetX;
         for (short i = 0; i < 2; i++)
         {
-            float a, b;
+            float gapMult, gapSpace;
             if (i == 0)
             {
-                a = overwriteFaceUpGapMult;
-                b = overwriteFaceUpGapSpace;
+                gapMult = overwriteFaceUpGapMult;
+                gapSpace = overwriteFaceUpGapSpace;
             }
             else
             {
-                a = overwriteBackUpGapMult;
-                b = overwriteBackUpGapSpace;
+                gapMult = overwriteBackUpGapMult;
+                gapSpace = overwriteBackUpGapSpace;
             }
             // For each side (face-up is index 0, face-down is index 1), a gap is given either as a
             // multiple of card size or as an absolute space, never both.
-            if (a > 0f && b > 0f)
+            if (gapMult > 0f && gapSpace > 0f)
             {
                 Log.Error("Specify only one gap parameter");
                 return false;
@@ -785,12 +785,12 @@ public class CardGroup
             // A mult sets the gap from card height for vertical layouts and from card width for
             // horizontal ones, then skips the space branch. For other alignments, the mult is
             // accepted but sets nothing.
-            if (a > 0f)
+            if (gapMult > 0f)
             {
                 switch (_vars.Align)
                 {
                 case AlignType.VertFromTop:
-                        _vars.AlignGap.SetValue(i,_cardsClass._cardSize.Y * a);
+                        _vars.AlignGap.SetValue(i,_cardsClass._cardSize.Y * gapMult);
                         {
                             continue;
                         }
@@ -800,16 +800,16 @@ public class CardGroup
                     case AlignType.HorzFromCenter:
                     case AlignType.HorzSpreadFan1:
                     case AlignType.HorzSpreadFan2:
-                        _vars.AlignGap.SetValue(i,_cardsClass._cardSize.X * a);
+                        _vars.AlignGap.SetValue(i,_cardsClass._cardSize.X * gapMult);
                         continue;
 
                     default:
                         continue;
                 }
             }
-            if (b > 0f)
+            if (gapSpace > 0f)
             {
-                _vars.AlignGap.SetValue(i,b);
+                _vars.AlignGap.SetValue(i,gapSpace);
             }
             else if (_vars.FaceUpGapMult > 0f && _vars.BackUpGapMult > 0f)
             {
@@ -836,30 +836,30 @@ public class CardGroup
             break;
         case AlignType.VertFromTop:
         {
-            float o2 = 0f;
+            float offsetY = 0f;
             for (short i = 0; i < _vars.MaxCards; i++)
             {
                 _cards[i]._fixedPos.X = 0f;
-                _cards[i]._fixedPos.Y = o2;
+                _cards[i]._fixedPos.Y = offsetY;
                 _cards[i]._fixedPos.Z = 0f;
                 if (_cards[i]._yGapMult != 0f)
                 {
                     if (_cards[i]._faceUp)
                     {
-                        o2 -= _vars.AlignGap.V0 * _cards[i]._yGapMult;
+                        offsetY -= _vars.AlignGap.V0 * _cards[i]._yGapMult;
                     }
                     else
                     {
-                        o2 -= _vars.AlignGap.V1 * _cards[i]._yGapMult;
+                        offsetY -= _vars.AlignGap.V1 * _cards[i]._yGapMult;
                     }
                 }
                 else if (_cards[i]._faceUp)
                 {
-                    o2 -= _vars.AlignGap.V0;
+                    offsetY -= _vars.AlignGap.V0;
                 }
                 else
                 {
-                    o2 -= _vars.AlignGap.V1;
+                    offsetY -= _vars.AlignGap.V1;
                 }
                 _cards[i].UpdateMatrix();
             }
@@ -869,34 +869,34 @@ public class CardGroup
         }
         case AlignType.HorzFromLeft:
         {
-            f29 = 0f;
+            offsetX = 0f;
             for (short i = 0; i < _vars.MaxCards; i++)
             {
-                _cards[i]._fixedPos.X = f29;
+                _cards[i]._fixedPos.X = offsetX;
                 _cards[i]._fixedPos.Y = 0f;
                 _cards[i]._fixedPos.Z = 0f;
                 if (_cards[i]._xGapMult != 0f)
                 {
                     if (_cards[i]._faceUp)
                     {
-                        f29 += _vars.AlignGap.V0 * _cards[i]._xGapMult;
+                        offsetX += _vars.AlignGap.V0 * _cards[i]._xGapMult;
                     }
                     else
                     {
-                        f29 += _vars.AlignGap.V1 * _cards[i]._xGapMult;
+                        offsetX += _vars.AlignGap.V1 * _cards[i]._xGapMult;
                     }
                 }
                 else if (_cards[i]._faceUp)
                 {
-                    f29 += _vars.AlignGap.V0;
+                    offsetX += _vars.AlignGap.V0;
                 }
                 else
                 {
-                    f29 += _vars.AlignGap.V1;
+                    offsetX += _vars.AlignGap.V1;
                 }
                 if (_cards[i]._extraSpacing.X != 0f)
                 {
-                    f29 += _cards[i]._extraSpacing.X;
+                    offsetX += _cards[i]._extraSpacing.X;
                 }
                 _cards[i].UpdateMatrix();
             }
@@ -906,34 +906,34 @@ public class CardGroup
         }
         case AlignType.HorzFromRight:
         {
-            f29 = 0f;
+            offsetX = 0f;
             for (short i = 0; i < _vars.MaxCards; i++)
             {
-                _cards[i]._fixedPos.X = f29;
+                _cards[i]._fixedPos.X = offsetX;
                 _cards[i]._fixedPos.Y = 0f;
                 _cards[i]._fixedPos.Z = 0f;
                 if (_cards[i]._xGapMult != 0f)
                 {
                     if (_cards[i]._faceUp)
                     {
-                        f29 -= _vars.AlignGap.V0 * _cards[i]._xGapMult;
+                        offsetX -= _vars.AlignGap.V0 * _cards[i]._xGapMult;
                     }
                     else
                     {
-                        f29 -= _vars.AlignGap.V1 * _cards[i]._xGapMult;
+                        offsetX -= _vars.AlignGap.V1 * _cards[i]._xGapMult;
                     }
                 }
                 else if (_cards[i]._faceUp)
                 {
-                    f29 -= _vars.AlignGap.V0;
+                    offsetX -= _vars.AlignGap.V0;
                 }
                 else
                 {
-                    f29 -= _vars.AlignGap.V1;
+                    offsetX -= _vars.AlignGap.V1;
                 }
                 if (_cards[i]._extraSpacing.X != 0f)
                 {
-                    f29 += _cards[i]._extraSpacing.X;
+                    offsetX += _cards[i]._extraSpacing.X;
                 }
                 _cards[i].UpdateMatrix();
             }
@@ -952,32 +952,32 @@ public class CardGroup
             // half that width left of Pos, plus half a card. For example, with a card width of 10,
             // N 3 and a gap of 4, the width is 18, the start is -4, and the cards sit at -4, 0 and
             // 4, centred on Pos.
-            float f32 = _cardsClass._cardSize.X;
+            float rowWidth = _cardsClass._cardSize.X;
             if (_vars.NumCardsForAligning > 1)
             {
-                f32 += (float)(_vars.NumCardsForAligning - 1) * _vars.AlignGap.V0;
+                rowWidth += (float)(_vars.NumCardsForAligning - 1) * _vars.AlignGap.V0;
             }
             for (short i = 0; i < _vars.NumCards; i++)
             {
                 if (_cards[i]._extraSpacing.X != 0f)
                 {
-                    f32 += _cards[i]._extraSpacing.X;
+                    rowWidth += _cards[i]._extraSpacing.X;
                 }
             }
-            float f33 = 0f - f32 / 2f + _cardsClass._cardSize.X * 0.5f;
+            float startX = 0f - rowWidth / 2f + _cardsClass._cardSize.X * 0.5f;
             for (short i = 0; i < _vars.MaxCards; i++)
             {
                 if (_cards[i]._extraSpacing.X != 0f)
                 {
-                    f33 += _cards[i]._extraSpacing.X;
+                    startX += _cards[i]._extraSpacing.X;
                 }
                 if (i == 0)
                 {
-                    _cards[0]._fixedPos.X = f33;
+                    _cards[0]._fixedPos.X = startX;
                 }
                 else
                 {
-                    _cards[i]._fixedPos.X = f33 + _vars.AlignGap.V0 * i;
+                    _cards[i]._fixedPos.X = startX + _vars.AlignGap.V0 * i;
                 }
                 _cards[i]._fixedPos.Y = 0f;
                 _cards[i]._fixedPos.Z = 0f;
@@ -989,11 +989,11 @@ public class CardGroup
         case AlignType.HorzFanBottom:
         case AlignType.HorzFanTop:
         {
-            short i5 = _vars.NumCardsForAligning;
-            if (i5 <= 0)
+            short fanCount = _vars.NumCardsForAligning;
+            if (fanCount <= 0)
             {
-                i5 = _vars.MaxCards;
-                if (i5 <= 0)
+                fanCount = _vars.MaxCards;
+                if (fanCount <= 0)
                 {
                     Log.Error("Invalid num cards for spacing");
                     return false;
@@ -1002,50 +1002,50 @@ public class CardGroup
 
             for (short i = 0; i < _vars.MaxCards; i++)
             {
-                Card i6 = _cards[i];
-                if (i5 == 1)
+                Card card = _cards[i];
+                if (fanCount == 1)
                 {
-                    i6._fixedPos.X = 0f;
-                    i6._fixedPos.Y = 0f;
-                    i6._fixedPos.Z = 0f;
-                    i6._rot = new Vector3(0f);
+                    card._fixedPos.X = 0f;
+                    card._fixedPos.Y = 0f;
+                    card._fixedPos.Z = 0f;
+                    card._rot = new Vector3(0f);
                 }
                 else
                 {
                     // The normalised slot runs from -1 to 1. For example, with 3 cards, slots 0, 1
                     // and 2 give -1, 0 and 1. That makes Z rotations of +18, 0 and -18 degrees (6
                     // degrees times 3 cards times the slot). A single card is handled above,
-                    // because (i5-1)/2 would be 0 and the division would blow up.
-                    float f34 = ((float)i + 0.5f - (float)i5 / 2f) / (float)((i5 - 1) / 2f);
-                    i6._rot.X = 0f;
-                    i6._rot.Y = 0f;
-                    i6._rot.Z = 6f * (float)i5 * (0f - f34) * (float)(System.Math.PI / 180.0);
+                    // because (fanCount-1)/2 would be 0 and the division would blow up.
+                    float slot = ((float)i + 0.5f - (float)fanCount / 2f) / (float)((fanCount - 1) / 2f);
+                    card._rot.X = 0f;
+                    card._rot.Y = 0f;
+                    card._rot.Z = 6f * (float)fanCount * (0f - slot) * (float)(System.Math.PI / 180.0);
                     if (_vars.Align == AlignType.HorzFanTop)
                     {
-                        i6._rot.Z = 0f - i6._rot.Z;
+                        card._rot.Z = 0f - card._rot.Z;
                     }
                     // The X offset follows the sine of the rotation. The Y offset follows cos-1,
                     // so the centre card sits at Y 0 and outer cards drop below it on a bottom fan
                     // and rise above it on a top fan. Both terms grow with the card count.
-                    float f35 = _cardsClass._cardSize.X * 0.4f * (float)i5 * (float)System.Math.Sin(i6._rot.Z);
-                    float f36 = _cardsClass._cardSize.Y * 0.3f * (float)i5 * ((float)System.Math.Cos(i6._rot.Z) - 1f);
+                    float fanOffsetX = _cardsClass._cardSize.X * 0.4f * (float)fanCount * (float)System.Math.Sin(card._rot.Z);
+                    float fanOffsetY = _cardsClass._cardSize.Y * 0.3f * (float)fanCount * ((float)System.Math.Cos(card._rot.Z) - 1f);
                     if (_vars.Align == AlignType.HorzFanBottom)
                     {
-                        i6._fixedPos.X = 0f - f35;
+                        card._fixedPos.X = 0f - fanOffsetX;
                     }
                     else
                     {
-                        i6._fixedPos.X = f35;
+                        card._fixedPos.X = fanOffsetX;
                     }
                     if (_vars.Align == AlignType.HorzFanBottom)
                     {
-                        i6._fixedPos.Y = f36;
+                        card._fixedPos.Y = fanOffsetY;
                     }
                     else
                     {
-                        i6._fixedPos.Y = 0f - f36;
+                        card._fixedPos.Y = 0f - fanOffsetY;
                     }
-                    i6._fixedPos.Z = 0f;
+                    card._fixedPos.Z = 0f;
                 }
                 _cards[i].UpdateMatrix();
             }
