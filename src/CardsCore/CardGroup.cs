@@ -1114,8 +1114,8 @@ public class CardGroup
         {
             return;
         }
-        float f15 = _cards[_vars.NumCards - 1]._fixedPos.Y;
-        if (f15 >= 0f)
+        float lastOffsetY = _cards[_vars.NumCards - 1]._fixedPos.Y;
+        if (lastOffsetY >= 0f)
         {
             return;
         }
@@ -1123,16 +1123,16 @@ public class CardGroup
         // Pos.Y 100, YLimit -200 and the last offset -400, the factor is 300/400 = 0.75. The last
         // card then ends at -300 + 100 = -200. The factor never goes below 0.1, so cards are never
         // squeezed to less than a tenth of their spacing.
-        float f16 = (0f - (_vars.Pos.Y - _vars.YLimit)) / f15;
-        if (f16 <= 0.1f)
+        float squeeze = (0f - (_vars.Pos.Y - _vars.YLimit)) / lastOffsetY;
+        if (squeeze <= 0.1f)
         {
-            f16 = 0.1f;
+            squeeze = 0.1f;
         }
         for (short i = 0; i < _vars.MaxCards; i++)
         {
-            float f17 = _cards[i]._fixedPos.Y;
-            f17 *= f16;
-            _cards[i]._fixedPos.Y = f17;
+            float offsetY = _cards[i]._fixedPos.Y;
+            offsetY *= squeeze;
+            _cards[i]._fixedPos.Y = offsetY;
             _cards[i].UpdateMatrix();
         }
     }
