@@ -1174,24 +1174,24 @@ public class CardGroup
         {
             return;
         }
-        float f11 = _cards[_vars.NumCards - 1]._fixedPos.X;
-        if (f11 <= 0f)
+        float lastOffsetX = _cards[_vars.NumCards - 1]._fixedPos.X;
+        if (lastOffsetX <= 0f)
         {
             return;
         }
         // For example, with Pos.X 0, XLimit 500 and the last offset 800, the factor is 0.625,
         // which pulls the last card exactly to XLimit. The factor has a floor of 0.1, as in the
         // vertical case.
-        float f12 = (_vars.XLimit - _vars.Pos.X) / f11;
-        if (f12 <= 0.1f)
+        float squeeze = (_vars.XLimit - _vars.Pos.X) / lastOffsetX;
+        if (squeeze <= 0.1f)
         {
-            f12 = 0.1f;
+            squeeze = 0.1f;
         }
         for (short i = 0; i < _vars.MaxCards; i++)
         {
-            float f13 = _cards[i]._fixedPos.X;
-            f13 *= f12;
-            _cards[i]._fixedPos.X = f13;
+            float offsetX = _cards[i]._fixedPos.X;
+            offsetX *= squeeze;
+            _cards[i]._fixedPos.X = offsetX;
             _cards[i].UpdateMatrix();
         }
     }
