@@ -1207,17 +1207,17 @@ public class CardGroup
         {
             return;
         }
-        float f2;
+        float limitX;
         if (_vars.MaxRenderW != 0f)
         {
             // The right-growing limit is computed into a local value, not XLimit, so HasXLimit and
             // XLimit are left untouched for this alignment. The table end is negated because
             // offsets run toward negative X here.
-            f2 = _vars.Pos.X - _vars.MaxRenderW - _cardsClass._cardSize.X;
+            limitX = _vars.Pos.X - _vars.MaxRenderW - _cardsClass._cardSize.X;
         }
         else if (_vars.MaxRenderXSet)
         {
-            f2 = _vars.MaxRenderX - _cardsClass._cardSize.X;
+            limitX = _vars.MaxRenderX - _cardsClass._cardSize.X;
         }
         else
         {
@@ -1225,33 +1225,33 @@ public class CardGroup
             {
                 return;
             }
-            f2 = 0f - _cardsClass._endTableX - _cardsClass._cardSize.X;
+            limitX = 0f - _cardsClass._endTableX - _cardsClass._cardSize.X;
         }
         if (!AreCardsAllocated())
         {
             return;
         }
-        if (_cards[_vars.NumCards - 1]._fixedPos.X + _vars.Pos.X >= f2)
+        if (_cards[_vars.NumCards - 1]._fixedPos.X + _vars.Pos.X >= limitX)
         {
             return;
         }
-        float f3 = _cards[_vars.NumCards - 1]._fixedPos.X;
-        if (f3 >= 0f)
+        float lastOffsetX = _cards[_vars.NumCards - 1]._fixedPos.X;
+        if (lastOffsetX >= 0f)
         {
             return;
         }
         // Both values are negative, so the ratio is positive. For example, with Pos.X 0, a limit
         // of -300 and the last offset -600, the factor is 0.5.
-        float f4 = (f2 - _vars.Pos.X) / f3;
-        if (f4 <= 0.1f)
+        float squeeze = (limitX - _vars.Pos.X) / lastOffsetX;
+        if (squeeze <= 0.1f)
         {
-            f4 = 0.1f;
+            squeeze = 0.1f;
         }
         for (short i = 0; i < _vars.MaxCards; i++)
         {
-            float f5 = _cards[i]._fixedPos.X;
-            f5 *= f4;
-            _cards[i]._fixedPos.X = f5;
+            float offsetX = _cards[i]._fixedPos.X;
+            offsetX *= squeeze;
+            _cards[i]._fixedPos.X = offsetX;
             _cards[i].UpdateMatrix();
         }
     }
