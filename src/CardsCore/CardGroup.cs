@@ -1272,50 +1272,50 @@ public class CardGroup
         {
             return false;
         }
-        short i = _vars.MaxCards;
+        short count = _vars.MaxCards;
         if (_vars.NumCardsForAligning > 0)
         {
-            i = _vars.NumCardsForAligning;
+            count = _vars.NumCardsForAligning;
         }
         if (_vars.SpreadUseNumCards && _vars.NumCards > 0)
         {
-            i = _vars.NumCards;
+            count = _vars.NumCards;
         }
         // The step angle is 150 degrees divided by the card count, capped at 5 degrees, and both
         // are scaled by AngleMult. For example, 10 cards give 15, which is capped to 5, while 50
         // cards give 3. The count comes from NumCards when SpreadUseNumCards is set and the group
         // is not empty. Otherwise it is NumCardsForAligning if positive, else MaxCards.
-        float f50 = 150f * _vars.SpreadFanAngleMult / (float)i;
-        if (f50 > 5f * _vars.SpreadFanAngleMult)
+        float stepDegrees = 150f * _vars.SpreadFanAngleMult / (float)count;
+        if (stepDegrees > 5f * _vars.SpreadFanAngleMult)
         {
-            f50 = 5f * _vars.SpreadFanAngleMult;
+            stepDegrees = 5f * _vars.SpreadFanAngleMult;
         }
-        for (short i2 = 0; i2 < _vars.MaxCards; i2++)
+        for (short i = 0; i < _vars.MaxCards; i++)
         {
-            _cards[i2]._fixedPos.Y = 0f;
+            _cards[i]._fixedPos.Y = 0f;
             // Each angle is centred on the middle of the counted cards. The cards sit on an
             // ellipse that is twice as wide as the radius and 1.5 times as tall, shifted so the
             // centre card has Y 0.
-            float f51 = ((float)i2 - ((float)i - 1f) / 2f) * f50 * (float)(System.Math.PI / 180.0);
-            _cards[i2]._fixedPos.Y = 0f;
-            float f52 = _cardsClass._cardSize.Y * 1f * _vars.SpreadFanSpreadMult;
-            float f53 = 2f;
-            float f54 = 1.5f;
-            _cards[i2]._fixedPos.X = (float)System.Math.Sin(f51) * f52 * f53;
-            _cards[i2]._fixedPos.Y = (float)System.Math.Cos(f51) * f52 * f54 - f52 * f54;
-            if (_cards[i2]._spreadRandomAdjust.X != 0f)
+            float angle = ((float)i - ((float)count - 1f) / 2f) * stepDegrees * (float)(System.Math.PI / 180.0);
+            _cards[i]._fixedPos.Y = 0f;
+            float radius = _cardsClass._cardSize.Y * 1f * _vars.SpreadFanSpreadMult;
+            float widthScale = 2f;
+            float heightScale = 1.5f;
+            _cards[i]._fixedPos.X = (float)System.Math.Sin(angle) * radius * widthScale;
+            _cards[i]._fixedPos.Y = (float)System.Math.Cos(angle) * radius * heightScale - radius * heightScale;
+            if (_cards[i]._spreadRandomAdjust.X != 0f)
             {
-                _cards[i2]._fixedPos.X += _cardsClass._cardSize.X * _cards[i2]._spreadRandomAdjust.X * 0.4f;
+                _cards[i]._fixedPos.X += _cardsClass._cardSize.X * _cards[i]._spreadRandomAdjust.X * 0.4f;
             }
-            if (_cards[i2]._spreadRandomAdjust.Y != 0f)
+            if (_cards[i]._spreadRandomAdjust.Y != 0f)
             {
-                _cards[i2]._fixedPos.Y += _cardsClass._cardSize.Y * _cards[i2]._spreadRandomAdjust.Y * 0.2f;
+                _cards[i]._fixedPos.Y += _cardsClass._cardSize.Y * _cards[i]._spreadRandomAdjust.Y * 0.2f;
             }
-            _cards[i2]._rot.X = 0f;
-            _cards[i2]._rot.Y = 0f;
-            _cards[i2]._rot.Z = 0f - f51;
-            _cards[i2].UpdateMatrix();
-            _cards[i2]._renderBothSides = false;
+            _cards[i]._rot.X = 0f;
+            _cards[i]._rot.Y = 0f;
+            _cards[i]._rot.Z = 0f - angle;
+            _cards[i].UpdateMatrix();
+            _cards[i]._renderBothSides = false;
         }
         return true;
     }
