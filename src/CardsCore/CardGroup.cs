@@ -1337,35 +1337,35 @@ public class CardGroup
             Log.Error("(" + _name + ") Max cards == 0.");
             return false;
         }
-        int i = _vars.MaxCards;
+        int count = _vars.MaxCards;
         if (_vars.NumCardsForAligning > 0)
         {
-            i = _vars.NumCardsForAligning;
+            count = _vars.NumCardsForAligning;
         }
-        float f42 = _vars.SpreadFanVar1 * _cardsClass._cardSize.X;
-        float f43 = _vars.SpreadFanVar2 * _cardsClass._cardSize.Y;
-        float f44 = _vars.SpreadFanVar3;
+        float cardGap = _vars.SpreadFanVar1 * _cardsClass._cardSize.X;
+        float radius = _vars.SpreadFanVar2 * _cardsClass._cardSize.Y;
+        float maxSpreadDegrees = _vars.SpreadFanVar3;
         // The per-card angle is chosen so that neighbouring cards, placed on a radius of Var2 card
         // heights, are about Var1 card widths apart.
-        float f45 = (float)System.Math.Atan(f42 / (f43 + _cardsClass._cardSize.Y * 0.5f));
-        if (f44 > 0f)
+        float stepAngle = (float)System.Math.Atan(cardGap / (radius + _cardsClass._cardSize.Y * 0.5f));
+        if (maxSpreadDegrees > 0f)
         {
-            float f46 = f44 * (float)(System.Math.PI / 180.0);
-            float f47 = (0f - ((float)i - 1f) / 2f) * f45;
-            // This comparison reduces to i times the step. For example, with 5 cards, a step of
+            float maxSpread = maxSpreadDegrees * (float)(System.Math.PI / 180.0);
+            float firstAngle = (0f - ((float)count - 1f) / 2f) * stepAngle;
+            // This comparison reduces to count times the step. For example, with 5 cards, a step of
             // 0.2 rad (1.0 in total) and Var3 at 30 degrees (0.524 rad), the total exceeds the
             // limit, so the step becomes 0.524/4 = 0.131 rad.
-            if (((float)i - ((float)i - 1f) / 2f) * f45 - f47 > f46 && i > 1)
+            if (((float)count - ((float)count - 1f) / 2f) * stepAngle - firstAngle > maxSpread && count > 1)
             {
-                f45 = f46 / (float)(i - 1);
+                stepAngle = maxSpread / (float)(count - 1);
             }
         }
-        float f48 = 1f;
-        if (i >= 2)
+        float angleScale = 1f;
+        if (count >= 2)
         {
             // The limits are only worked out with two or more cards. With one card, the angle is 0
             // and any earlier HasXLimit and HasYLimit values are kept.
-            float f49 = ((float)i - 1f - ((float)i - 1f) / 2f) * f45;
+            float lastAngle = ((float)count - 1f - ((float)count - 1f) / 2f) * stepAngle;
             _vars.HasXLimit = true;
             if (_vars.MaxRenderW > 0f)
             {
@@ -1385,13 +1385,13 @@ public class CardGroup
             }
             if (_vars.HasXLimit)
             {
-                float f20 = f43 * (float)System.Math.Sin(f49);
+                float reachX = radius * (float)System.Math.Sin(lastAngle);
                 // When the outermost card's X reach exceeds XLimit, all angles are scaled down by
                 // XLimit divided by that reach. The Y limit is recorded but does not scale
                 // anything here.
-                if (f20 > 0f && f20 > _vars.XLimit)
+                if (reachX > 0f && reachX > _vars.XLimit)
                 {
-                    f48 = _vars.XLimit / f20;
+                    angleScale = _vars.XLimit / reachX;
                 }
             }
             _vars.HasYLimit = true;
@@ -1412,17 +1412,17 @@ public class CardGroup
                 _vars.HasYLimit = false;
             }
         }
-        for (int i2 = 0; i2 < _vars.MaxCards; i2++)
+        for (int i = 0; i < _vars.MaxCards; i++)
         {
-            float f50 = ((float)i2 - ((float)i - 1f) / 2f) * f45 * f48;
-            _cards[i2]._fixedPos.Y = 0f;
-            _cards[i2]._fixedPos.X = f43 * (float)System.Math.Sin(f50);
-            _cards[i2]._fixedPos.Y = f43 * (float)System.Math.Cos(f50) - f43;
-            _cards[i2]._rot.X = 0f;
-            _cards[i2]._rot.Y = 0f;
-            _cards[i2]._rot.Z = 0f - f50;
-            _cards[i2].UpdateMatrix();
-            _cards[i2]._renderBothSides = false;
+            float angle = ((float)i - ((float)count - 1f) / 2f) * stepAngle * angleScale;
+            _cards[i]._fixedPos.Y = 0f;
+            _cards[i]._fixedPos.X = radius * (float)System.Math.Sin(angle);
+            _cards[i]._fixedPos.Y = radius * (float)System.Math.Cos(angle) - radius;
+            _cards[i]._rot.X = 0f;
+            _cards[i]._rot.Y = 0f;
+            _cards[i]._rot.Z = 0f - angle;
+            _cards[i].UpdateMatrix();
+            _cards[i]._renderBothSides = false;
         }
         return true;
     }
