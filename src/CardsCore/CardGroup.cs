@@ -1500,24 +1500,24 @@ public class CardGroup
             _cards[i]._saveRot = _cards[i]._rot;
         }
         UpdateAlignment(0, 0f, 0f, 0f, 0f, true);
-        bool a = false;
+        bool moving = false;
         if (_vars.Align == AlignType.HorzSpreadFan1)
         {
             for (short i = 0; i < _vars.NumCards; i++)
             {
                 Card c = _cards[i];
-                Vector3 f2;
-                f2.X = c._fixedPos.X - c._savePos.X;
-                f2.Y = c._fixedPos.Y - c._savePos.Y;
-                f2.Z = 0f;
-                Vector3 f4;
-                f4.X = c._rot.X - c._saveRot.X;
-                f4.Y = c._rot.Y - c._saveRot.Y;
-                f4.Z = c._rot.Z - c._saveRot.Z;
+                Vector3 posDelta;
+                posDelta.X = c._fixedPos.X - c._savePos.X;
+                posDelta.Y = c._fixedPos.Y - c._savePos.Y;
+                posDelta.Z = 0f;
+                Vector3 rotDelta;
+                rotDelta.X = c._rot.X - c._saveRot.X;
+                rotDelta.Y = c._rot.Y - c._saveRot.Y;
+                rotDelta.Z = c._rot.Z - c._saveRot.Z;
                 // Cards within 0.01 in position and 0.001 rad in rotation are snapped back to
                 // their saved values and do not count as moving. Once no card is moving,
                 // _cardsNeedToCatchup clears.
-                if (Engine.Math.Fabs(f2.X) < 0.01 && Engine.Math.Fabs(f2.Y) < 0.01 && Engine.Math.Fabs(f4.X) < 0.001 && Engine.Math.Fabs(f4.Y) < 0.001 && Engine.Math.Fabs(f4.Z) < 0.001)
+                if (Engine.Math.Fabs(posDelta.X) < 0.01 && Engine.Math.Fabs(posDelta.Y) < 0.01 && Engine.Math.Fabs(rotDelta.X) < 0.001 && Engine.Math.Fabs(rotDelta.Y) < 0.001 && Engine.Math.Fabs(rotDelta.Z) < 0.001)
                 {
                     c._fixedPos.X = c._savePos.X;
                     c._fixedPos.Y = c._savePos.Y;
@@ -1527,16 +1527,16 @@ public class CardGroup
                 }
                 else if (_cardsClass != null)
                 {
-                    float ft2 = 0.9f;
+                    float easeRate = 0.9f;
                     // The step per frame is the remaining difference times 0.9 times 30 times the
                     // frame time. At 60 fps that is 0.45 of the remaining difference.
-                    c._fixedPos.X = c._savePos.X + f2.X * ft2 * _cardsClass._program._fpsInverse * LOOSE_MOVE_SPEED;
-                    c._fixedPos.Y = c._savePos.Y + f2.Y * ft2 * _cardsClass._program._fpsInverse * LOOSE_MOVE_SPEED;
-                    float a4 = 0.9f;
-                    c._rot.X = c._saveRot.X + f4.X * a4 * _cardsClass._program._fpsInverse * LOOSE_MOVE_SPEED;
-                    c._rot.Y = c._saveRot.Y + f4.Y * a4 * _cardsClass._program._fpsInverse * LOOSE_MOVE_SPEED;
-                    c._rot.Z = c._saveRot.Z + f4.Z * a4 * _cardsClass._program._fpsInverse * LOOSE_MOVE_SPEED;
-                    a = true;
+                    c._fixedPos.X = c._savePos.X + posDelta.X * easeRate * _cardsClass._program._fpsInverse * LOOSE_MOVE_SPEED;
+                    c._fixedPos.Y = c._savePos.Y + posDelta.Y * easeRate * _cardsClass._program._fpsInverse * LOOSE_MOVE_SPEED;
+                    float rotEaseRate = 0.9f;
+                    c._rot.X = c._saveRot.X + rotDelta.X * rotEaseRate * _cardsClass._program._fpsInverse * LOOSE_MOVE_SPEED;
+                    c._rot.Y = c._saveRot.Y + rotDelta.Y * rotEaseRate * _cardsClass._program._fpsInverse * LOOSE_MOVE_SPEED;
+                    c._rot.Z = c._saveRot.Z + rotDelta.Z * rotEaseRate * _cardsClass._program._fpsInverse * LOOSE_MOVE_SPEED;
+                    moving = true;
                 }
                 c.UpdateMatrix();
             }
@@ -1546,54 +1546,54 @@ public class CardGroup
             for (short i = 0; i < _vars.NumCards; i++)
             {
                 Card c = _cards[i];
-                Vector3 f10;
-                f10.Z = 0f;
+                Vector3 posDelta;
+                posDelta.Z = 0f;
                 if (0 == i)
                 {
-                    f10.X = c._fixedPos.X - c._savePos.X;
-                    f10.Y = c._fixedPos.Y - c._savePos.Y;
+                    posDelta.X = c._fixedPos.X - c._savePos.X;
+                    posDelta.Y = c._fixedPos.Y - c._savePos.Y;
                 }
                 else
                 {
-                    Card card2 = _cards[i - 1];
+                    Card prevCard = _cards[i - 1];
                     // Each card after the first is measured against where it would sit if it kept
                     // its old gap to the card below it. A row that only slides as a whole
                     // therefore counts as settled for every card but the first.
-                    float f5 = c._savePos.X - card2._savePos.X;
-                    float f6 = c._savePos.Y - card2._savePos.Y;
-                    float f7 = card2._fixedPos.X + f5;
-                    float f8 = card2._fixedPos.Y + f6;
-                    f10.X = c._fixedPos.X - f7;
-                    f10.Y = c._fixedPos.Y - f8;
+                    float gapX = c._savePos.X - prevCard._savePos.X;
+                    float gapY = c._savePos.Y - prevCard._savePos.Y;
+                    float expectedX = prevCard._fixedPos.X + gapX;
+                    float expectedY = prevCard._fixedPos.Y + gapY;
+                    posDelta.X = c._fixedPos.X - expectedX;
+                    posDelta.Y = c._fixedPos.Y - expectedY;
                 }
-                if (Engine.Math.Fabs(f10.X) < 0.01 && Engine.Math.Fabs(f10.Y) < 0.01)
+                if (Engine.Math.Fabs(posDelta.X) < 0.01 && Engine.Math.Fabs(posDelta.Y) < 0.01)
                 {
                     c._fixedPos.X = c._savePos.X;
                     c._fixedPos.Y = c._savePos.Y;
                 }
                 else
                 {
-                    a = true;
+                    moving = true;
                     // The ease rate falls with the index. In a full group it runs from 0.95 at
                     // slot 0 down to 0.15 + 0.8/Max at the top. It is then scaled by Max/Num, so
                     // smaller groups move faster. The first card is slowed by a factor of 0.7 and
                     // the top card sped up by 1.1, which makes the pile trail behind as it
                     // follows.
-                    float ft2 = (float)(_vars.MaxCards - i) / (float)_vars.MaxCards;
-                    ft2 = ft2 * 0.8f + 0.15f;
-                    ft2 *= (float)_vars.MaxCards / (float)_vars.NumCards;
+                    float easeRate = (float)(_vars.MaxCards - i) / (float)_vars.MaxCards;
+                    easeRate = easeRate * 0.8f + 0.15f;
+                    easeRate *= (float)_vars.MaxCards / (float)_vars.NumCards;
                     if (0 == i)
                     {
-                        ft2 *= 0.7f;
+                        easeRate *= 0.7f;
                     }
                     if (i == _vars.NumCards - 1)
                     {
-                        ft2 *= 1.1f;
+                        easeRate *= 1.1f;
                     }
                     if (_cardsClass != null)
                     {
-                        c._fixedPos.X = c._savePos.X + f10.X * ft2 * _cardsClass._program._fpsInverse * LOOSE_MOVE_SPEED;
-                        c._fixedPos.Y = c._savePos.Y + f10.Y * ft2 * _cardsClass._program._fpsInverse * LOOSE_MOVE_SPEED;
+                        c._fixedPos.X = c._savePos.X + posDelta.X * easeRate * _cardsClass._program._fpsInverse * LOOSE_MOVE_SPEED;
+                        c._fixedPos.Y = c._savePos.Y + posDelta.Y * easeRate * _cardsClass._program._fpsInverse * LOOSE_MOVE_SPEED;
                     }
                 }
                 c.UpdateMatrix();
@@ -1614,7 +1614,7 @@ public class CardGroup
                 {
                     _vars.Angle = 0f;
                 }
-                a = true;
+                moving = true;
             }
             else if (_vars.Angle < 0f)
             {
@@ -1626,11 +1626,11 @@ public class CardGroup
                 {
                     _vars.Angle = 0f;
                 }
-                a = true;
+                moving = true;
             }
             UpdateMatrix();
         }
-        if (!a)
+        if (!moving)
         {
             _cardsNeedToCatchup = false;
         }
