@@ -2123,15 +2123,15 @@ public class CardGroup
             Log.Error("No cards class");
             return false;
         }
-        float f16 = _vars.Pos.X - _cardsClass._cardSize_2.X;
-        float f17 = _vars.Pos.X + _cardsClass._cardSize_2.X;
-        float f18 = _vars.Pos.Y - _cardsClass._cardSize_2.Y;
-        float f19 = _vars.Pos.Y + _cardsClass._cardSize_2.Y;
+        float left = _vars.Pos.X - _cardsClass._cardSize_2.X;
+        float right = _vars.Pos.X + _cardsClass._cardSize_2.X;
+        float bottom = _vars.Pos.Y - _cardsClass._cardSize_2.Y;
+        float top = _vars.Pos.Y + _cardsClass._cardSize_2.Y;
         switch (_vars.Align)
         {
         case AlignType.Stacked:
             // The test uses a one-card box around Pos, with a half-open range on each axis.
-            if (xpos >= f16 && xpos < f17 && ypos > f18 && ypos <= f19)
+            if (xpos >= left && xpos < right && ypos > bottom && ypos <= top)
             {
                 closestX = _vars.Pos.X;
                 closestY = _vars.Pos.Y;
@@ -2142,7 +2142,7 @@ public class CardGroup
         case AlignType.VertFromTop:
             // A vertical pile's box runs downward from the top edge with no lower end, unless a Y
             // limit exists. With a limit, points below the limit plus half a card are rejected.
-            if (xpos >= f16 && xpos < f17 && ypos <= f19 && (!_vars.HasYLimit || ypos > _vars.YLimit + _cardsClass._cardSize_2.Y))
+            if (xpos >= left && xpos < right && ypos <= top && (!_vars.HasYLimit || ypos > _vars.YLimit + _cardsClass._cardSize_2.Y))
             {
                 closestX = _vars.Pos.X;
                 closestY = closeYposRet;
@@ -2151,7 +2151,7 @@ public class CardGroup
             break;
 
         case AlignType.HorzFromLeft:
-            if (ypos >= f18 && ypos < f19 && xpos >= f16 && (!_vars.HasXLimit || xpos < _vars.XLimit - _cardsClass._cardSize_2.X))
+            if (ypos >= bottom && ypos < top && xpos >= left && (!_vars.HasXLimit || xpos < _vars.XLimit - _cardsClass._cardSize_2.X))
             {
                 closestY = _vars.Pos.Y;
                 closestX = closeXposRet;
@@ -2160,7 +2160,7 @@ public class CardGroup
             break;
 
         case AlignType.HorzFromCenter:
-                if (ypos >= f18 && ypos < f19)
+                if (ypos >= bottom && ypos < top)
                 {
                     if (_vars.NumCards < 1)
                     {
@@ -2187,7 +2187,7 @@ public class CardGroup
             {
                 Log.Error("Needs updating for >1 cards.");
             }
-            if (xpos >= f16 && xpos < f17 && ypos > f18 && ypos <= f19)
+            if (xpos >= left && xpos < right && ypos > bottom && ypos <= top)
             {
                 closestX = _vars.Pos.X;
                 closestY = _vars.Pos.Y;
