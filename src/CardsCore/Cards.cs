@@ -2172,9 +2172,9 @@ public partial class Cards {
         if(!someoneMoving) { //there are no cards left moving
             if(at.NumCards>0) {
                 if(at.RealignSetNewSpacing==true) {
-                    CardGroup tmpg=at.Cards[0].FromGroup;
-                    if(tmpg!=null)
-                        tmpg.UpdateAlignment(0, at.RealignFaceUpGapMult, at.RealignFaceUpGapSpace, at.RealignBackUpGapMult, at.RealignBackUpGapSpace, false);
+                    CardGroup fromGroup=at.Cards[0].FromGroup;
+                    if(fromGroup!=null)
+                        fromGroup.UpdateAlignment(0, at.RealignFaceUpGapMult, at.RealignFaceUpGapSpace, at.RealignBackUpGapMult, at.RealignBackUpGapSpace, false);
                 }
             }
             AnimEnd(animNum, true);
