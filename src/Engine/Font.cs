@@ -1619,7 +1619,7 @@ namespace Engine
                     {
                         int j;
 
-                        byte dunno = 0;
+                        byte droppedSpace = 0;
                         bool doneDrawing = false;
 
                         if (i == strLen)
@@ -1643,7 +1643,7 @@ namespace Engine
                                 }
                                 if ((j > 0) && (j < i) && (j > xxi))
                                 {
-                                    // Restarts scanning just after the space. dunno = 1 drops that
+                                    // Restarts scanning just after the space. droppedSpace = 1 drops that
                                     // space from the line being emitted, and it also makes the i--
                                     // below step back so the next line begins at the space.
                                     i = j + 1;
@@ -1652,7 +1652,7 @@ namespace Engine
                                         doneDrawing = true;
                                     }
                                     xxi = j;
-                                    dunno = 1;
+                                    droppedSpace = 1;
                                     goto cs10;
                                 }
                                 xxi = i;
@@ -1671,9 +1671,9 @@ namespace Engine
 
                             // Line length is the span from the line start to the break, less the
                             // dropped space. Example: xxstart 0, break space at index 6, i = 7,
-                            // dunno 1 gives 6 characters. Any value outside 1 to strLen-1 falls
+                            // droppedSpace 1 gives 6 characters. Any value outside 1 to strLen-1 falls
                             // back to the rest of the text.
-                            int l = i - dunno - xxstart;
+                            int l = i - droppedSpace - xxstart;
                             if ((l > 0) && (l < strLen))
                             {
                                 sl = l;
@@ -1804,7 +1804,7 @@ namespace Engine
                         }
 
                         lineNum++;
-                        if (dunno != 0)
+                        if (droppedSpace != 0)
                         {
                             i--;
                         }
