@@ -19,12 +19,12 @@ namespace Engine.GUI
 		public bool SetupDefaultTextures(string path)
 		{
 			// delete all the default ones
-			for (int i = 0; i < MWP_BUTTON_H_L_TABLET; i++)
+			for (int i = 0; i < Textures.NumStandardTexs; i++)
 			{
 				_textures.RemoveStandardTextureButton((Textures.StdTex)i);
 			}
 
-			for (int i = 0; i < 5; i++)
+			for (int i = 0; i < Textures.NumStandardOverlays; i++)
 			{
 				_textures.RemoveStandardOverlay((Textures.StdOverlay)i);
 			}
@@ -447,7 +447,7 @@ namespace Engine.GUI
 			}
 
 
-			for (int i = 0; i < MWP_BUTTON_H_L_TABLET; i++)
+			for (int i = 0; i < Textures.NumStandardTexs; i++)
 			{
 				string butid = _textures.GetStandardTexButID((Textures.StdTex)i);
 				if (butid.HasContent())
