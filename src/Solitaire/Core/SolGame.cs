@@ -71,8 +71,8 @@ double _mousePressTime;
 // Used to detect double taps on a card on mobile
 bool _ignoreNextMouseUp; // used to detect if the last input was a double tap pressed, and thus we need to ignore this one to not move the card 
 double _lastPressedTime; // used to detect double clicks
-// stuff for detecting if touch input is on or off for ontap presses - fixes bug #145
-// the bug was caused by a double event being sent when a touch down and up were pressed - I think with was for the main menu
+// stuff for detecting if touch input is on or off for ontap presses
+// a bug was caused by a double event being sent when a touch down and up were pressed - I think with was for the main menu
 // where dragging starts when the mouse goes down, which would then mean when it comes back up again it gets passed to OnTapPressed as the button
 // never went down - as such I added the stuff below to detect if touch mode is on or off (the last 2 event types used on mobile)
 // and when a touch down event gets pressed we don't allow mouse pressed callbacks until touch up is detected
