@@ -83,28 +83,28 @@ namespace Solitaire.Core
             {
                 return;
             }
-            int num = 0;
+            int score = 0;
             SolScores.ScoreSystem scoreSystemForCurrentGame = this.GetScoreSystemForCurrentGame();
             // Worked example with the defaults: 10 cards on the foundations at 50 gives 500. 3
             // matching tableau pairs at 25 gives 75. 120 seconds at 1 gives -120. 2 normal undos
             // at 20 gives -40. The total is 415.
-            num -= scoreSystemForCurrentGame.InitScoreFndReduce;
+            score -= scoreSystemForCurrentGame.InitScoreFndReduce;
             // Cards that were never dealt are added back before the deck and waste are subtracted,
             // so only cards counted in NumDealtOrig cost points. With the default DeckPenaltyMult
             // of 0 this whole step adds nothing.
-            num += (this._gen.GenCurrent.Vars.TotalCards - this._gen.GenCurrent.Vars.NumDealtOrig) * scoreSystemForCurrentGame.DeckPenaltyMult;
-            num -= this._gen.GenCurrent.Deck._vars.NumCards * scoreSystemForCurrentGame.DeckPenaltyMult;
-            num -= this._gen.GenCurrent.Waste._vars.NumCards * scoreSystemForCurrentGame.DeckPenaltyMult;
+            score += (this._gen.GenCurrent.Vars.TotalCards - this._gen.GenCurrent.Vars.NumDealtOrig) * scoreSystemForCurrentGame.DeckPenaltyMult;
+            score -= this._gen.GenCurrent.Deck._vars.NumCards * scoreSystemForCurrentGame.DeckPenaltyMult;
+            score -= this._gen.GenCurrent.Waste._vars.NumCards * scoreSystemForCurrentGame.DeckPenaltyMult;
             for (int i = 0; i < this._gen.GenCurrent.Foundations.NumGroups; i++)
             {
-                num += scoreSystemForCurrentGame.FoundationsMult * this._gen.GenCurrent.Foundations[i]._vars.NumCards;
+                score += scoreSystemForCurrentGame.FoundationsMult * this._gen.GenCurrent.Foundations[i]._vars.NumCards;
             }
             // Each pair of adjacent face-up cards is counted at most once. Rule 2 is tried only
             // when rule 1 did not match, so a pair earns either TableauMult1 or TableauMult2.
             if (scoreSystemForCurrentGame.TableauFanRule_1 >= 0 || scoreSystemForCurrentGame.TableauFanRule_2 >= 0)
             {
-                int num2 = 0;
-                int num3 = 0;
+                int rule1Count = 0;
+                int rule2Count = 0;
                 for (int j = 0; j < this._gen.GenCurrent.Tableaus.NumGroups; j++)
                 {
                     CardGroup cardGroup = this._gen.GenCurrent.Tableaus[j];
@@ -116,11 +116,11 @@ namespace Solitaire.Core
                             Card card2 = cardGroup.GetCard(k);
                             if (card._faceUp && card2._faceUp)
                             {
-                                int num4 = num2;
-                                num2 += this.CheckTableauFanRule(scoreSystemForCurrentGame.TableauFanRule_1, true, j, card, card2);
-                                if (num4 == num2)
+                                int rule1Before = rule1Count;
+                                rule1Count += this.CheckTableauFanRule(scoreSystemForCurrentGame.TableauFanRule_1, true, j, card, card2);
+                                if (rule1Before == rule1Count)
                                 {
-                                    num3 += this.CheckTableauFanRule(scoreSystemForCurrentGame.TableauFanRule_2, true, j, card, card2);
+                                    rule2Count += this.CheckTableauFanRule(scoreSystemForCurrentGame.TableauFanRule_2, true, j, card, card2);
                                 }
                             }
                         }
@@ -132,21 +132,21 @@ namespace Solitaire.Core
                         Card card3 = cardGroup.GetCard(0);
                         if (card3._faceUp)
                         {
-                            int num5 = num2;
-                            num2 += this.CheckTableauFanRule(scoreSystemForCurrentGame.TableauFanRule_1, true, j, card3, null);
-                            if (num5 == num2)
+                            int rule1Before = rule1Count;
+                            rule1Count += this.CheckTableauFanRule(scoreSystemForCurrentGame.TableauFanRule_1, true, j, card3, null);
+                            if (rule1Before == rule1Count)
                             {
-                                num3 += this.CheckTableauFanRule(scoreSystemForCurrentGame.TableauFanRule_2, true, j, card3, null);
+                                rule2Count += this.CheckTableauFanRule(scoreSystemForCurrentGame.TableauFanRule_2, true, j, card3, null);
                             }
                         }
                     }
                 }
-                num += num2 * scoreSystemForCurrentGame.TableauMult1;
-                num += num3 * scoreSystemForCurrentGame.TableauMult2;
+                score += rule1Count * scoreSystemForCurrentGame.TableauMult1;
+                score += rule2Count * scoreSystemForCurrentGame.TableauMult2;
                 // The counters are cleared so fans are tallied separately with the same rules and
                 // multipliers.
-                num2 = 0;
-                num3 = 0;
+                rule1Count = 0;
+                rule2Count = 0;
                 for (int l = 0; l < this._gen.GenCurrent.Fans.NumGroups; l++)
                 {
                     CardGroup cardGroup2 = this._gen.GenCurrent.Fans[l];
@@ -158,11 +158,11 @@ namespace Solitaire.Core
                             Card card5 = cardGroup2.GetCard(m);
                             if (card4._faceUp && card5._faceUp)
                             {
-                                int num6 = num2;
-                                num2 += this.CheckTableauFanRule(scoreSystemForCurrentGame.TableauFanRule_1, false, l, card4, card5);
-                                if (num6 == num2)
+                                int rule1Before = rule1Count;
+                                rule1Count += this.CheckTableauFanRule(scoreSystemForCurrentGame.TableauFanRule_1, false, l, card4, card5);
+                                if (rule1Before == rule1Count)
                                 {
-                                    num3 += this.CheckTableauFanRule(scoreSystemForCurrentGame.TableauFanRule_2, false, l, card4, card5);
+                                    rule2Count += this.CheckTableauFanRule(scoreSystemForCurrentGame.TableauFanRule_2, false, l, card4, card5);
                                 }
                             }
                         }
@@ -172,43 +172,43 @@ namespace Solitaire.Core
                         Card card6 = cardGroup2.GetCard(0);
                         if (card6._faceUp)
                         {
-                            int num7 = num2;
-                            num2 += this.CheckTableauFanRule(scoreSystemForCurrentGame.TableauFanRule_1, false, l, card6, null);
-                            if (num7 == num2)
+                            int rule1Before = rule1Count;
+                            rule1Count += this.CheckTableauFanRule(scoreSystemForCurrentGame.TableauFanRule_1, false, l, card6, null);
+                            if (rule1Before == rule1Count)
                             {
-                                num3 += this.CheckTableauFanRule(scoreSystemForCurrentGame.TableauFanRule_2, false, l, card6, null);
+                                rule2Count += this.CheckTableauFanRule(scoreSystemForCurrentGame.TableauFanRule_2, false, l, card6, null);
                             }
                         }
                     }
                 }
-                num += num2 * scoreSystemForCurrentGame.TableauMult1;
-                num += num3 * scoreSystemForCurrentGame.TableauMult2;
+                score += rule1Count * scoreSystemForCurrentGame.TableauMult1;
+                score += rule2Count * scoreSystemForCurrentGame.TableauMult2;
             }
-            int num8 = 0;
+            int timePeriods = 0;
             if (scoreSystemForCurrentGame.TimeSecs > 0)
             {
                 // Time is counted in whole TimeSecs periods. For example, 1234 deci-seconds is 123
                 // seconds, which at TimeSecs 1 costs 123. TimeSecs 0, as set for the poker games,
                 // turns the time penalty off.
-                num8 = this._game.GetOptions(false).GetGameOptionsForCurrentGame().GameTimeDeciSecs / 10 / scoreSystemForCurrentGame.TimeSecs;
+                timePeriods = this._game.GetOptions(false).GetGameOptionsForCurrentGame().GameTimeDeciSecs / 10 / scoreSystemForCurrentGame.TimeSecs;
             }
-            num -= num8 * scoreSystemForCurrentGame.TimeMult;
-            num -= this._gen.GenCurrent.Vars.UndoNumCheats * scoreSystemForCurrentGame.UndoCheatMult;
-            num -= this._gen.GenCurrent.Vars.UndoNumNormals * scoreSystemForCurrentGame.UndoMult;
-            num -= this._gen.GenCurrent.Vars.NumUnusedMoves * scoreSystemForCurrentGame.NoMoveMult;
+            score -= timePeriods * scoreSystemForCurrentGame.TimeMult;
+            score -= this._gen.GenCurrent.Vars.UndoNumCheats * scoreSystemForCurrentGame.UndoCheatMult;
+            score -= this._gen.GenCurrent.Vars.UndoNumNormals * scoreSystemForCurrentGame.UndoMult;
+            score -= this._gen.GenCurrent.Vars.NumUnusedMoves * scoreSystemForCurrentGame.NoMoveMult;
             if (scoreSystemForCurrentGame.CustomScoreCB != null)
             {
                 // Variant-specific points from the game's own callback are added after all the
                 // standard terms.
-                num += scoreSystemForCurrentGame.CustomScoreCB();
+                score += scoreSystemForCurrentGame.CustomScoreCB();
             }
             // The score never goes below 0. This also means AddGameScore skips a game whose
             // penalties outweigh its points.
-            if (num < 0)
+            if (score < 0)
             {
-                num = 0;
+                score = 0;
             }
-            this._game.GetOptions(false).GetGameOptionsForCurrentGame().GameScore = num;
+            this._game.GetOptions(false).GetGameOptionsForCurrentGame().GameScore = score;
             this.UpdateGameScoreStr();
         }
         public TextContainer GetGameScoreStr() {
