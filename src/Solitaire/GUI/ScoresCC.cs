@@ -40,7 +40,7 @@ namespace Solitaire.GUI
 		private		double							_repeatTimeVar;
 
 
-		public ScoresCC(SolGame game, Screens _reens): base(_reens)
+		public ScoresCC(SolGame game, Screens screens): base(screens)
 		{
 			_game = game;
 			_gen = _game.GetGen();
