@@ -2139,9 +2139,9 @@ namespace Solitaire.Core
             return false;
         }
 
-        private void AgoTravStartMoving(ref AgoTrav trav, float startos, float speed)
+        private void AgoTravStartMoving(ref AgoTrav trav, float startPos, float speed)
         {
-            trav.Pos = startos;
+            trav.Pos = startPos;
             trav.Speed = speed;
             trav.On = true;
         }
