@@ -56,10 +56,10 @@ namespace Solitaire.GUI
 
         private DateTime? _gamesPanelPosUpdateTime;
 
-        private readonly float[] nws = new float[] { 40f, 90f, 60f, 60f, 50f };
-        private readonly float[] nhs = new float[] { 30f, 50f, 70f, 35f, 50f };
-        private readonly float[] nwms = new float[] { 1.5f, 1.2f, 1.2f, 1.2f, 1.5f };
-        private readonly float[] nhms = new float[] { 2.5f, 2.5f, 3.2f, 2.5f, 2.5f };
+        private readonly float[] markerWidths = new float[] { 40f, 90f, 60f, 60f, 50f };
+        private readonly float[] markerHeights = new float[] { 30f, 50f, 70f, 35f, 50f };
+        private readonly float[] markerWidthDivisors = new float[] { 1.5f, 1.2f, 1.2f, 1.2f, 1.5f };
+        private readonly float[] markerHeightDivisors = new float[] { 2.5f, 2.5f, 3.2f, 2.5f, 2.5f };
 
         /// <summary>
         /// Logo state is static, so the fade cycle and the chosen logo carry over between instances
@@ -2119,14 +2119,14 @@ namespace Solitaire.GUI
             var layout = (int)_mwin.GetScreenLayout();
 
             var orig = b.GetActualAreaCopy();
-            // The marker is placed over the button's top-right corner. It sticks out by width/nwms
-            // to the left of the right edge and sits height/nhms above the top. For layout 1 that
+            // The marker is placed over the button's top-right corner. It sticks out by width/markerWidthDivisors
+            // to the left of the right edge and sits height/markerHeightDivisors above the top. For layout 1 that
             // is 90/1.2 = 75 units in and 50/2.5 = 20 units up. The screen layout value indexes
             // all four tables, so it must stay below 5.
-            orig.X = orig.X + orig.W - nws[layout] / nwms[layout];
-            orig.W = nws[layout];
-            orig.Y = orig.Y - nhs[layout] / nhms[layout];
-            orig.H = nhs[layout];
+            orig.X = orig.X + orig.W - markerWidths[layout] / markerWidthDivisors[layout];
+            orig.W = markerWidths[layout];
+            orig.Y = orig.Y - markerHeights[layout] / markerHeightDivisors[layout];
+            orig.H = markerHeights[layout];
 
             var xc = orig.XCenter;
 
