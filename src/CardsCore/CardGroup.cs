@@ -1130,9 +1130,7 @@ public class CardGroup
         }
         for (short i = 0; i < _vars.MaxCards; i++)
         {
-            float offsetY = _cards[i]._fixedPos.Y;
-            offsetY *= squeeze;
-            _cards[i]._fixedPos.Y = offsetY;
+            _cards[i]._fixedPos.Y *= squeeze;
             _cards[i].UpdateMatrix();
         }
     }
@@ -1189,9 +1187,7 @@ public class CardGroup
         }
         for (short i = 0; i < _vars.MaxCards; i++)
         {
-            float offsetX = _cards[i]._fixedPos.X;
-            offsetX *= squeeze;
-            _cards[i]._fixedPos.X = offsetX;
+            _cards[i]._fixedPos.X *= squeeze;
             _cards[i].UpdateMatrix();
         }
     }
@@ -1249,9 +1245,7 @@ public class CardGroup
         }
         for (short i = 0; i < _vars.MaxCards; i++)
         {
-            float offsetX = _cards[i]._fixedPos.X;
-            offsetX *= squeeze;
-            _cards[i]._fixedPos.X = offsetX;
+            _cards[i]._fixedPos.X *= squeeze;
             _cards[i].UpdateMatrix();
         }
     }
