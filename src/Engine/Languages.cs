@@ -957,14 +957,14 @@ namespace Engine
                 elTextsIndex = 1;
                 // This search runs against list 1 because of elTextsIndex = 1. It must be reset to
                 // 0 before anything else reads the active list.
-                int num2 = GetTokenNumForToken(tokenName, subTextNum);
+                int englishTokenNum = GetTokenNumForToken(tokenName, subTextNum);
                 elTextsIndex = 0;
 
                 // The English token is copied onto the end of the current list, so the next lookup
                 // finds it directly. The sub texts share the same TextContainer objects as the
                 // English list.
-                if (num2 >= 0) {
-                    TextC srcText = elTexts[1][num2];
+                if (englishTokenNum >= 0) {
+                    TextC srcText = elTexts[1][englishTokenNum];
                     TextC newText = new TextC();
                     string t = srcText.GetToken();
                     newText.SetToken(t);
