@@ -202,17 +202,17 @@ namespace Engine
                 {
                     if (f.StartsWith(path))
                     {
-                        string f2 = f.Substring(plen);
+                        string relativeName = f.Substring(plen);
 
-                        if (f2.StartsWith("\\") || f2.StartsWith("/"))
+                        if (relativeName.StartsWith("\\") || relativeName.StartsWith("/"))
                         {
-                            f2 = f2.Substring(1);
+                            relativeName = relativeName.Substring(1);
                         }
 
                         // Shortcut files, ".DS_Store" and names starting with "$" are skipped.
-                        if (f2.HasContent() && !f2.EndsWith(".lnk") && !f2.Is(".DS_Store") && !f2.StartsWith("$"))
+                        if (relativeName.HasContent() && !relativeName.EndsWith(".lnk") && !relativeName.Is(".DS_Store") && !relativeName.StartsWith("$"))
                         {
-                            _files2.Add(f2);
+                            _files2.Add(relativeName);
                         }
                     }
                 }
