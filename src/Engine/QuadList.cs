@@ -134,13 +134,13 @@ namespace Engine
             _indiiArray = new short[6 * numQuads];
             for (short i = 0; i < numQuads; i++)
             {
-                int i6 = i * 6;
-                _indiiArray[i6 + 0] = (short)(0 + 4 * i);
-                _indiiArray[i6 + 1] = (short)(2 + 4 * i);
-                _indiiArray[i6 + 2] = (short)(1 + 4 * i);
-                _indiiArray[i6 + 3] = (short)(1 + 4 * i);
-                _indiiArray[i6 + 4] = (short)(2 + 4 * i);
-                _indiiArray[i6 + 5] = (short)(3 + 4 * i);
+                int firstIndex = i * 6;
+                _indiiArray[firstIndex + 0] = (short)(0 + 4 * i);
+                _indiiArray[firstIndex + 1] = (short)(2 + 4 * i);
+                _indiiArray[firstIndex + 2] = (short)(1 + 4 * i);
+                _indiiArray[firstIndex + 3] = (short)(1 + 4 * i);
+                _indiiArray[firstIndex + 4] = (short)(2 + 4 * i);
+                _indiiArray[firstIndex + 5] = (short)(3 + 4 * i);
             }
             _indiiArrayLength3 = _indiiArray.Length / 3;
             // The count is committed only after every allocation has succeeded.
