@@ -175,7 +175,7 @@ namespace Solitaire.GUI
             Collection collection = desktop2.AddCollection("Intro");
             if (collection != null)
             {
-                bool flag = false;
+                bool windowAdded = false;
                 // The collection takes the MWin's layout here. AddMainWinWindowToCollectionNormal
                 // then overwrites it with Program.Layout.Desktop.
                 collection.SetScreenLayout(mwinp.GetScreenLayout());
@@ -186,12 +186,12 @@ namespace Solitaire.GUI
                     // A window or button failure here is only logged. The collection is still
                     // stored and returned.
                     AddMainWinWindowToCollectionNormal(collection);
-                    flag = true;
+                    windowAdded = true;
                 }
-                if (!flag)
+                if (!windowAdded)
                 {
                     AddMainWinWindowToCollectionNormal(collection);
-                    flag = true;
+                    windowAdded = true;
                 }
             }
             else
@@ -214,18 +214,18 @@ namespace Solitaire.GUI
                 Log.ErrorDoesNotExist();
                 return false;
             }
-            bool flag = false;
+            bool buttonsAdded = false;
             if (layout == Program.Layout.Normal)
             {
                 AddMainWinWindowButtonsToWindowNormal(w);
-                flag = true;
+                buttonsAdded = true;
             }
-            if (!flag)
+            if (!buttonsAdded)
             {
                 AddMainWinWindowButtonsToWindowNormal(w);
-                flag = true;
+                buttonsAdded = true;
             }
-            return flag;
+            return buttonsAdded;
         }
 
         public Window AddMainWinWindowToCollectionNormal(Collection c)
@@ -309,7 +309,7 @@ namespace Solitaire.GUI
             }
             // Each failed button clears the flag, but creation carries on. The result is
             // all-or-false, while the window keeps every button that did succeed.
-            bool flag = true;
+            bool allAdded = true;
             // Stats backdrop: x 250..610, y 67.5..412.5. It sits to the right of the menu column,
             // which ends at x 220.
             _mainWinStatsBgText = w.GetFirstGroup().AddButton("StatsBg", Button.ButtonType.Text, "Box", "", 250f, 67.5f, 360f, 345f);
@@ -322,7 +322,7 @@ namespace Solitaire.GUI
             }
             else
             {
-                flag = false;
+                allAdded = false;
             }
             // Panel above the menu column: y 24..74, leaving a 16 gap before Play at y 90.
             _mainWinSolTextPicButton = w.GetFirstGroup().AddButton("SolTextPic", Button.ButtonType.PushButton, "Back1", "", 30f, 24f, 190f, 50f);
@@ -335,7 +335,7 @@ namespace Solitaire.GUI
             }
             else
             {
-                flag = false;
+                allAdded = false;
             }
             // Menu column: x 30, width 190, height 27, with each row 33.9 below the last (a 6.9
             // gap). Play 90, Options 123.9, Videos 157.8, Awards 191.7, Tips 225.6, Dlc 259.5,
@@ -355,7 +355,7 @@ namespace Solitaire.GUI
             }
             else
             {
-                flag = false;
+                allAdded = false;
             }
             _mainWinOptionsButton = w.GetFirstGroup().AddButton("Options", Button.ButtonType.PushButton, "MWIN_TEXBUT_DEFAULT", "Options", 30f, 123.9f, 190f, 27f);
             if (_mainWinOptionsButton != null)
@@ -368,7 +368,7 @@ namespace Solitaire.GUI
             }
             else
             {
-                flag = false;
+                allAdded = false;
             }
             _mainWinVideosButton = w.GetFirstGroup().AddButton("Videos", Button.ButtonType.PushButton, "MWIN_TEXBUT_DEFAULT", "Videos", 30f, 157.8f, 190f, 27f);
             if (_mainWinVideosButton != null)
@@ -381,7 +381,7 @@ namespace Solitaire.GUI
             }
             else
             {
-                flag = false;
+                allAdded = false;
             }
             _mainWinAwardsButton = w.GetFirstGroup().AddButton("Awards", Button.ButtonType.PushButton, "MWIN_TEXBUT_DEFAULT", "Awards", 30f, 191.7f, 190f, 27f);
             if (_mainWinAwardsButton != null)
@@ -394,7 +394,7 @@ namespace Solitaire.GUI
             }
             else
             {
-                flag = false;
+                allAdded = false;
             }
             // Created before Tips but placed in the ninth row. Keep the 33.9 step by position, not
             // by creation order, when moving rows.
@@ -409,7 +409,7 @@ namespace Solitaire.GUI
             }
             else
             {
-                flag = false;
+                allAdded = false;
             }
             _mainWinTipsButton = w.GetFirstGroup().AddButton("Tips", Button.ButtonType.PushButton, "MWIN_TEXBUT_DEFAULT", "Tips", 30f, 225.6f, 190f, 27f);
             if (_mainWinTipsButton != null)
@@ -422,7 +422,7 @@ namespace Solitaire.GUI
             }
             else
             {
-                flag = false;
+                allAdded = false;
             }
             _mainWinDlcButton = w.GetFirstGroup().AddButton("Dlc", Button.ButtonType.PushButton, "MWIN_TEXBUT_DEFAULT", "DLC", 30f, 259.5f, 190f, 27f);
             if (_mainWinDlcButton != null)
@@ -435,7 +435,7 @@ namespace Solitaire.GUI
             }
             else
             {
-                flag = false;
+                allAdded = false;
             }
             _mainWinOtherGamesButton = w.GetFirstGroup().AddButton("OtherGames", Button.ButtonType.PushButton, "MWIN_TEXBUT_DEFAULT", "Other Games", 30f, 395.1f, 190f, 27f);
             if (_mainWinOtherGamesButton != null)
@@ -448,7 +448,7 @@ namespace Solitaire.GUI
             }
             else
             {
-                flag = false;
+                allAdded = false;
             }
             // No language token is set here, so "Player: Unset" stays as the label until other
             // code changes its text.
@@ -462,7 +462,7 @@ namespace Solitaire.GUI
             }
             else
             {
-                flag = false;
+                allAdded = false;
             }
             _mainWinAboutButton = w.GetFirstGroup().AddButton("About", Button.ButtonType.PushButton, "MWIN_TEXBUT_DEFAULT", "About", 30f, 327.3f, 190f, 27f);
             if (_mainWinAboutButton != null)
@@ -475,7 +475,7 @@ namespace Solitaire.GUI
             }
             else
             {
-                flag = false;
+                allAdded = false;
             }
             _mainWinExitButton = w.GetFirstGroup().AddButton("Exit", Button.ButtonType.PushButton, "MWIN_TEXBUT_DEFAULT", "Exit", 30f, 429f, 190f, 27f);
             if (_mainWinExitButton != null)
@@ -488,7 +488,7 @@ namespace Solitaire.GUI
             }
             else
             {
-                flag = false;
+                allAdded = false;
             }
             // Card area: x 260..600, y 170..370. It lies inside the stats backdrop, with a 10
             // margin on each side.
@@ -502,7 +502,7 @@ namespace Solitaire.GUI
             }
             else
             {
-                flag = false;
+                allAdded = false;
             }
             // Title strip: y 135..170. It ends exactly where the card area starts, with the same x
             // span of 260..600. The 1.6 text scale must fit within the 35 height.
@@ -516,9 +516,9 @@ namespace Solitaire.GUI
             }
             else
             {
-                flag = false;
+                allAdded = false;
             }
-            if (!flag)
+            if (!allAdded)
             {
                 Log.Error("Could not add button(s) to window");
                 return false;
