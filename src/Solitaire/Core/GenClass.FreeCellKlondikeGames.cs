@@ -39,15 +39,15 @@ namespace Solitaire.Core
             }
 
             dropRule.CellRule = 0;
-            dropRule.FoundationRule = GLOS_UP_ALTERNATE_COLOUR;
+            dropRule.FoundationRule = GS_FOUNDATION_UP;
             // Tableau drops use the same rule as pick-ups, so any run that can be lifted can also
             // be placed.
             dropRule.TableauRule = pickupRule.TableauRule;
 
             if (CurrentGame == GG_EIGHT_OFF || CurrentGame == GG_SEA_TOWERS)
             {
-                dropRule.TableauSpaceRule = GLOS_UP_DOWN_ANY_SUIT;
-                GenCurrent.Vars.TableauSpaceRank = GLOS_DOWN_SAME_COLOUR;
+                dropRule.TableauSpaceRule = GS_SPACE_KING_ONLY;
+                GenCurrent.Vars.TableauSpaceRank = (sbyte)Rank.King;
             }
 
             if (CurrentGame == GG_EIGHT_OFF)
@@ -81,23 +81,23 @@ namespace Solitaire.Core
 
             if (CurrentGame == GG_FREECELL)
             {
-                numWasteLands = (short)GEN_INPUT_QUEUE_MAX_ENTRIES;
+                numWasteLands = (short)20;
             }
             else if (CurrentGame == GG_THREECELL)
             {
-                numWasteLands = (short)GEN_INPUT_QUEUE_MAX_ENTRIES;
+                numWasteLands = (short)20;
             }
             else if (CurrentGame == GG_BAKERS_GAME)
             {
-                numWasteLands = (short)GLOS_UP_DOWN_SAME_SUIT;
+                numWasteLands = (short)18;
             }
             else if (CurrentGame == GG_EIGHT_OFF)
             {
-                numWasteLands = (short)NUM_GLOS;
+                numWasteLands = (short)19;
             }
             else if (CurrentGame == GG_SEA_TOWERS)
             {
-                numWasteLands = (short)GLOS_UP_DOWN_SAME_SUIT;
+                numWasteLands = (short)18;
             }
 
             // change the overrides here
@@ -105,7 +105,7 @@ namespace Solitaire.Core
             {
                 // modify our position functions here to handle 8 off placement
                 StdSetNFoundationsPosition(
-                    4, GLOS_DOWN_SAME_COLOUR, GTL.AtRightX, 0.0f,
+                    4, 13, GTL.AtRightX, 0.0f,
                     0.0f, GTL.VertCardGapY, 1, 1,
                     Rank.AceLow);
 
@@ -117,12 +117,12 @@ namespace Solitaire.Core
             else if (CurrentGame == GG_SEA_TOWERS)
             {
                 StdSetNFoundationsPosition(
-                    4, GLOS_DOWN_SAME_COLOUR, 0.0f, GTL.FndY,
+                    4, 13, 0.0f, GTL.FndY,
                     _loadCards.CardWidth * 0.1f, 0.0f, 1, 1,
                     Rank.AceLow);
 
                 StdSetNTableausPosition(
-                    GLOS_UP_ALTERNATE_COLOUR, 0.0f,
+                    10, 0.0f,
                     GTL.FndY - _loadCards.CardHeight * 1.2f, _loadCards.CardWidth * 0.04f,
                     true, numWasteLands);
             }
@@ -512,7 +512,7 @@ namespace Solitaire.Core
                 return true;
             }
 
-            if (StdSelectionPickupOrDrop(button, down, checkOnly, GLOS_UP_ALTERNATE_COLOUR))
+            if (StdSelectionPickupOrDrop(button, down, checkOnly, GP_FOUNDATION))
             {
                 return true;
             }
@@ -726,7 +726,7 @@ namespace Solitaire.Core
             }
             else if (CurrentGame == GG_BLIND_ALLEYS)
             {
-                SetAttrs(52, GLOS_UP_DOWN_SAME_SUIT, DealType.LastCardsFaceUp, 1.0f);
+                SetAttrs(52, 18, DealType.LastCardsFaceUp, 1.0f);
             }
             else if (CurrentGame == GG_WESTCLIFF)
             {
@@ -776,7 +776,7 @@ namespace Solitaire.Core
                 pickupRule.WasteRule = 0;
             }
 
-            dropRule.FoundationRule = GLOS_UP_ALTERNATE_COLOUR;
+            dropRule.FoundationRule = GS_FOUNDATION_UP;
 
             if (CurrentGame == GG_THUMB_AND_POUCH)
             {
@@ -803,8 +803,8 @@ namespace Solitaire.Core
                      CurrentGame == GG_LAS_VEGAS_EASIER || CurrentGame == GG_DOUBLE_KLONDIKE || 
                      CurrentGame == GG_TRIPLE_KLONDIKE || IsGameAustralianPatience(-1) )
             {
-                dropRule.TableauSpaceRule = GLOS_UP_DOWN_ANY_SUIT;
-                GenCurrent.Vars.TableauSpaceRank = GLOS_DOWN_SAME_COLOUR;
+                dropRule.TableauSpaceRule = GS_SPACE_KING_ONLY;
+                GenCurrent.Vars.TableauSpaceRank = (sbyte)Rank.King;
             }
 
 
@@ -832,11 +832,11 @@ namespace Solitaire.Core
 
             if (IsGameKlondikeOrLasVegas(false))
             {
-                numWasteLands = (short)GEN_INPUT_QUEUE_MAX_ENTRIES;
+                numWasteLands = (short)20;
             }
             else if (CurrentGame == GG_THUMB_AND_POUCH)
             {
-                numWasteLands = (short)GEN_INPUT_QUEUE_MAX_ENTRIES;
+                numWasteLands = (short)20;
             }
             else if (CurrentGame == GG_BLIND_ALLEYS)
             {
@@ -863,7 +863,7 @@ namespace Solitaire.Core
                 short numTableaus = 9;
 
                 // Cascade counts: nine by default, eight for Double Easthaven, and the named
-                // constants for the triple games.
+                // Klondike and twelve for Triple Easthaven.
                 if (CurrentGame == GG_DOUBLE_EASTHAVEN)
                 {
                     numTableaus = 8;
@@ -871,25 +871,25 @@ namespace Solitaire.Core
 
                 if (CurrentGame == GG_TRIPLE_KLONDIKE)
                 {
-                    numTableaus = GLOS_DOWN_SAME_COLOUR;
+                    numTableaus = 13;
                 }
 
                 if (CurrentGame == GG_TRIPLE_EASTHAVEN)
                 {
-                    numTableaus = GLOS_DOWN_IN_SUIT;
+                    numTableaus = 12;
                 }
 
                 short numFoundations = 8;
 
                 if (CurrentGame == GG_TRIPLE_KLONDIKE || CurrentGame == GG_TRIPLE_EASTHAVEN)
                 {
-                    numFoundations = GLOS_DOWN_IN_SUIT;
+                    numFoundations = 12;
                 }
 
                 if (IsMobileLayout())
                 {
                     StdSetNFoundationsPosition(
-                        numFoundations, GLOS_DOWN_SAME_COLOUR, -GGLX_CW(0), GTL.FndY,
+                        numFoundations, 13, -GGLX_CW(0), GTL.FndY,
                         GGLX_CW(1), 0.0f, 1, 1,
                         Rank.AceLow);
 
@@ -919,7 +919,7 @@ namespace Solitaire.Core
                 else
                 {
                     StdSetNFoundationsPosition(
-                        numFoundations, GLOS_DOWN_SAME_COLOUR, GGLX_CW(0), GTL.FndY,
+                        numFoundations, 13, GGLX_CW(0), GTL.FndY,
                         GGLX_CW(1), 0.0f, 1, 1,
                         Rank.AceLow);
 
@@ -947,7 +947,7 @@ namespace Solitaire.Core
                 }
                 else if (CurrentGame == GG_WESTCLIFF)
                 {
-                    numTableaus = GLOS_UP_ALTERNATE_COLOUR;
+                    numTableaus = 10;
                 }
                 else
                 {
@@ -958,7 +958,7 @@ namespace Solitaire.Core
                 if (IsMobileLayout())
                 {
                     StdSetNFoundationsPosition(
-                        4, GLOS_DOWN_SAME_COLOUR, GTL.NearLeftX, GTL.FndY,
+                        4, 13, GTL.NearLeftX, GTL.FndY,
                         GTL.CardSmallGapX, 0.0f, 0, 1,
                         Rank.AceLow);
 
@@ -1043,7 +1043,7 @@ namespace Solitaire.Core
             }
 
             // pick up or drop onto the foundation
-            if (StdSelectionPickupOrDrop(button, down, checkOnly, GLOS_UP_ALTERNATE_COLOUR))
+            if (StdSelectionPickupOrDrop(button, down, checkOnly, GP_FOUNDATION))
             {
                 return true;
             }
@@ -1397,7 +1397,7 @@ namespace Solitaire.Core
             // deck to the right of the reserves.
             //
             StdSetDeckPos(GenCurrent.Reserves[4]._vars.Pos.X + _loadCards.CardWidth * 1.3f,
-                GenCurrent.Reserves[GLOS_UP_ALTERNATE_COLOUR]._vars.Pos.Y,
+                GenCurrent.Reserves[10]._vars.Pos.Y,
                 1, true);
 
 
