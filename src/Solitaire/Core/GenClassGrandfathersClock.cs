@@ -6,9 +6,9 @@ namespace Solitaire.Core
 	{
 		public bool GrandfathersClockSelection(sbyte button, bool down, sbyte checkOnly)
 		{
-			if (StdSelectionPickupOrDrop(button, down, checkOnly, 200))
+			if (StdSelectionPickupOrDrop(button, down, checkOnly, GP_TABLEAU))
 				return true;
-			if (StdSelectionDrop(button, down, checkOnly, GLOS_UP_ALTERNATE_COLOUR, false) > 0)
+			if (StdSelectionDrop(button, down, checkOnly, GP_FOUNDATION, false) > 0)
 				return true;
 
 			return false;
@@ -23,16 +23,16 @@ namespace Solitaire.Core
 			SetSelectionFunc(new GEN_SELECTION_CB(this.ClockSelection));
 			SetPostDealFunc(new GEN_PROC_CB(this.ClockPostDeal));
 			SetAutoplayFunc(new GEN_PROC_CB(this.ClockAutoplay));
-			GenCurrent.Vars.SelPickupRule.FanRule = 8;
+			GenCurrent.Vars.SelPickupRule.FanRule = GS_ONE_ONLY;
 			SetConfirmDropSelectionFunc(new CONFIRM_DROP_SEL_PROC(this.ClockConfirmSelectionDropCB));
 
-			GenCurrent.Fans.SetNumGroups(GLOS_DOWN_SAME_COLOUR);
+			GenCurrent.Fans.SetNumGroups(13);
 			GenCurrent.Vars.FanMaxWidth = _loadCards.CardWidth;
 
-			for (int i = 0; i < GLOS_DOWN_SAME_COLOUR; i++)
+			for (int i = 0; i < 13; i++)
 			{
 				CardsCore.CardGroup fan = GenCurrent.Fans[i];
-				if (i < GLOS_DOWN_IN_SUIT)
+				if (i < 12)
 				{
 					float angle = (float)(this.GamesClock_GetAngleForHourHand(i + 1));
 					fan._vars.Pos.X = (float)(System.Math.Sin(angle) * _loadCards.CardWidth * GGLX(0) - _loadCards.CardWidth * 0.5f);
@@ -40,30 +40,30 @@ namespace Solitaire.Core
 				}
 				else
 				{
-					fan._vars.Pos.X = GenCurrent.Fans[GLOS_DOWN_IN_SUIT]._vars.Pos.X;
+					fan._vars.Pos.X = GenCurrent.Fans[12]._vars.Pos.X;
 					fan._vars.Pos.Y = GenCurrent.Fans[2]._vars.Pos.Y;
 				}
 				fan._vars.Pos.Z = OnTableZ;
-				fan.Setup(_game.GetCards(), "Fan " + i.ToString(), (short)(GLOS_DOWN_SAME_COLOUR),
+				fan.Setup(_game.GetCards(), "Fan " + i.ToString(), (short)13,
 					/*CardIDs*/		0, 1, 1, fan._vars.Pos.X, fan._vars.Pos.Y, fan._vars.Pos.Z, 1, CardsCore.CardGroup.AlignType.HorzFromLeft,
-					/*Alignment*/	0, 0.0f, CardsXGap, 0.0f, CardsXGap, 0, (int)(300 + i), 0);
+					/*Alignment*/	0, 0.0f, CardsXGap, 0.0f, CardsXGap, 0, (int)(GP_FAN + i), 0);
 				fan.SetMaxRenderWidth(_loadCards.CardWidth * 1.4f);
 			}
 
 List<CardsCore.CardGroup> array = new List<CardsCore.CardGroup>();
-			for (int hn = 0; hn < GLOS_DOWN_SAME_COLOUR; hn++)
+			for (int hn = 0; hn < 13; hn++)
 			{
 				for (int j = 0; j < 4; j++)
 					GenCurrent.Fans[hn].AddCard(false, CardsCore.Cards.Suit.Hearts, CardsCore.Cards.Rank.Two, 0, true);
 				array.Add(GenCurrent.Fans[hn]);
 			}
 			StdCenterCardGroups(array, true, true, true);
-			for (int ho = 0; ho < GLOS_DOWN_SAME_COLOUR; ho++)
+			for (int ho = 0; ho < 13; ho++)
 				GenCurrent.Fans[ho].RemoveAllCards();
 
-			GenCurrent.Fans[GLOS_DOWN_IN_SUIT]._vars.Pos.X = GenCurrent.Fans[GLOS_DOWN_ALTERNATE_COLOUR]._vars.Pos.X;
-			GenCurrent.Fans[GLOS_DOWN_IN_SUIT].RefreshAlignment((sbyte)0, false, 0, 0, 0, 0, false);
-StdSetDeckPos(GenCurrent.Fans[GLOS_DOWN_IN_SUIT]._vars.Pos.X, GenCurrent.Fans[2]._vars.Pos.Y, (sbyte)2, false);
+			GenCurrent.Fans[12]._vars.Pos.X = GenCurrent.Fans[11]._vars.Pos.X;
+			GenCurrent.Fans[12].RefreshAlignment(0, false, 0, 0, 0, 0, false);
+StdSetDeckPos(GenCurrent.Fans[12]._vars.Pos.X, GenCurrent.Fans[2]._vars.Pos.Y, 2, false);
 			GenCurrent.Vars.RemoveDeckAfterDeal = true;
 
 			this.FinishedInit();
@@ -83,7 +83,7 @@ StdSetDeckPos(GenCurrent.Fans[GLOS_DOWN_IN_SUIT]._vars.Pos.X, GenCurrent.Fans[2]
 			{
 				// Cards are dealt round-robin to places 300 + pile, so with 52 cards and 13 fans
 				// each fan gets 4; only the very last dealt card is face up.
-				Deal.Place[i] = (short)(300 + pilenum);
+				Deal.Place[i] = (short)(GP_FAN + pilenum);
 				if (i < Deal.Cards.Length - 1)
 					Deal.Cards[i].FaceUp = false;
 				else
@@ -178,8 +178,8 @@ StdSetDeckPos(GenCurrent.Fans[GLOS_DOWN_IN_SUIT]._vars.Pos.X, GenCurrent.Fans[2]
 
 		public bool ClockConfirmSelectionDropCB(short toWhere, sbyte checkOnly)
 		{
-			int to = toWhere - 300;
-			if (to < 0 || to >= GLOS_DOWN_SAME_COLOUR)
+			int to = toWhere - GP_FAN;
+			if (to < 0 || to >= 13)
 				return false;
 			if (GetSelNumCards(checkOnly) != 1)
 				return false;
@@ -197,8 +197,8 @@ StdSetDeckPos(GenCurrent.Fans[GLOS_DOWN_IN_SUIT]._vars.Pos.X, GenCurrent.Fans[2]
 			{
 				return false;
 			}
-			int from = SelectedPlace - 300;
-			if (from < 0 || from >= GLOS_DOWN_SAME_COLOUR)
+			int from = SelectedPlace - GP_FAN;
+			if (from < 0 || from >= 13)
 				return false;
 			CardsCore.CardGroup cg = GenCurrent.Fans[from];
 			if (down)
@@ -216,7 +216,7 @@ StdSetDeckPos(GenCurrent.Fans[GLOS_DOWN_IN_SUIT]._vars.Pos.X, GenCurrent.Fans[2]
 					if (safe)
 						return false;
 				}
-				return StdSelectionPickup(button, down, checkOnly, 300);
+				return StdSelectionPickup(button, down, checkOnly, GP_FAN);
 			}
 			else
 			{
@@ -244,7 +244,7 @@ StdSetDeckPos(GenCurrent.Fans[GLOS_DOWN_IN_SUIT]._vars.Pos.X, GenCurrent.Fans[2]
 				}
 				if (from != rank)
 					return false;
-				if (StdSelectionDrop(button, down, checkOnly, 300, false) <= 0)
+				if (StdSelectionDrop(button, down, checkOnly, GP_FAN, false) <= 0)
 					return false;
 				// Recording the dropped card lets the next autoplay pass slide it to the bottom
 				// via ClockMoveTopCardToBottom.
@@ -267,7 +267,7 @@ StdSetDeckPos(GenCurrent.Fans[GLOS_DOWN_IN_SUIT]._vars.Pos.X, GenCurrent.Fans[2]
 			bool safe = true;
 			// Win check: each hour fan must hold at least four cards, all face up and of rank i +
 			// 1; a short pile fails it.
-			for (int i = 0; i < GLOS_DOWN_IN_SUIT; i++)
+			for (int i = 0; i < 12; i++)
 			{
 				CardsCore.CardGroup cg = GenCurrent.Fans[i];
 				if (cg.GetNumCards() >= 4)
@@ -286,15 +286,15 @@ StdSetDeckPos(GenCurrent.Fans[GLOS_DOWN_IN_SUIT]._vars.Pos.X, GenCurrent.Fans[2]
 			}
 			int count = 0;
 			int lastFan = -1;
-			for (int i = 0; i < GLOS_DOWN_SAME_COLOUR; i++)
+			for (int i = 0; i < 13; i++)
 			{
 				CardsCore.CardGroup cg = GenCurrent.Fans[i];
 				for (int j = 0; j < cg.GetNumCards(); j++)
 					if (cg.GetCard(j).GetRank() == CardsCore.Cards.Rank.King && cg.GetCard(j).IsFaceUp())
 					{
-						// Kings already on the GLOS_DOWN_IN_SUIT fan are counted but not chosen to
+						// Kings already on fan 12 are counted but not chosen to
 						// move, so lastFan is a king still lying elsewhere.
-						if (i != GLOS_DOWN_IN_SUIT)
+						if (i != 12)
 							lastFan = i;
 						count++;
 					}
@@ -305,7 +305,7 @@ StdSetDeckPos(GenCurrent.Fans[GLOS_DOWN_IN_SUIT]._vars.Pos.X, GenCurrent.Fans[2]
 			{
 				if (lastFan != -1)
 				{
-				    _game.GetAnim().SetupMoveNCardsFromFanToFan(1, lastFan, GLOS_DOWN_IN_SUIT, 0.2f);
+				    _game.GetAnim().SetupMoveNCardsFromFanToFan(1, lastFan, 12, 0.2f);
 					return false;
 				}
 				this.GameLost(true);
@@ -317,7 +317,7 @@ StdSetDeckPos(GenCurrent.Fans[GLOS_DOWN_IN_SUIT]._vars.Pos.X, GenCurrent.Fans[2]
 		public int ClockCalcScores()
 		{
 			int score = 0;
-			for (int i = 0; i < GLOS_DOWN_IN_SUIT; i++)
+			for (int i = 0; i < 12; i++)
 			{
 				CardsCore.CardGroup cg = GenCurrent.Fans[i];
 				if (cg.GetNumCards() >= 4)
