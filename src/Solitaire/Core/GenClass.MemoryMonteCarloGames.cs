@@ -602,7 +602,7 @@ namespace Solitaire.Core
 
 		public int MonteCarloCalcScores()
 		{
-			return GenCurrent.Reserves[0]._vars.NumCards * GLOS_UP_ALTERNATE_COLOUR;
+			return GenCurrent.Reserves[0]._vars.NumCards * 10;
 		}
 
 
@@ -640,9 +640,9 @@ namespace Solitaire.Core
 			pRule.WasteRule = 8;
 			pRule.FoundationRule = 8;
 
-			dRule.FoundationRule = GLOS_DOWN_SAME_COLOUR;
+			dRule.FoundationRule = GS_FOUNDATION_FIRST_4_UP_LAST_4_DOWN;
 			dRule.WasteRule = 4;
-			dRule.WasteSpaceRule = NUM_GLOS;
+			dRule.WasteSpaceRule = GS_SPACE_NOT_FILLED;
 			dRule.FanRule = 16;
 			dRule.DeckRule = 16;
 
@@ -650,7 +650,7 @@ namespace Solitaire.Core
 			// Two rows of 2x2
 			if (IsMobileLayout() && IsLandscapeLayout())
 			{
-				StdSetNFoundationsPosition(8, GLOS_DOWN_SAME_COLOUR,
+				StdSetNFoundationsPosition(8, 13,
 					GGLX_CW(0), GGLY_CH(0), 0, _loadCards.CardHeight * GGLX(1), 1, 1, CardsCore.Cards.Rank.Unset);
 
 				// Move fest to right
@@ -661,7 +661,7 @@ namespace Solitaire.Core
 				}
 			} else
 			{
-				StdSetNFoundationsPosition(8, GLOS_DOWN_SAME_COLOUR,
+				StdSetNFoundationsPosition(8, 13,
 					GGLX_CW(0), GGLY_CH(0), GGLX_CW(1), 0, 1, 1, CardsCore.Cards.Rank.Unset);
 
 				for (int i = 4; i < 8; i++)
@@ -797,7 +797,7 @@ namespace Solitaire.Core
 			{
 				// Deal slots 0..7 go to the foundation places, and slots 8..71 go to fans numbered
 				// from 300.
-				GenCurrent.Deal.Place[i] = GLOS_UP_ALTERNATE_COLOUR + i;
+				GenCurrent.Deal.Place[i] = GP_FOUNDATION + i;
 			}
 			for (int i = 8; i < 72; i++)
 			{
@@ -883,10 +883,10 @@ namespace Solitaire.Core
 			if (StdSelectionPickup(button, down, checkOnly, 500))
 				return true;
 
-			if (StdSelectionPickup(button, down, checkOnly, GLOS_UP_ALTERNATE_COLOUR))
+			if (StdSelectionPickup(button, down, checkOnly, GP_FOUNDATION))
 				return true;
 
-			if (StdSelectionDrop(button, down, checkOnly, GLOS_UP_ALTERNATE_COLOUR, false) > 0)
+			if (StdSelectionDrop(button, down, checkOnly, GP_FOUNDATION, false) > 0)
 				return true;
 
 			if (StdSelectionDrop(button, down, checkOnly, 500, false) > 0)
@@ -957,12 +957,12 @@ namespace Solitaire.Core
 			pRule.TableauRule = 0;
 			pRule.WasteRule = 0;
 
-			dRule.FoundationRule = GLOS_UP_ALTERNATE_COLOUR;
+			dRule.FoundationRule = GS_FOUNDATION_UP;
 			dRule.TableauRule = 1;
 			if (CurrentGame == GG_CHINESE_SOLITAIRE)
 			{
-				dRule.TableauSpaceRule = GLOS_UP_DOWN_ANY_SUIT;
-				GenCurrent.Vars.TableauSpaceRank = GLOS_DOWN_SAME_COLOUR;
+				dRule.TableauSpaceRule = GS_SPACE_KING_ONLY;
+				GenCurrent.Vars.TableauSpaceRank = (sbyte)CardsCore.Cards.Rank.King;
 			} else
 			{
 				dRule.TableauSpaceRule = 0;
@@ -976,7 +976,7 @@ namespace Solitaire.Core
 			GenCurrent.Vars.TableauShowSpaces = true;
 
 			StdSetNFoundationsPosition(4,
-				GLOS_DOWN_SAME_COLOUR, GTL.NearLeftX, GTL.FndY, GTL.CardMedGapX, 0, 0, 1,
+				13, GTL.NearLeftX, GTL.FndY, GTL.CardMedGapX, 0, 0, 1,
 				CardsCore.Cards.Rank.AceLow);
 
 			StdSetNTableausPosition(7, 0, GTL.TabY, GTL.CardMedGapX * 2, true);
@@ -1022,7 +1022,7 @@ namespace Solitaire.Core
 			if (StdSelectionPickupOrDrop(button, down, checkOnly, 200))
 				return true;
 
-			if (StdSelectionPickupOrDrop(button, down, checkOnly, GLOS_UP_ALTERNATE_COLOUR))
+			if (StdSelectionPickupOrDrop(button, down, checkOnly, GP_FOUNDATION))
 				return true;
 
 			if (StdSelectionPickup(button, down, checkOnly, 500))
@@ -1060,13 +1060,13 @@ namespace Solitaire.Core
 			SetCardScale(GGLSX(), GGLSY());
 
 			Clear();
-			SetAttrs(52, GLOS_UP_DOWN_ANY_SUIT, DealType.AllCardsFaceUp, 1.0f);
+			SetAttrs(52, 17, DealType.AllCardsFaceUp, 1.0f);
 
 			pRule.FoundationRule = 16;
 			pRule.FanRule = 8;
 			pRule.WasteRule = 0;
 
-			dRule.FoundationRule = GLOS_DOWN_DIFFERENT_SUIT;
+			dRule.FoundationRule = GS_FOUNDATION_CUSTOM;
 			SetFoundationCustomRuleFunc(new CUSTOM_RULE_PROC(OsmosisFoundationDropCustomCB));
 			dRule.FanRule = 16;
 			dRule.WasteRule = 16;
@@ -1076,11 +1076,11 @@ namespace Solitaire.Core
 			SetSelectionFunc(new GEN_SELECTION_CB(OsmosisSelection));
 			SetAutoplayFunc(new GEN_PROC_CB(StdAutoplay));
 
-			StdSetNFoundationsPosition(4, GLOS_DOWN_SAME_COLOUR, GGLX_CW(0), GGLY_CH(2), 0, GGLY_CH(0), 1, 1, CardsCore.Cards.Rank.Zero);
+			StdSetNFoundationsPosition(4, 13, GGLX_CW(0), GGLY_CH(2), 0, GGLY_CH(0), 1, 1, CardsCore.Cards.Rank.Zero);
 			for (int i = 0; i < 4; i++)
 			{
 				GenCurrent.Foundations[i]._vars.Align = CardGroup.AlignType.HorzFromLeft;
-				GenCurrent.Foundations[i].UpdateAlignment(GLOS_DOWN_SAME_COLOUR, 0, CardsXGap, 0, CardsXGap, false);
+				GenCurrent.Foundations[i].UpdateAlignment(13, 0, CardsXGap, 0, CardsXGap, false);
 			}
 			StdSetNFansPosition(4, GGLX_CW(1), GGLY_CH(2), GGLY_CH(0), 2, false, (short)4);
 			GenCurrent.Vars.DontSelectFanAreas = true;
