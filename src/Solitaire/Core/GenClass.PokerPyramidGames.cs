@@ -13,19 +13,19 @@ namespace Solitaire.Core
 				return false;
 
 			// Selection functions
-			if(StdSelectionPickup(button,down,checkOnly,400))
+			if(StdSelectionPickup(button,down,checkOnly,GP_DECK))
 				return true;
 
 			// Only the shuffle variant lets a card already on the grid be picked up again.
 			if(CurrentGame == GG_POKER_SHUFFLE &&
-				StdSelectionPickup(button,down,checkOnly,600))
+				StdSelectionPickup(button,down,checkOnly,GP_RESERVE))
 				return true;
 
-			if(StdSelectionDrop(button,down,checkOnly,600,false)
+			if(StdSelectionDrop(button,down,checkOnly,GP_RESERVE,false)
 				> 0)
 				return true;
 
-			if(StdSelectionDrop(button,down,checkOnly,GLOS_UP_ALTERNATE_COLOUR,false)
+			if(StdSelectionDrop(button,down,checkOnly,GP_FOUNDATION,false)
 				> 0)
 				return true;
 
@@ -37,11 +37,11 @@ namespace Solitaire.Core
 		{
 			// Reserve places are numbered from 600. A drop there is accepted only onto an empty
 			// space; any other place has nothing to confirm.
-			if(dropWhere >= 600 &&
-				dropWhere < 600 + GenCurrent.Reserves.NumGroups)
+			if(dropWhere >= GP_RESERVE &&
+				dropWhere < GP_RESERVE + GenCurrent.Reserves.NumGroups)
 			{
 				// Only allow card drops to empty spaces
-				if(GenCurrent.Reserves[dropWhere-600]._vars.NumCards == 0)
+				if(GenCurrent.Reserves[dropWhere-GP_RESERVE]._vars.NumCards == 0)
 					return true;
 				else
 					return false;
@@ -90,39 +90,39 @@ namespace Solitaire.Core
 			pokerYScoreStrs[1] = new TextContainer(curScore.ToString());
 			totalScore += curScore;
 
-			curScore = PokerCalcHand(GLOS_UP_ALTERNATE_COLOUR,GLOS_DOWN_ALTERNATE_COLOUR,GLOS_DOWN_IN_SUIT,
-							GLOS_DOWN_SAME_COLOUR,GLOS_DOWN_DIFFERENT_SUIT);
+			curScore = PokerCalcHand(10,11,12,
+							13,14);
 			pokerYScoreStrs[2] = new TextContainer(curScore.ToString());
 			totalScore += curScore;
 			
-			curScore = PokerCalcHand(GLOS_UP_ANY_SUIT,16,GLOS_UP_DOWN_ANY_SUIT,
-							GLOS_UP_DOWN_SAME_SUIT,NUM_GLOS);
+			curScore = PokerCalcHand(15,16,17,
+							18,19);
 			pokerYScoreStrs[3] = new TextContainer(curScore.ToString());
 			totalScore += curScore;
 			
-			curScore = PokerCalcHand(GEN_INPUT_QUEUE_MAX_ENTRIES,21,22,23,24);
+			curScore = PokerCalcHand(20,21,22,23,24);
 			pokerYScoreStrs[4] = new TextContainer(curScore.ToString());
 			totalScore += curScore;
 
 			// Columns
-			curScore=PokerCalcHand(0,5,GLOS_UP_ALTERNATE_COLOUR,GLOS_UP_ANY_SUIT,
-								GEN_INPUT_QUEUE_MAX_ENTRIES);
+			curScore=PokerCalcHand(0,5,10,15,
+								20);
 			pokerXScoreStrs[0] = new TextContainer(curScore.ToString());
 			totalScore += curScore;
 
-			curScore = PokerCalcHand(1,6,GLOS_DOWN_ALTERNATE_COLOUR,16,21);
+			curScore = PokerCalcHand(1,6,11,16,21);
 			pokerXScoreStrs[1] = new TextContainer(curScore.ToString());
 			totalScore += curScore;
 
-			curScore = PokerCalcHand(2,7,GLOS_DOWN_IN_SUIT,GLOS_UP_DOWN_ANY_SUIT,22);
+			curScore = PokerCalcHand(2,7,12,17,22);
 			pokerXScoreStrs[2] = new TextContainer(curScore.ToString());
 			totalScore += curScore;
 
-			curScore = PokerCalcHand(3,8,GLOS_DOWN_SAME_COLOUR,GLOS_UP_DOWN_SAME_SUIT,23);
+			curScore = PokerCalcHand(3,8,13,18,23);
 			pokerXScoreStrs[3] = new TextContainer(curScore.ToString());
 			totalScore += curScore;
 
-			curScore = PokerCalcHand(4,9,GLOS_DOWN_DIFFERENT_SUIT,NUM_GLOS,24);
+			curScore = PokerCalcHand(4,9,14,19,24);
 			pokerXScoreStrs[4] = new TextContainer(curScore.ToString());
 			totalScore += curScore;
 
@@ -474,7 +474,7 @@ namespace Solitaire.Core
 				GenCurrent.Reserves[i].Setup(_game.GetCards(),"Res",3,0,
 				1,1,
 				0,0,0,1,CardsCore.CardGroup.AlignType.Stacked,0,
-				0,0,0,0,0,600+i,0);
+				0,0,0,0,0,GP_RESERVE+i,0);
 			}
 
 			// Reserves were used only to set up the group fields above. Saving uses
@@ -501,7 +501,7 @@ namespace Solitaire.Core
 				GenCurrent.Foundations[0].Setup(_game.GetCards(),"Fnd",52,0,
 					1,1,
 					-gapX,cardY,OnTableZ,1,CardsCore.CardGroup.AlignType.Stacked,0,
-					0,0,0f,0f,0,10,0);
+					0,0,0f,0f,0,GP_FOUNDATION,0);
 				GenCurrent.Foundations[0]._vars.RenderSpaceIfEmpty = true;
 				SetFoundationRank(Cards.Rank.Zero);
 				StdSetFoundationFaceUp(-1,false);
@@ -528,7 +528,7 @@ namespace Solitaire.Core
 						2,0,
 						1,1,
 						fn._vars.Pos.X,fn._vars.Pos.Y,fn._vars.Pos.Z,1,CardsCore.CardGroup.AlignType.Stacked,0,
-						0f,CardsYGap,0f,CardsBackYGap,0,300+i,0);
+						0f,CardsYGap,0f,CardsBackYGap,0,GP_FAN+i,0);
 					fn._vars.RenderSpaceIfEmpty = false;
 				}
 
@@ -561,7 +561,7 @@ namespace Solitaire.Core
 							2,0,
 							1,1,
 							fn._vars.Pos.X,fn._vars.Pos.Y,fn._vars.Pos.Z,1,CardsCore.CardGroup.AlignType.Stacked,0,
-							0f,CardsYGap,0f,CardsBackYGap,0,300+i+k,0);
+							0f,CardsYGap,0f,CardsBackYGap,0,GP_FAN+i+k,0);
 						fn._vars.RenderSpaceIfEmpty = false;
 					}
 				}
@@ -617,11 +617,11 @@ namespace Solitaire.Core
 			{
 				// All fan slots will have a card to start with, so deal started fans first
 				if(i<28)
-					d.Place[i] = (short)(300+i);
+					d.Place[i] = (short)(GP_FAN+i);
 				else if(CurrentGame == GG_GIZA)
 				{
 					// Tableaus next, dealt round robin
-					d.Place[i] = (short)(200+countTableaus);
+					d.Place[i] = (short)(GP_TABLEAU+countTableaus);
 					countTableaus++;
 					// Wraps back to the first tableau, so leftover cards in Giza are dealt one per
 					// tableau in turn.
@@ -629,12 +629,12 @@ namespace Solitaire.Core
 						countTableaus=0;
 				}
 					else
-					d.Place[i] = 500; // Waste
+					d.Place[i] = GP_WASTE; // Waste
 
 				if(CurrentGame == GG_TRI_PEAKS)
 				{
 					// Only the bottom row starts face up
-					if(i<GLOS_UP_DOWN_SAME_SUIT)
+					if(i<18)
 						d.Cards[i].FaceUp = false;
 					else
 						d.Cards[i].FaceUp = true;
@@ -669,22 +669,22 @@ namespace Solitaire.Core
 			bool deckSel=false,wasteSel=false;
 			bool tableauSel = false;
 
-			if(GetSelPlace(checkOnly) == 500)
+			if(GetSelPlace(checkOnly) == GP_WASTE)
 				wasteSel = true;
-			else if(GetSelPlace(checkOnly) == 400)
+			else if(GetSelPlace(checkOnly) == GP_DECK)
 				deckSel = true;
 			else
 			{
 				if(CurrentGame == GG_GIZA)
 				{
-					tableau = GetSelPlace(checkOnly)-200;
+					tableau = GetSelPlace(checkOnly)-GP_TABLEAU;
 					if(tableau >= 0 && tableau < GenCurrent.Tableaus.NumGroups)
 						tableauSel = true;
 				}
 
 				if(!tableauSel)
 				{
-					selReserve = GetSelPlace(checkOnly)-600;
+					selReserve = GetSelPlace(checkOnly)-GP_RESERVE;
 					if(selReserve >= 0 && selReserve < GenCurrent.Reserves.NumGroups)
 						reserveSel = true;
 					else
@@ -727,29 +727,29 @@ namespace Solitaire.Core
 		{
 			// Deck
 			if(CurrentGame == GG_PYRAMID_A &&
-				StdSelectionPickup(button,down,checkOnly,400))
+				StdSelectionPickup(button,down,checkOnly,GP_DECK))
 				return PyramidCheckPickedUpKing(checkOnly);
 
 			// Exclude the waste in Giza
 			if(CurrentGame != GG_GIZA && CurrentGame != GG_TRI_PEAKS &&
-				StdSelectionPickup(button,down,checkOnly,500))
+				StdSelectionPickup(button,down,checkOnly,GP_WASTE))
 				return PyramidCheckPickedUpKing(checkOnly); 
 
 			// Reserves
-			if(StdSelectionPickup(button,down,checkOnly,600))
+			if(StdSelectionPickup(button,down,checkOnly,GP_RESERVE))
 				return PyramidCheckPickedUpKing(checkOnly);
 
 			// Tableaus
-			if(CurrentGame == GG_GIZA && StdSelectionPickup(button,down,checkOnly,200))
+			if(CurrentGame == GG_GIZA && StdSelectionPickup(button,down,checkOnly,GP_TABLEAU))
 				return PyramidCheckPickedUpKing(checkOnly);
 
 			int selReserve = 0,tableau=0;
 
 			// 1 card selected, see if it can be moved to the foundation
-			if(CurrentGame == GG_PYRAMID_A && GetSelNumCards(checkOnly) == 1 && SelectedPlace == 400)
+			if(CurrentGame == GG_PYRAMID_A && GetSelNumCards(checkOnly) == 1 && SelectedPlace == GP_DECK)
 			{
 				// Check for tap selection
-				if(GetSelPlace(checkOnly) == 400)
+				if(GetSelPlace(checkOnly) == GP_DECK)
 				{
 					// Abandon the selection, remove a card from the deck and place in the waste
 					UndoSelection();
@@ -773,7 +773,7 @@ namespace Solitaire.Core
 					if(!(((int)deckRank+(int)selRank)==13))
 						return false;
 
-					if(StdSelectionDrop(button,down,checkOnly,400,false) > 0)
+					if(StdSelectionDrop(button,down,checkOnly,GP_DECK,false) > 0)
 					{
 						_game.GetAnim().SetupMoveNCardsFromDeckToFoundation(2,0,0.5f);
 						_game.GetAnim().SetFinishCB(PyramidAutoplay);
@@ -794,7 +794,7 @@ namespace Solitaire.Core
 			// Check for card taps to the foundation on reserves
 			if(CurrentGame != GG_TRI_PEAKS)
 			{
-				selReserve = SelectedPlace-600;
+				selReserve = SelectedPlace-GP_RESERVE;
 				if(GetSelNumCards(checkOnly) == 1 && selReserve >= 0 && selReserve < GenCurrent.Reserves.NumGroups)
 				{
 					Cards.Suit deckSuit;
@@ -818,7 +818,7 @@ namespace Solitaire.Core
 					if(checkOnly != 0)
 						return true;
 
-					if(StdSelectionDrop(button,down,checkOnly,600,false) > 0)
+					if(StdSelectionDrop(button,down,checkOnly,GP_RESERVE,false) > 0)
 					{
 						_game.GetAnim().SetupMoveNCardsFromReserveToFoundation(2,selReserve,0,0.5f);
 						_game.GetAnim().SetFinishCB(PyramidAutoplay);
@@ -827,7 +827,7 @@ namespace Solitaire.Core
 			}
 
 			// Check for pairs with the top waste card
-			if(CurrentGame != GG_GIZA && SelectedPlace == 500 &&
+			if(CurrentGame != GG_GIZA && SelectedPlace == GP_WASTE &&
 				GetSelNumCards(checkOnly) == 1)
 			{
 				Waste fromGroup = GenCurrent.Waste;
@@ -843,7 +843,7 @@ namespace Solitaire.Core
 				Cards.Rank selRank;
 
 				// A tap on the waste itself is not treated as a pairing drop.
-				if(GetSelPlace(checkOnly) == 500)
+				if(GetSelPlace(checkOnly) == GP_WASTE)
 				{
 					// don't allow quick drops
 					return false;
@@ -863,7 +863,7 @@ namespace Solitaire.Core
 				if(checkOnly != 0)
 					return true;
 
-				if(StdSelectionDrop(button,down,checkOnly,500,false) > 0 && CurrentGame != GG_TRI_PEAKS)
+				if(StdSelectionDrop(button,down,checkOnly,GP_WASTE,false) > 0 && CurrentGame != GG_TRI_PEAKS)
 				{
 					_game.GetAnim().SetupMoveNCardsFromWasteToFoundation(2,0,0.5f);
 					_game.GetAnim().SetFinishCB(PyramidAutoplay);
@@ -871,7 +871,7 @@ namespace Solitaire.Core
 			}
 
 			// Check for card taps to the foundation on tableaus
-			tableau = SelectedPlace-200;
+			tableau = SelectedPlace-GP_TABLEAU;
 			if(CurrentGame == GG_GIZA && GetSelNumCards(checkOnly) == 1
 				&& tableau >= 0 && tableau < GenCurrent.Tableaus.NumGroups)
 			{
@@ -893,7 +893,7 @@ namespace Solitaire.Core
 				if(checkOnly != 0)
 					return true;
 
-				if(StdSelectionDrop(button,down,checkOnly,200,false) > 0)
+				if(StdSelectionDrop(button,down,checkOnly,GP_TABLEAU,false) > 0)
 				{
 					_game.GetAnim().SetupMoveNCardsFromTableauToFoundation(2,tableau,0,0.5f,true);
 					_game.GetAnim().SetFinishCB(PyramidAutoplay);
