@@ -12,7 +12,7 @@ namespace Solitaire.Core
 		private const float COMPACT_FILE_VERSION = 7;
 
         //Returns 0 for no moves, 
-        //        GLOS_UP_ALTERNATE_COLOUR..n for foundation 
+        //        10..n for foundation 
         //        200..n for tableaus, 
         //        300..n for fans, 
         //        500 for waste, 
@@ -120,7 +120,7 @@ namespace Solitaire.Core
             // return another place.
             if (gotPlace >= 0)
             {
-                if (gotPlace == 200)             //Pressed Tableau.
+                if (gotPlace == GP_TABLEAU)             //Pressed Tableau.
                 {
                     if (tryTab)
                     {
@@ -130,11 +130,11 @@ namespace Solitaire.Core
 
                             if (fast)
                             {
-                                Gen_SetFastVars(ref fvars, ctemp, 200, gotNum);
+                                Gen_SetFastVars(ref fvars, ctemp, GP_TABLEAU, gotNum);
                             }
                             else
                             {
-                                Gen_SetSlowVars(ref svars, ctemp, 200, gotNum);
+                                Gen_SetSlowVars(ref svars, ctemp, GP_TABLEAU, gotNum);
                             }
 
                             // An empty tableau here is passed over; empty tableaus are only
@@ -146,7 +146,7 @@ namespace Solitaire.Core
                                     DoingQuickMove = 0;
                                 }
 
-                                return (short)(200 + gotNum);
+                                return (short)(GP_TABLEAU + gotNum);
                             }
                             else if (_game.GetAnimPlayer().IsPlaying())
                             {
@@ -167,7 +167,7 @@ namespace Solitaire.Core
                         Engine.Log.Error("Place tableau but cannot check tableaus");
                     }
                 }
-                else if (gotPlace == 500)        //Pressed waste pile.
+                else if (gotPlace == GP_WASTE)        //Pressed waste pile.
                 {
                     if (tryWaste)
                     {
@@ -175,11 +175,11 @@ namespace Solitaire.Core
 
                         if (fast)
                         {
-                            Gen_SetFastVars(ref fvars, wtemp, 500, 0);
+                            Gen_SetFastVars(ref fvars, wtemp, GP_WASTE, 0);
                         }
                         else
                         {
-                            Gen_SetSlowVars(ref svars, wtemp, 500, 0);
+                            Gen_SetSlowVars(ref svars, wtemp, GP_WASTE, 0);
                         }
 
                         if (DoQuickMoveCheckPart(fast, fvars, svars, false /* Ignore if empty. */))
@@ -189,7 +189,7 @@ namespace Solitaire.Core
                                 DoingQuickMove = 0;
                             }
 
-                            return 500;
+                            return GP_WASTE;
                         }
                     }
                     else
@@ -218,11 +218,11 @@ namespace Solitaire.Core
 
                             if (fast)
                             {
-                                Gen_SetFastVars(ref fvars, ctemp, GLOS_UP_ALTERNATE_COLOUR, newGotNum);
+                                Gen_SetFastVars(ref fvars, ctemp, GP_FOUNDATION, newGotNum);
                             }
                             else
                             {
-                                Gen_SetSlowVars(ref svars, ctemp, GLOS_UP_ALTERNATE_COLOUR, newGotNum);
+                                Gen_SetSlowVars(ref svars, ctemp, GP_FOUNDATION, newGotNum);
                             }
 
                             if (DoQuickMoveCheckPart(fast, fvars, svars, false /* Ignore if empty. */))
@@ -232,7 +232,7 @@ namespace Solitaire.Core
                                     DoingQuickMove = 0;
                                 }
 
-                                return (short)(GLOS_UP_ALTERNATE_COLOUR + newGotNum);
+                                return (short)(GP_FOUNDATION + newGotNum);
                             }
                         }
                     }
@@ -251,11 +251,11 @@ namespace Solitaire.Core
                     {
                         if (fast)
                         {
-                            Gen_SetFastVars(ref fvars, ctemp, 200, newGotNum);
+                            Gen_SetFastVars(ref fvars, ctemp, GP_TABLEAU, newGotNum);
                         }
                         else
                         {
-                            Gen_SetSlowVars(ref svars, ctemp, 200, newGotNum);
+                            Gen_SetSlowVars(ref svars, ctemp, GP_TABLEAU, newGotNum);
                         }
 
                         if (DoQuickMoveCheckPart(fast, fvars, svars, true /* Ignore if empty. */))
@@ -265,7 +265,7 @@ namespace Solitaire.Core
                                 DoingQuickMove = 0;
                             }
 
-                            return (short)(200 + newGotNum);
+                            return (short)(GP_TABLEAU + newGotNum);
                         }
                     }
                 }
@@ -279,11 +279,11 @@ namespace Solitaire.Core
                     {
                         if (fast)
                         {
-                            Gen_SetFastVars(ref fvars, ctemp, 200, newGotNum);
+                            Gen_SetFastVars(ref fvars, ctemp, GP_TABLEAU, newGotNum);
                         }
                         else
                         {
-                            Gen_SetSlowVars(ref svars, ctemp, 200, newGotNum);
+                            Gen_SetSlowVars(ref svars, ctemp, GP_TABLEAU, newGotNum);
                         }
 
                         if (DoQuickMoveCheckPart(fast, fvars, svars, false /* Ignore if empty. */))
@@ -293,7 +293,7 @@ namespace Solitaire.Core
                                 DoingQuickMove = 0;
                             }
 
-                            return (short)(200 + newGotNum);
+                            return (short)(GP_TABLEAU + newGotNum);
                         }
                     }
                 }
@@ -313,11 +313,11 @@ namespace Solitaire.Core
                         {
                             if (fast)
                             {
-                                Gen_SetFastVars(ref fvars, ctemp, 300, newGotNum);
+                                Gen_SetFastVars(ref fvars, ctemp, GP_FAN, newGotNum);
                             }
                             else
                             {
-                                Gen_SetSlowVars(ref svars, ctemp, 300, newGotNum);
+                                Gen_SetSlowVars(ref svars, ctemp, GP_FAN, newGotNum);
                             }
 
                             if (DoQuickMoveCheckPart(fast, fvars, svars, true /* Ignore if empty. */))
@@ -327,7 +327,7 @@ namespace Solitaire.Core
                                     DoingQuickMove = 0;
                                 }
 
-                                return (short)(300 + newGotNum);
+                                return (short)(GP_FAN + newGotNum);
                             }
                         }
                     }
@@ -344,11 +344,11 @@ namespace Solitaire.Core
                         {
                             if (fast)
                             {
-                                Gen_SetFastVars(ref fvars, ctemp, 300, newGotNum);
+                                Gen_SetFastVars(ref fvars, ctemp, GP_FAN, newGotNum);
                             }
                             else
                             {
-                                Gen_SetSlowVars(ref svars, ctemp, 300, newGotNum);
+                                Gen_SetSlowVars(ref svars, ctemp, GP_FAN, newGotNum);
                             }
 
                             if (DoQuickMoveCheckPart(fast, fvars, svars, false /* Ignore if empty. */))
@@ -358,7 +358,7 @@ namespace Solitaire.Core
                                     DoingQuickMove = 0;
                                 }
 
-                                return (short)(300 + newGotNum);
+                                return (short)(GP_FAN + newGotNum);
                             }
                         }
                     }
@@ -378,11 +378,11 @@ namespace Solitaire.Core
 
                             if (fast)
                             {
-                                Gen_SetFastVars(ref fvars, ctemp, GLOS_UP_ALTERNATE_COLOUR, newGotNum);
+                                Gen_SetFastVars(ref fvars, ctemp, GP_FOUNDATION, newGotNum);
                             }
                             else
                             {
-                                Gen_SetSlowVars(ref svars, ctemp, GLOS_UP_ALTERNATE_COLOUR, newGotNum);
+                                Gen_SetSlowVars(ref svars, ctemp, GP_FOUNDATION, newGotNum);
                             }
 
                             if (DoQuickMoveCheckPart(fast, fvars, svars, false /* Ignore if empty. */))
@@ -392,7 +392,7 @@ namespace Solitaire.Core
                                     DoingQuickMove = 0;
                                 }
 
-                                return (short)(GLOS_UP_ALTERNATE_COLOUR + newGotNum);
+                                return (short)(GP_FOUNDATION + newGotNum);
                             }
                         }
                     }
@@ -410,11 +410,11 @@ namespace Solitaire.Core
 
                         if (fast)
                         {
-                            Gen_SetFastVars(ref fvars, ctemp, 100, newGotNum);
+                            Gen_SetFastVars(ref fvars, ctemp, GP_CELL, newGotNum);
                         }
                         else
                         {
-                            Gen_SetSlowVars(ref svars, ctemp, 100, newGotNum);
+                            Gen_SetSlowVars(ref svars, ctemp, GP_CELL, newGotNum);
                         }
 
                         if (DoQuickMoveCheckPart(fast, fvars, svars, false /* Ignore if empty. */))
@@ -424,7 +424,7 @@ namespace Solitaire.Core
                                 DoingQuickMove = 0;
                             }
 
-                            return (short)(100 + newGotNum);
+                            return (short)(GP_CELL + newGotNum);
                         }
                     }
                 }
@@ -447,11 +447,11 @@ namespace Solitaire.Core
                             {
                                 if (fast)
                                 {
-                                    Gen_SetFastVars(ref fvars, ctemp, 600, newGotNum);
+                                    Gen_SetFastVars(ref fvars, ctemp, GP_RESERVE, newGotNum);
                                 }
                                 else
                                 {
-                                    Gen_SetSlowVars(ref svars, ctemp, 600, newGotNum);
+                                    Gen_SetSlowVars(ref svars, ctemp, GP_RESERVE, newGotNum);
                                 }
 
                                 // The empty-reserve pass runs first, so an empty reserve is
@@ -463,7 +463,7 @@ namespace Solitaire.Core
                                         DoingQuickMove = 0;
                                     }
 
-                                    return (short)(600 + newGotNum);
+                                    return (short)(GP_RESERVE + newGotNum);
                                 }
                             }
                         }
@@ -478,11 +478,11 @@ namespace Solitaire.Core
 
                             if (fast)
                             {
-                                Gen_SetFastVars(ref fvars, ctemp, 600, newGotNum);
+                                Gen_SetFastVars(ref fvars, ctemp, GP_RESERVE, newGotNum);
                             }
                             else
                             {
-                                Gen_SetSlowVars(ref svars, ctemp, 600, newGotNum);
+                                Gen_SetSlowVars(ref svars, ctemp, GP_RESERVE, newGotNum);
                             }
 
                             if (ctemp._vars.NumCards > 0 && DoQuickMoveCheckPart(fast, fvars, svars, false /* Ignore if empty. */))
@@ -492,7 +492,7 @@ namespace Solitaire.Core
                                     DoingQuickMove = 0;
                                 }
 
-                                return (short)(600 + newGotNum);
+                                return (short)(GP_RESERVE + newGotNum);
                             }
                         }
                     }
@@ -512,11 +512,11 @@ namespace Solitaire.Core
 
                         if (fast)
                         {
-                            Gen_SetFastVars(ref fvars, wtemp, 500, 0);
+                            Gen_SetFastVars(ref fvars, wtemp, GP_WASTE, 0);
                         }
                         else
                         {
-                            Gen_SetSlowVars(ref svars, wtemp, 500, 0);
+                            Gen_SetSlowVars(ref svars, wtemp, GP_WASTE, 0);
                         }
 
                         if (DoQuickMoveCheckPart(fast, fvars, svars, false /* Ignore if empty. */))
@@ -526,7 +526,7 @@ namespace Solitaire.Core
                                 DoingQuickMove = 0;
                             }
 
-                            return 500;
+                            return GP_WASTE;
                         }
                     }
                 }
@@ -749,16 +749,16 @@ namespace Solitaire.Core
 
 			switch (fromGroupSet)
 			{
-				case 200: /* Tableau */
+				case GP_TABLEAU: /* Tableau */
 					switch (qmGroupSet)
 					{
-						case 200: /* Tableau */
+						case GP_TABLEAU: /* Tableau */
 							this._game.GetAnim().SetupMoveNCardsFromTableauToTableau(numCards, fromGroupNum, qmGroupNum, animationPeriod);
 							break;
-						case 10: /* Foundation */
+						case GP_FOUNDATION: /* Foundation */
 							this._game.GetAnim().SetupMoveNCardsFromTableauToFoundation(numCards, fromGroupNum, qmGroupNum, animationPeriod, true);
 							break;
-						case 100: /* Cell */
+						case GP_CELL: /* Cell */
 							// Cells and waste take one card, so a multi-card move to them is
 							// logged as unsupported.
 							if (numCards == 1)
@@ -770,7 +770,7 @@ namespace Solitaire.Core
 								success = false;
 							}
 							break;
-						case 500: /* Waste */
+						case GP_WASTE: /* Waste */
 							if (numCards == 1)
 							{
 								this._game.GetAnim().SetupMoveCardFromTableauToWaste(fromGroupNum, animationPeriod);
@@ -780,7 +780,7 @@ namespace Solitaire.Core
 								success = false;
 							}
 							break;
-						case 600: /* Reserve */
+						case GP_RESERVE: /* Reserve */
 							this._game.GetAnim().SetupMoveNCardsFromTableauToReserve(numCards, fromGroupNum, qmGroupNum, animationPeriod, true);
 							break;
 						default:
@@ -789,16 +789,16 @@ namespace Solitaire.Core
 					}
 					break;
 
-				case 300: /* Fan */
+				case GP_FAN: /* Fan */
 					switch (qmGroupSet)
 					{
-						case 300: /* Fan */
+						case GP_FAN: /* Fan */
 							this._game.GetAnim().SetupMoveNCardsFromFanToFan(numCards, fromGroupNum, qmGroupNum, animationPeriod);
 							break;
-						case 10: /* Foundation */
+						case GP_FOUNDATION: /* Foundation */
 							this._game.GetAnim().SetupMoveNCardsFromFanToFoundation(numCards, fromGroupNum, qmGroupNum, animationPeriod, null);
 							break;
-						case 100: /* Cell */
+						case GP_CELL: /* Cell */
 							if (numCards == 1)
 							{
 								this._game.GetAnim().SetupMoveACardFromFanToCell(fromGroupNum, qmGroupNum, animationPeriod);
@@ -808,7 +808,7 @@ namespace Solitaire.Core
 								success = false;
 							}
 							break;
-						case 500: /* Waste */
+						case GP_WASTE: /* Waste */
 							if (numCards == 1)
 							{
 								this._game.GetAnim().SetupMoveACardFromFanToWaste(fromGroupNum, animationPeriod);
@@ -824,19 +824,19 @@ namespace Solitaire.Core
 					}
 					break;
 
-				case 10: /* Foundation */
+				case GP_FOUNDATION: /* Foundation */
 					switch (qmGroupSet)
 					{
-						case 200: /* Tableau */
+						case GP_TABLEAU: /* Tableau */
 							this._game.GetAnim().SetupMoveNCardsFromFoundationToTableau(numCards, fromGroupNum, qmGroupNum, animationPeriod);
 							break;
-						case 300: /* Fan */
+						case GP_FAN: /* Fan */
 							this._game.GetAnim().SetupMoveNCardsFromFoundationToFan(numCards, fromGroupNum, qmGroupNum, animationPeriod);
 							break;
-						case 600: /* Reserve */
+						case GP_RESERVE: /* Reserve */
 							this._game.GetAnim().SetupMoveNCardsFromFoundationToReserve(numCards, fromGroupNum, qmGroupNum, animationPeriod);
 							break;
-						case 10: /* Foundation */
+						case GP_FOUNDATION: /* Foundation */
 							this._game.GetAnim().SetupMoveNCardsFromFoundationToFoundation(numCards, fromGroupNum, qmGroupNum, animationPeriod);
 							break;
 						default:
@@ -845,20 +845,20 @@ namespace Solitaire.Core
 					}
 					break;
 
-				case 100: /* Cell */
+				case GP_CELL: /* Cell */
 					switch (qmGroupSet)
 					{
-						case 200: /* Tableau */
+						case GP_TABLEAU: /* Tableau */
 							this._game.GetAnim().SetupMoveNCardsFromCellToTableau(numCards, fromGroupNum, qmGroupNum, animationPeriod);
 							break;
-						case 10: /* Foundation */
+						case GP_FOUNDATION: /* Foundation */
 							this._game.GetAnim().SetupMoveNCardsFromCellToFoundation(numCards, fromGroupNum, qmGroupNum, animationPeriod);
 							break;
-						case 100: /* Cell */
+						case GP_CELL: /* Cell */
 							// A cell-to-cell move returns without an animation and without setting
 							// the finish callback.
 							return;
-						case 600: /* Reserve */
+						case GP_RESERVE: /* Reserve */
 							this._game.GetAnim().SetupMoveNCardsFromCellToReserve(numCards, fromGroupNum, qmGroupNum, animationPeriod);
 							break;
 						default:
@@ -867,16 +867,16 @@ namespace Solitaire.Core
 					}
 					break;
 
-				case 400: /* Deck */
+				case GP_DECK: /* Deck */
 					switch (qmGroupSet)
 					{
-						case 200: /* Tableau */
+						case GP_TABLEAU: /* Tableau */
 							this._game.GetAnim().SetupMoveNCardsFromDeckToTableau(numCards, qmGroupNum, 0 /* toTableauWhichTableauDrawDir */, animationPeriod);
 							break;
-						case 10: /* Foundation */
+						case GP_FOUNDATION: /* Foundation */
 							this._game.GetAnim().SetupMoveNCardsFromDeckToFoundation(numCards, qmGroupNum, animationPeriod);
 							break;
-						case 600: /* Reserve */
+						case GP_RESERVE: /* Reserve */
 							// Without shown reserves, nothing is animated but success stays true,
 							// so the finish callback is still set.
 							if (this.GenCurrent.Vars.ShowReserve > 0)
@@ -890,19 +890,19 @@ namespace Solitaire.Core
 					}
 					break;
 
-				case 500: /* Waste */
+				case GP_WASTE: /* Waste */
 					switch (qmGroupSet)
 					{
-						case 200: /* Tableau */
+						case GP_TABLEAU: /* Tableau */
 							this._game.GetAnim().SetupMoveNCardsFromWasteToTableau(numCards, qmGroupNum, animationPeriod);
 							break;
-						case 300: /* Fan */
+						case GP_FAN: /* Fan */
 							this._game.GetAnim().SetupMoveNCardsFromWasteToFan(numCards, qmGroupNum, animationPeriod);
 							break;
-						case 10: /* Foundation */
+						case GP_FOUNDATION: /* Foundation */
 							this._game.GetAnim().SetupMoveNCardsFromWasteToFoundation(numCards, qmGroupNum, animationPeriod);
 							break;
-						case 600: /* Reserve */
+						case GP_RESERVE: /* Reserve */
 							if (this.GenCurrent.Vars.ShowReserve > 0)
 							{
 								this._game.GetAnim().SetupMoveNCardsFromWasteToReserve(numCards, qmGroupNum, animationPeriod);
@@ -914,25 +914,25 @@ namespace Solitaire.Core
 					}
 					break;
 
-				case 600: /* Reserve */
+				case GP_RESERVE: /* Reserve */
 					switch (qmGroupSet)
 					{
-						case 200: /* Tableau */
+						case GP_TABLEAU: /* Tableau */
 							this._game.GetAnim().SetupMoveNCardsFromReserveToTableau(numCards, fromGroupNum, qmGroupNum, animationPeriod, true);
 							break;
-						case 300: /* Fan */
+						case GP_FAN: /* Fan */
 							this._game.GetAnim().SetupMoveNCardsFromReserveToFan(numCards, fromGroupNum, qmGroupNum, animationPeriod);
 							break;
-						case 10: /* Foundation */
+						case GP_FOUNDATION: /* Foundation */
 							this._game.GetAnim().SetupMoveNCardsFromReserveToFoundation(numCards, fromGroupNum, qmGroupNum, animationPeriod);
 							break;
-						case 100: /* Cell */
+						case GP_CELL: /* Cell */
 							this._game.GetAnim().SetupMoveNCardsFromReserveToCell(numCards, fromGroupNum, qmGroupNum, animationPeriod);
 							break;
-						case 600: /* Reserve */
+						case GP_RESERVE: /* Reserve */
 							this._game.GetAnim().SetupMoveNCardsFromReserveToReserve(numCards, fromGroupNum, qmGroupNum, animationPeriod);
 							break;
-						case 500: /* Waste */
+						case GP_WASTE: /* Waste */
 							this._game.GetAnim().SetupMoveNCardsFromReserveToWaste(numCards, fromGroupNum, animationPeriod);
 							break;
 						default:
@@ -1020,10 +1020,10 @@ namespace Solitaire.Core
 			// The compact format expects these fixed maximum group counts; a game built with
 			// different limits cannot be saved.
 			if (g.Reserves.MaxGroups != 28 ||
-				g.Foundations.MaxGroups != GLOS_DOWN_IN_SUIT ||
+				g.Foundations.MaxGroups != 12 ||
 				g.Tableaus.MaxGroups != 52 ||
 				g.Fans.MaxGroups != 64 ||
-				g.Cells.MaxGroups != GLOS_DOWN_ALTERNATE_COLOUR)
+				g.Cells.MaxGroups != 11)
 			{
 				Engine.Log.Error("Problem with max groups values.");
 				return null;
