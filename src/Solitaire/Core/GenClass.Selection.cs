@@ -17,7 +17,7 @@ namespace Solitaire.Core
         public bool GetUnderCursor(out short where, out short selNum, bool dropping = false)
         {
             // The result code is a group base plus the group's index: 100 cells, 200 tableaus, 300
-            // fans, 400 deck, 500 waste, 600 reserves, and GLOS_UP_ALTERNATE_COLOUR for
+            // fans, 400 deck, 500 waste, 600 reserves, and 10 for
             // foundations. It stays -1 until something is hit. Every later hit overwrites
             // objCounter and selNum, so when areas overlap the group tested last wins.
             short objCounter = -1;
@@ -70,7 +70,7 @@ namespace Solitaire.Core
                         SelectionOffX = xc - objDeck._vars.Pos.X;
                         SelectionOffY = yc - objDeck._vars.Pos.Y;
                     }
-                    objCounter = 400;
+                    objCounter = GP_DECK;
                     // This is the top card's index. It becomes -1 when the deck is empty.
                     selNum = (short)(objDeck.GetNumCards() - 1);
                 }
@@ -87,7 +87,7 @@ namespace Solitaire.Core
                         SelectionOffX = xc - objWaste._vars.Pos.X;
                         SelectionOffY = yc - objWaste._vars.Pos.Y;
                     }
-                    objCounter = 500;
+                    objCounter = GP_WASTE;
                     selNum = (short)(objWaste.GetNumCards() - 1);
                 }
             }
@@ -128,7 +128,7 @@ namespace Solitaire.Core
                             }
                             // Inside the loop a later card overwrites an earlier match, so the
                             // highest-index card under the cursor is reported.
-                            objCounter = (short)(600 + i);
+                            objCounter = (short)(GP_RESERVE + i);
                             // A pile-only reserve always reports its top card, whichever card
                             // position matched.
                             if (GenCurrent.Vars.ReservePileOnly)
@@ -183,7 +183,7 @@ namespace Solitaire.Core
                                 SelectionOffX = xc - objReserve._vars.Pos.X;
                                 SelectionOffY = yc - objReserve._vars.Pos.Y;
                             }
-                            objCounter = (short)(600 + i);
+                            objCounter = (short)(GP_RESERVE + i);
                             selNum = -1;
                         }
                     }
@@ -201,7 +201,7 @@ namespace Solitaire.Core
                         SelectionOffX = xc - objCell._vars.Pos.X;
                         SelectionOffY = yc - objCell._vars.Pos.Y;
                     }
-                    objCounter = (short)(100 + i);
+                    objCounter = (short)(GP_CELL + i);
                     selNum = (short)(objCell.GetNumCards() - 1);
                 }
             }
@@ -223,7 +223,7 @@ namespace Solitaire.Core
                                 SelectionOffX = xc - (objTableau._vars.Pos.X + objTableau.GetCard(0)._fixedPos.X);
                                 SelectionOffY = yc - (objTableau._vars.Pos.Y + objTableau.GetCard(0)._fixedPos.Y);
                             }
-                            objCounter = (short)(200 + i);
+                            objCounter = (short)(GP_TABLEAU + i);
                             selNum = 0;
                         }
                     }
@@ -238,7 +238,7 @@ namespace Solitaire.Core
                                 SelectionOffX = xc - (objTableau._vars.Pos.X + objTableau.GetCard(j)._fixedPos.X);
                                 SelectionOffY = yc - (objTableau._vars.Pos.Y + objTableau.GetCard(j)._fixedPos.Y);
                             }
-                            objCounter = (short)(200 + i);
+                            objCounter = (short)(GP_TABLEAU + i);
                             selNum = j;
                         }
                     }
@@ -268,7 +268,7 @@ namespace Solitaire.Core
                                         SelectionOffX = xc - objTableau._vars.Pos.X;
                                         SelectionOffY = yc - objTableau._vars.Pos.Y;
                                     }
-                                    objCounter = (short)(200 + i);
+                                    objCounter = (short)(GP_TABLEAU + i);
                                     selNum = -1;
                                 }
                         }
@@ -286,7 +286,7 @@ namespace Solitaire.Core
                         SelectionOffX = xc - objFoundation._vars.Pos.X;
                         SelectionOffY = yc - objFoundation._vars.Pos.Y;
                     }
-                    objCounter = (short)(GLOS_UP_ALTERNATE_COLOUR + i);
+                    objCounter = (short)(GP_FOUNDATION + i);
                     selNum = (short)(objFoundation.GetNumCards() - 1);
                 }
             }
@@ -305,7 +305,7 @@ namespace Solitaire.Core
                                 SelectionOffX = xc - (objFan._vars.Pos.X + objFan.GetCard(j)._fixedPos.X);
                                 SelectionOffY = yc - (objFan._vars.Pos.Y + objFan.GetCard(j)._fixedPos.Y);
                             }
-                            objCounter = (short)(300 + i);
+                            objCounter = (short)(GP_FAN + i);
                             selNum = j;
                         }
                     }
@@ -313,9 +313,9 @@ namespace Solitaire.Core
                     // including cards in earlier fans.
                     if (objCounter < 0 && !GenCurrent.Vars.DontSelectFanAreas)
                     {
-                        // objX2 is taken from the card returned by GetCard(GLOS_DOWN_IN_SUIT,
+                        // objX2 is taken from the card returned by GetCard(12,
                         // true). When no card comes back, the area test is skipped.
-                        Card objCard = objFan.GetCard(GLOS_DOWN_IN_SUIT, true);
+                        Card objCard = objFan.GetCard(12, true);
                         if (objCard != null)
                         {
                             float objX2 = objCard._fixedPos.X + objFan._vars.Pos.X;
@@ -340,7 +340,7 @@ namespace Solitaire.Core
                                         SelectionOffX = xc - objFan._vars.Pos.X;
                                         SelectionOffY = yc - objFan._vars.Pos.Y;
                                     }
-                                    objCounter = (short)(300 + i);
+                                    objCounter = (short)(GP_FAN + i);
                                     selNum = -1;
                                 }
                         }
@@ -578,23 +578,23 @@ namespace Solitaire.Core
 
             // Calculate the droppable cards.
             for (short i = 0; i < GenCurrent.Foundations.NumGroups; i++)
-                CheckForDroppableCardsInGroup(GenCurrent.Foundations[i], GLOS_UP_ALTERNATE_COLOUR, i, false);
+                CheckForDroppableCardsInGroup(GenCurrent.Foundations[i], GP_FOUNDATION, i, false);
 
             // The first pass skips the group the selection came from.
             for (short i = 0; i < GenCurrent.Cells.NumGroups; i++)
-                CheckForDroppableCardsInGroup(GenCurrent.Cells[i], 100, i, false);
+                CheckForDroppableCardsInGroup(GenCurrent.Cells[i], GP_CELL, i, false);
 
             for (short i = 0; i < GenCurrent.Reserves.NumGroups; i++)
-                CheckForDroppableCardsInGroup(GenCurrent.Reserves[i], 600, i, false);
+                CheckForDroppableCardsInGroup(GenCurrent.Reserves[i], GP_RESERVE, i, false);
 
             for (short i = 0; i < GenCurrent.Tableaus.NumGroups; i++)
-                CheckForDroppableCardsInGroup(GenCurrent.Tableaus[i], 200, i, false);
+                CheckForDroppableCardsInGroup(GenCurrent.Tableaus[i], GP_TABLEAU, i, false);
 
             for (short i = 0; i < GenCurrent.Fans.NumGroups; i++)
-                CheckForDroppableCardsInGroup(GenCurrent.Fans[i], 300, i, false);
+                CheckForDroppableCardsInGroup(GenCurrent.Fans[i], GP_FAN, i, false);
 
-            CheckForDroppableCardsInGroup(GenCurrent.Deck, 400, 0, false);
-            CheckForDroppableCardsInGroup(GenCurrent.Waste, 500, 0, false);
+            CheckForDroppableCardsInGroup(GenCurrent.Deck, GP_DECK, 0, false);
+            CheckForDroppableCardsInGroup(GenCurrent.Waste, GP_WASTE, 0, false);
 
             // The origin group is appended last, so cards can be dropped back where they were
             // picked up. This is not done for GG_ACCORDION, GG_GIZA or GG_SPIRAL.
@@ -603,26 +603,26 @@ namespace Solitaire.Core
 
                 // The range checks keep the index inside each group list before subtracting the
                 // base.
-                if (GenCurrent.Selection.FromWhere >= GLOS_UP_ALTERNATE_COLOUR && GenCurrent.Selection.FromWhere < GLOS_UP_ALTERNATE_COLOUR + GenCurrent.Foundations.NumGroups)
-                    CheckForDroppableCardsInGroup(GenCurrent.Foundations[GenCurrent.Selection.FromWhere - GLOS_UP_ALTERNATE_COLOUR], GLOS_UP_ALTERNATE_COLOUR, (short)(GenCurrent.Selection.FromWhere - GLOS_UP_ALTERNATE_COLOUR), true);
+                if (GenCurrent.Selection.FromWhere >= GP_FOUNDATION && GenCurrent.Selection.FromWhere < GP_FOUNDATION + GenCurrent.Foundations.NumGroups)
+                    CheckForDroppableCardsInGroup(GenCurrent.Foundations[GenCurrent.Selection.FromWhere - GP_FOUNDATION], GP_FOUNDATION, (short)(GenCurrent.Selection.FromWhere - GP_FOUNDATION), true);
 
-                if (GenCurrent.Selection.FromWhere >= 100 && GenCurrent.Selection.FromWhere < 100 + GenCurrent.Cells.NumGroups)
-                    CheckForDroppableCardsInGroup(GenCurrent.Cells[GenCurrent.Selection.FromWhere - 100], 100, (short)(GenCurrent.Selection.FromWhere - 100), true);
+                if (GenCurrent.Selection.FromWhere >= GP_CELL && GenCurrent.Selection.FromWhere < GP_CELL + GenCurrent.Cells.NumGroups)
+                    CheckForDroppableCardsInGroup(GenCurrent.Cells[GenCurrent.Selection.FromWhere - GP_CELL], GP_CELL, (short)(GenCurrent.Selection.FromWhere - GP_CELL), true);
 
-                if (GenCurrent.Selection.FromWhere >= 200 && GenCurrent.Selection.FromWhere < 200 + GenCurrent.Tableaus.NumGroups)
-                    CheckForDroppableCardsInGroup(GenCurrent.Tableaus[GenCurrent.Selection.FromWhere - 200], 200, (short)(GenCurrent.Selection.FromWhere - 200), true);
+                if (GenCurrent.Selection.FromWhere >= GP_TABLEAU && GenCurrent.Selection.FromWhere < GP_TABLEAU + GenCurrent.Tableaus.NumGroups)
+                    CheckForDroppableCardsInGroup(GenCurrent.Tableaus[GenCurrent.Selection.FromWhere - GP_TABLEAU], GP_TABLEAU, (short)(GenCurrent.Selection.FromWhere - GP_TABLEAU), true);
 
-                if (GenCurrent.Selection.FromWhere >= 300 && GenCurrent.Selection.FromWhere < 300 + GenCurrent.Fans.NumGroups)
-                    CheckForDroppableCardsInGroup(GenCurrent.Fans[GenCurrent.Selection.FromWhere - 300], 300, (short)(GenCurrent.Selection.FromWhere - 300), true);
+                if (GenCurrent.Selection.FromWhere >= GP_FAN && GenCurrent.Selection.FromWhere < GP_FAN + GenCurrent.Fans.NumGroups)
+                    CheckForDroppableCardsInGroup(GenCurrent.Fans[GenCurrent.Selection.FromWhere - GP_FAN], GP_FAN, (short)(GenCurrent.Selection.FromWhere - GP_FAN), true);
 
-                if (GenCurrent.Selection.FromWhere >= 600 && GenCurrent.Selection.FromWhere < 600 + GenCurrent.Reserves.NumGroups)
-                    CheckForDroppableCardsInGroup(GenCurrent.Reserves[GenCurrent.Selection.FromWhere - 600], 600, (short)(GenCurrent.Selection.FromWhere - 600), true);
+                if (GenCurrent.Selection.FromWhere >= GP_RESERVE && GenCurrent.Selection.FromWhere < GP_RESERVE + GenCurrent.Reserves.NumGroups)
+                    CheckForDroppableCardsInGroup(GenCurrent.Reserves[GenCurrent.Selection.FromWhere - GP_RESERVE], GP_RESERVE, (short)(GenCurrent.Selection.FromWhere - GP_RESERVE), true);
 
-                if (GenCurrent.Selection.FromWhere == 400)
-                    CheckForDroppableCardsInGroup(GenCurrent.Deck, 400, 0, true);
+                if (GenCurrent.Selection.FromWhere == GP_DECK)
+                    CheckForDroppableCardsInGroup(GenCurrent.Deck, GP_DECK, 0, true);
 
-                if (GenCurrent.Selection.FromWhere == 500)
-                    CheckForDroppableCardsInGroup(GenCurrent.Waste, 500, 0, true);
+                if (GenCurrent.Selection.FromWhere == GP_WASTE)
+                    CheckForDroppableCardsInGroup(GenCurrent.Waste, GP_WASTE, 0, true);
 
 
             }
@@ -768,25 +768,25 @@ namespace Solitaire.Core
             PickupableCards.Clear();
 
             for (short i = 0; i < GenCurrent.Foundations.NumGroups; i++)
-                CheckForPickupableCardsInGroup(GenCurrent.Foundations[i], GLOS_UP_ALTERNATE_COLOUR, i);
+                CheckForPickupableCardsInGroup(GenCurrent.Foundations[i], GP_FOUNDATION, i);
 
             for (short i = 0; i < GenCurrent.Cells.NumGroups; i++)
-                CheckForPickupableCardsInGroup(GenCurrent.Cells[i], 100, i);
+                CheckForPickupableCardsInGroup(GenCurrent.Cells[i], GP_CELL, i);
 
             // Reserves are added in reverse index order. Because the direct-hit search takes the
             // first match in list order, higher-index reserves win when they overlap.
             for (short i = (short)(GenCurrent.Reserves.NumGroups - 1); i >= 0; i--)
-                CheckForPickupableCardsInGroup(GenCurrent.Reserves[i], 600, i);
+                CheckForPickupableCardsInGroup(GenCurrent.Reserves[i], GP_RESERVE, i);
 
             for (short i = 0; i < GenCurrent.Tableaus.NumGroups; i++)
-                CheckForPickupableCardsInGroup(GenCurrent.Tableaus[i], 200, i);
+                CheckForPickupableCardsInGroup(GenCurrent.Tableaus[i], GP_TABLEAU, i);
 
             for (short i = 0; i < GenCurrent.Fans.NumGroups; i++)
-                CheckForPickupableCardsInGroup(GenCurrent.Fans[i], 300, i);
+                CheckForPickupableCardsInGroup(GenCurrent.Fans[i], GP_FAN, i);
 
             // Make sure this is last so it drops goes on top of stacks etc.
-            CheckForPickupableCardsInGroup(GenCurrent.Deck, 400, 0);
-            CheckForPickupableCardsInGroup(GenCurrent.Waste, 500, 0);
+            CheckForPickupableCardsInGroup(GenCurrent.Deck, GP_DECK, 0);
+            CheckForPickupableCardsInGroup(GenCurrent.Waste, GP_WASTE, 0);
 
             // Restore the old values.
             SelectedPlace = SelectedPlaceOld;
@@ -814,7 +814,7 @@ namespace Solitaire.Core
             {
                 short start = (short)(group._vars.NumCards - 1);
                 short stop = 0;
-                if (groupType == 200 && group._vars.Align == CardGroup.AlignType.Stacked && GenCurrent.Vars.SelectionSelectsEntireTableauStack)
+                if (groupType == GP_TABLEAU && group._vars.Align == CardGroup.AlignType.Stacked && GenCurrent.Vars.SelectionSelectsEntireTableauStack)
                 {
                     // Ensure a tableau where SelectionSelectsEntireTableauStack is used
                     // does not select an entire stack of cards because it would look
