@@ -59,16 +59,16 @@ namespace Solitaire.Core
 
 			// Valid levels are 0 to 3. Anything else is reset to 0 and then falls back to the
 			// lowest level this game allows.
-			if (gameOptions.AutoplayLevel < 0 || gameOptions.AutoplayLevel >= 4)
+			if (gameOptions.AutoplayLevel < 0 || gameOptions.AutoplayLevel >= NUM_AUTOPLAY_TYPES)
 			{
 				Log.Error("Bad autoplay level " + gameOptions.AutoplayLevel + ".");
 				changedAutoplayLevel = true;
-				gameOptions.AutoplayLevel = (sbyte)0;
+				gameOptions.AutoplayLevel = AUTOPLAY_OFF;
 			}
 
 			// A level the current game does not offer is treated like a bad value and replaced
 			// below.
-			if (gameOptions.AutoplayLevel != 0 && !gameInfo.AutoplayLevels[gameOptions.AutoplayLevel])
+			if (gameOptions.AutoplayLevel != AUTOPLAY_OFF && !gameInfo.AutoplayLevels[gameOptions.AutoplayLevel])
 			{
 				Log.Error("Bad autoplay setting " + gameOptions.AutoplayLevel + ".");
 				changedAutoplayLevel = true;
@@ -78,7 +78,7 @@ namespace Solitaire.Core
 			// stays 0 and autoplay is off.
 			if (changedAutoplayLevel)
 			{
-				gameOptions.AutoplayLevel = 0;
+				gameOptions.AutoplayLevel = AUTOPLAY_OFF;
 
 				if (gameInfo.AutoplayLevels[1])
 				{
@@ -100,14 +100,14 @@ namespace Solitaire.Core
 				}
 			}
 
-			if (gameOptions.AutoplayLevel == 0)
+			if (gameOptions.AutoplayLevel == AUTOPLAY_OFF)
 			{
 				return false;
 			}
 
 			// At level 3, flevel -2 makes StdAutoplayCheckMove skip its rank window, so any card
 			// that fits a foundation is played.
-			if (gameOptions.AutoplayLevel == 3)
+			if (gameOptions.AutoplayLevel == AUTOPLAY_MAXIMUM)
 			{
 				flevel = -2;
 			}
@@ -118,7 +118,7 @@ namespace Solitaire.Core
 
 			// Source order sets priority: cells, then tableaus, then fans, then waste, deck and
 			// reserves. Cells, waste, deck and reserves are only used from level 2.
-			if (gameOptions.AutoplayLevel >= 2)
+			if (gameOptions.AutoplayLevel >= AUTOPLAY_FROM_ANYWHERE)
 			{
 				var numCells = GenCurrent.Cells.NumGroups;
 
@@ -130,7 +130,7 @@ namespace Solitaire.Core
 
 						// A true result means a move or callback was set up; returning ends this
 						// pass until the animation calls back.
-						if (StdAutoplayCheckMove(100, suit, rank, flevel, i, 0, autoplayFunc))
+						if (StdAutoplayCheckMove(GP_CELL, suit, rank, flevel, i, 0, autoplayFunc))
 						{
 							return false;
 						}
@@ -138,7 +138,7 @@ namespace Solitaire.Core
 				}
 			}
 
-			if (gameOptions.AutoplayLevel >= 1)
+			if (gameOptions.AutoplayLevel >= AUTOPLAY_FROM_TABLEAU_FAN)
 			{
 				if (StdCheckAutoplayFromTableaus(flevel, 0, autoplayFunc))
 				{
@@ -156,7 +156,7 @@ namespace Solitaire.Core
 						// Only the last card of a fan can be played.
 						GetCardSuitAndRank(cardGroup.GetCard(cardGroup._vars.NumCards - 1), GenCurrent.Vars.AcesHigh, out suit, out rank);
 
-						if (StdAutoplayCheckMove(300, suit, rank, flevel, i, 0, autoplayFunc))
+						if (StdAutoplayCheckMove(GP_FAN, suit, rank, flevel, i, 0, autoplayFunc))
 						{
 							return false;
 						}
@@ -164,7 +164,7 @@ namespace Solitaire.Core
 				}
 			}
 
-			if (gameOptions.AutoplayLevel >= 2)
+			if (gameOptions.AutoplayLevel >= AUTOPLAY_FROM_ANYWHERE)
 			{
 				if (GenCurrent.Vars.ShowWaste)
 				{
@@ -181,7 +181,7 @@ namespace Solitaire.Core
 
 					GetCardSuitAndRank(deck.GetCard(deck._vars.NumCards - 1), GenCurrent.Vars.AcesHigh, out suit, out rank);
 
-					if (StdAutoplayCheckMove(400, suit, rank, flevel, 0, 0, autoplayFunc))
+					if (StdAutoplayCheckMove(GP_DECK, suit, rank, flevel, 0, 0, autoplayFunc))
 					{
 						return false;
 					}
@@ -279,7 +279,7 @@ namespace Solitaire.Core
 
 					GetCardSuitAndRank(cardGroup.GetCard(cardGroup._vars.NumCards - 1), GenCurrent.Vars.AcesHigh, out suit, out rank);
 
-					if (StdAutoplayCheckMove(200, suit, rank, flevel, i, checkOnly, finishedCb))
+					if (StdAutoplayCheckMove(GP_TABLEAU, suit, rank, flevel, i, checkOnly, finishedCb))
 					{
 						return true;
 					}
@@ -304,7 +304,7 @@ namespace Solitaire.Core
 
 					GetCardSuitAndRank(cardGroup.GetCard(cardGroup._vars.NumCards - 1), GenCurrent.Vars.AcesHigh, out suit, out rank);
 
-					if (StdAutoplayCheckMove(600, suit, rank, flevel, i, checkOnly, finishedCb))
+					if (StdAutoplayCheckMove(GP_RESERVE, suit, rank, flevel, i, checkOnly, finishedCb))
 					{
 						return true;
 					}
@@ -332,7 +332,7 @@ namespace Solitaire.Core
 
 			// A true result means a waste move or callback was set up, so the caller stops
 			// before the deck and reserves.
-			return StdAutoplayCheckMove(500, suit, rank, flevel, 0, 0, finishedCb);
+			return StdAutoplayCheckMove(GP_WASTE, suit, rank, flevel, 0, 0, finishedCb);
 		}
 
 		/// <summary>
@@ -384,7 +384,7 @@ namespace Solitaire.Core
 			// Below level 3, only cards one or two ranks above the lowest foundation are played,
 			// so lower cards that tableau builds may still need are kept back. For example, flevel
 			// 3 allows Four and Five.
-			if (gameOptions.AutoplayLevel < 3 && flevel >= 0)
+			if (gameOptions.AutoplayLevel < AUTOPLAY_MAXIMUM && flevel >= 0)
 			{
 				var prevRank = (CardsCore.Cards.Rank)(flevel + 1);
 				var nextRank = (CardsCore.Cards.Rank)(flevel + 2);
@@ -462,7 +462,7 @@ namespace Solitaire.Core
 						rank2 = CardsCore.Cards.Rank.AceLow;
 					}
 
-					if (GenCurrent.Vars.SelDropRule.FoundationRule == GLOS_DOWN_ALTERNATE_COLOUR)
+					if (GenCurrent.Vars.SelDropRule.FoundationRule == GS_FOUNDATION_ANY_UP)
 					{
 						if (cardRank == rank1)
 						{
@@ -471,7 +471,7 @@ namespace Solitaire.Core
 					}
 					else
 					{
-						if (GenCurrent.Vars.SelDropRule.FoundationRule == GLOS_UP_ALTERNATE_COLOUR)
+						if (GenCurrent.Vars.SelDropRule.FoundationRule == GS_FOUNDATION_UP)
 						{
 							if (cardRank == rank1 && cardSuit == s)
 							{
@@ -480,7 +480,7 @@ namespace Solitaire.Core
 						}
 						else
 						{
-							if (GenCurrent.Vars.SelDropRule.FoundationRule == GLOS_DOWN_IN_SUIT)
+							if (GenCurrent.Vars.SelDropRule.FoundationRule == GS_FOUNDATION_ALTERNATE_UP)
 							{
 								if (cardRank == rank1 && !AreSuitsSameColour(cardSuit, s))
 								{
@@ -489,7 +489,7 @@ namespace Solitaire.Core
 							}
 							else
 							{
-								if (GenCurrent.Vars.SelDropRule.FoundationRule == GLOS_DOWN_SAME_COLOUR)
+								if (GenCurrent.Vars.SelDropRule.FoundationRule == GS_FOUNDATION_FIRST_4_UP_LAST_4_DOWN)
 								{
 									// Under this rule foundations 0 to 3 build with rank1, and
 									// foundations 4 and up build with rank2.
@@ -510,16 +510,16 @@ namespace Solitaire.Core
 								}
 								else
 								{
-									if (GenCurrent.Vars.SelDropRule.FoundationRule == GLOS_DOWN_DIFFERENT_SUIT && GenProc.FoundationCustomRuleFunc != null)
+									if (GenCurrent.Vars.SelDropRule.FoundationRule == GS_FOUNDATION_CUSTOM && GenProc.FoundationCustomRuleFunc != null)
 									{
-										usingFoundationMinSet = GenProc.FoundationCustomRuleFunc((short)(GLOS_UP_ALTERNATE_COLOUR + i), (short)(fromWhere + slotNum), true, s, r, checkOnly);
+										usingFoundationMinSet = GenProc.FoundationCustomRuleFunc((short)(GP_FOUNDATION + i), (short)(fromWhere + slotNum), true, s, r, checkOnly);
 									}
 								}
 							}
 						}
 					}
 				}
-				else if (cardGroup._vars.NumCards < 0xD && GenCurrent.Vars.SelDropRule.FoundationRule == GLOS_DOWN_SAME_COLOUR)
+				else if (cardGroup._vars.NumCards < 0xD && GenCurrent.Vars.SelDropRule.FoundationRule == GS_FOUNDATION_FIRST_4_UP_LAST_4_DOWN)
 				{
 					var num = 0;
 
@@ -579,27 +579,27 @@ namespace Solitaire.Core
 
 				switch (fromWhere)
 				{
-					case 100:
+					case GP_CELL:
 						_game.GetAnim().SetupMoveNCardsFromCellToFoundation(1, slotNum, i, animationDelay);
 						_game.GetAnim().SetFinishCB(finishedCb);
 						break;
-					case 200:
+					case GP_TABLEAU:
 						_game.GetAnim().SetupMoveNCardsFromTableauToFoundation(1, slotNum, i, animationDelay, true);
 						_game.GetAnim().SetFinishCB(finishedCb);
 						break;
-					case 300:
+					case GP_FAN:
 						_game.GetAnim().SetupMoveNCardsFromFanToFoundation(1, slotNum, i, animationDelay);
 						_game.GetAnim().SetFinishCB(finishedCb);
 						break;
-					case 400:
+					case GP_DECK:
 						_game.GetAnim().SetupMoveNCardsFromDeckToFoundation(1, i, animationDelay);
 						_game.GetAnim().SetFinishCB(finishedCb);
 						break;
-					case 500:
+					case GP_WASTE:
 						_game.GetAnim().SetupMoveNCardsFromWasteToFoundation(1, i, animationDelay);
 						_game.GetAnim().SetFinishCB(finishedCb);
 						break;
-					case 600:
+					case GP_RESERVE:
 						_game.GetAnim().SetupMoveNCardsFromReserveToFoundation(1, slotNum, i, animationDelay);
 						_game.GetAnim().SetFinishCB(finishedCb);
 						break;
