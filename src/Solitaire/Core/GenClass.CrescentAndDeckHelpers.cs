@@ -22,15 +22,15 @@ namespace Solitaire.Core
 			SelDropRule.TableauSpaceRule = GS_NO_RULE;
 			SelDropRule.FoundationRule = GS_FOUNDATION_FIRST_4_UP_LAST_4_DOWN;
 
-			StdSetNFoundationsPosition(8, GLOS_DOWN_SAME_COLOUR, GGLX_CW(0), -GGLY_CH(0), GGLX_CW(1), 0, 0, (sbyte)2, CardsCore.Cards.Rank.AceLow);
+			StdSetNFoundationsPosition(8, 13, GGLX_CW(0), -GGLY_CH(0), GGLX_CW(1), 0, 0, (sbyte)2, CardsCore.Cards.Rank.AceLow);
 			for (int i = 4; i < 8; i++)
 			{
 				GenCurrent.Foundations[i]._vars.Pos.X = GenCurrent.Foundations[i - 4]._vars.Pos.X;
 				GenCurrent.Foundations[i]._vars.Pos.Y = GenCurrent.Foundations[i - 4]._vars.Pos.Y - _loadCards.CardHeight * (1 + GGLY(1));
 				GenCurrent.Foundations[i].RefreshAlignmentNow();
 			}
-			_game.GetSolCards().DoSetSpaceRank(CardsCore.Cards.Rank.AceLow, (short)(GLOS_UP_ALTERNATE_COLOUR));
-			_game.GetSolCards().DoSetSpaceRank(CardsCore.Cards.Rank.King, (short)(GLOS_DOWN_ALTERNATE_COLOUR));
+			_game.GetSolCards().DoSetSpaceRank(CardsCore.Cards.Rank.AceLow, GP_FOUNDATION);
+			_game.GetSolCards().DoSetSpaceRank(CardsCore.Cards.Rank.King, 11);
 
 			StdSetNTableausPosition((short)(16), 0, 0, 0.1f, true, null);
 			for (int i = 0; i < 16; i++)
@@ -74,19 +74,19 @@ namespace Solitaire.Core
 
 				if (rank == CardsCore.Cards.Rank.AceLow && ss[(int)suit] == false)
 				{
-					Deal.Place[i] = (short)(GLOS_UP_ALTERNATE_COLOUR + (sbyte)suit);
+					Deal.Place[i] = (short)(GP_FOUNDATION + (sbyte)suit);
 					Deal.Cards[i].FaceUp = true;
 					ss[(int)suit] = true;
 				}
 				else if (rank == CardsCore.Cards.Rank.King && ff[(int)suit] == false)
 				{
-					Deal.Place[i] = (short)(GLOS_DOWN_DIFFERENT_SUIT + (sbyte)suit);
+					Deal.Place[i] = (short)(14 + (sbyte)suit);
 					Deal.Cards[i].FaceUp = true;
 					ff[(int)suit] = true;
 				}
 				else
 				{
-					Deal.Place[i] = (short)(200 + pile);
+					Deal.Place[i] = (short)(GP_TABLEAU + pile);
 					Deal.Cards[i].FaceUp = true;
 					pile++;
 					if (pile >= GenCurrent.Tableaus.NumGroups)
@@ -98,9 +98,9 @@ namespace Solitaire.Core
 
 		public bool CresentSelection(sbyte button, bool down, sbyte checkOnly)
 		{
-			if (StdSelectionPickupOrDrop(button, down, checkOnly, 200))
+			if (StdSelectionPickupOrDrop(button, down, checkOnly, GP_TABLEAU))
 				return true;
-			if (StdSelectionPickupOrDrop(button, down, checkOnly, GLOS_UP_ALTERNATE_COLOUR))
+			if (StdSelectionPickupOrDrop(button, down, checkOnly, GP_FOUNDATION))
 				return true;
 
 			if (this.GamesClickedOnDeck(button, down, checkOnly))
@@ -329,7 +329,7 @@ namespace Solitaire.Core
 			{
 				return false;
 			}
-			else if (this.SelectedPlace != 400)
+			else if (this.SelectedPlace != GP_DECK)
 			{
 				return false;
 			}
@@ -342,7 +342,7 @@ namespace Solitaire.Core
 			{
 				return false;
 			}
-			else if (this.SelectedPlace != 500)
+			else if (this.SelectedPlace != GP_WASTE)
 			{
 				return false;
 			}
