@@ -79,9 +79,9 @@ namespace Solitaire.Core
             // Rebuild a bit
             _gciUseSameLevelCalcs = true;
 
-            // Grandfather's Clock alternate-colour groups switch off the angle and same-level
+            // Grandfather's Clock foundations switch off the angle and same-level
             // bias, so distances there are plain squared distances weighted by 20.
-            if (CurrentGame == GG_GRANDFATHERS_CLOCK && curPlace.GroupType == GLOS_UP_ALTERNATE_COLOUR)
+            if (CurrentGame == GG_GRANDFATHERS_CLOCK && curPlace.GroupType == GP_FOUNDATION)
                 _gciUseSameLevelCalcs = false;
 
 
