@@ -1057,14 +1057,14 @@ namespace Solitaire.Core
                         ref SelectionRule tempRule = ref GenCurrent.Vars.SelDropRule;
 
                         tempRule.TableauRule = GS_SAME_SUIT_DOWN;
-                        tempRule.TableauSpaceRule = NUM_GLOS;
+                        tempRule.TableauSpaceRule = GS_SPACE_NOT_FILLED;
                         if (okayToPeform && sgroup == 0 && isSameSuitButtonFound)
                         {
                             sgroup = QuickMove(doubleClickGroup, doubleClickCardNum, out doneAddingToHiddenZone);
                         }
 
                         tempRule.TableauRule = GS_ANY_SUIT_DOWN;
-                        tempRule.TableauSpaceRule = NUM_GLOS;
+                        tempRule.TableauSpaceRule = GS_SPACE_NOT_FILLED;
                         if (okayToPeform && sgroup == 0 && isAnyRuleButtonFound)
                         { 
                             sgroup = QuickMove(doubleClickGroup, doubleClickCardNum, out doneAddingToHiddenZone); 
@@ -1092,7 +1092,7 @@ namespace Solitaire.Core
                         short oldTableauSpaceRule = tempRule.TableauSpaceRule;
 
                         tempRule.TableauRule = GS_SAME_SUIT_DOWN;
-                        tempRule.TableauSpaceRule = NUM_GLOS;
+                        tempRule.TableauSpaceRule = GS_SPACE_NOT_FILLED;
                         sgroup = QuickMove(-1, -1, out doneAddingToHiddenZone);
 
                         tempRule.TableauRule = oldTableauRule;
@@ -1241,11 +1241,11 @@ namespace Solitaire.Core
                 {
                     // Cancelling a failed selection must not change the unused-move count, so it
                     // is saved and put back around UndoSelection.
-                    int ntum = GenCurrent.Vars.NumUnusedMoves;
+                    int numUnusedMoves = GenCurrent.Vars.NumUnusedMoves;
 
                     UndoSelection();
 
-                    GenCurrent.Vars.NumUnusedMoves = ntum;
+                    GenCurrent.Vars.NumUnusedMoves = numUnusedMoves;
                 }
 
                 return false;
