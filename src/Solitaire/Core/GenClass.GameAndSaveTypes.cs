@@ -126,7 +126,7 @@ namespace Solitaire.Core
 					// Ranks start at 1, so 1 is subtracted to make the index start at 0. Each suit
 					// takes one block of the index range, and the rank picks the slot inside that
 					// block.
-					counts[card.GetSuitAsInt() * GLOS_DOWN_SAME_COLOUR + card.GetRankAsInt() - 1]++;
+					counts[card.GetSuitAsInt() * 13 + card.GetRankAsInt() - 1]++;
 				}
 			}
 
@@ -205,13 +205,13 @@ namespace Solitaire.Core
 			// Each area has a base code. The base code alone names the area as a whole, and base
 			// plus n names its nth group. The upper bound comes from the current game's group
 			// count, so the same code can log as "Unknown" under a game with fewer groups.
-			if (groupType == GLOS_UP_ALTERNATE_COLOUR)
+			if (groupType == GP_FOUNDATION)
 			{
 				typeString = "Foundation";
 			}
-			else if (groupType > GLOS_UP_ALTERNATE_COLOUR && groupType < GLOS_UP_ALTERNATE_COLOUR + GenCurrent.Foundations.NumGroups)
+			else if (groupType > GP_FOUNDATION && groupType < GP_FOUNDATION + GenCurrent.Foundations.NumGroups)
 			{
-				typeString = $"Foundation {groupType - GLOS_UP_ALTERNATE_COLOUR}";
+				typeString = $"Foundation {groupType - GP_FOUNDATION}";
 			}
 			else if (groupType == 100)
 			{
