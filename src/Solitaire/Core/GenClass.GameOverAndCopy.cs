@@ -216,9 +216,9 @@ namespace Solitaire.Core
 						{
 							if (again)
 							{
-								// Foundations report GLOS_UP_ALTERNATE_COLOUR as their group type,
-								// not a TraverseGroupType value as the other piles do.
-								groupType = GLOS_UP_ALTERNATE_COLOUR;
+								// Foundations report GenPlace.Foundation as their group type,
+								// as the other piles report their own GenPlace value.
+								groupType = (short)GenPlace.Foundation;
 								groupNum = lp;
 								coll = GenCurrent.Foundations;
 								return GenCurrent.Foundations[lp];
