@@ -399,7 +399,7 @@ namespace Solitaire.Core
                 {
                     cardGroup._vars.Pos.Y += ((float)this._loadCards.CardHeight + ygap) * (float)i;
                 }
-                cardGroup.Setup(this._cardsClass, "Fnd", this.StdMinTotalCards(maxCards, null), 0, true, true, cardGroup._vars.Pos.X, cardGroup._vars.Pos.Y, cardGroup._vars.Pos.Z, true, CardsCore.CardGroup.AlignType.Stacked, 0, 0f, 0f, 0f, 0f, false, (short)(GLOS_UP_ALTERNATE_COLOUR + i), 0);
+                cardGroup.Setup(this._cardsClass, "Fnd", this.StdMinTotalCards(maxCards, null), 0, true, true, cardGroup._vars.Pos.X, cardGroup._vars.Pos.Y, cardGroup._vars.Pos.Z, true, CardsCore.CardGroup.AlignType.Stacked, 0, 0f, 0f, 0f, 0f, false, (short)(GP_FOUNDATION + i), 0);
                 if (this.GenCurrent.Vars.FoundationShowSpaces > 0)
                 {
                     cardGroup._vars.RenderSpaceIfEmpty = true;
@@ -440,7 +440,7 @@ namespace Solitaire.Core
                 cardGroup._vars.Pos.X = x1 + (float)i * num4;
                 cardGroup._vars.Pos.Y = y1 + (float)i * num5;
                 cardGroup._vars.Pos.Z = this.OnTableZ;
-                cardGroup.Setup(this._cardsClass, "Fnd", this.StdMinTotalCards(maxCards, null), 0, true, true, cardGroup._vars.Pos.X, cardGroup._vars.Pos.Y, cardGroup._vars.Pos.Z, true, CardsCore.CardGroup.AlignType.Stacked, 0, 0f, 0f, 0f, 0f, false, (short)(GLOS_UP_ALTERNATE_COLOUR + i), 0);
+                cardGroup.Setup(this._cardsClass, "Fnd", this.StdMinTotalCards(maxCards, null), 0, true, true, cardGroup._vars.Pos.X, cardGroup._vars.Pos.Y, cardGroup._vars.Pos.Z, true, CardsCore.CardGroup.AlignType.Stacked, 0, 0f, 0f, 0f, 0f, false, (short)(GP_FOUNDATION + i), 0);
                 cardGroup._vars.RenderSpaceIfEmpty = (this.GenCurrent.Vars.FoundationShowSpaces > 0);
             }
             this.SetFoundationRank(rank);
@@ -468,7 +468,7 @@ namespace Solitaire.Core
             for (int i = 0; i < 4; i++)
             {
                 CardsCore.CardGroup cardGroup = this.GenCurrent.Foundations[i];
-                cardGroup.Setup(this._cardsClass, "Fnd", GLOS_DOWN_SAME_COLOUR, 0, true, true, x, this.GTL.FndY, this.OnTableZ, true, CardsCore.CardGroup.AlignType.Stacked, 0, 0f, 0f, 0f, 0f, false, (short)(GLOS_UP_ALTERNATE_COLOUR + i), 0);
+                cardGroup.Setup(this._cardsClass, "Fnd", 13, 0, true, true, x, this.GTL.FndY, this.OnTableZ, true, CardsCore.CardGroup.AlignType.Stacked, 0, 0f, 0f, 0f, 0f, false, (short)(GP_FOUNDATION + i), 0);
                 cardGroup._vars.RenderSpaceIfEmpty = (this.GenCurrent.Vars.FoundationShowSpaces > 0 ? true : false);
                 x += (float)this._loadCards.CardWidth + xgap;
             }
