@@ -173,13 +173,13 @@ namespace Solitaire.Core
             public Gen(Cards cardsClass)
             {
                 // Each collection is created with a fixed capacity. Reserves get 28, Tableaus 52
-                // and Fans 64, while Foundations and Cells take their sizes from the
-                // GLOS_DOWN_IN_SUIT and GLOS_DOWN_ALTERNATE_COLOUR constants.
+                // and Fans 64, Foundations 12 and Cells 11, the MAX_ constants for
+                // each.
                 Reserves = new CardGroupFixedCollection(28, cardsClass);
                 Tableaus = new CardGroupFixedCollection(52, cardsClass);
-                Foundations = new CardGroupFixedCollection(GLOS_DOWN_IN_SUIT, cardsClass);
+                Foundations = new CardGroupFixedCollection(MAX_FOUNDATIONS, cardsClass);
                 Fans = new CardGroupFixedCollection(64, cardsClass);
-                Cells = new CardGroupFixedCollection(GLOS_DOWN_ALTERNATE_COLOUR, cardsClass);
+                Cells = new CardGroupFixedCollection(MAX_CELLS, cardsClass);
 
                 Deck = new Deck(cardsClass);
                 Waste = new Waste(cardsClass);
