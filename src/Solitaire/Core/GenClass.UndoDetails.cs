@@ -50,7 +50,7 @@ public partial class GenClass
 		}
 		for(int i = 0; i < retGen.Foundations.NumGroups; ++i)
 		{
-			if(!this.UndoSetupGenGroupFromUndoGroup(ud, retGen.Foundations[i], in ud.Foundations[i], GLOS_UP_ALTERNATE_COLOUR + i))
+			if(!this.UndoSetupGenGroupFromUndoGroup(ud, retGen.Foundations[i], in ud.Foundations[i], GP_FOUNDATION + i))
 				return null;
 		}
 		for(int i = 0; i < retGen.Tableaus.NumGroups; ++i)
@@ -94,10 +94,10 @@ public partial class GenClass
 				if(!this.UndoCopyUndoCardToGenGroupCard(retGen.Reserves[c.GroupWhere - 600], in c))
 					return null;
 			}
-			else if(c.GroupWhere >= GLOS_UP_ALTERNATE_COLOUR && 
+			else if(c.GroupWhere >= GP_FOUNDATION && 
 					c.GroupWhere < 22)
 			{
-				if(!this.UndoCopyUndoCardToGenGroupCard(retGen.Foundations[c.GroupWhere - GLOS_UP_ALTERNATE_COLOUR], in c))
+				if(!this.UndoCopyUndoCardToGenGroupCard(retGen.Foundations[c.GroupWhere - GP_FOUNDATION], in c))
 					return null;
 			}
 			else if(c.GroupWhere >= 200 && 
