@@ -103,7 +103,7 @@ namespace Solitaire.Core
                     {
                         // Reserve ids start at 600 and are handed out in deal order, one card per
                         // reserve.
-                        deal.Place[i] = (short)(600 + reserveIndex);
+                        deal.Place[i] = (short)(GP_RESERVE + reserveIndex);
                         reserveIndex++;
                     }
                     else
@@ -136,11 +136,11 @@ namespace Solitaire.Core
         /// </summary>
         public bool TwentySelection(sbyte button, bool down, sbyte checkOnly)
         {
-            if (this.StdSelectionPickup(button, down, checkOnly, 600))
+            if (this.StdSelectionPickup(button, down, checkOnly, GP_RESERVE))
             {
                 return true;
             }
-            if (this.StdSelectionDrop(button, down, checkOnly, 600, false) > 0)
+            if (this.StdSelectionDrop(button, down, checkOnly, GP_RESERVE, false) > 0)
             {
                 return true;
             }
@@ -163,11 +163,11 @@ namespace Solitaire.Core
         /// </summary>
         public bool TwentyConfirmDropSelection(short dropWhere, sbyte checkOnly)
         {
-            if (dropWhere < 600 || dropWhere >= 600 + this.GenCurrent.Reserves.NumGroups)
+            if (dropWhere < GP_RESERVE || dropWhere >= GP_RESERVE + this.GenCurrent.Reserves.NumGroups)
             {
                 return true;
             }
-            if (this.GenCurrent.Reserves[(int)dropWhere - 600]._vars.NumCards != 0)
+            if (this.GenCurrent.Reserves[(int)dropWhere - GP_RESERVE]._vars.NumCards != 0)
             {
                 return false;
             }
@@ -216,11 +216,11 @@ namespace Solitaire.Core
             this.SetSelectionFunc(new GenClass.GEN_SELECTION_CB(this.BuffaloBillSelection));
             this.SetAutoplayFunc(new GenClass.GEN_PROC_CB(this.StdAutoplay));
             this.GenCurrent.Vars.RemoveDeckAfterDeal = true;
-            pickupRule.FanRule = 8;
-            pickupRule.CellRule = 8;
-            dropRule.FoundationRule = 13;
-            dropRule.CellRule = 8;
-            dropRule.FanRule = 16;
+            pickupRule.FanRule = GS_ONE_ONLY;
+            pickupRule.CellRule = GS_ONE_ONLY;
+            dropRule.FoundationRule = GS_FOUNDATION_FIRST_4_UP_LAST_4_DOWN;
+            dropRule.CellRule = GS_ONE_ONLY;
+            dropRule.FanRule = GS_DISABLE;
             this.StdSetNFoundationsPosition(8, 13, 0f, this.GTL.FndY, this.GGLX_CW(0), 0f, 1, 2, Cards.Rank.AceLow);
             // Lets an empty fan space take kings; the value 11 is passed on unread here.
             this._game.GetSolCards().DoSetSpaceRank(Cards.Rank.King, 11);
@@ -267,7 +267,7 @@ namespace Solitaire.Core
                         }
                         fan._vars.Pos.Y = -((float)i * this.GGLY_CH(0));
                         fan._vars.Pos.Z = this.OnTableZ;
-                        fan.Setup(this._game.GetCards(), string.Concat("Fan ", fanIndex.ToString()), 4, 0, 1, 1, fan._vars.Pos.X, fan._vars.Pos.Y, fan._vars.Pos.Z, 1, CardGroup.AlignType.HorzFromLeft, 0, 0f, this.CardsXGap, 0f, this.CardsXGap, 0, (short)(300 + fanIndex), 0);
+                        fan.Setup(this._game.GetCards(), string.Concat("Fan ", fanIndex.ToString()), 4, 0, 1, 1, fan._vars.Pos.X, fan._vars.Pos.Y, fan._vars.Pos.Z, 1, CardGroup.AlignType.HorzFromLeft, 0, 0f, this.CardsXGap, 0f, this.CardsXGap, 0, (short)(GP_FAN + fanIndex), 0);
                         fan._vars.RenderSpaceIfEmpty = false;
                         fan.SetMaxRenderWidth(this.GGLX_CW(4));
                     }
@@ -301,11 +301,11 @@ namespace Solitaire.Core
 
         public bool BuffaloBillSelection(sbyte button, bool down, sbyte checkOnly)
         {
-            if (this.StdSelectionPickup(button, down, checkOnly, 300))
+            if (this.StdSelectionPickup(button, down, checkOnly, GP_FAN))
             {
                 return true;
             }
-            if (this.StdSelectionPickup(button, down, checkOnly, 100))
+            if (this.StdSelectionPickup(button, down, checkOnly, GP_CELL))
             {
                 return true;
             }
@@ -313,7 +313,7 @@ namespace Solitaire.Core
             {
                 return true;
             }
-            if (this.StdSelectionDrop(button, down, checkOnly, 100, false) > 0)
+            if (this.StdSelectionDrop(button, down, checkOnly, GP_CELL, false) > 0)
             {
                 return true;
             }
@@ -330,10 +330,10 @@ namespace Solitaire.Core
             this.SetDealSetupFunc(new GenClass.GEN_PROC_CB(this.MarthaSetupDeal));
             this.SetSelectionFunc(new GenClass.GEN_SELECTION_CB(this.MarthaSelection));
             this.SetAutoplayFunc(new GenClass.GEN_PROC_CB(this.StdAutoplay));
-            pickupRule.FoundationRule = 0;
-            pickupRule.TableauRule = 1;
-            dropRule.FoundationRule = 10;
-            dropRule.TableauRule = 1;
+            pickupRule.FoundationRule = GS_NO_RULE;
+            pickupRule.TableauRule = GS_ALTERNATE_DOWN;
+            dropRule.FoundationRule = GS_FOUNDATION_UP;
+            dropRule.TableauRule = GS_ALTERNATE_DOWN;
             dropRule.TableauSpaceRule = 8;
             this.StdSetDeckPos(0f, -this._loadCards.CardHeight * 2.2f, 2, false);
             this.GenCurrent.Tableaus.SetNumGroups(12);
@@ -344,7 +344,7 @@ namespace Solitaire.Core
             {
                 this.GenCurrent.Tableaus[i]._vars.Pos.X = this.GenCurrent.Tableaus[i - 6]._vars.Pos.X;
                 this.GenCurrent.Tableaus[i]._vars.Pos.Y = this.GTL.NearCenY;
-                this.GenCurrent.Tableaus[i].RefreshAlignment((sbyte)0, false, 0f, 0f, 0f, 0f, false);
+                this.GenCurrent.Tableaus[i].RefreshAlignment(0, false, 0f, 0f, 0f, 0f, false);
             }
             // Only tableaus 0 to 10 get a render limit. The top row (0 to 5) is clipped just below
             // the bottom row's top edge, taken from tableau 8, so its stacks don't draw over the
@@ -360,14 +360,14 @@ namespace Solitaire.Core
                 {
                     tableau.SetMaxRenderY(true, this.GenCurrent.Tableaus[8]._vars.Pos.Y + this._loadCards.CardHeight * 0.1f);
                 }
-                tableau.RefreshAlignment((sbyte)0, false, 0f, 0f, 0f, 0f, false);
+                tableau.RefreshAlignment(0, false, 0f, 0f, 0f, 0f, false);
             }
             this.FinishedInit();
         }
 
         public bool MarthaSelection(sbyte button, bool down, sbyte checkOnly)
         {
-            if (this.StdSelectionPickupOrDrop(button, down, checkOnly, 200))
+            if (this.StdSelectionPickupOrDrop(button, down, checkOnly, GP_TABLEAU))
             {
                 return true;
             }
@@ -402,7 +402,7 @@ namespace Solitaire.Core
                 this.GetCardSuitAndRank(this.GenCurrent.Deck.GetCard((int)deal.Cards.Length - i - 1), this.GenCurrent.Vars.AcesHigh, out suit, out rank);
                 if (rank != Cards.Rank.AceLow)
                 {
-                    deal.Place[i] = (short)(200 + column);
+                    deal.Place[i] = (short)(GP_TABLEAU + column);
                     if (row / 2 * 2 == row)
                     {
                         deal.Cards[i].FaceUp = false;
@@ -439,8 +439,8 @@ namespace Solitaire.Core
             this.SetSelectionFunc(new GenClass.GEN_SELECTION_CB(this.AccordionSelection));
             this.SetAutoplayFunc(new GenClass.GEN_PROC_CB(this.AccordionAutoplay));
             this.GenCurrent.Vars.RemoveDeckAfterDeal = true;
-            pickupRule.TableauRule = 0;
-            dropRule.TableauRule = 0;
+            pickupRule.TableauRule = GS_NO_RULE;
+            dropRule.TableauRule = GS_NO_RULE;
             float leftX = this.GTL.AtLeftX;
             float topY = this.GTL.FndY;
             this.GenCurrent.Vars.TableauShowSpaces = false;
@@ -478,7 +478,7 @@ namespace Solitaire.Core
                         shiftDown = true;
                     }
                     tableau._vars.Align = CardGroup.AlignType.Stacked;
-                    tableau.RefreshAlignment((sbyte)0, false, 0f, 0f, 0f, 0f, false);
+                    tableau.RefreshAlignment(0, false, 0f, 0f, 0f, 0f, false);
                 }
                 // Spreads each row's piles evenly down the screen between the rows next to it. The
                 // last block (45 to 51) has 5 gaps and ends at pile 51 itself, which gives the
@@ -533,7 +533,7 @@ namespace Solitaire.Core
                     {
                         CardGroup tableau = this.GenCurrent.Tableaus[k];
                         tableau._vars.Pos.Y = startY + span / (float)(count + 1) * (float)(k - first);
-                        tableau.RefreshAlignment((sbyte)0, false, 0f, 0f, 0f, 0f, false);
+                        tableau.RefreshAlignment(0, false, 0f, 0f, 0f, 0f, false);
                     }
                 }
                 // Nudges each pile where a row turns sideways by 3% of a card width, alternating
@@ -544,7 +544,7 @@ namespace Solitaire.Core
                     int[] nudges = new int[] { -1, 1, -1, 1, -1 };
                     CardGroup tableau = this.GenCurrent.Tableaus[rowEnds[l]];
                     tableau._vars.Pos.X += ((float)nudges[l] * this._loadCards.CardWidth * 0.03f);
-                    tableau.RefreshAlignment((sbyte)0, false, 0f, 0f, 0f, 0f, false);
+                    tableau.RefreshAlignment(0, false, 0f, 0f, 0f, 0f, false);
                 }
                 List<CardGroup> groups = new List<CardGroup>();
                 groups.Add(this.GenCurrent.Deck);
@@ -599,7 +599,7 @@ namespace Solitaire.Core
                         xDir = 1f;
                     }
                     tableau._vars.Align = CardGroup.AlignType.Stacked;
-                    tableau.RefreshAlignment((sbyte)0, false, 0f, 0f, 0f, 0f, false);
+                    tableau.RefreshAlignment(0, false, 0f, 0f, 0f, 0f, false);
                 }
                 List<CardGroup> groups = new List<CardGroup>();
                 for (int o = 0; o < this.GenCurrent.Tableaus.NumGroups; o++)
@@ -615,11 +615,11 @@ namespace Solitaire.Core
 
         public bool AccordionSelection(sbyte button, bool down, sbyte checkOnly)
         {
-            if (this.StdSelectionPickup(button, down, checkOnly, 400))
+            if (this.StdSelectionPickup(button, down, checkOnly, GP_DECK))
             {
                 return true;
             }
-            if (this.StdSelectionPickupOrDrop(button, down, checkOnly, 200))
+            if (this.StdSelectionPickupOrDrop(button, down, checkOnly, GP_TABLEAU))
             {
                 return true;
             }
@@ -635,8 +635,8 @@ namespace Solitaire.Core
             Cards.Rank rank;
             Cards.Suit suit;
             GenClass.Selection selection = this.GenCurrent.Selection;
-            int toIndex = toWhere - 200;
-            int fromIndex = selection.FromWhere - 200;
+            int toIndex = toWhere - GP_TABLEAU;
+            int fromIndex = selection.FromWhere - GP_TABLEAU;
             if (toIndex < 0 || toIndex >= this.GenCurrent.Tableaus.NumGroups)
             {
                 return false;
@@ -737,35 +737,35 @@ namespace Solitaire.Core
             this.SetCardScale(this.GGLSX(), this.GGLSY());
             this.Clear();
             this.SetAttrs(104, 49, GenClass.DealType.None, 1f);
-            pickupRule.FoundationRule = 0;
+            pickupRule.FoundationRule = GS_NO_RULE;
             if (this.CurrentGame == this.GG_ALTERNATIONS)
             {
-                pickupRule.TableauRule = 1;
+                pickupRule.TableauRule = GS_ALTERNATE_DOWN;
             }
             else if (this.CurrentGame != this.GG_BREAKWATER)
             {
-                pickupRule.TableauRule = 2;
+                pickupRule.TableauRule = GS_SAME_SUIT_DOWN;
             }
             else
             {
-                pickupRule.TableauRule = 6;
+                pickupRule.TableauRule = GS_ANY_SUIT_DOWN;
             }
-            pickupRule.WasteRule = 0;
-            dropRule.FoundationRule = 10;
+            pickupRule.WasteRule = GS_NO_RULE;
+            dropRule.FoundationRule = GS_FOUNDATION_UP;
             if (this.CurrentGame == this.GG_ALTERNATIONS)
             {
-                dropRule.TableauRule = 1;
+                dropRule.TableauRule = GS_ALTERNATE_DOWN;
             }
             else if (this.CurrentGame != this.GG_BREAKWATER)
             {
-                dropRule.TableauRule = 2;
+                dropRule.TableauRule = GS_SAME_SUIT_DOWN;
             }
             else
             {
-                dropRule.TableauRule = 6;
+                dropRule.TableauRule = GS_ANY_SUIT_DOWN;
             }
-            dropRule.TableauSpaceRule = 0;
-            dropRule.WasteRule = 16;
+            dropRule.TableauSpaceRule = GS_NO_RULE;
+            dropRule.WasteRule = GS_DISABLE;
             this.SetDealSetupFunc(new GenClass.GEN_PROC_CB(this.AlternationsDeal));
             this.SetSelectionFunc(new GenClass.GEN_SELECTION_CB(this.AlternationsSelection));
             this.SetAutoplayFunc(new GenClass.GEN_PROC_CB(this.StdAutoplay));
@@ -803,7 +803,7 @@ namespace Solitaire.Core
             }
             for (i = 0; i < (int)deal.Cards.Length; i++)
             {
-                deal.Place[i] = (short)(200 + column);
+                deal.Place[i] = (short)(GP_TABLEAU + column);
                 // Deals one row across all tableaus at a time. Even rows (i / NumGroups = 0, 2,
                 // ...) are face up and odd rows face down; with 7 tableaus, cards 0 to 6 are up
                 // and 7 to 13 are down. If NumGroups is 0 this divides by zero.
@@ -819,7 +819,7 @@ namespace Solitaire.Core
 
         public bool AlternationsSelection(sbyte button, bool down, sbyte checkOnly)
         {
-            if (this.StdSelectionPickupOrDrop(button, down, checkOnly, 200))
+            if (this.StdSelectionPickupOrDrop(button, down, checkOnly, GP_TABLEAU))
             {
                 return true;
             }
@@ -827,7 +827,7 @@ namespace Solitaire.Core
             {
                 return true;
             }
-            if (this.StdSelectionPickup(button, down, checkOnly, 500))
+            if (this.StdSelectionPickup(button, down, checkOnly, GP_WASTE))
             {
                 return true;
             }
@@ -871,8 +871,8 @@ namespace Solitaire.Core
             this.SetDealSetupFunc(new GenClass.GEN_PROC_CB(this.MemoryDealFunc));
             this.SetSelectionFunc(new GenClass.GEN_SELECTION_CB(this.MemorySelection));
             this.SetAutoplayFunc(new GenClass.GEN_PROC_CB(this.MemoryAutoplayCB));
-            pickupRule.TableauRule = 8;
-            dropRule.TableauRule = 0;
+            pickupRule.TableauRule = GS_ONE_ONLY;
+            dropRule.TableauRule = GS_NO_RULE;
             float leftX = -this.GGLX_CW(0);
             float topY = this.GTL.FndY - this.GGLY_CH(0);
             float xStep = this.GGLX_CW(1);
@@ -951,7 +951,7 @@ namespace Solitaire.Core
                     }
                 }
                 tableau._vars.Align = CardGroup.AlignType.Stacked;
-                tableau.RefreshAlignment((sbyte)0, false, 0f, 0f, 0f, 0f, false);
+                tableau.RefreshAlignment(0, false, 0f, 0f, 0f, 0f, false);
             }
             List<CardGroup> groups = new List<CardGroup>();
             for (int j = 0; j < this.GenCurrent.Tableaus.NumGroups; j++)
