@@ -140,7 +140,7 @@ namespace Solitaire.Core
 
 
             // Check if just shift horizontally among row of exact collection, e.g. reserves in AcesUp
-            if (xDir != 0 && curPlace.Coll != null && curPlace.GroupType != 600)
+            if (xDir != 0 && curPlace.Coll != null && curPlace.GroupType != GP_RESERVE)
             {
                 bool onRow = false;
 
@@ -179,7 +179,7 @@ namespace Solitaire.Core
                     return;
                 }
             }
-            else if (yDir != 0 && curPlace.Coll != null && curPlace.GroupType == 600 && GenCurrent.Vars.ReserveVertical)
+            else if (yDir != 0 && curPlace.Coll != null && curPlace.GroupType == GP_RESERVE && GenCurrent.Vars.ReserveVertical)
             {
                 bool onRow = false;
 
@@ -448,14 +448,14 @@ namespace Solitaire.Core
 
 
             // If active for 3 shuffles and drop fan - go to corner
-            if (_gciSelectFanCorner && trav.GroupType == 300 && trav.Group != null && cardNum < trav.Group.GetNumCards() - 1)
+            if (_gciSelectFanCorner && trav.GroupType == GP_FAN && trav.Group != null && cardNum < trav.Group.GetNumCards() - 1)
                 return GetDistanceFromPointToCursor(p, xDir, yDir, CardNearLeftEdge(0), CardNearTopEdge(0));
 
 
             // Hack...
             if (trav.Group?.GetAlignType() == CardGroup.AlignType.VertFromTop && cardNum < trav.Group.GetNumCards() - 1)
                 return GetDistanceFromPointToCursor(p, xDir, yDir, 0, CardNearTopEdge(0));
-            if (trav.GroupType == 600 && GenCurrent.Vars.ReserveVertical && trav.Group != null)
+            if (trav.GroupType == GP_RESERVE && GenCurrent.Vars.ReserveVertical && trav.Group != null)
                 return GetDistanceFromPointToCursor(p, xDir, yDir, 0, CardNearTopEdge(0));
 
 
@@ -485,8 +485,8 @@ namespace Solitaire.Core
             // For tableau rules 1 or 2, or reserve rule 2, the cursor lands on the top card and
             // then climbs down the run while it stays in sequence. For example, in 5 cards where
             // the last three form a run, card 2 is chosen.
-            if ((groupType == 200 && (pur.TableauRule == 1 || pur.TableauRule == 2)) || 
-                (groupType == 600 && pur.ReserveRule == 2))
+            if ((groupType == GP_TABLEAU && (pur.TableauRule == 1 || pur.TableauRule == 2)) || 
+                (groupType == GP_RESERVE && pur.ReserveRule == 2))
             {
                 cardNum = (short)(numCards - 1);
 
@@ -502,7 +502,7 @@ namespace Solitaire.Core
                     }
                 }
             }
-            else if (groupType == 200 && pur.TableauRule == 8 || (groupType == 300 && pur.FanRule == 8) || (groupType == 600 && pur.ReserveRule == 8))
+            else if (groupType == GP_TABLEAU && pur.TableauRule == 8 || (groupType == GP_FAN && pur.FanRule == 8) || (groupType == GP_RESERVE && pur.ReserveRule == 8))
             {
                 cardNum = (short)(numCards - 1);
             }
@@ -558,7 +558,7 @@ namespace Solitaire.Core
 
 
             // Depends on group type
-            if (groupType == 200)
+            if (groupType == GP_TABLEAU)
             {
                 switch (sel.TableauRule)
                 {
@@ -596,7 +596,7 @@ namespace Solitaire.Core
                 }
             }
 
-            if (groupType == 300)
+            if (groupType == GP_FAN)
             {
                 // In the Three Shuffles and a Draw variant, any pair of face-up fan cards counts
                 // as a sequence, so the cursor can walk through the whole fan.
@@ -614,7 +614,7 @@ namespace Solitaire.Core
                 }
             }
 
-            if (groupType == 600)
+            if (groupType == GP_RESERVE)
             {
                 switch (sel.ReserveRule)
                 {
@@ -694,7 +694,7 @@ namespace Solitaire.Core
                 }
 
                 // Aim above final card if replacing existing reserve card in vertical reserves
-                if (GenCurrent.Vars.ReserveVertical && groupType == 600 && group != null && group.GetNumCards() == 1)
+                if (GenCurrent.Vars.ReserveVertical && groupType == GP_RESERVE && group != null && group.GetNumCards() == 1)
                 {
                     // Single-card vertical reserves aim between this card and the next. The last
                     // reserve aims 0.4 of a half card height higher.
