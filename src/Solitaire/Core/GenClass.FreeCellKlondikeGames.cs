@@ -25,20 +25,20 @@ namespace Solitaire.Core
 
             // important, ensure we can remove them from the deck and modify the cards so that
             // state is saved properly with the serialization.
-            pickupRule.CellRule = 0;
-            pickupRule.FoundationRule = 0;
+            pickupRule.CellRule = GS_NO_RULE;
+            pickupRule.FoundationRule = GS_NO_RULE;
 
             if (CurrentGame == GG_BAKERS_GAME || CurrentGame == GG_EIGHT_OFF ||
                 CurrentGame == GG_SEA_TOWERS)
             {
-                pickupRule.TableauRule = 2;
+                pickupRule.TableauRule = GS_SAME_SUIT_DOWN;
             }
             else
             {
-                pickupRule.TableauRule = 1;
+                pickupRule.TableauRule = GS_ALTERNATE_DOWN;
             }
 
-            dropRule.CellRule = 0;
+            dropRule.CellRule = GS_NO_RULE;
             dropRule.FoundationRule = GS_FOUNDATION_UP;
             // Tableau drops use the same rule as pick-ups, so any run that can be lifted can also
             // be placed.
@@ -507,7 +507,7 @@ namespace Solitaire.Core
         {
             // Places are tried in order: cells (100), foundations, then cascades (200). The first
             // one that handles the input wins.
-            if (StdSelectionPickupOrDrop(button, down, checkOnly, 100))
+            if (StdSelectionPickupOrDrop(button, down, checkOnly, GP_CELL))
             {
                 return true;
             }
@@ -518,7 +518,7 @@ namespace Solitaire.Core
             }
 
             // drop target
-            if (StdSelectionPickupOrDrop(button, down, checkOnly, 200))
+            if (StdSelectionPickupOrDrop(button, down, checkOnly, GP_TABLEAU))
             {
                 return true;
             }
@@ -755,40 +755,40 @@ namespace Solitaire.Core
                 dealForWasteLand = false;
             }
 
-            pickupRule.FoundationRule = 0;
+            pickupRule.FoundationRule = GS_NO_RULE;
 
             if (CurrentGame == GG_THUMB_AND_POUCH)
             {
-                pickupRule.TableauRule = 5;
+                pickupRule.TableauRule = GS_DIFFERENT_SUIT_DOWN;
             }
             else if (IsGameAustralianPatience(-1))
             {
-                pickupRule.TableauRule = 0;
+                pickupRule.TableauRule = GS_NO_RULE;
             }
             else
             {
-                pickupRule.TableauRule = 1;
+                pickupRule.TableauRule = GS_ALTERNATE_DOWN;
             }
 
             // The waste pick-up rule is only set when a waste pile exists.
             if (dealForWasteLand)
             {
-                pickupRule.WasteRule = 0;
+                pickupRule.WasteRule = GS_NO_RULE;
             }
 
             dropRule.FoundationRule = GS_FOUNDATION_UP;
 
             if (CurrentGame == GG_THUMB_AND_POUCH)
             {
-                dropRule.TableauRule = 5;
+                dropRule.TableauRule = GS_DIFFERENT_SUIT_DOWN;
             }
             else if (IsGameAustralianPatience(-1))
             {
-                dropRule.TableauRule = 2;
+                dropRule.TableauRule = GS_SAME_SUIT_DOWN;
             }
             else
             {
-                dropRule.TableauRule = 1;
+                dropRule.TableauRule = GS_ALTERNATE_DOWN;
             }
 
             // Drop a card into an empty cascade
@@ -797,7 +797,7 @@ namespace Solitaire.Core
                 CurrentGame == GG_TRIPLE_EASTHAVEN || CurrentGame == GG_BLIND_ALLEYS || 
                 CurrentGame == GG_WESTCLIFF)
             {
-                dropRule.TableauSpaceRule = 0;
+                dropRule.TableauSpaceRule = GS_NO_RULE;
             }
             else if (CurrentGame == GG_KLONDIKE || CurrentGame == GG_LAS_VEGAS || 
                      CurrentGame == GG_LAS_VEGAS_EASIER || CurrentGame == GG_DOUBLE_KLONDIKE || 
@@ -808,7 +808,7 @@ namespace Solitaire.Core
             }
 
 
-            dropRule.WasteRule = 16;
+            dropRule.WasteRule = GS_DISABLE;
 
 
             // new deal setup function
@@ -1037,7 +1037,7 @@ namespace Solitaire.Core
         public bool KlondikeSelection(sbyte button, bool down, sbyte checkOnly)
         {
             // pick up from a tableau or drop to a tableau
-            if (StdSelectionPickupOrDrop(button, down, checkOnly, 200))
+            if (StdSelectionPickupOrDrop(button, down, checkOnly, GP_TABLEAU))
             {
                 return true;
             }
@@ -1049,7 +1049,7 @@ namespace Solitaire.Core
             }
 
             // pick up from the waste (done before the deck pickup)
-            if (StdSelectionPickup(button, down, checkOnly, 500))
+            if (StdSelectionPickup(button, down, checkOnly, GP_WASTE))
             {
                 return true;
             }
@@ -1352,15 +1352,15 @@ namespace Solitaire.Core
             SetAutoplayFunc(PokerAutoplay);
             SetConfirmDropSelectionFunc(PokerConfirmDropSelection);
 
-            pickupRule.DeckRule = 0;
+            pickupRule.DeckRule = GS_NO_RULE;
 
             if (CurrentGame == GG_POKER_SHUFFLE)
             {
-                pickupRule.ReserveRule = 0;
+                pickupRule.ReserveRule = GS_NO_RULE;
             }
 
             // allow the reserve to be filled
-            dropRule.ReserveRule = 0;
+            dropRule.ReserveRule = GS_NO_RULE;
 
             // use aces high
             GenCurrent.Vars.AcesHigh = true;
