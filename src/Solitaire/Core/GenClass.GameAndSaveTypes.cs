@@ -213,45 +213,45 @@ namespace Solitaire.Core
 			{
 				typeString = $"Foundation {groupType - GP_FOUNDATION}";
 			}
-			else if (groupType == 100)
+			else if (groupType == GP_CELL)
 			{
 				typeString = "Cell";
 			}
-			else if (groupType > 100 && groupType < 100 + GenCurrent.Cells.NumGroups)
+			else if (groupType > GP_CELL && groupType < GP_CELL + GenCurrent.Cells.NumGroups)
 			{
-				typeString = $"Cell {groupType - 100}";
+				typeString = $"Cell {groupType - GP_CELL}";
 			}
-			else if (groupType == 200)
+			else if (groupType == GP_TABLEAU)
 			{
 				typeString = "Tableau";
 			}
-			else if (groupType > 200 && groupType < 200 + GenCurrent.Tableaus.NumGroups)
+			else if (groupType > GP_TABLEAU && groupType < GP_TABLEAU + GenCurrent.Tableaus.NumGroups)
 			{
-				typeString = $"Tableau {groupType - 200}";
+				typeString = $"Tableau {groupType - GP_TABLEAU}";
 			}
-			else if (groupType == 300)
+			else if (groupType == GP_FAN)
 			{
 				typeString = "Fan";
 			}
-			else if (groupType > 300 && groupType < 300 + GenCurrent.Fans.NumGroups)
+			else if (groupType > GP_FAN && groupType < GP_FAN + GenCurrent.Fans.NumGroups)
 			{
-				typeString = $"Fan {groupType - 300}";
+				typeString = $"Fan {groupType - GP_FAN}";
 			}
-			else if (groupType == 400)
+			else if (groupType == GP_DECK)
 			{
 				typeString = "Deck";
 			}
-			else if (groupType == 500)
+			else if (groupType == GP_WASTE)
 			{
 				typeString = "Waste";
 			}
-			else if (groupType == 600)
+			else if (groupType == GP_RESERVE)
 			{
 				typeString = "Reserve";
 			}
-			else if (groupType > 600 && groupType < 600 + GenCurrent.Reserves.NumGroups)
+			else if (groupType > GP_RESERVE && groupType < GP_RESERVE + GenCurrent.Reserves.NumGroups)
 			{
-				typeString = $"Reserve {groupType - 600}";
+				typeString = $"Reserve {groupType - GP_RESERVE}";
 			}
 
 			// Any code outside every range falls through to here, so the result is never null.
