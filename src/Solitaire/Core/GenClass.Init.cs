@@ -300,7 +300,7 @@ namespace Solitaire.Core
             GenProc = new GenCallbacks();
             genStartTutFlag = false;
             genDoGameOverOnNextTick = false;
-            GenCurrent.Vars.SelPickupRule.DeckRule = 16;
+            GenCurrent.Vars.SelPickupRule.DeckRule = GS_DISABLE;
         }
 
         public void ResetPreNewGame()
@@ -540,7 +540,7 @@ namespace Solitaire.Core
             GenCurrent.Deal.Speed = dealSpeed;
             GenCurrent.Deck.Setup(_cardsClass, "Deck", numCards, numCards, false, false, 0, 0, 0, false, CardGroup.AlignType.Stacked);
             GenCurrent.Deal.Cards = new CardFacedBasicGroup(numToDeal);
-            GenCurrent.Vars.SelDropRule.DeckRule = 16;
+            GenCurrent.Vars.SelDropRule.DeckRule = GS_DISABLE;
         }
 
         /// <summary>
