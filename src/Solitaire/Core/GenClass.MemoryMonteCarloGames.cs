@@ -157,7 +157,7 @@ namespace Solitaire.Core
 				return false;
 
 			// Check it's a single card in tableau with card face down
-			int n2 = SelectedPlace - 200;
+			int n2 = SelectedPlace - GP_TABLEAU;
 			// Tableau places are numbered from 200, so n2 is the tableau index.
 			if (n2 < 0 || n2 >= GenCurrent.Tableaus.NumGroups)
 				return false;
@@ -365,8 +365,8 @@ namespace Solitaire.Core
 			SetSelectionFunc(new GEN_SELECTION_CB(MonteCarloSelection));
 			SetAutoplayFunc(new GEN_PROC_CB(MonteCarloAutoplayCB));
 
-			pRule.TableauRule = 8; 
-			dRule.TableauRule = 0; 
+			pRule.TableauRule = GS_ONE_ONLY; 
+			dRule.TableauRule = GS_NO_RULE; 
 
 			float posX = -_loadCards.CardWidth * 4.0f;
 			float posY = GTL.FndY;
@@ -422,10 +422,10 @@ namespace Solitaire.Core
 
 		public bool MonteCarloSelection(sbyte button, bool down, sbyte checkOnly)
 		{
-			if (StdSelectionPickup(button, down, checkOnly, 200))
+			if (StdSelectionPickup(button, down, checkOnly, GP_TABLEAU))
 				return true;
 			
-			int to = SelectedPlace - 200;
+			int to = SelectedPlace - GP_TABLEAU;
 			Selection sel = GenCurrent.Selection;
 			// A single picked-up card dropped onto another grid cell is a pairing attempt.
 			// Anything else is treated as a click on the deck.
@@ -457,8 +457,8 @@ namespace Solitaire.Core
 				int x1 = xArr[to];
 				int y1 = yArr[to];
 
-				int x2 = xArr[sel.FromWhere - 200];
-				int y2 = yArr[sel.FromWhere - 200];
+				int x2 = xArr[sel.FromWhere - GP_TABLEAU];
+				int y2 = yArr[sel.FromWhere - GP_TABLEAU];
 
 				// Check the cards are neighbours, diagonals included
 				bool ok = false;
@@ -482,7 +482,7 @@ namespace Solitaire.Core
 
 				// The drop makes a pair, and then both cards, the target and the one dropped, go
 				// to the reserve together. Nothing moves on a check-only call.
-				if (StdSelectionDrop(button, down, checkOnly, 200, false) > 0 && checkOnly == 0)
+				if (StdSelectionDrop(button, down, checkOnly, GP_TABLEAU, false) > 0 && checkOnly == 0)
 				{
 					GenCurrent.Vars.CVar1 = 1;
 					GamesUpdateDeckCardSpaceForGame(false);
@@ -635,16 +635,16 @@ namespace Solitaire.Core
 			SetAutoplayFunc(new GEN_PROC_CB(StdGameOverCheckCB));
 
 			// Pickup from fans is decided by CrazyQuiltSelectionPickupAndDrop.
-			pRule.FanRule = 21; // specail check done in CustomCheck
-			pRule.DeckRule = 16;
-			pRule.WasteRule = 8;
-			pRule.FoundationRule = 8;
+			pRule.FanRule = GS_RULE_CUSTOM; // specail check done in CustomCheck
+			pRule.DeckRule = GS_DISABLE;
+			pRule.WasteRule = GS_ONE_ONLY;
+			pRule.FoundationRule = GS_ONE_ONLY;
 
 			dRule.FoundationRule = GS_FOUNDATION_FIRST_4_UP_LAST_4_DOWN;
-			dRule.WasteRule = 4;
+			dRule.WasteRule = GS_SAME_SUIT_UP_DOWN;
 			dRule.WasteSpaceRule = GS_SPACE_NOT_FILLED;
-			dRule.FanRule = 16;
-			dRule.DeckRule = 16;
+			dRule.FanRule = GS_DISABLE;
+			dRule.DeckRule = GS_DISABLE;
 
 			// Set foundation first, because fans and tableaus depend on gap and placement
 			// Two rows of 2x2
@@ -813,7 +813,7 @@ namespace Solitaire.Core
 			CardsCore.Cards.Suit s1, CardsCore.Cards.Rank r1, CardsCore.Cards.Suit? s2, CardsCore.Cards.Rank? r2, sbyte checkOnly)
 		{
 			// Drop is always classed as OK
-			if (toWhere < 300 || toWhere >= 300 + GenCurrent.Fans.NumGroups)
+			if (toWhere < GP_FAN || toWhere >= GP_FAN + GenCurrent.Fans.NumGroups)
 				return false;
 
 			if (s2 != null || r2 != null)
@@ -822,7 +822,7 @@ namespace Solitaire.Core
 			if (drop)
 				return true;
 
-			int n = toWhere - 300;
+			int n = toWhere - GP_FAN;
 			if (n < 0 || n >= 64)
 				return false;
 
@@ -877,10 +877,10 @@ namespace Solitaire.Core
 
 		public bool CrazyQuiltSelection(sbyte button, bool down, sbyte checkOnly)
 		{
-			if (StdSelectionPickup(button, down, checkOnly, 300))
+			if (StdSelectionPickup(button, down, checkOnly, GP_FAN))
 				return true;
 
-			if (StdSelectionPickup(button, down, checkOnly, 500))
+			if (StdSelectionPickup(button, down, checkOnly, GP_WASTE))
 				return true;
 
 			if (StdSelectionPickup(button, down, checkOnly, GP_FOUNDATION))
@@ -889,7 +889,7 @@ namespace Solitaire.Core
 			if (StdSelectionDrop(button, down, checkOnly, GP_FOUNDATION, false) > 0)
 				return true;
 
-			if (StdSelectionDrop(button, down, checkOnly, 500, false) > 0)
+			if (StdSelectionDrop(button, down, checkOnly, GP_WASTE, false) > 0)
 				return true;
 
 			// check for button press
@@ -953,21 +953,21 @@ namespace Solitaire.Core
 			// All 52 cards, with 49 placed by ChineseSolitaireSetupDeal.
 			SetAttrs(52, 49, DealType.None, 1.0f);
 
-			pRule.FoundationRule = 8;
-			pRule.TableauRule = 0;
-			pRule.WasteRule = 0;
+			pRule.FoundationRule = GS_ONE_ONLY;
+			pRule.TableauRule = GS_NO_RULE;
+			pRule.WasteRule = GS_NO_RULE;
 
 			dRule.FoundationRule = GS_FOUNDATION_UP;
-			dRule.TableauRule = 1;
+			dRule.TableauRule = GS_ALTERNATE_DOWN;
 			if (CurrentGame == GG_CHINESE_SOLITAIRE)
 			{
 				dRule.TableauSpaceRule = GS_SPACE_KING_ONLY;
 				GenCurrent.Vars.TableauSpaceRank = (sbyte)CardsCore.Cards.Rank.King;
 			} else
 			{
-				dRule.TableauSpaceRule = 0;
+				dRule.TableauSpaceRule = GS_NO_RULE;
 			}
-			dRule.WasteRule = 16;
+			dRule.WasteRule = GS_DISABLE;
 
 			SetDealSetupFunc(new GEN_PROC_CB(ChineseSolitaireSetupDeal));
 			SetSelectionFunc(new GEN_SELECTION_CB(ChineseSolitaireSelection));
@@ -1019,13 +1019,13 @@ namespace Solitaire.Core
 		// Backwards Klondike selection rules
 		public bool ChineseSolitaireSelection(sbyte button, bool down, sbyte checkOnly)
 		{
-			if (StdSelectionPickupOrDrop(button, down, checkOnly, 200))
+			if (StdSelectionPickupOrDrop(button, down, checkOnly, GP_TABLEAU))
 				return true;
 
 			if (StdSelectionPickupOrDrop(button, down, checkOnly, GP_FOUNDATION))
 				return true;
 
-			if (StdSelectionPickup(button, down, checkOnly, 500))
+			if (StdSelectionPickup(button, down, checkOnly, GP_WASTE))
 				return true;
 
 			// check for button press
@@ -1062,14 +1062,14 @@ namespace Solitaire.Core
 			Clear();
 			SetAttrs(52, 17, DealType.AllCardsFaceUp, 1.0f);
 
-			pRule.FoundationRule = 16;
-			pRule.FanRule = 8;
-			pRule.WasteRule = 0;
+			pRule.FoundationRule = GS_DISABLE;
+			pRule.FanRule = GS_ONE_ONLY;
+			pRule.WasteRule = GS_NO_RULE;
 
 			dRule.FoundationRule = GS_FOUNDATION_CUSTOM;
 			SetFoundationCustomRuleFunc(new CUSTOM_RULE_PROC(OsmosisFoundationDropCustomCB));
-			dRule.FanRule = 16;
-			dRule.WasteRule = 16;
+			dRule.FanRule = GS_DISABLE;
+			dRule.WasteRule = GS_DISABLE;
 
 			SetDealSetupFunc(new GEN_PROC_CB(OsmosisSetupDeal));
 			SetPreDoDealFunc(new GEN_PROC_CB(OsmosisPreDoDealFunc));
