@@ -23,16 +23,16 @@ namespace Solitaire.Core
             SetConfirmDropSelectionFunc(new CONFIRM_DROP_SEL_PROC(NewYorkConfirmDropSelection));
             SetAutoplayFunc(new GEN_PROC_CB(StdAutoplay));
 
-            pickupRule.FoundationRule = 0;
-            pickupRule.TableauRule = 8;
-            pickupRule.ReserveRule = 8;
-            pickupRule.WasteRule = 0;
-            pickupRule.DeckRule = 0;
-            dropRule.FoundationRule = 10;
-            dropRule.TableauRule = 1;
-            dropRule.TableauSpaceRule = 20;
-            dropRule.ReserveRule = 21;
-            dropRule.DeckRule = 16;
+            pickupRule.FoundationRule = GS_NO_RULE;
+            pickupRule.TableauRule = GS_ONE_ONLY;
+            pickupRule.ReserveRule = GS_ONE_ONLY;
+            pickupRule.WasteRule = GS_NO_RULE;
+            pickupRule.DeckRule = GS_NO_RULE;
+            dropRule.FoundationRule = GS_FOUNDATION_UP;
+            dropRule.TableauRule = GS_ALTERNATE_DOWN;
+            dropRule.TableauSpaceRule = GS_SPACE_CUSTOM_FUNC;
+            dropRule.ReserveRule = GS_RULE_CUSTOM;
+            dropRule.DeckRule = GS_DISABLE;
 
             SetTableauSpaceCustomRuleFunc(new CUSTOM_RULE_PROC(NewYorkTableauSpaceCustomCB));
             SetPickupAndDropCustomRuleFunc(new CUSTOM_RULE_2_PROC(NewYorkPickupAndDropCustomRuleCB));
@@ -65,7 +65,7 @@ namespace Solitaire.Core
 
         public bool NewYorkSelection(sbyte button, bool down, sbyte checkOnly)
         {
-            if (StdSelectionPickupOrDrop(button, down, checkOnly, 200))
+            if (StdSelectionPickupOrDrop(button, down, checkOnly, GP_TABLEAU))
             {
                 return true;
             }
@@ -73,17 +73,17 @@ namespace Solitaire.Core
             {
                 return true;
             }
-            if (StdSelectionPickup(button, down, checkOnly, 400))
+            if (StdSelectionPickup(button, down, checkOnly, GP_DECK))
             {
                 return true;
             }
-            if (StdSelectionPickup(button, down, checkOnly, 600))
+            if (StdSelectionPickup(button, down, checkOnly, GP_RESERVE))
             {
                 return true;
             }
             // The last fallback: releasing button 0 while holding cards tries to drop them onto a
             // reserve.
-            if (button == 0 && !down && GetSelNumCards(checkOnly) > 0 && StdSelectionDrop(button, down, checkOnly, 600, false) > 0)
+            if (button == 0 && !down && GetSelNumCards(checkOnly) > 0 && StdSelectionDrop(button, down, checkOnly, GP_RESERVE, false) > 0)
             {
                 return true;
             }
@@ -96,7 +96,7 @@ namespace Solitaire.Core
         /// </summary>
         public bool NewYorkConfirmDropSelection(short dropWhere, sbyte checkOnly)
         {
-            if (dropWhere < 600 || dropWhere >= 600 + GenCurrent.Reserves.NumGroups)
+            if (dropWhere < GP_RESERVE || dropWhere >= GP_RESERVE + GenCurrent.Reserves.NumGroups)
             {
                 return true;
             }
@@ -114,18 +114,18 @@ namespace Solitaire.Core
         /// </summary>
         public bool NewYorkTableauSpaceCustomCB(short toWhere, short fromWhere, bool drop, CardsCore.Cards.Suit s, CardsCore.Cards.Rank r, sbyte checkOnly)
         {
-            int tableauIndex = toWhere - 200;
+            int tableauIndex = toWhere - GP_TABLEAU;
 
             if (tableauIndex < 0 || tableauIndex >= GenCurrent.Tableaus.NumGroups || GenCurrent.Tableaus[tableauIndex]._vars.NumCards != 0 || GetSelNumCards(checkOnly) != 1)
             {
                 Engine.Log.ErrorInternalError(null);
                 return false;
             }
-            if (fromWhere == 400)
+            if (fromWhere == GP_DECK)
             {
                 return true;
             }
-            if (fromWhere >= 600 && fromWhere < 600 + GenCurrent.Reserves.NumGroups)
+            if (fromWhere >= GP_RESERVE && fromWhere < GP_RESERVE + GenCurrent.Reserves.NumGroups)
             {
                 return true;
             }
@@ -145,7 +145,7 @@ namespace Solitaire.Core
             {
                 return false;
             }
-            if (GenCurrent.Selection.FromWhere == 400)
+            if (GenCurrent.Selection.FromWhere == GP_DECK)
             {
                 return true;
             }
@@ -164,12 +164,12 @@ namespace Solitaire.Core
             SetSelectionFunc(new GEN_SELECTION_CB(GiantSelection));
             SetAutoplayFunc(new GEN_PROC_CB(StdAutoplay));
 
-            pickupRule.FoundationRule = 14;
+            pickupRule.FoundationRule = GS_FOUNDATION_CUSTOM;
             SetFoundationCustomRuleFunc(new CUSTOM_RULE_PROC(GiantFoundationPickupCustomCB));
-            pickupRule.TableauRule = 1;
-            dropRule.FoundationRule = 10;
-            dropRule.TableauRule = 1;
-            dropRule.TableauSpaceRule = 0;
+            pickupRule.TableauRule = GS_ALTERNATE_DOWN;
+            dropRule.FoundationRule = GS_FOUNDATION_UP;
+            dropRule.TableauRule = GS_ALTERNATE_DOWN;
+            dropRule.TableauSpaceRule = GS_NO_RULE;
 
             StdSetNFoundationsPosition(8, 13, GGLX_CW(0), GTL.FndY, GGLX_CW(1), 0f, 1, 1, CardsCore.Cards.Rank.AceLow);
             StdSetFoundationFaceUp(-1, true);
@@ -184,7 +184,7 @@ namespace Solitaire.Core
 
         public bool GiantSelection(sbyte button, bool down, sbyte checkOnly)
         {
-            if (StdSelectionPickupOrDrop(button, down, checkOnly, 200))
+            if (StdSelectionPickupOrDrop(button, down, checkOnly, GP_TABLEAU))
             {
                 return true;
             }
@@ -231,13 +231,13 @@ namespace Solitaire.Core
             Clear();
             SetAttrs(52, 52, DealType.AllCardsFaceUp, 1f);
 
-            pickupRule.CellRule = 0;
-            pickupRule.FoundationRule = 8;
-            pickupRule.TableauRule = 2;
-            dropRule.CellRule = 0;
-            dropRule.FoundationRule = 10;
-            dropRule.TableauRule = 2;
-            dropRule.TableauSpaceRule = 18;
+            pickupRule.CellRule = GS_NO_RULE;
+            pickupRule.FoundationRule = GS_ONE_ONLY;
+            pickupRule.TableauRule = GS_SAME_SUIT_DOWN;
+            dropRule.CellRule = GS_NO_RULE;
+            dropRule.FoundationRule = GS_FOUNDATION_UP;
+            dropRule.TableauRule = GS_SAME_SUIT_DOWN;
+            dropRule.TableauSpaceRule = GS_SPACE_TOP_RANK_ONLY;
 
             SetDealSetupFunc(new GEN_PROC_CB(PenguinSetupDeal));
             SetPreDoDealFunc(new GEN_PROC_CB(GamesSetFoundationRankToFirstCardInDeck_PreDoDealFunc));
@@ -311,7 +311,7 @@ namespace Solitaire.Core
 
         public bool PenguinSelection(sbyte button, bool down, sbyte checkOnly)
         {
-            if (StdSelectionPickupOrDrop(button, down, checkOnly, 100))
+            if (StdSelectionPickupOrDrop(button, down, checkOnly, GP_CELL))
             {
                 return true;
             }
@@ -319,7 +319,7 @@ namespace Solitaire.Core
             {
                 return true;
             }
-            if (StdSelectionPickupOrDrop(button, down, checkOnly, 200))
+            if (StdSelectionPickupOrDrop(button, down, checkOnly, GP_TABLEAU))
             {
                 return true;
             }
@@ -342,8 +342,8 @@ namespace Solitaire.Core
             GenCurrent.Vars.RankWrapped = true;
             GenCurrent.Vars.RemoveDeckAfterDeal = true;
 
-            pickupRule.FanRule = 8;
-            dropRule.FoundationRule = 7;
+            pickupRule.FanRule = GS_ONE_ONLY;
+            dropRule.FoundationRule = GS_ANY_SUIT_UP_OR_DOWN;
 
             SetDealSetupFunc(new GEN_PROC_CB(BlackHoleSetupDeal));
             SetSelectionFunc(new GEN_SELECTION_CB(BlackHoleSelection));
@@ -447,7 +447,7 @@ namespace Solitaire.Core
             {
                 return true;
             }
-            if (StdSelectionPickup(button, down, checkOnly, 300))
+            if (StdSelectionPickup(button, down, checkOnly, GP_FAN))
             {
                 return true;
             }
@@ -466,20 +466,20 @@ namespace Solitaire.Core
             SetSelectionFunc(new GEN_SELECTION_CB(CurdsAndWheySelection));
             SetAutoplayFunc(new GEN_PROC_CB(CurdsAndWheyAutoplay));
 
-            pickupRule.TableauRule = 9;
-            dropRule.TableauRule = 9;
+            pickupRule.TableauRule = GS_SAME_SUIT_DOWN_XOR_SAME_RANK;
+            dropRule.TableauRule = GS_SAME_SUIT_DOWN_XOR_SAME_RANK;
 
             // Curds and Whey uses 13 tableaus and its own rule for empty tableaus. The other
             // variant sharing this setup uses 10 tableaus with TableauSpaceRule 0.
             if (CurrentGame == GG_CURDS_AND_WHEY)
             {
-                dropRule.TableauSpaceRule = 17;
+                dropRule.TableauSpaceRule = GS_SPACE_KING_ONLY;
                 GenCurrent.Vars.TableauSpaceRank = 13;
                 StdSetNTableausPosition(13, 0f, GTL.FndY, _loadCards.CardWidth * 0.015f, true, null);
             }
             else
             {
-                dropRule.TableauSpaceRule = 0;
+                dropRule.TableauSpaceRule = GS_NO_RULE;
                 StdSetNTableausPosition(10, 0f, GTL.FndY, _loadCards.CardWidth * 0.1f, true, null);
             }
             GenCurrent.Vars.TableauShowSpaces = true;
@@ -491,7 +491,7 @@ namespace Solitaire.Core
 
         public bool CurdsAndWheySelection(sbyte button, bool down, sbyte checkOnly)
         {
-            if (StdSelectionPickupOrDrop(button, down, checkOnly, 200))
+            if (StdSelectionPickupOrDrop(button, down, checkOnly, GP_TABLEAU))
             {
                 return true;
             }
@@ -546,28 +546,28 @@ namespace Solitaire.Core
             SetAttrs(52, 52, DealType.AllCardsFaceUp, 1f);
             GenCurrent.Vars.RemoveDeckAfterDeal = true;
 
-            pickupRule.FoundationRule = 8;
+            pickupRule.FoundationRule = GS_ONE_ONLY;
             if (CurrentGame == GG_FLOWER_GARDEN || CurrentGame == GG_BRIGADE)
             {
-                pickupRule.TableauRule = 8;
+                pickupRule.TableauRule = GS_ONE_ONLY;
             }
             if (CurrentGame == GG_STONEWALL)
             {
-                pickupRule.TableauRule = 1;
+                pickupRule.TableauRule = GS_ALTERNATE_DOWN;
             }
-            pickupRule.ReserveRule = 0;
+            pickupRule.ReserveRule = GS_NO_RULE;
 
-            dropRule.FoundationRule = 10;
+            dropRule.FoundationRule = GS_FOUNDATION_UP;
             if (CurrentGame == GG_FLOWER_GARDEN || CurrentGame == GG_BRIGADE)
             {
-                dropRule.TableauRule = 6;
+                dropRule.TableauRule = GS_ANY_SUIT_DOWN;
             }
             if (CurrentGame == GG_STONEWALL)
             {
-                dropRule.TableauRule = 1;
+                dropRule.TableauRule = GS_ALTERNATE_DOWN;
             }
-            dropRule.TableauSpaceRule = 0;
-            dropRule.ReserveRule = 16;
+            dropRule.TableauSpaceRule = GS_NO_RULE;
+            dropRule.ReserveRule = GS_DISABLE;
 
             if (CurrentGame == GG_FLOWER_GARDEN)
             {
@@ -706,11 +706,11 @@ namespace Solitaire.Core
             {
                 return true;
             }
-            if (StdSelectionPickupOrDrop(button, down, checkOnly, 200))
+            if (StdSelectionPickupOrDrop(button, down, checkOnly, GP_TABLEAU))
             {
                 return true;
             }
-            if (StdSelectionPickup(button, down, checkOnly, 600))
+            if (StdSelectionPickup(button, down, checkOnly, GP_RESERVE))
             {
                 return true;
             }
@@ -865,9 +865,9 @@ namespace Solitaire.Core
             SetAutoplayFunc(new GEN_PROC_CB(TwentyAutoplay));
             SetConfirmDropSelectionFunc(new CONFIRM_DROP_SEL_PROC(TwentyConfirmDropSelection));
 
-            pickupRule.ReserveRule = 8;
-            dropRule.ReserveRule = 0;
-            dropRule.FoundationRule = 13;
+            pickupRule.ReserveRule = GS_ONE_ONLY;
+            dropRule.ReserveRule = GS_NO_RULE;
+            dropRule.FoundationRule = GS_FOUNDATION_FIRST_4_UP_LAST_4_DOWN;
 
             StdSetNFoundationsPosition(8, 13, GGLX_CW(0), GTL.TabY + GGLY_CH(0), 0f, _loadCards.CardHeight * 0.2f, 0, 1, CardsCore.Cards.Rank.Zero);
             StdSetFoundationFaceUp(-1, true);
