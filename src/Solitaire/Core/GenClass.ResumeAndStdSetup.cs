@@ -264,7 +264,7 @@ namespace Solitaire.Core
                 cardGroup._vars.Pos.Y = this.GTL.FndY;
                 cardGroup._vars.Pos.Z = this.OnTableZ;
                 // Cells get ids 100+i. Each holds one card.
-                cardGroup.Setup(this._cardsClass, "Cell", 1, 0, true, true, cardGroup._vars.Pos.X, cardGroup._vars.Pos.Y, cardGroup._vars.Pos.Z, true, CardsCore.CardGroup.AlignType.Stacked, 0, 0f, 0f, 0f, 0f, false, (short)(100 + i), 0);
+                cardGroup.Setup(this._cardsClass, "Cell", 1, 0, true, true, cardGroup._vars.Pos.X, cardGroup._vars.Pos.Y, cardGroup._vars.Pos.Z, true, CardsCore.CardGroup.AlignType.Stacked, 0, 0f, 0f, 0f, 0f, false, (short)(GP_CELL + i), 0);
                 cardGroup._vars.RenderSpaceIfEmpty = true;
                 num += (float)this._loadCards.CardWidth + xgap;
             }
@@ -320,7 +320,7 @@ namespace Solitaire.Core
                 {
                     cardGroup._vars.Pos.Y -= ((float)this._loadCards.CardHeight + ygap) * (float)num4;
                 }
-                cardGroup.Setup(this._cardsClass, "Cell", 1, 0, true, true, cardGroup._vars.Pos.X, cardGroup._vars.Pos.Y, cardGroup._vars.Pos.Z, true, CardsCore.CardGroup.AlignType.Stacked, 0, 0f, 0f, 0f, 0f, false, (short)(100 + (int)num4), 0);
+                cardGroup.Setup(this._cardsClass, "Cell", 1, 0, true, true, cardGroup._vars.Pos.X, cardGroup._vars.Pos.Y, cardGroup._vars.Pos.Z, true, CardsCore.CardGroup.AlignType.Stacked, 0, 0f, 0f, 0f, 0f, false, (short)(GP_CELL + (int)num4), 0);
                 cardGroup._vars.RenderSpaceIfEmpty = true;
             }
         }
@@ -535,7 +535,7 @@ namespace Solitaire.Core
                     ygap *= 0.5f;
                     ybackgap *= 0.5f;
                 }
-                cardGroup.Setup(this._cardsClass, "Tab" + i.ToString(), this.StdMinTotalCards(156, totalCardsPerGroup), 0, true, true, cardGroup._vars.Pos.X, cardGroup._vars.Pos.Y, cardGroup._vars.Pos.Z, true, CardsCore.CardGroup.AlignType.VertFromTop, 0, 0f, ygap, 0f, ybackgap, false, (short)(200 + i), 0);
+                cardGroup.Setup(this._cardsClass, "Tab" + i.ToString(), this.StdMinTotalCards(156, totalCardsPerGroup), 0, true, true, cardGroup._vars.Pos.X, cardGroup._vars.Pos.Y, cardGroup._vars.Pos.Z, true, CardsCore.CardGroup.AlignType.VertFromTop, 0, 0f, ygap, 0f, ybackgap, false, (short)(GP_TABLEAU + i), 0);
                 cardGroup._vars.RenderSpaceIfEmpty = this.GenCurrent.Vars.TableauShowSpaces;
             }
         }
@@ -589,7 +589,7 @@ namespace Solitaire.Core
                 float offsetX = this.CardsXGap;
                 float align_offset = this.CardsXGap;
                 CardsCore.CardGroup.AlignType align_type = CardsCore.CardGroup.AlignType.HorzFromLeft;
-                cardGroup.Setup(this._cardsClass, "Fan", this.StdMinTotalCards(32, totalCardsInTableaus), 0, true, true, cardGroup._vars.Pos.X, cardGroup._vars.Pos.Y, cardGroup._vars.Pos.Z, true, align_type, 0, 0f, offsetX, 0f, align_offset, false, (short)(300 + i), 0);
+                cardGroup.Setup(this._cardsClass, "Fan", this.StdMinTotalCards(32, totalCardsInTableaus), 0, true, true, cardGroup._vars.Pos.X, cardGroup._vars.Pos.Y, cardGroup._vars.Pos.Z, true, align_type, 0, 0f, offsetX, 0f, align_offset, false, (short)(GP_FAN + i), 0);
                 cardGroup._vars.RenderSpaceIfEmpty = showSpaces;
             }
         }
@@ -772,7 +772,7 @@ namespace Solitaire.Core
                     offsetX = this.CardsXGap;
                     align_offset = this.CardsXGap;
                 }
-                cardGroup.Setup(this._cardsClass, "Res", this.StdMinTotalCards(156, totalCardsPerGroup), 0, true, true, cardGroup._vars.Pos.X, cardGroup._vars.Pos.Y, cardGroup._vars.Pos.Z, true, align_type, 0, 0f, offsetX, 0f, align_offset, false, (short)(600 + i), 0);
+                cardGroup.Setup(this._cardsClass, "Res", this.StdMinTotalCards(156, totalCardsPerGroup), 0, true, true, cardGroup._vars.Pos.X, cardGroup._vars.Pos.Y, cardGroup._vars.Pos.Z, true, align_type, 0, 0f, offsetX, 0f, align_offset, false, (short)(GP_RESERVE + i), 0);
                 if (this.GenCurrent.Vars.ReserveShowSpaces)
                 {
                     cardGroup._vars.RenderSpaceIfEmpty = true;
