@@ -525,7 +525,7 @@ namespace Solitaire.Core
 
 			for (short i = 0; i < GenCurrent.Reserves.NumGroups; i++)
 			{
-				if (!UndoCopyGenGroupToUndoGroup(ud, GenCurrent.Reserves[i], (short)(600 + i), ref cardsIndex, out ud.Reserves[i]))
+				if (!UndoCopyGenGroupToUndoGroup(ud, GenCurrent.Reserves[i], (short)(GP_RESERVE + i), ref cardsIndex, out ud.Reserves[i]))
 				{
 					return null;
 				}
@@ -541,7 +541,7 @@ namespace Solitaire.Core
 
 			for (var i = 0; i < GenCurrent.Tableaus.NumGroups; i++)
 			{
-				if (!UndoCopyGenGroupToUndoGroup(ud, GenCurrent.Tableaus[i], (short)(200 + i), ref cardsIndex, out ud.Tableaus[i]))
+				if (!UndoCopyGenGroupToUndoGroup(ud, GenCurrent.Tableaus[i], (short)(GP_TABLEAU + i), ref cardsIndex, out ud.Tableaus[i]))
 				{
 					return null;
 				}
@@ -549,7 +549,7 @@ namespace Solitaire.Core
 
 			for (var i = 0; i < GenCurrent.Fans.NumGroups; i++)
 			{
-				if (!UndoCopyGenGroupToUndoGroup(ud, GenCurrent.Fans[i], (short)(300 + i), ref cardsIndex, out ud.Fans[i]))
+				if (!UndoCopyGenGroupToUndoGroup(ud, GenCurrent.Fans[i], (short)(GP_FAN + i), ref cardsIndex, out ud.Fans[i]))
 				{
 					return null;
 				}
@@ -557,7 +557,7 @@ namespace Solitaire.Core
 
 			for (var i = 0; i < GenCurrent.Cells.NumGroups; i++)
 			{
-				if (!UndoCopyGenGroupToUndoGroup(ud, GenCurrent.Cells[i], (short)(100 + i), ref cardsIndex, out ud.Cells[i]))
+				if (!UndoCopyGenGroupToUndoGroup(ud, GenCurrent.Cells[i], (short)(GP_CELL + i), ref cardsIndex, out ud.Cells[i]))
 				{
 					return null;
 				}
