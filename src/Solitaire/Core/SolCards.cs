@@ -163,15 +163,15 @@ namespace Solitaire.Core
                 // Piles are told apart by their UserData1 ranges: 10+ foundations, 100+ cells,
                 // 200+ tableaus, 300+ fans, 400 deck, 500 waste, 600+ reserves and 801 the
                 // universal group.
-                if (group._vars.UserData1 >= 200 && group._vars.UserData1 < (200 + _gen.GenCurrent.Tableaus.NumGroups))
+                if (group._vars.UserData1 >= GenClass.GP_TABLEAU && group._vars.UserData1 < (GenClass.GP_TABLEAU + _gen.GenCurrent.Tableaus.NumGroups))
                 {
                     group._vars.CardSpaceType = cTableauSpaceType;
                 }
-                else if (group._vars.UserData1 >= 300 && group._vars.UserData1 < (300 + _gen.GenCurrent.Fans.NumGroups))
+                else if (group._vars.UserData1 >= GenClass.GP_FAN && group._vars.UserData1 < (GenClass.GP_FAN + _gen.GenCurrent.Fans.NumGroups))
                 {
                     group._vars.CardSpaceType = cFanSpaceType;
                 }
-                else if (group._vars.UserData1 >= 10 && group._vars.UserData1 < (10 + _gen.GenCurrent.Foundations.NumGroups))
+                else if (group._vars.UserData1 >= GenClass.GP_FOUNDATION && group._vars.UserData1 < (GenClass.GP_FOUNDATION + _gen.GenCurrent.Foundations.NumGroups))
                 {
                     if (_gen.GenCurrent.Vars.FoundationShowSpaces == 2)
                     {
@@ -192,19 +192,19 @@ namespace Solitaire.Core
                         group._vars.CardSpaceType = cFoundationSpaceType;
                     }
                 }
-                else if (group._vars.UserData1 >= 100 && group._vars.UserData1 < (100 + _gen.GenCurrent.Cells.NumGroups))
+                else if (group._vars.UserData1 >= GenClass.GP_CELL && group._vars.UserData1 < (GenClass.GP_CELL + _gen.GenCurrent.Cells.NumGroups))
                 {
                     group._vars.CardSpaceType = cCellSpaceType;
                 }
-                else if (group._vars.UserData1 == 400)
+                else if (group._vars.UserData1 == GenClass.GP_DECK)
                 {
                     group._vars.CardSpaceType = cDeckSpaceType;
                 }
-                else if (group._vars.UserData1 == 500)
+                else if (group._vars.UserData1 == GenClass.GP_WASTE)
                 {
                     group._vars.CardSpaceType = cWasteSpaceType;
                 }
-                else if (group._vars.UserData1 >= 600 && group._vars.UserData1 < (600 + _gen.GetNumReservesForSave()))
+                else if (group._vars.UserData1 >= GenClass.GP_RESERVE && group._vars.UserData1 < (GenClass.GP_RESERVE + _gen.GetNumReservesForSave()))
                 {
                     group._vars.CardSpaceType = cReserveSpaceType;
                 }
@@ -243,7 +243,7 @@ namespace Solitaire.Core
                 // marker.
                 rank = scLastFndRank;
             }
-            DoSetSpaceRank(rank, 10);
+            DoSetSpaceRank(rank, GenClass.GP_FOUNDATION);
             UpdateTalbeauAndFanSpaces(rank);
             scLastFndRank = rank;
         }
@@ -267,11 +267,11 @@ namespace Solitaire.Core
                 {
                     talSpaceRank = (short)Cards.Rank.King;
                 }
-                DoSetSpaceRank(talSpaceRank, 200);
+                DoSetSpaceRank(talSpaceRank, GenClass.GP_TABLEAU);
             }
             else
             {
-                DoSetSpaceRank((short)Cards.Rank.Unset, 200);
+                DoSetSpaceRank((short)Cards.Rank.Unset, GenClass.GP_TABLEAU);
             }
             if (_gen.GenCurrent.Vars.FanSpaceRank != Cards.Rank.Unset)
             {
@@ -284,11 +284,11 @@ namespace Solitaire.Core
                 {
                     fanSpaceRank = (short)Cards.Rank.King;
                 }
-                DoSetSpaceRank(fanSpaceRank, 300);
+                DoSetSpaceRank(fanSpaceRank, GenClass.GP_FAN);
             }
             else
             {
-                DoSetSpaceRank((short)Cards.Rank.Unset, 300);
+                DoSetSpaceRank((short)Cards.Rank.Unset, GenClass.GP_FAN);
             }
         }
         /// <summary>
@@ -305,7 +305,7 @@ namespace Solitaire.Core
                 {
                     cardSpaceType = (Cards.CardSpaceType)LoadCards.ConvertRankToCardsRank((Cards.Rank)rank);
                 }
-                if (toWhere == 10)
+                if (toWhere == GenClass.GP_FOUNDATION)
                 {
                     cFoundationSpaceType = cardSpaceType;
                 }
@@ -313,72 +313,72 @@ namespace Solitaire.Core
                 {
                     cFoundationSpace2Type = cardSpaceType;
                 }
-                else if (toWhere == 100)
+                else if (toWhere == GenClass.GP_CELL)
                 {
                     cCellSpaceType = cardSpaceType;
                 }
-                else if (toWhere == 200)
+                else if (toWhere == GenClass.GP_TABLEAU)
                 {
                     cTableauSpaceType = cardSpaceType;
                 }
-                else if (toWhere == 300)
+                else if (toWhere == GenClass.GP_FAN)
                 {
                     cFanSpaceType = cardSpaceType;
                 }
-                else if (toWhere == 600)
+                else if (toWhere == GenClass.GP_RESERVE)
                 {
                     cReserveSpaceType = cardSpaceType;
                 }
-                else if (toWhere == 400)
+                else if (toWhere == GenClass.GP_DECK)
                 {
                     cDeckSpaceType = cardSpaceType;
                 }
-                else if (toWhere == 500)
+                else if (toWhere == GenClass.GP_WASTE)
                 {
                     cWasteSpaceType = cardSpaceType;
                 }
                 // Id 11 updates every foundation, since which foundations use the second marker is
                 // decided per group.
-                if (toWhere == 10 || toWhere == 11)
+                if (toWhere == GenClass.GP_FOUNDATION || toWhere == 11)
                 {
                     for (int i = 0; i < _gen.GenCurrent.Foundations.NumGroups; ++i)
                     {
                         SetupCardGroupModelsAndTextures(_gen.GenCurrent.Foundations[i]);
                     }
                 }
-                else if (toWhere == 100)
+                else if (toWhere == GenClass.GP_CELL)
                 {
                     for (int i = 0; i < _gen.GenCurrent.Cells.NumGroups; ++i)
                     {
                         SetupCardGroupModelsAndTextures(_gen.GenCurrent.Cells[i]);
                     }
                 }
-                else if (toWhere == 200)
+                else if (toWhere == GenClass.GP_TABLEAU)
                 {
                     for (int i = 0; i < _gen.GenCurrent.Tableaus.NumGroups; ++i)
                     {
                         SetupCardGroupModelsAndTextures(_gen.GenCurrent.Tableaus[i]);
                     }
                 }
-                else if (toWhere == 300)
+                else if (toWhere == GenClass.GP_FAN)
                 {
                     for (int i = 0; i < _gen.GenCurrent.Fans.NumGroups; ++i)
                     {
                         SetupCardGroupModelsAndTextures(_gen.GenCurrent.Fans[i]);
                     }
                 }
-                else if (toWhere == 600)
+                else if (toWhere == GenClass.GP_RESERVE)
                 {
                     for (int i = 0; i < _gen.GetNumReservesForSave(); ++i)
                     {
                         SetupCardGroupModelsAndTextures(_gen.GenCurrent.Reserves[i]);
                     }
                 }
-                else if (toWhere == 400)
+                else if (toWhere == GenClass.GP_DECK)
                 {
                     SetupCardGroupModelsAndTextures(_gen.GenCurrent.Deck);
                 }
-                else if (toWhere == 500)
+                else if (toWhere == GenClass.GP_WASTE)
                 {
                     SetupCardGroupModelsAndTextures(_gen.GenCurrent.Waste);
                 }
