@@ -351,7 +351,7 @@ namespace Solitaire.Core
 			internal byte[] Values;
 		}
 
-		class YyukonLayout
+		class YukonLayout
 		{
 			internal YukonLayoutRow[] Rows;
 		}

@@ -15,7 +15,7 @@ namespace Solitaire.Core
         /// version below). The values 0, 1 and 2 mark each cell; the meaning of each value is set
         /// where the table is read.
         /// </summary>
-        private readonly YyukonLayout _yukonLayout = new YyukonLayout
+        private readonly YukonLayout _yukonLayout = new YukonLayout
         {
             Rows = new[]
             {
@@ -33,7 +33,7 @@ namespace Solitaire.Core
             }
         };
 
-        private readonly YyukonLayout _doubleYukonLayout = new YyukonLayout
+        private readonly YukonLayout _doubleYukonLayout = new YukonLayout
         {
             Rows = new[]
             {
