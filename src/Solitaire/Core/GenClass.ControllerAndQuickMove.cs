@@ -821,7 +821,7 @@ namespace Solitaire.Core
                 return false;
 
             // We don't count from foundation
-            if (GetSelPlace(sIndex) == 400)
+            if (GetSelPlace(sIndex) == GP_DECK)
                 return false;
 
             // If quick moving card from tableau or wherever to foundation - should be nothing being moved!
