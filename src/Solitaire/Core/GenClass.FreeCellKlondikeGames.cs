@@ -182,7 +182,7 @@ namespace Solitaire.Core
                     cell.Setup(_game.GetCards(), "Cell", 1, 0,
                         1, 1, cell._vars.Pos.X, cell._vars.Pos.Y, cell._vars.Pos.Z,
                         1, CardGroup.AlignType.Stacked, 0,
-                        0, 0, 0, 0, 0, 100 + i, 0);
+                        0, 0, 0, 0, 0, GP_CELL + i, 0);
 
 
                     cell._vars.RenderSpaceIfEmpty = true;
@@ -267,7 +267,7 @@ namespace Solitaire.Core
                         1, 1, wasteland._vars.Pos.X, wasteland._vars.Pos.Y,
                         wasteland._vars.Pos.Z, 1,
                         CardGroup.AlignType.Stacked, 0, 0, 0, 0, 0,
-                        0, 100 + i, 0);
+                        0, GP_CELL + i, 0);
 
 
                     wasteland._vars.RenderSpaceIfEmpty = true;
@@ -307,7 +307,7 @@ namespace Solitaire.Core
 
             // Only drops onto tableau place 200 are limited here. Every other target goes through
             // the standard play rules.
-            if (gs != 200)
+            if (gs != GP_TABLEAU)
             {
                 // everything is handled in the standard play rules.
                 return true;
@@ -407,7 +407,7 @@ namespace Solitaire.Core
 
             // Tableau places are numbered from 200, so subtracting 200 gives the cascade index,
             // and anything outside the cascade range is rejected.
-            tableausDstIndex = groupPlace - 200;
+            tableausDstIndex = groupPlace - GP_TABLEAU;
 
             if (tableausDstIndex < 0 || tableausDstIndex >= GenCurrent.Tableaus.NumGroups)
             {
@@ -437,7 +437,7 @@ namespace Solitaire.Core
 
             groupPlaceDraggingTo = GetSelPlace(checkOnly);
 
-            tableausDstIndexDragTo = groupPlaceDraggingTo - 200;
+            tableausDstIndexDragTo = groupPlaceDraggingTo - GP_TABLEAU;
 
             for (int i = 0; i < GenCurrent.Tableaus.NumGroups; i++)
             {
