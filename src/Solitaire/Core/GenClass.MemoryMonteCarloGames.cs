@@ -65,7 +65,7 @@ namespace Solitaire.Core
             // 103..78 get u[0..25], and slots 77..52 get the same 26 cards again.
             for (i = 0; i < deal.Cards.Length; i++)
             {
-                deal.Place[i] = 200 + i;
+                deal.Place[i] = GP_TABLEAU + i;
 				deal.Cards[i].FaceUp = false;
 				Card c;
 				if (i < half)
@@ -801,7 +801,7 @@ namespace Solitaire.Core
 			}
 			for (int i = 8; i < 72; i++)
 			{
-				GenCurrent.Deal.Place[i] = 300 + i - 8;
+				GenCurrent.Deal.Place[i] = GP_FAN + i - 8;
 			}
 
 			return true;
