@@ -602,7 +602,7 @@ namespace Solitaire.Core
         {
             this.GenCurrent.Vars.ShowDeck = (show >= 1);
             CardsCore.CardGroup deck = this.GenCurrent.Deck;
-            deck.Setup(this._cardsClass, "Deck", (short)this.GenCurrent.Deck.GetMaxNumCards(), -1, faceUp, true, x, y, this.OnTableZ, true, CardsCore.CardGroup.AlignType.Stacked, 0, 0f, 0f, 0f, 0f, false, 400, 0);
+            deck.Setup(this._cardsClass, "Deck", (short)this.GenCurrent.Deck.GetMaxNumCards(), -1, faceUp, true, x, y, this.OnTableZ, true, CardsCore.CardGroup.AlignType.Stacked, 0, 0f, 0f, 0f, 0f, false, GP_DECK, 0);
             if (show == 1)
             {
                 this.GenCurrent.Deck._vars.RenderSpaceIfEmpty = true;
@@ -630,7 +630,7 @@ namespace Solitaire.Core
 
                 num = ((short)((int)this.GenCurrent.Vars.TotalCards - this.GenCurrent.Vars.NumDealtOrig));
             }
-            this.GenCurrent.Waste.Setup(this._cardsClass, "Waste", this.StdMinTotalCards(num, totalCardsInGroup), 0, faceUp, true, x, y, this.OnTableZ, true, CardsCore.CardGroup.AlignType.Stacked, 0, 0f, 0f, 0f, 0f, false, 500, 0);
+            this.GenCurrent.Waste.Setup(this._cardsClass, "Waste", this.StdMinTotalCards(num, totalCardsInGroup), 0, faceUp, true, x, y, this.OnTableZ, true, CardsCore.CardGroup.AlignType.Stacked, 0, 0f, 0f, 0f, 0f, false, GP_WASTE, 0);
             if (show == 1)
             {
                 this.GenCurrent.Waste._vars.RenderSpaceIfEmpty = true;
@@ -683,7 +683,7 @@ namespace Solitaire.Core
                 offsetX = this.CardsXGap;
                 align_offset = this.CardsXGap;
             }
-            this.GenCurrent.Reserves[0].Setup(this._cardsClass, "Res", this.StdMinTotalCards(156, totalCardsInGroup), 0, true, true, x, y, this.OnTableZ, true, align_type, 0, 0f, offsetX, 0f, align_offset, false, 600, 0);
+            this.GenCurrent.Reserves[0].Setup(this._cardsClass, "Res", this.StdMinTotalCards(156, totalCardsInGroup), 0, true, true, x, y, this.OnTableZ, true, align_type, 0, 0f, offsetX, 0f, align_offset, false, GP_RESERVE, 0);
             if (this.GenCurrent.Vars.ReserveShowSpaces)
             {
                 cardGroup._vars.RenderSpaceIfEmpty = true;
@@ -919,7 +919,7 @@ namespace Solitaire.Core
             {
                 // Pile ids 200+n match the tableau ids given in StdSetNTableausPosition, and 300+n
                 // below match the fan ids. Keep the two in step.
-                deal.Place[i] = 200 + num2;
+                deal.Place[i] = GP_TABLEAU + num2;
                 if (deal.Type == GenClass.DealType.AllCardsFaceUp || forceFaceUp)
                 {
                     deal.Cards[i].FaceUp = true;
@@ -987,7 +987,7 @@ namespace Solitaire.Core
             }
             for (i = 0; i < deal.Cards.Length; i++)
             {
-                deal.Place[i] = 300 + num;
+                deal.Place[i] = GP_FAN + num;
                 if (deal.Type == GenClass.DealType.AllCardsFaceUp)
                 {
                     deal.Cards[i].FaceUp = true;
