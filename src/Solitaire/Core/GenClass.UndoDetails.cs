@@ -38,14 +38,14 @@ public partial class GenClass
 
 
 
-		if(!this.UndoSetupGenGroupFromUndoGroup(ud, retGen.Deck, in ud.Deck, 400))
+		if(!this.UndoSetupGenGroupFromUndoGroup(ud, retGen.Deck, in ud.Deck, GP_DECK))
 			return null;
-		if(!this.UndoSetupGenGroupFromUndoGroup(ud, retGen.Waste, in ud.Waste, 500))
+		if(!this.UndoSetupGenGroupFromUndoGroup(ud, retGen.Waste, in ud.Waste, GP_WASTE))
 			return null;
 
 		for(int i = 0; i < retGen.Reserves.NumGroups; ++i)
 		{
-			if(!this.UndoSetupGenGroupFromUndoGroup(ud, retGen.Reserves[i], in ud.Reserves[i], 600 + i))
+			if(!this.UndoSetupGenGroupFromUndoGroup(ud, retGen.Reserves[i], in ud.Reserves[i], GP_RESERVE + i))
 				return null;
 		}
 		for(int i = 0; i < retGen.Foundations.NumGroups; ++i)
@@ -55,18 +55,18 @@ public partial class GenClass
 		}
 		for(int i = 0; i < retGen.Tableaus.NumGroups; ++i)
 		{
-			if(!this.UndoSetupGenGroupFromUndoGroup(ud, retGen.Tableaus[i], in ud.Tableaus[i], 200 + i))
+			if(!this.UndoSetupGenGroupFromUndoGroup(ud, retGen.Tableaus[i], in ud.Tableaus[i], GP_TABLEAU + i))
 				return null;
 		}
 		for(int i = 0; i < retGen.Fans.NumGroups; ++i)
 		{
-			if(!this.UndoSetupGenGroupFromUndoGroup(ud, retGen.Fans[i], in ud.Fans[i], 300 + i))
+			if(!this.UndoSetupGenGroupFromUndoGroup(ud, retGen.Fans[i], in ud.Fans[i], GP_FAN + i))
 				return null;
 		}
 
 		for(int i = 0; i < retGen.Cells.NumGroups; ++i)
 		{
-			if(!this.UndoSetupGenGroupFromUndoGroup(ud, retGen.Cells[i], in ud.Cells[i], 100 + i))
+			if(!this.UndoSetupGenGroupFromUndoGroup(ud, retGen.Cells[i], in ud.Cells[i], GP_CELL + i))
 				return null;
 		}
 
@@ -78,20 +78,20 @@ public partial class GenClass
 			// Each card lands in the group named by GroupWhere, so the groups must already be
 			// sized by the setup calls above. Any code outside every range aborts the whole
 			// rebuild.
-			if(c.GroupWhere == 400)
+			if(c.GroupWhere == GP_DECK)
 			{
 				if(!this.UndoCopyUndoCardToGenGroupCard(retGen.Deck, in c))
 					return null;
 			}
-			else if(c.GroupWhere == 500)
+			else if(c.GroupWhere == GP_WASTE)
 			{
 				if(!this.UndoCopyUndoCardToGenGroupCard(retGen.Waste, in c))
 					return null;
 			}
-			else if(c.GroupWhere >= 600 && 
+			else if(c.GroupWhere >= GP_RESERVE && 
 					c.GroupWhere < 628)
 			{
-				if(!this.UndoCopyUndoCardToGenGroupCard(retGen.Reserves[c.GroupWhere - 600], in c))
+				if(!this.UndoCopyUndoCardToGenGroupCard(retGen.Reserves[c.GroupWhere - GP_RESERVE], in c))
 					return null;
 			}
 			else if(c.GroupWhere >= GP_FOUNDATION && 
@@ -100,22 +100,22 @@ public partial class GenClass
 				if(!this.UndoCopyUndoCardToGenGroupCard(retGen.Foundations[c.GroupWhere - GP_FOUNDATION], in c))
 					return null;
 			}
-			else if(c.GroupWhere >= 200 && 
+			else if(c.GroupWhere >= GP_TABLEAU && 
 					c.GroupWhere < 252)
 			{
-				if(!this.UndoCopyUndoCardToGenGroupCard(retGen.Tableaus[c.GroupWhere - 200], in c))
+				if(!this.UndoCopyUndoCardToGenGroupCard(retGen.Tableaus[c.GroupWhere - GP_TABLEAU], in c))
 					return null;
 			}
-			else if(c.GroupWhere >= 300 && 
+			else if(c.GroupWhere >= GP_FAN && 
 					c.GroupWhere < 364)
 			{
-				if(!this.UndoCopyUndoCardToGenGroupCard(retGen.Fans[c.GroupWhere - 300], in c))
+				if(!this.UndoCopyUndoCardToGenGroupCard(retGen.Fans[c.GroupWhere - GP_FAN], in c))
 					return null;
 			}
-			else if(c.GroupWhere >= 100 && 
+			else if(c.GroupWhere >= GP_CELL && 
 					c.GroupWhere < 111)
 			{
-				if(!this.UndoCopyUndoCardToGenGroupCard(retGen.Cells[c.GroupWhere - 100], in c))
+				if(!this.UndoCopyUndoCardToGenGroupCard(retGen.Cells[c.GroupWhere - GP_CELL], in c))
 					return null;
 			}
 			else
