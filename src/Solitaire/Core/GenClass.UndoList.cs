@@ -227,7 +227,7 @@ namespace Solitaire.Core
 							// UndoCreateUndoDetailsFromGen. Reveals are counted only when the
 							// tableau card total is unchanged, so cards moved in or out are not
 							// taken for reveals.
-							if (t.GroupWhere >= 200 && t.GroupWhere < 252)
+							if (t.GroupWhere >= GP_TABLEAU && t.GroupWhere < 252)
 							{
 								if (!t.FaceUp)
 								{
@@ -242,7 +242,7 @@ namespace Solitaire.Core
 
 						foreach (var t in newUndo.Cards)
 						{
-							if (t.GroupWhere >= 200 && t.GroupWhere < 252)
+							if (t.GroupWhere >= GP_TABLEAU && t.GroupWhere < 252)
 							{
 								if (!t.FaceUp)
 								{
