@@ -485,13 +485,13 @@ namespace Solitaire.Core
             // For tableau rules 1 or 2, or reserve rule 2, the cursor lands on the top card and
             // then climbs down the run while it stays in sequence. For example, in 5 cards where
             // the last three form a run, card 2 is chosen.
-            if ((groupType == GP_TABLEAU && (pur.TableauRule == 1 || pur.TableauRule == 2)) || 
-                (groupType == GP_RESERVE && pur.ReserveRule == 2))
+            if ((groupType == GP_TABLEAU && (pur.TableauRule == GS_ALTERNATE_DOWN || pur.TableauRule == GS_SAME_SUIT_DOWN)) || 
+                (groupType == GP_RESERVE && pur.ReserveRule == GS_SAME_SUIT_DOWN))
             {
                 cardNum = (short)(numCards - 1);
 
                 // We only target one group rather than cards, adjust card number to topmost in sequence
-                if (numCards > 1 && pur.TableauRule != 8)
+                if (numCards > 1 && pur.TableauRule != GS_ONE_ONLY)
                 {
                     for (short i = (short)(cardNum - 1); i >= 0; i--)
                     {
@@ -502,7 +502,7 @@ namespace Solitaire.Core
                     }
                 }
             }
-            else if (groupType == GP_TABLEAU && pur.TableauRule == 8 || (groupType == GP_FAN && pur.FanRule == 8) || (groupType == GP_RESERVE && pur.ReserveRule == 8))
+            else if (groupType == GP_TABLEAU && pur.TableauRule == GS_ONE_ONLY || (groupType == GP_FAN && pur.FanRule == GS_ONE_ONLY) || (groupType == GP_RESERVE && pur.ReserveRule == GS_ONE_ONLY))
             {
                 cardNum = (short)(numCards - 1);
             }
