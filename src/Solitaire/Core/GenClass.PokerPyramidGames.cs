@@ -400,45 +400,45 @@ namespace Solitaire.Core
 			SetSelectionFunc(PyramidSelection);
 			SetAutoplayFunc(PyramidAutoplay);
 		
-			pickup.ReserveRule = 8;
-			pickup.WasteRule = 8;
-			pickup.FanRule = 16;
+			pickup.ReserveRule = GS_ONE_ONLY;
+			pickup.WasteRule = GS_ONE_ONLY;
+			pickup.FanRule = GS_DISABLE;
 
 			if(CurrentGame == GG_PYRAMID_A)
-				pickup.DeckRule = 8;
+				pickup.DeckRule = GS_ONE_ONLY;
 
 			if(CurrentGame == GG_GIZA)
-				pickup.TableauRule = 8;
+				pickup.TableauRule = GS_ONE_ONLY;
 
 			if(CurrentGame == GG_TRI_PEAKS)
 			{
-				pickup.WasteRule = 16;
-				pickup.TableauRule = 8;
+				pickup.WasteRule = GS_DISABLE;
+				pickup.TableauRule = GS_ONE_ONLY;
 			}
 
-			drop.ReserveRule = 21;
-			drop.FoundationRule = 16;
-			drop.FanRule = 16;
+			drop.ReserveRule = GS_RULE_CUSTOM;
+			drop.FoundationRule = GS_DISABLE;
+			drop.FanRule = GS_DISABLE;
 			
 			if(CurrentGame != GG_PYRAMID_B)
-				drop.DeckRule = 21;
+				drop.DeckRule = GS_RULE_CUSTOM;
 
 			if(CurrentGame == GG_TRI_PEAKS)
 			{
-				drop.ReserveRule = 16;
+				drop.ReserveRule = GS_DISABLE;
 				// The value 7 marks the Tri Peaks waste drop as handled by custom code, not by the
 				// standard rules.
 				drop.WasteRule = 7; // Custom handled
-				drop.DeckRule = 16;
-				drop.TableauRule = 16;
+				drop.DeckRule = GS_DISABLE;
+				drop.TableauRule = GS_DISABLE;
 			}
 			else
 			{
 				if(CurrentGame != GG_GIZA)
-					drop.WasteRule = 21;
+					drop.WasteRule = GS_RULE_CUSTOM;
 
 				if(CurrentGame == GG_GIZA)
-					drop.TableauRule = 21;
+					drop.TableauRule = GS_RULE_CUSTOM;
 
 				SetPickupAndDropCustomRuleFunc(PyramidPickupAndDropCustomRuleCB);
 			}
