@@ -80,21 +80,21 @@ namespace Solitaire.Core
 			{
 				gameOptions.AutoplayLevel = AUTOPLAY_OFF;
 
-				if (gameInfo.AutoplayLevels[1])
+				if (gameInfo.AutoplayLevels[AUTOPLAY_FROM_TABLEAU_FAN])
 				{
-					gameOptions.AutoplayLevel = (sbyte)1;
+					gameOptions.AutoplayLevel = AUTOPLAY_FROM_TABLEAU_FAN;
 				}
 				else
 				{
-					if (gameInfo.AutoplayLevels[2])
+					if (gameInfo.AutoplayLevels[AUTOPLAY_FROM_ANYWHERE])
 					{
-						gameOptions.AutoplayLevel = (sbyte)2;
+						gameOptions.AutoplayLevel = AUTOPLAY_FROM_ANYWHERE;
 					}
 					else
 					{
-						if (gameInfo.AutoplayLevels[3])
+						if (gameInfo.AutoplayLevels[AUTOPLAY_MAXIMUM])
 						{
-							gameOptions.AutoplayLevel = (sbyte)3;
+							gameOptions.AutoplayLevel = AUTOPLAY_MAXIMUM;
 						}
 					}
 				}
