@@ -22,7 +22,7 @@ namespace Solitaire.Core
 			SelDropRule.TableauSpaceRule = GS_NO_RULE;
 			SelDropRule.FoundationRule = GS_FOUNDATION_FIRST_4_UP_LAST_4_DOWN;
 
-			StdSetNFoundationsPosition(8, 13, GGLX_CW(0), -GGLY_CH(0), GGLX_CW(1), 0, 0, (sbyte)2, CardsCore.Cards.Rank.AceLow);
+			StdSetNFoundationsPosition(8, 13, GGLX_CW(0), -GGLY_CH(0), GGLX_CW(1), 0, 0, 2, CardsCore.Cards.Rank.AceLow);
 			for (int i = 4; i < 8; i++)
 			{
 				GenCurrent.Foundations[i]._vars.Pos.X = GenCurrent.Foundations[i - 4]._vars.Pos.X;
@@ -32,7 +32,7 @@ namespace Solitaire.Core
 			_game.GetSolCards().DoSetSpaceRank(CardsCore.Cards.Rank.AceLow, GP_FOUNDATION);
 			_game.GetSolCards().DoSetSpaceRank(CardsCore.Cards.Rank.King, 11);
 
-			StdSetNTableausPosition((short)(16), 0, 0, 0.1f, true, null);
+			StdSetNTableausPosition(16, 0, 0, 0.1f, true, null);
 			for (int i = 0; i < 16; i++)
 			{
 				CardsCore.CardGroup tableau = GenCurrent.Tableaus[i];
@@ -43,7 +43,7 @@ namespace Solitaire.Core
 				tableau._vars.Pos.Y = (float)(System.Math.Cos(angle) * GGLY_CH(2) + _loadCards.CardHeight * 0.5f - GGLY_CH(3));
 				tableau.SetAlignment(CardsCore.CardGroup.AlignType.Stacked, 0, 0, 0, 0, 0);
 			}
-			StdSetDeckPos(GGLX_CW(4), -GGLY_CH(4), (sbyte)1, false);
+			StdSetDeckPos(GGLX_CW(4), -GGLY_CH(4), 1, false);
 			GenCurrent.Vars.QuickCheckFoundationsFirst = true;
 			// CVar1 counts the remaining redeals; it starts at 3 and each deck click uses one.
 			GenCurrent.Vars.CVar1 = 3;
