@@ -597,12 +597,13 @@ namespace Solitaire.Core
                         // Lines from older files with no set number are given the current game's
                         // set number for their own speed and kept. The change stays in memory
                         // until the next WriteToFile.
+                        uint lineSetNum = this.GetSetNumForSpeedPlus1(localScoresFileDataLine.SP);
                         if (localScoresFileDataLine.SN == 0u)
                         {
                             Log.Warning("Setting set num for older local score");
-                            localScoresFileDataLine.SN = this.GetSetNumForSpeedPlus1(localScoresFileDataLine.SP);
+                            localScoresFileDataLine.SN = lineSetNum;
                         }
-                        if (localScoresFileDataLine.SN == this.GetSetNumForSpeedPlus1(localScoresFileDataLine.SP))
+                        if (localScoresFileDataLine.SN == lineSetNum)
                         {
                             BrasaRix.Scores.Score score = new BrasaRix.Scores.Score
                             {
