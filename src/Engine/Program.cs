@@ -1741,8 +1741,7 @@ namespace Engine
                 case Key.D4                 : return shiftPressed ? '$' : '4';
                 case Key.D5                 : return shiftPressed ? '%' : '5';
                 case Key.D6                 : return shiftPressed ? '^' : '6';
-                // Shift+7 gives ';' here, as written in this table.
-                case Key.D7                 : return shiftPressed ? ';' : '7';
+                case Key.D7                 : return shiftPressed ? '&' : '7';
                 case Key.D8                 : return shiftPressed ? '*' : '8';
                 case Key.D9                 : return shiftPressed ? '(' : '9';
                 case Key.NumPad0            : return '0';

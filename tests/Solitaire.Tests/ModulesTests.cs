@@ -1,5 +1,6 @@
 using BrasaRix.Modules;
 using Engine;
+using Microsoft.Xna.Framework.Input;
 using Xunit;
 using IOFile = System.IO.File;
 
@@ -188,6 +189,18 @@ namespace Solitaire.Tests
             Assert.Equal(0.75f, tcs.TU1);
             Assert.Equal(0.1875f, tcs.TV1);
             Assert.False(countries.GetFlagTextureCoordinates(Countries.NUM_COUNTRIES, out _));
+        }
+
+        [Fact]
+        public void ShiftedDigitsGiveTheUsKeyboardSigns()
+        {
+            string shifted = "";
+            for (Keys k = Keys.D0; k <= Keys.D9; k++)
+            {
+                _program._currentKeyboardState = new KeyboardState(Keys.LeftShift, k);
+                shifted += _program.GetCharacterForKey(k, false);
+            }
+            Assert.Equal(")!@#$%^&*(", shifted);
         }
     }
 }
