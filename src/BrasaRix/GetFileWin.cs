@@ -45,9 +45,9 @@ namespace BrasaRix
             GFW_AFTER_FILE_CHOSEN_CB afterFileChosenCb, string[] extensions)
         {
             if (mwinP == null) { Log.Error("No mwinp"); return false; }
-            _mwinP = mwinP;
-            // Tears down any picker still running before the host MWin is reused for a new one.
+            // Tears down any picker still running, on its own host MWin, before the new one is taken.
             Stop();
+            _mwinP = mwinP;
             // Only an MWin started here is shut down again on removal; one that was already on is
             // left running.
             if (!_mwinP.IsOn()) { _mwinP.Startup(true); _turnedOnMWin = true; }

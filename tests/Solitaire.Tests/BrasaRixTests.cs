@@ -165,5 +165,24 @@ namespace Solitaire.Tests
 			Assert.True(BrasaRix.Recommend.Core.Recommend.Send("Me", null, "ann@example.org", "Ann", "Ann Lee", "1511"));
 			Assert.True(BrasaRix.Recommend.Core.Recommend.WereSomeSent());
 		}
+
+		[Fact]
+		public void GetFileWin_OnAnotherWindowClosesThePickerOnTheFirst()
+		{
+			bool firstFreed = false, secondOpen = false;
+			var h = GameHarness.Run(GameHarness.WaitFor("uSEL"), GameHarness.Do(g =>
+			{
+				var picker = new GetFileWin(g.Program);
+				var other = new Engine.GUI.MWin(g.Program);
+				Assert.True(picker.StartGetFile(g.MWin, "First", g.AppData, false, false, null, null));
+				Assert.True(picker.StartGetFile(other, "Second", g.AppData, false, false, null, null));
+				firstFreed = g.MWin.IsKeyboardInputAllowed() && !g.MWin.GetDesktop()._collections.Exists(c => c._id == "GetFileWin");
+				secondOpen = !other.IsKeyboardInputAllowed() && other.GetDesktop()._collections.Exists(c => c._id == "GetFileWin");
+				picker.Stop();
+			}));
+			Assert.Null(h.Failure);
+			Assert.True(firstFreed);
+			Assert.True(secondOpen);
+		}
 	}
 }
