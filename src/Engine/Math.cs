@@ -763,7 +763,7 @@ namespace Engine
 		/// barycentric weights that must each be &gt;= 0 with u+v &lt;= 1 for a hit. On any early
 		/// false return u and v may already hold partial values.
 		/// </summary>
-		public static bool DoesLineIntersectTriangle(in Vector3 orig, in Vector3 dir, in Vector3 v1, in Vector3 v2, in Vector3 v3, float t, out float u, out float v)
+		public static bool DoesLineIntersectTriangle(in Vector3 orig, in Vector3 dir, in Vector3 v1, in Vector3 v2, in Vector3 v3, out float t, out float u, out float v)
 		{
 			t=0;
 			u=0;

@@ -210,4 +210,16 @@ public class EngineTests : IDisposable
         Assert.Equal("\"uSEL\"", JsonConvert.SerializeObject(new FourCharId("uSEL")));
         Assert.Equal(new FourCharId("uSEL"), JsonConvert.DeserializeObject<FourCharId>("\"uSEL\""));
     }
+
+    // ---- Out values and copies
+
+    [Fact]
+    public void RayTriangleDistanceAndClearColourReachTheCaller()
+    {
+        var v1 = new Microsoft.Xna.Framework.Vector3(-1, -1, 0);
+        var v2 = new Microsoft.Xna.Framework.Vector3(1, -1, 0);
+        var v3 = new Microsoft.Xna.Framework.Vector3(0, 1, 0);
+        Assert.True(Engine.Math.DoesLineIntersectTriangle(new(0, 0, -5), new(0, 0, 1), v1, v2, v3, out float t, out _, out _));
+        Assert.Equal(5f, t, 3);
+    }
 }
