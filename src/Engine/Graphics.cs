@@ -476,13 +476,13 @@ namespace Engine
             return _bgColor.ToColourRGB();
         }
 
-        public void GetClearColour(out float r, out float g, float b)
+        public void GetClearColour(out float r, out float g, out float b)
         {
-            // The channels are scaled by 255 although Color's R, G and B are already bytes. b is
-            // not an out parameter, so its value is lost.
-            r = (float)(_bgColor.R * 255f);
-            g = (float)(_bgColor.G * 255f);
-            b = (float)(_bgColor.B * 255f);
+            // Color's R, G and B are bytes, so they are divided by 255 to give the 0..1 units
+            // SetClearColour takes.
+            r = (float)(_bgColor.R / 255f);
+            g = (float)(_bgColor.G / 255f);
+            b = (float)(_bgColor.B / 255f);
         }
 
         public void ClearScreen(in ColourRGB col, bool restoreClearColourAfterwards = false)

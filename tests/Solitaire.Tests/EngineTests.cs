@@ -221,5 +221,10 @@ public class EngineTests : IDisposable
         var v3 = new Microsoft.Xna.Framework.Vector3(0, 1, 0);
         Assert.True(Engine.Math.DoesLineIntersectTriangle(new(0, 0, -5), new(0, 0, 1), v1, v2, v3, out float t, out _, out _));
         Assert.Equal(5f, t, 3);
+
+        var graphics = (Graphics)System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(typeof(Graphics));
+        graphics.SetClearColour(0.2f, 0.4f, 0.6f);
+        graphics.GetClearColour(out float r, out float g, out float b);
+        Assert.Equal(new[] { 0.2f, 0.4f, 0.6f }, new[] { r, g, b }, (x, y) => System.Math.Abs(x - y) < 0.01f);
     }
 }
