@@ -33,12 +33,14 @@ namespace Engine
             }
             // Copy properties.
             var srcProperties = srcType.GetProperties();
-            // The source property needs a public getter without parameters and the destination
-            // property needs a setter; otherwise reflection throws here.
+            // Only properties with a getter, a setter and no index parameters are copied;
+            // get-only, computed and indexer properties are skipped.
             foreach (var srcProp in srcProperties)
             {
+                if (!srcProp.CanRead || srcProp.GetIndexParameters().Length > 0)
+                    continue;
                 var dstProp = dstType.GetProperty(srcProp.Name);
-                if (dstProp != null)
+                if (dstProp != null && dstProp.CanWrite)
                     dstProp.SetValue(dst,srcProp.GetValue(src,null),null);
             }
         }

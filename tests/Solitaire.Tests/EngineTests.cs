@@ -227,4 +227,22 @@ public class EngineTests : IDisposable
         graphics.GetClearColour(out float r, out float g, out float b);
         Assert.Equal(new[] { 0.2f, 0.4f, 0.6f }, new[] { r, g, b }, (x, y) => System.Math.Abs(x - y) < 0.01f);
     }
+
+    public class Copied
+    {
+        public int Field;
+        public int Before { get; set; }
+        public int GetOnly { get; } = 1;
+        public int Computed => Field * 2;
+        public int this[int i] => i;
+        public string After { get; set; }
+    }
+
+    [Fact]
+    public void DuckCopySkipsGetOnlyComputedAndIndexerProperties()
+    {
+        var dst = new Copied();
+        dst.DuckCopyShallowSlow(new Copied { Field = 3, Before = 4, After = "x" });
+        Assert.Equal((3, 4, "x"), (dst.Field, dst.Before, dst.After));
+    }
 }
