@@ -344,9 +344,9 @@ namespace Engine
 							{
 								parInfo.EndPos = textLen;
 							}
-							// Only the end of the text and explicit newlines advance to a new
-							// line. A paragraph cut short by a marker shares its row with the next
-							// one.
+							// Only the end of the text and explicit newlines count as a newline.
+							// A paragraph cut short by a marker still ends its row, as each laid
+							// out line takes a row of its own.
 							if (i == textLen - 1)
 							{
 								parInfo.HasNewLine = true;
@@ -513,12 +513,9 @@ namespace Engine
 										Style = parInfo.Style,
 										LineInfo = new Font.MultilineTextLineInfo(lineInfo)
 									});
-									// Lines of a paragraph without its own newline do not advance
-									// curY. They share a row with whatever follows.
-									if (parInfo.HasNewLine)
-									{
-										curY += lineHeight * lineSpacingAdjustment;
-									}
+									// Every line advances curY, as lines are drawn from the
+									// area's edge and cannot share a row.
+									curY += lineHeight * lineSpacingAdjustment;
 								}
 							}
 							else
@@ -544,8 +541,7 @@ namespace Engine
 						}
 					}
 
-					// TotalHeight is the sum of line advances, so it is 0 if no paragraph ended
-					// with a newline.
+					// TotalHeight is the sum of line advances.
 					_info.TotalHeight = curY;
 				}
 				else

@@ -48,6 +48,7 @@ public class HelpJobTests
 	public void RulesTutorialsAndTips()
 	{
 		string rules = null;
+		List<float> lineYs = null;
 		var tips = new List<string>();
 		string[] expectedTips = null;
 		var tutorials = new Dictionary<string, int>();
@@ -55,6 +56,9 @@ public class HelpJobTests
 		steps.AddRange(SelectGame("KLON"));
 		steps.AddRange(new[] { Press("Main", "MainWin", "Rules"), WaitFor("HELP"),
 			Do(h => rules = ((ScriptButton.ScriptInfo)typeof(ScriptButton).GetField("_info", Private).GetValue(h.MWin.GetButtonFromIDs("Help", "MainWin", "Script"))).Text),
+			// A paragraph cut short by a marker, and one that wraps, take a row per line: no two lines share a Y.
+			Do(h => { var s = (ScriptButton)h.MWin.GetButtonFromIDs("Help", "MainWin", "Script"); s.SetContent("Short<2<" + string.Concat(Enumerable.Repeat("a paragraph that wraps ", 20)) + "<1<After");
+				lineYs = ((ScriptButton.ScriptInfo)typeof(ScriptButton).GetField("_info", Private).GetValue(s)).LineInfos.Where(l => l.LineInfo != null).Select(l => l.LineInfo.Pos.Y).ToList(); s.SetContent(rules); }),
 			TitleBar("Help", true), WaitFor("INGM"), Until(h => TutMoves(h) > 0), Do(h => tutorials["KLON"] = TutMoves(h)),
 			Press("InGame2", "MainWin", "Main"), WaitFor("MAIN") });
 		// Games whose hints come from Content/Solitaire/Tutorials/<code>.tut (BADO, LBLU: one card at a time; GIZA: pairs of 13; AGBE: ranks wrap).
@@ -78,6 +82,7 @@ public class HelpJobTests
 
 		Assert.Null(h.Failure);
 		Assert.Contains("Build down alternate colour", rules);
+		Assert.True(lineYs.Count > 3 && lineYs.Zip(lineYs.Skip(1)).All(p => p.Second > p.First), string.Join(", ", lineYs));
 		Assert.All(tutorials, t => Assert.True(t.Value > 0, t.Key + " tutorial shows no moves"));
 		// A new player's first tip is the first of the list; Next and Previous step through it.
 		Assert.Equal(expectedTips, tips);
