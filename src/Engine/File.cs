@@ -119,7 +119,19 @@ namespace Engine
 
 			try
 			{
-				_stream = Android.Assets.GetAssetManager().Open( fileName );
+				Stream stream = Android.Assets.GetAssetManager().Open( fileName );
+				// Android's asset streams cannot seek, so their Position and Length (IsAtEnd)
+				// throw; such a stream is copied into memory.
+				if( !stream.CanSeek )
+				{
+					using( Stream assetStream = stream )
+					{
+						stream = new MemoryStream();
+						assetStream.CopyTo( stream );
+						stream.Position = 0;
+					}
+				}
+				_stream = stream;
 			}
 			catch( Exception exc )
 			{
