@@ -124,8 +124,8 @@ namespace CardsCore
         }
 
         /// <summary>
-        /// Counts are compared first, but the card loop then runs over the whole array length, not
-        /// just the counts, so spare slots past the count must also match.
+        /// Counts are compared first, then only the first count cards; spare slots past the count
+        /// are not compared.
         /// </summary>
         public static bool AreGroupsTheSame(in Card.Basic[] cardsA, sbyte numCardsA, in Card.Basic[] cardsB, sbyte numCardsB, string name = null, bool canBeNull = true, bool showErrorsIfNotTheSame = false)
         {
@@ -182,7 +182,7 @@ namespace CardsCore
                 return false;
             }
 
-            for(int i = 0; i < cardsA.Length; ++i)
+            for(int i = 0; i < numCardsA; ++i)
             {
                 if(!cardsA[i].Is(cardsB[i]))
                 {

@@ -131,6 +131,21 @@ public class CardsTests
         Assert.Equal(2, g.GetNumCards());
     }
 
+    [Fact]
+    public void GroupsWithTheSameCardsAreTheSameWhateverTheirSpareSlotsHold()
+    {
+        Card.Basic two = new(1, 2), three = new(1, 3);
+        var a = new Card.Basic[3];
+        var b = new Card.Basic[3];
+        sbyte numA = 0, numB = 0;
+        Assert.True(CardBasicArray.AddCard(two, a, ref numA) && CardBasicArray.AddCard(three, a, ref numA));
+        Assert.True(CardBasicArray.AddCard(two, b, ref numB));
+        Assert.True(CardBasicArray.RemoveCard(three, a, ref numA));
+
+        Assert.True(CardBasicArray.AreGroupsTheSame(a, numA, b, numB));
+        Assert.False(CardBasicArray.AreGroupsTheSame(a, 2, b, 2));
+    }
+
     [Theory]
     [InlineData(Suit.Hearts, Rank.AceHigh, SuitColour.Red, Rank.AceLow)]
     [InlineData(Suit.Clubs, Rank.Queen, SuitColour.Black, Rank.Ten)]
