@@ -231,6 +231,20 @@ public class SolitaireRulesTests(SolitaireGameFixture f) : IClassFixture<Solitai
     }
 
     [Fact]
+    public void FoundationEffectDrawnWithItsOwnSetupLeavesTheTransformAsItWas()
+    {
+        var program = (Core.Program)f.Game.GetProgram();
+        program._graphics.SetTransformMatrixScale(new Vector3(2, 3, 1));
+        Matrix before = program._graphics.GetTransformMatrixCopy();
+        var effect = new FoundationEffect(program);
+        Assert.True(effect.SetupParameters(100, 1, null) && effect.CreateSystem(true, false));
+
+        effect.Render(true, true, false, true);
+        Assert.Equal(before, program._graphics.GetTransformMatrixCopy());
+        program._graphics.SetTransformMatrixIdentity();
+    }
+
+    [Fact]
     public void AlgerianPatienceJoinsThePlayersGamesOnceUnlocked()
     {
         var extra = f.Game.GetUserExtraData();

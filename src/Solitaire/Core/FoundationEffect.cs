@@ -368,13 +368,13 @@ namespace Solitaire.Core
 				}
 			}
 			_system.Render();
-			if (setup_2D == true)
-			{
-				_program._graphics.RestoreAfter2D();
-			}
 			if (setupMatrices == true)
 			{
 				_program._graphics.PopTransformMatrix();
+			}
+			if (setup_2D == true)
+			{
+				_program._graphics.RestoreAfter2D();
 			}
 		}
 
