@@ -23,6 +23,8 @@ public class OptionsJobTests
 	static Button B(GameHarness h, string id) => h.MWin.GetButtonFromIDs("Options", "MainWin", id);
 	static Step Tab(string subScreenId) => Do(h => h.Game.GetScreens().GetModulesScreens().GetOptionsCC().EnterSubScreen(new Engine.FourCharId(subScreenId)));
 	static Step Back(string buttonInWindow) => Do(h => { var w = B(h, buttonInWindow).GetWindow(); w.SendButtonCallCallbackMessage(w.GetHideButton()); });
+	static string Texts(Button choice) => string.Join("#", Enumerable.Range(0, choice.ChoiceGetNumItems())
+		.Select(i => (string)typeof(Button).GetMethod("ChoiceGetTextForEntry", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(choice, new object[] { i })));
 
 	[Fact]
 	public void Options_ChangedOnTheScreens_AreSavedAndUsedNextRun()
@@ -33,6 +35,7 @@ public class OptionsJobTests
 			Tab("SETo"), Do(h => { set = (short)((h.Game.GetSets().GetCurSetVarMobile() + 1) % h.Game.GetSets().SetsListMobile.Count); B(h, "Set").PanelSetPos(set, 1); }),
 			Tab("DEKo"), Press("Options", "MainWin", "Card5"),
 			Do(h => B(h, "Deck").PanelSetPos(h.Game.GetDecks().GetCurrentDeckNumFromShortNameMobile("Cassandre").Value, 1)), Until(h => !h.MWin.PopupIsOn()),
+			Tab("DISo"), Until(h => B(h, "Spacing")?.IsShown() == true), Check(h => Texts(B(h, "Spacing")) == "None#Small#Medium#Large", "spacing labels"),
 			Tab("STRo"), Do(h => B(h, "AlwaysStart").ChoiceSetSel(1, 1)),
 			Back("Type"), WaitFor("MAIN") });
 		var first = Run(steps.ToArray());

@@ -239,7 +239,7 @@ namespace Solitaire.GUI
       }
       if (_mainWinSpacingChoice != null)
       {
-        _mainWinSpacingChoice.ChoiceSetStringsLanguageToken(4, "Display_CardAlignList");
+        _mainWinSpacingChoice.ChoiceSetStringsLanguageToken(4, "Display_CardSpacingList");
       }
       if (_mainWinSpacingChoice != null)
       {
