@@ -83,6 +83,7 @@ namespace Solitaire
 			// Loads the per-user awards file; a missing, unreadable or empty file falls back to
 			// fresh counters.
 			string str = GetFileName(false);
+			_fileData = null;
 
 			if (File.Exists(null,
 							str,

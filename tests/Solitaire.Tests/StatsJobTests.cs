@@ -10,7 +10,7 @@ namespace Solitaire.Tests;
 /// Jobs 7, 8 and 9 in one run of the program: a new player with nine wins behind him wins a
 /// FreeCell game, opens the scores from the game's menu bar (local list, submits the score, world
 /// list with a score already on the stand-in server), then statistics and awards from the main
-/// screen. What each screen showed is kept for the tests below.
+/// screen, and a second new player's awards. What each screen showed is kept for the tests below.
 /// </summary>
 public sealed class StatsJobsRun
 {
@@ -20,6 +20,7 @@ public sealed class StatsJobsRun
 	public int DaySecs, GameSecs;
 	public string WinnerRow;
 	public Awards.Level WinnerLevel;
+	public long NewPlayerWins = -1;
 
 	static string[] Rows(TabPanel tp, int cols) => Enumerable.Range(0, tp.GetNumRows())
 		.Select(r => string.Join(",", Enumerable.Range(0, cols).Select(c => tp.GetCellText(r, c)?.Text))).ToArray();
@@ -98,7 +99,12 @@ public sealed class StatsJobsRun
 				var awards = h.Game.GetAwards().GetAwards();
 				WinnerLevel = awards.GetTasks().Single(t => t.GetTitle() == "Winner").CompletedLevel;
 				WinnerRow = Rows(h.Game.GetScreens().GetAwardsCC()._mainWinTasksTabPanel, 3).Single(r => r.StartsWith("Winner"));
-			}) });
+			}),
+			Close("Awards"), WaitFor("MAIN"), Press("Main", "MainWin", "PlayerChange"), WaitFor("uSEL"),
+			Press("UserSelect", "MainWin", "New"), WaitFor("uNEW"), Press("UserNew", "MainWin", "Name"), Until(h => h.MWin.PopupIsOn()) });
+		steps.AddRange("BOB".Select(c => Press("MWIN_POPUP", "MainWin", "KEY_" + (int)c)));
+		steps.AddRange(new[] { Press("MWIN_POPUP", "MainWin", "Done"), Press("UserNew", "MainWin", "Continue"), WaitFor("MAIN"),
+			Do(h => NewPlayerWins = h.Game.GetAwards().GetAwards().GetTasks().Single(t => t.GetTitle() == "Winner").AmountDone) });
 		try
 		{
 			H = Run(steps.ToArray());
@@ -142,6 +148,8 @@ public class StatsJobTests(StatsJobsRun run) : IClassFixture<StatsJobsRun>
 		Assert.Equal(Awards.Level.Bronze, run.WinnerLevel);
 		// The table then shows the next task.
 		Assert.Equal("Winner,Win 100 games,", run.WinnerRow);
+		// A new player then starts from no wins.
+		Assert.Equal(0, run.NewPlayerWins);
 	}
 }
 
