@@ -97,4 +97,15 @@ public class GuiTests
         p._currentTime += 0.1;
         Assert.False(s.Tick());
     }
+
+    // ---- Screens
+
+    [Fact]
+    public void ScreensThatFailToBeMadeAreFinalizedWithoutEndingTheProcess()
+    {
+        // The program has no window yet, so the constructor throws before its screen list exists.
+        Assert.ThrowsAny<Exception>(() => new Engine.GUI.Screens(NewProgram(), null));
+        GC.Collect();
+        GC.WaitForPendingFinalizers();
+    }
 }

@@ -64,13 +64,11 @@ namespace Engine.GUI
         }
 
         /// <summary>
-        /// Runs on the finalizer thread and clears screens that may already be finalized; call Exit
-        /// explicitly instead of relying on this.
+        /// Runs on the finalizer thread, so it only drops the screen list; the screens are removed
+        /// on the main thread by Exit or RemoveAllScreens.
         /// </summary>
         ~Screens()
         {
-            Exit();
-
             _screens = null;
         }
 
