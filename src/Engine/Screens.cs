@@ -79,9 +79,10 @@ namespace Engine
             _screens = new List<Screen>();
         }
 
+        // Runs on the finalizer thread, so nothing is removed here; Exit or RemoveAll does that on
+        // the main thread.
         ~Screens()
         {
-            Exit();
         }
 
         public void Init()

@@ -103,8 +103,9 @@ public class GuiTests
     [Fact]
     public void ScreensThatFailToBeMadeAreFinalizedWithoutEndingTheProcess()
     {
-        // The program has no window yet, so the constructor throws before its screen list exists.
+        // The program has no window yet, so each constructor throws before its screen list exists.
         Assert.ThrowsAny<Exception>(() => new Engine.GUI.Screens(NewProgram(), null));
+        Assert.ThrowsAny<Exception>(() => new Engine.Screens(NewProgram(), null));
         GC.Collect();
         GC.WaitForPendingFinalizers();
     }
