@@ -175,10 +175,9 @@ public class Collection {
 		_inputEnabled = true;
 	}
 
-	//! Destructor. Deletes all objects in collection.
+	//! Destructor. Runs on the finalizer thread, so it touches no windows, graphics or MWin
+	//! settings; Desktop.RemoveCollection removes the windows and graphics on the main thread.
 	~Collection() {
-		RemoveAllWindows();
-		DestroyGraphicsObjects();
 	}
 
 	//! Activates a collection.
