@@ -194,8 +194,8 @@ namespace Engine.GUI
 		}
 
 		/// <summary>
-		/// The finalizer clears the scrollbar reference before freeing. Since Reset reads _mwin
-		/// settings, it needs _mwin still reachable.
+		/// The finalizer clears the scrollbar reference before freeing. It runs on the finalizer
+		/// thread, so it does not Reset, which reads _mwin settings and asks for renders.
 		/// </summary>
 		~TabPanel()
 		{
@@ -204,8 +204,6 @@ namespace Engine.GUI
 
 			// free memory
 			Free();
-
-			Reset();
 		}
 
 		public Dimension GetMainAreaCopy() { return _mainArea; }
