@@ -24,6 +24,17 @@ namespace Engine
             result.Timeout = Timeout;
             return result;
         }
+
+        /// <summary>
+        /// Only asynchronous calls get their response here. Timeout does not hold for the reads
+        /// that follow, so the response is closed once the time is up, ending a read that waits.
+        /// </summary>
+        protected override WebResponse GetWebResponse(WebRequest request, IAsyncResult result)
+        {
+            var response = base.GetWebResponse(request, result);
+            Task.Delay(Timeout).ContinueWith(delegate { response.Close(); });
+            return response;
+        }
     }
 
     public static class EngineWebClient

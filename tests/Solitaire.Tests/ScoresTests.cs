@@ -1,5 +1,9 @@
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
 using BrasaRix;
 using Engine;
+using Engine.Internet;
 using ScoresServer;
 using ScoresServer.Stub;
 using Xunit;
@@ -155,5 +159,51 @@ public class ScoresTests : IClassFixture<ScoresServerFixture>
 		Messages.GeneralMessage generalBack = ByteArrays.ReadStructFromByteArray<Messages.GeneralMessage>(general.ToByteArray(), Messages.GeneralMessage.FromByteArray, out err);
 		Assert.False(err);
 		Assert.Equal("(2): 201", generalBack.ToString());
+	}
+
+	/// <summary>
+	/// A web server on 127.0.0.1 that gives every request the same answer and then says no more,
+	/// keeping the connection open.
+	/// </summary>
+	private static TcpListener WebServer(string answer, out string url)
+	{
+		var listener = new TcpListener(IPAddress.Loopback, 0);
+		listener.Start();
+		url = "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port + "/file";
+		Task.Run(async delegate
+		{
+			var held = new List<TcpClient>();
+			try
+			{
+				while (true)
+				{
+					TcpClient client = await listener.AcceptTcpClientAsync();
+					held.Add(client);
+					client.GetStream().Write(Encoding.ASCII.GetBytes(answer));
+				}
+			}
+			catch (Exception)
+			{
+				held.ForEach(c => c.Close());
+			}
+		});
+		return listener;
+	}
+
+	[Fact]
+	public void WebDownloadsGiveUpOnAStall()
+	{
+		// The server stops part way through the body.
+		TcpListener server = WebServer("HTTP/1.1 200 OK\r\nContent-Length: 100\r\n\r\nabc", out string url);
+		try
+		{
+			Task<string> text = EngineWebClient.DownloadStringAsync(url, 1);
+			Assert.True(text.Wait(10000), "the download did not time out");
+			Assert.Null(text.Result);
+		}
+		finally
+		{
+			server.Stop();
+		}
 	}
 }
