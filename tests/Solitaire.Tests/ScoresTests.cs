@@ -161,6 +161,39 @@ public class ScoresTests : IClassFixture<ScoresServerFixture>
 		Assert.Equal("(2): 201", generalBack.ToString());
 	}
 
+	[Fact]
+	public void SocketMessagesSplitAcrossReads()
+	{
+		const string key = "test-key-123";
+		byte[] payload = new byte[3000];
+		new System.Random(5).NextBytes(payload);
+		var listener = new TcpListener(IPAddress.Loopback, 0);
+		listener.Start();
+		int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+		try
+		{
+			// The reply's four end bytes come in two reads.
+			Task.Run(delegate
+			{
+				using TcpClient peer = listener.AcceptTcpClient();
+				NetworkStream stream = peer.GetStream();
+				byte[] buffer = new byte[4096];
+				int n;
+				while ((n = stream.Read(buffer, 0, buffer.Length)) > 0 && buffer[n - 1] != 0) { }
+				byte[] reply = Compression.EncryptAndCompressData(key, payload);
+				stream.Write(reply.Concat(new byte[2]).ToArray());
+				System.Threading.Thread.Sleep(300);
+				stream.Write(new byte[2]);
+				stream.Read(buffer, 0, buffer.Length);
+			});
+			Assert.Equal(payload, TcpSocketClient.ConnectAndSendData("127.0.0.1", (ushort)port, key, new byte[] { 1, 2, 3 }, 3));
+		}
+		finally
+		{
+			listener.Stop();
+		}
+	}
+
 	/// <summary>
 	/// A web server on 127.0.0.1 that gives every request the same answer and then says no more,
 	/// keeping the connection open.

@@ -90,9 +90,9 @@ namespace Engine.Internet
                 bool complete = false;
                 while (!complete && ((res = stream.Read(_sendDataBuffer, 0, _sendDataBuffer.Length)) > 0))
                 {
-                    // The terminator is only recognised when all four zero bytes arrive at the end
-                    // of one read; if they are split across two reads the loop keeps reading until
-                    // the server closes the stream or the read times out.
+                    // The terminator is recognised here when all four zero bytes arrive at the end
+                    // of one read; one split across two reads is found below, at the end of all the
+                    // data received.
                     if (res >= 4 && _sendDataBuffer[res-1] == 0 && _sendDataBuffer[res-2] == 0 && _sendDataBuffer[res-3] == 0 && _sendDataBuffer[res-4] == 0)
                     {
                         if (res > 4)
@@ -109,6 +109,13 @@ namespace Engine.Internet
                     {
                         if (decData == null) decData = ArrayUtilites.CreateArrayFromArray(_sendDataBuffer, 0, res, true);
                         else ArrayUtilites.AppendToArray(ref decData, _sendDataBuffer, 0, res);
+
+                        int len = decData.Length;
+                        if (len >= 4 && decData[len-1] == 0 && decData[len-2] == 0 && decData[len-3] == 0 && decData[len-4] == 0)
+                        {
+                            System.Array.Resize(ref decData, len - 4);
+                            complete = true;
+                        }
                     }
                 }
 
