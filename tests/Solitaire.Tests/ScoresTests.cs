@@ -192,6 +192,39 @@ public class ScoresTests : IClassFixture<ScoresServerFixture>
 		{
 			listener.Stop();
 		}
+
+		// A request's read that ends on a 0 or a 255 inside its data is not its end.
+		byte[] request = Compression.EncryptAndCompressData(key, payload);
+		byte[] received = null;
+		listener = new TcpListener(IPAddress.Loopback, 0);
+		listener.Start();
+		port = ((IPEndPoint)listener.LocalEndpoint).Port;
+		listener.Stop();
+		var server = new TcpSocketServer(key, (ushort)port, delegate (byte[] data, out bool disconnect) { disconnect = false; received = data; return new byte[] { 1 }; });
+		Assert.True(server.Setup());
+		try
+		{
+			foreach (byte marker in new byte[] { 0, 255 })
+			{
+				int split = Array.IndexOf(request, marker, 100) + 1;
+				using TcpClient client = new TcpClient("127.0.0.1", port);
+				client.GetStream().Write(request, 0, split);
+				Task.Run(delegate
+				{
+					System.Threading.Thread.Sleep(300);
+					client.GetStream().Write(request.Skip(split).Append((byte)0).ToArray());
+				});
+				while (!server.AreAnyIncomingMessagesWaiting())
+					System.Threading.Thread.Sleep(10);
+				received = null;
+				Assert.True(server.ProcessAnyIncomingMessage(out _));
+				Assert.Equal(payload, received);
+			}
+		}
+		finally
+		{
+			server.Shutdown();
+		}
 	}
 
 	/// <summary>

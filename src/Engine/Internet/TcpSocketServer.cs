@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Net;
 using System.Net.Sockets;
+using Ionic.Zlib;
 
 namespace Engine.Internet
 {
@@ -167,7 +168,7 @@ namespace Engine.Internet
                 bool endOfMessageFound = false;
                 while (!endOfMessageFound && !clientDisconnected && (bytesRead = client.TcpClient.GetStream().Read(buffer, 0, buffer.Length)) > 0)
                 {
-                    if (bytesRead > 0 && buffer[bytesRead - 1] == 0)
+                    if (bytesRead > 0 && buffer[bytesRead - 1] == 0 && IsWholeOrNoData(dataRecevied, buffer, bytesRead - 1))
                     {
                         // End of data chunk.
 
@@ -185,7 +186,7 @@ namespace Engine.Internet
                         }
                         endOfMessageFound = true;
                     }
-                    else if (bytesRead > 0 && buffer[bytesRead - 1] == 255)
+                    else if (bytesRead > 0 && buffer[bytesRead - 1] == 255 && IsWholeOrNoData(dataRecevied, buffer, bytesRead - 1))
                     {
                         Log.Debug("Client sent disconnection.");
 
@@ -278,6 +279,32 @@ namespace Engine.Internet
             }
 
             return !hitError;
+        }
+
+        /// <summary>
+        /// A read can end on a 0 or 255 inside the compressed data as well as on the marker that
+        /// follows it, so a marker counts only where the data before it is none, or a zlib stream
+        /// that wants no more input.
+        /// </summary>
+        private static bool IsWholeOrNoData(Byte[] dataRecevied, Byte[] buffer, Int32 length)
+        {
+            Byte[] data = ArrayUtilites.CreateArrayFromArrays(dataRecevied ?? new Byte[0], ArrayUtilites.CreateArrayFromArray(buffer, 0, length));
+            if (data == null || data.Length == 0)
+            {
+                return true;
+            }
+
+            var codec = new ZlibCodec(CompressionMode.Decompress) { InputBuffer = data, AvailableBytesIn = data.Length, OutputBuffer = new Byte[4096] };
+            Int32 rc;
+            do
+            {
+                codec.NextOut = 0;
+                codec.AvailableBytesOut = codec.OutputBuffer.Length;
+                rc = codec.Inflate(FlushType.None);
+            }
+            while (rc == ZlibConstants.Z_OK && codec.AvailableBytesOut == 0);
+
+            return rc != ZlibConstants.Z_OK && rc != ZlibConstants.Z_BUF_ERROR;
         }
 
         private void RemoveAnyDisconnectedClients()
