@@ -211,11 +211,15 @@ namespace Engine
                         _downloadingFile = false;
                         bool ok = true;
                         string message = null;
-                        // e.Error is not checked, so a failed download is judged only by whether
-                        // the file exists and by its size.
                         if (e.Cancelled)
                         {
                             message = "The download was cancelled.";
+                            ok = false;
+                        }
+                        // A failed download can leave its file behind, so its error is checked too.
+                        if (ok && e.Error != null)
+                        {
+                            message = e.Error.Message;
                             ok = false;
                         }
                         if (ok && !System.IO.File.Exists(toFileName))

@@ -256,8 +256,15 @@ public class ScoresTests : IClassFixture<ScoresServerFixture>
 		return listener;
 	}
 
+	private static bool? DownloadFile(string url, double timeoutInSeconds)
+	{
+		var done = new TaskCompletionSource<bool>();
+		Assert.True(EngineWebClient.DownloadFileAsync(url, Path.Combine(Folder, "download.txt"), null, (ok, message) => done.TrySetResult(ok), 0, timeoutInSeconds));
+		return done.Task.Wait(10000) ? done.Task.Result : null;
+	}
+
 	[Fact]
-	public void WebDownloadsGiveUpOnAStall()
+	public void WebDownloadsGiveUpOnAStallAndFailOnAnError()
 	{
 		// The server stops part way through the body.
 		TcpListener server = WebServer("HTTP/1.1 200 OK\r\nContent-Length: 100\r\n\r\nabc", out string url);
@@ -266,6 +273,17 @@ public class ScoresTests : IClassFixture<ScoresServerFixture>
 			Task<string> text = EngineWebClient.DownloadStringAsync(url, 1);
 			Assert.True(text.Wait(10000), "the download did not time out");
 			Assert.Null(text.Result);
+			Assert.False(DownloadFile(url, 1));
+		}
+		finally
+		{
+			server.Stop();
+		}
+
+		server = WebServer("HTTP/1.1 404 Not Found\r\nContent-Length: 0\r\n\r\n", out url);
+		try
+		{
+			Assert.False(DownloadFile(url, 5));
 		}
 		finally
 		{
